@@ -1,0 +1,1254 @@
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using DevExpress.Xpf.Docking;
+using DevExpress.Xpf.Editors;
+using DevExpress.XtraRichEdit;
+using SelroLor.Classes;
+using SelroLor.Classes.Belege;
+using SelroLor.Dialogs;
+using SelroLor.Enums;
+using SelroLor.Helpers;
+using SelroLor.SubControls;
+using SelroLor.Windows;
+using FakturaPlusDb.Class;
+using FakturaPlusDb.Class.MainSetup;
+using FakturaPlusDb.Class.MainSetup.Mandant;
+using GemBox.Spreadsheet;
+using Mandant = FakturaPlusDb.Class.MainSetup.Mandant.Mandant;
+using Settings = FakturaPlusDb.Properties.Settings;
+
+namespace SelroLor.UserControls
+{
+    public partial class SettingsUserControl : UserControl
+    {
+        internal DockLayoutManager mainManger;
+        internal LayoutGroup panelsLayoutGroup;
+        internal DocumentGroup panelsDocumentGroup;
+        internal DocumentPanel dpHome;
+        internal DocumentPanel dpBasisEinstellungen;
+        internal DocumentPanel dpDokument;
+        internal System.Windows.Controls.Image bildImage;
+        internal RtfTextControl tbKopfzeile;
+        internal RtfTextControl tbAbsender;
+        internal RtfTextControl tbFusszeile;
+        internal DocumentPanel dpTexte;
+        internal DokumentSelectControl DokumentZeilenSelectControl;
+        internal LayoutGroup lgTextGroup;
+        internal RichTextOrTextBoxEditorUc KopftextRichTextEditorUc;
+        internal RichTextOrTextBoxEditorUc HaupttextRichTextEditorUc;
+        internal RichTextOrTextBoxEditorUc ExtratextRichTextEditorUc;
+        internal RichTextOrTextBoxEditorUc SchlusstextRichTextEditorUc;
+        internal RichTextOrTextBoxEditorUc EmailTextBoxEditorUc;
+        internal Button btnImportTexte;
+        internal Button btnExportTexte;
+        internal DocumentPanel dpNummern;
+        internal RowDefinition rowAngebot;
+        internal RowDefinition rowRechnung;
+        internal RowDefinition rowAuftrag;
+        internal RowDefinition rowLieferschein;
+        internal RowDefinition rowGutschrift;
+        internal RowDefinition rowKunde;
+        internal RowDefinition rowProdukt;
+        internal RowDefinition rowVertrag;
+        internal RowDefinition rowBestellung;
+        internal RowDefinition rowMahnung;
+        internal RowDefinition rowBriefe;
+        internal RowDefinition rowWareneingang;
+        internal RowDefinition rowOffenerAuftrag;
+        internal TextEdit tbAngebottext;
+        internal TextEdit tbBetreffAngebot;
+        internal TextEdit tbAngebotnummer;
+        internal TextEdit tbRechnungtext;
+        internal TextEdit tbBetreffRechnung;
+        internal TextEdit tbRechnungnummer;
+        internal TextEdit tbAuftragtext;
+        internal TextEdit tbBetreffAuftrag;
+        internal TextEdit tbAuftragnummer;
+        internal TextEdit tbLieferscheintext;
+        internal TextEdit tbBetreffLieferschein;
+        internal TextEdit tbLieferscheinnummer;
+        internal TextEdit tbGutschrifttext;
+        internal TextEdit tbBetreffGutschrift;
+        internal TextEdit tbGutschriftnummer;
+        internal TextEdit tbKundetext;
+        internal TextEdit tbBetreffKunde;
+        internal TextEdit tbKundenummer;
+        internal TextEdit tbProdukttext;
+        internal TextEdit tbBetreffProdukt;
+        internal TextEdit tbProduktnummer;
+        internal TextEdit tbVertragtext;
+        internal TextEdit tbBetreffVertrag;
+        internal TextEdit tbVertragnummer;
+        internal TextEdit tbBestellungtext;
+        internal TextEdit tbBetreffBestellung;
+        internal TextEdit tbBestellungnummer;
+        internal TextEdit tbMahnungtext;
+        internal TextEdit tbBetreffMahnung;
+        internal TextEdit tbMahnungnummer;
+        internal TextEdit tbBrieftext;
+        internal TextEdit tbBetreffBrief;
+        internal TextEdit tbBriefnummer;
+        internal TextEdit tbWareneingangtext;
+        internal TextEdit tbBetreffWareneingang;
+        internal TextEdit tbWareneingangnummer;
+        internal TextEdit tbOffenerAuftragtext;
+        internal TextEdit tbBetreffOffenerAuftrag;
+        internal TextEdit tbOffenerAuftragnummer;
+        internal CheckEdit chkBlog;
+        internal TextEdit tbKultur;
+        internal RadioButton rbCurrLeft;
+        internal RadioButton rbCurrRight;
+        internal TextEdit tbWaehrung;
+        internal DocumentPanel dpUSt;
+        internal CheckEdit chkVerrechneUst;
+        internal DocumentPanel dpReportDesigner;
+        internal TextEdit tbAngebotVorlagenPfad;
+        internal TextEdit tbRechnungVorlagenPfad;
+        internal TextEdit tbAuftragVorlagenPfad;
+        internal TextEdit tbLieferscheinVorlagenPfad;
+        internal TextEdit tbGutschriftVorlagenPfad;
+        internal TextEdit tbBestellungVorlagenPfad;
+        internal TextEdit tbBriefVorlagenPfad;
+        internal TextEdit tbWareneingangVorlagenPfad;
+        internal TextEdit tbOffenerAuftragVorlagenPfad;
+        internal TextEdit tbVorlagenVerzeichnisPfad;
+        internal Button btnRestorVorlagen;
+        internal Button btnSaveVorlagen;
+        internal CheckEdit ckUseMandantNameInSaveFileName;
+        internal DocumentPanel dpPfad;
+        internal Button Btn;
+        internal TextEdit tbDatenbankVersion;
+        internal TextEdit tbAttachmentsVerzeichnis;
+        internal Button AttachmentsClearBtn;
+        internal TextEdit tbSicherungVerzeichnisPfad;
+        internal LayoutGroup lgNetzwerk;
+        internal DocumentPanel dpUpgrade;
+        internal EnterLicenceControl enterLicenceControl;
+        internal CheckEdit chkCyriVelStandard;
+        internal CheckEdit chkCyriVelPremium;
+        internal CheckEdit chkCyriVelUltimate;
+        internal CheckEdit chkGobSperre;
+        internal DocumentPanel dpFreieFelder;
+        internal TextEdit tbDokFeld1;
+        internal TextEdit tbDokFeld2;
+        internal TextEdit tbDokFeld3;
+        internal TextEdit tbDokFeld4;
+        internal TextEdit tbDokFeld5;
+        internal TextEdit tbDokFeld6;
+        internal TextEdit tbDokFeld7;
+        internal TextEdit tbDokFeld8;
+        internal TextEdit tbDokZahl1;
+        internal TextEdit tbDokZahl2;
+        internal TextEdit tbDokZahl3;
+        internal TextEdit tbDokZahl4;
+        internal TextEdit tbDokZahl5;
+        internal TextEdit tbDokDatum1;
+        internal TextEdit tbDokDatum2;
+        internal TextEdit tbDokDatum3;
+        internal TextEdit tbProduktFeld1;
+        internal TextEdit tbProduktFeld2;
+        internal TextEdit tbProduktFeld3;
+        internal TextEdit tbProduktFeld4;
+        internal TextEdit tbProduktFeld5;
+        internal TextEdit tbProduktFeld6;
+        internal TextEdit tbProduktFeld7;
+        internal TextEdit tbProduktFeld8;
+        internal TextEdit tbProduktZahl1;
+        internal TextEdit tbProduktZahl2;
+        internal TextEdit tbProduktZahl3;
+        internal TextEdit tbProduktZahl4;
+        internal TextEdit tbProduktZahl5;
+        internal TextEdit tbProduktDatum1;
+        internal TextEdit tbProduktDatum2;
+        internal TextEdit tbProduktDatum3;
+        internal TextEdit tbKundeFeld1;
+        internal TextEdit tbKundeFeld2;
+        internal TextEdit tbKundeFeld3;
+        internal TextEdit tbKundeFeld4;
+        internal TextEdit tbKundeFeld5;
+        internal TextEdit tbKundeFeld6;
+        internal TextEdit tbKundeFeld7;
+        internal TextEdit tbKundeFeld8;
+        internal TextEdit tbKundeZahl1;
+        internal TextEdit tbKundeZahl2;
+        internal TextEdit tbKundeZahl3;
+        internal TextEdit tbKundeZahl4;
+        internal TextEdit tbKundeZahl5;
+        internal TextEdit tbKundeDatum1;
+        internal TextEdit tbKundeDatum2;
+        internal TextEdit tbKundeDatum3;
+        internal DocumentPanel dpListboxes;
+        internal CheckEdit CbAnrede;
+        internal TextEdit tEAndrede;
+        internal CheckEdit CbTitel;
+        internal TextEdit TeTitel;
+        internal CheckEdit CbZahlungsziel;
+        internal TextEdit TeZahlungsziel;
+        internal CheckEdit CbPLZ;
+        internal TextEdit TePLZ;
+        internal CheckEdit CbOrt;
+        internal TextEdit TeOrt;
+        internal CheckEdit CbLand;
+        internal TextEdit TeLand;
+        internal CheckEdit CbGruppe;
+        internal TextEdit TeGruppe;
+        internal CheckEdit CbKategorie;
+        internal TextEdit TeKategorie;
+        internal CheckEdit CbEinheit;
+        internal TextEdit TeEinheit;
+        internal CheckEdit CbLieferbedingungen;
+        internal TextEdit TeLieferbedingungen;
+        internal DocumentPanel dpAll;
+        internal TextEdit tbAgbsPath;
+        internal System.Windows.Controls.CheckBox ckAngebot;
+        internal System.Windows.Controls.CheckBox ckRechnung;
+        internal System.Windows.Controls.CheckBox ckAuftrag;
+        internal System.Windows.Controls.CheckBox ckLieferschein;
+        internal System.Windows.Controls.CheckBox ckGutschrift;
+        internal System.Windows.Controls.CheckBox ckBestellungen;
+        internal System.Windows.Controls.CheckBox ckWareneingang;
+        internal ComboBoxEdit cbFontName;
+        internal TextEdit tbFontSize;
+        internal TextEdit tbAnredeFrau;
+        internal TextEdit tbAnredeMann;
+        internal TextEdit tbAnredeDefault;
+        internal CheckEdit cbMailPersoenlicheAnrede2;
+        internal DocumentPanel dpMahnungen;
+        internal RadioButton rbZahlungserinnerung;
+        internal RadioButton rbErsteMahnung;
+        internal RadioButton rbLetzteMahnung;
+        internal TextEdit tbMahnungVorlagenPfad;
+        internal TextEdit tbMahnungBezeichnung;
+        internal TextEdit tbMahnungFrist;
+        internal TextEdit tbMahnungZinsen;
+        internal TextEdit tbMahnungGebühr;
+        internal RichTextOrTextBoxEditorUc MahnungKopftextRichTextEditorUc;
+        internal RichTextOrTextBoxEditorUc MahnungHaupttextRichTextEditorUc;
+        internal RichTextOrTextBoxEditorUc MahnungExtratextRichTextEditorUc;
+        internal RichTextOrTextBoxEditorUc MahnungSchlusstextRichTextEditorUc;
+        internal RichTextOrTextBoxEditorUc MahnungEmailTextBoxEditorUc;
+        internal DocumentPanel dpEinnahmenAusgaben;
+        internal TextEdit tbKontenplanErtrag;
+        internal TextEdit tbKontenplanErtragskontoEu0Prozent;
+        internal TextEdit tbKontenplanErtragskontoAusland0Prozent;
+        internal TextEdit tbKontenplanSonstigerErtrag;
+        internal TextEdit tbKontenplaZahlungsmittel;
+        internal TextEdit tbKontenplanPrivat;
+        internal TextEdit tbGeleisteteAnzahlungen;
+        internal TextEdit tbKontenplanGutschriften;
+        internal TextEdit tbKontenplanVerbindlichkeitenGutschrift;
+        internal TextEdit tbKontenplanGebühren;
+        internal TextEdit tbKontenplanBuchungen;
+        internal TextEdit tbKontenplanOffeneForderung;
+        internal TextEdit tbKontenplanVorsteuer;
+        internal TextEdit tbKontenplanUmsatzsteuer;
+        internal TextEdit tbKontenplanAusgaben;
+        internal TextEdit tbBelegeVerzeichnis;
+        internal Button BelegeClearBtn;
+        internal ComboBoxEdit cbImportKontenplanTyp;
+        internal CheckEdit ckAusgabenAlsoAuftrage;
+        internal DocumentPanel dpRegistrierkasse;
+        internal Button btnRegInitKasse;
+        internal TextEdit tbRegSerial;
+        internal TextEdit tbRegAES256;
+        internal TextEdit tbRegKassenidentifikationsnummer;
+        internal TextEdit tbRegKassennummer;
+        internal TextEdit tbRegistrierkasseVorlagePfad;
+        internal RtfTextControl tbRegistrierkasseKopftext;
+        internal RtfTextControl tbRegistrierkasseFusstext;
+        internal TextEdit tbRegKassaBezahlarten;
+        internal TextEdit tbRegKassenKontonummer;
+        internal TextEdit tbRegKassaKontoEntnahmen;
+        internal CheckEdit chkRegKassenUseBarcode;
+        internal TextEdit tbRegistrierkasseVorlagePfadEntnahme;
+        internal DocumentPanel dpRechnungskreis;
+        internal RowDefinition rowRechnung2;
+        internal RowDefinition rowRechnung3;
+        internal RowDefinition rowRechnung4;
+        internal TextEdit tbRechnung2text;
+        internal TextEdit tbBetreffRechnung2;
+        internal TextEdit tbRechnungnummer2;
+        internal TextEdit tbWaehrung2;
+        internal TextEdit tbRechnung3text;
+        internal TextEdit tbBetreffRechnung3;
+        internal TextEdit tbRechnungnummer3;
+        internal TextEdit tbWaehrung3;
+        internal TextEdit tbRechnung4text;
+        internal TextEdit tbBetreffRechnung4;
+        internal TextEdit tbRechnungnummer4;
+        internal TextEdit tbWaehrung4;
+        internal TextEdit tbRechnung2VorlagenPfad;
+        internal TextEdit tbRechnung3VorlagenPfad;
+        internal TextEdit tbRechnung4VorlagenPfad;
+        internal DocumentPanel dpAmazonAPI;
+        internal System.Windows.Controls.ComboBox CbAmazonKopftext;
+        internal System.Windows.Controls.ComboBox CbAmazonHaupttext;
+        internal System.Windows.Controls.ComboBox CbAmazonExtratext2;
+        internal System.Windows.Controls.ComboBox CbAmazonSchlusstext;
+        internal DokumentVorschauToolBar Vorschau;
+
+        public SettingsUserControl()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Empties header, footer and sender text. It does not call MarkDirty itself, so whether
+        /// this counts as an unsaved edit depends on RtfTextControl.
+        /// </summary>
+        private void RegenerateKopfFubzAbsClick(object sender, RoutedEventArgs e)
+        {
+            tbKopfzeile.Document.Text = "";
+            tbFusszeile.Document.Text = "";
+            tbAbsender.Document.Text = "";
+        }
+
+        /// <summary>
+        /// Clearing Source only removes the logo from the preview; nothing is deleted on disk.
+        /// </summary>
+        private void BtnDeleteBildClick(object sender, RoutedEventArgs e)
+        {
+            bildImage.Source = null;
+        }
+
+        private void BtnAddBildClick(object sender, RoutedEventArgs e)
+        {
+            // Cancelling the dialog leaves the current logo unchanged.
+            Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
+            dlg.Filter = "Bild (*.gif; *.jpg; *.png)|*.gif; *.jpg; *.png"; // Filter files by extension
+            if (dlg.ShowDialog() == true)
+            {
+                string path = dlg.FileName;
+                // new Uri(path) needs an absolute path, which the file dialog returns. Choosing a
+                // picture does not mark the settings dirty.
+                bildImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(path));
+            }
+        }
+
+        private void BtnExportTexte_OnClick(object sender, RoutedEventArgs e)
+        {
+            DokumentZeilenSelectControl.doExport();
+        }
+
+        private void BtnImportTexte_OnClick(object sender, RoutedEventArgs e)
+        {
+            DokumentZeilenSelectControl.doImport();
+        }
+
+        
+        private void RegenerateSigText(object sender, RoutedEventArgs e)
+        {
+
+        }
+
+        /// <summary>
+        /// Collapses all five text editors for the delivery-note text area; every editor is hidden,
+        /// not only the one for the current section.
+        /// </summary>
+        private void LaieferscheintextEditorChangeTextArea(object sender, RoutedEventArgs e)
+        {
+            allDocumentEditorsVisibility(Visibility.Collapsed);
+        }
+
+        /// <summary>
+        /// Applies one visibility to all five text editors, so callers can show or hide them only
+        /// as a group.
+        /// </summary>
+        private void allDocumentEditorsVisibility(Visibility visibility)
+        {
+            KopftextRichTextEditorUc.Visibility = visibility;
+            HaupttextRichTextEditorUc.Visibility = visibility;
+            ExtratextRichTextEditorUc.Visibility = visibility;
+            SchlusstextRichTextEditorUc.Visibility = visibility;
+            EmailTextBoxEditorUc.Visibility = visibility;
+        }
+
+        /// <summary>
+        /// Returns "" both when the dialog is cancelled and when the user confirms an empty entry,
+        /// so callers cannot tell the two apart.
+        /// </summary>
+        private string AskForBelegeVerzeichnisPfad(string title, string prompt)
+        {
+            InputBox inpB = new InputBox(prompt, title);
+
+            if (inpB.ShowDialog() == true)
+            {
+                return inpB.ResponseText;
+            }
+            else
+            {
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Shared by radio buttons and plain CheckBoxes through Click, which fires only on user
+        /// input. Setting IsChecked in code therefore never marks the settings dirty.
+        /// </summary>
+        private void RadioButtonMarkDirty(object sender, RoutedEventArgs e)
+        {
+            this.MarkDirty();
+        }
+
+        /// <summary>
+        /// Depth-first search that returns the first descendant of type T, checking a child before
+        /// its subtree and earlier siblings before later ones. Returns null for reference types
+        /// when nothing matches or current has no visual children.
+        /// </summary>
+        private T FindVisualChild<T>(DependencyObject current) where T : DependencyObject
+        {
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(current); i++)
+            {
+                var child = VisualTreeHelper.GetChild(current, i);
+                if (child is T) return (T) child;
+                // child now holds the subtree result, which is either null or already a T, so the
+                // cast below is valid.
+                child = FindVisualChild<T>(child);
+                if (child != null) return (T) child;
+            }
+
+            return default(T);
+        }
+
+        private void SelectAgbClick(object sender, RoutedEventArgs e)
+        {
+            Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
+            dlg.Filter = "Word-File (*.docx)|*.docx"; // Filter files by extension
+            if (dlg.ShowDialog() == true)
+            {
+                string path = dlg.FileName;
+                tbAgbsPath.EditValue = path;
+            }
+        }
+
+        /// <summary>
+        /// Builds the control tree in code. Panels are added to panelsDocumentGroup in the order of
+        /// the Build calls below, which sets their tab order, and every Build method relies on
+        /// panelsDocumentGroup already existing.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            mainManger = new DockLayoutManager();
+            panelsLayoutGroup = new LayoutGroup();
+            mainManger.LayoutRoot = panelsLayoutGroup;
+            panelsDocumentGroup = new DocumentGroup();
+            panelsLayoutGroup.Items.Add(panelsDocumentGroup);
+            Content = mainManger;
+
+            dpHome = new DocumentPanel();
+            panelsDocumentGroup.Items.Add(dpHome);
+
+            BuildBasisEinstellungenPanel();
+            BuildDokumentPanel();
+            BuildTextePanel();
+            BuildNummernPanel();
+            BuildUStPanel();
+            BuildReportDesignerPanel();
+            BuildPfadPanel();
+            BuildUpgradePanel();
+            BuildFreieFelderPanel();
+            BuildListboxesPanel();
+            BuildAllPanel();
+            BuildMahnungenPanel();
+            BuildEinnahmenAusgabenPanel();
+            BuildRegistrierkassePanel();
+            BuildRechnungskreisPanel();
+            BuildAmazonApiPanel();
+        }
+
+        /// <summary>
+        /// The sixteen text edits have no fields and cannot be read through this class. They still
+        /// mark the settings dirty when edited.
+        /// </summary>
+        private void BuildBasisEinstellungenPanel()
+        {
+            dpBasisEinstellungen = new DocumentPanel();
+            var basis = AddDocumentPanel(dpBasisEinstellungen);
+            for (int i = 0; i < 16; i++)
+            {
+                AddTextEdit(basis);
+            }
+            AddButton(basis, RegenerateKopfFubzAbsClick);
+        }
+
+        /// <summary>
+        /// The image and the three RTF controls are not hooked to MarkDirty here.
+        /// </summary>
+        private void BuildDokumentPanel()
+        {
+            dpDokument = new DocumentPanel();
+            var dokument = AddDocumentPanel(dpDokument);
+            bildImage = AddElement(dokument, new System.Windows.Controls.Image());
+            AddButton(dokument, BtnAddBildClick);
+            AddButton(dokument, BtnDeleteBildClick);
+            tbKopfzeile = AddElement(dokument, new RtfTextControl());
+            tbAbsender = AddElement(dokument, new RtfTextControl());
+            tbFusszeile = AddElement(dokument, new RtfTextControl());
+        }
+
+        /// <summary>
+        /// Uses a LayoutGroup instead of AddDocumentPanel, so every child must be wrapped in a
+        /// LayoutControlItem (CreateLayoutItem or AddEditor).
+        /// </summary>
+        private void BuildTextePanel()
+        {
+            dpTexte = new DocumentPanel();
+            var texte = new LayoutGroup { Orientation = System.Windows.Controls.Orientation.Vertical };
+            dpTexte.Content = texte;
+            panelsDocumentGroup.Items.Add(dpTexte);
+
+            // The selector is added before the editors so it sits above the texts it switches
+            // between.
+            DokumentZeilenSelectControl = new DokumentSelectControl();
+            texte.Items.Add(CreateLayoutItem(DokumentZeilenSelectControl));
+
+            lgTextGroup = new LayoutGroup { Orientation = System.Windows.Controls.Orientation.Vertical };
+            texte.Items.Add(lgTextGroup);
+            KopftextRichTextEditorUc = AddEditor(lgTextGroup);
+            HaupttextRichTextEditorUc = AddEditor(lgTextGroup);
+            ExtratextRichTextEditorUc = AddEditor(lgTextGroup);
+            SchlusstextRichTextEditorUc = AddEditor(lgTextGroup);
+            EmailTextBoxEditorUc = AddEditor(lgTextGroup);
+
+            // The import and export buttons share one StackPanel, so a single LayoutControlItem
+            // holds both.
+            var texteButtons = new StackPanel { Orientation = System.Windows.Controls.Orientation.Horizontal };
+            btnImportTexte = AddButton(texteButtons, BtnImportTexte_OnClick);
+            btnExportTexte = AddButton(texteButtons, BtnExportTexte_OnClick);
+            texte.Items.Add(CreateLayoutItem(texteButtons));
+        }
+
+        /// <summary>
+        /// Three equal-width columns, one row per document type: column 0 text, 1 subject, 2
+        /// number.
+        /// </summary>
+        private void BuildNummernPanel()
+        {
+            dpNummern = new DocumentPanel();
+            var nummern = AddDocumentPanel(dpNummern);
+            var nummernGrid = CreateGrid(3);
+            nummern.Children.Add(nummernGrid);
+
+            // Rows must exist before the AddGridTextEdit calls below. Row indices 0 to 12 follow
+            // the order of these AddRow calls, so inserting a row here shifts every index after
+            // it.
+            rowAngebot = AddRow(nummernGrid);
+            rowRechnung = AddRow(nummernGrid);
+            rowAuftrag = AddRow(nummernGrid);
+            rowLieferschein = AddRow(nummernGrid);
+            rowGutschrift = AddRow(nummernGrid);
+            rowKunde = AddRow(nummernGrid);
+            rowProdukt = AddRow(nummernGrid);
+            rowVertrag = AddRow(nummernGrid);
+            rowBestellung = AddRow(nummernGrid);
+            rowMahnung = AddRow(nummernGrid);
+            rowBriefe = AddRow(nummernGrid);
+            rowWareneingang = AddRow(nummernGrid);
+            rowOffenerAuftrag = AddRow(nummernGrid);
+
+            tbAngebottext = AddGridTextEdit(nummernGrid, 0, 0);
+            tbBetreffAngebot = AddGridTextEdit(nummernGrid, 0, 1);
+            tbAngebotnummer = AddGridTextEdit(nummernGrid, 0, 2);
+            tbRechnungtext = AddGridTextEdit(nummernGrid, 1, 0);
+            tbBetreffRechnung = AddGridTextEdit(nummernGrid, 1, 1);
+            tbRechnungnummer = AddGridTextEdit(nummernGrid, 1, 2);
+            tbAuftragtext = AddGridTextEdit(nummernGrid, 2, 0);
+            tbBetreffAuftrag = AddGridTextEdit(nummernGrid, 2, 1);
+            tbAuftragnummer = AddGridTextEdit(nummernGrid, 2, 2);
+            tbLieferscheintext = AddGridTextEdit(nummernGrid, 3, 0);
+            tbBetreffLieferschein = AddGridTextEdit(nummernGrid, 3, 1);
+            tbLieferscheinnummer = AddGridTextEdit(nummernGrid, 3, 2);
+            tbGutschrifttext = AddGridTextEdit(nummernGrid, 4, 0);
+            tbBetreffGutschrift = AddGridTextEdit(nummernGrid, 4, 1);
+            tbGutschriftnummer = AddGridTextEdit(nummernGrid, 4, 2);
+            tbKundetext = AddGridTextEdit(nummernGrid, 5, 0);
+            tbBetreffKunde = AddGridTextEdit(nummernGrid, 5, 1);
+            tbKundenummer = AddGridTextEdit(nummernGrid, 5, 2);
+            tbProdukttext = AddGridTextEdit(nummernGrid, 6, 0);
+            tbBetreffProdukt = AddGridTextEdit(nummernGrid, 6, 1);
+            tbProduktnummer = AddGridTextEdit(nummernGrid, 6, 2);
+            tbVertragtext = AddGridTextEdit(nummernGrid, 7, 0);
+            tbBetreffVertrag = AddGridTextEdit(nummernGrid, 7, 1);
+            tbVertragnummer = AddGridTextEdit(nummernGrid, 7, 2);
+            tbBestellungtext = AddGridTextEdit(nummernGrid, 8, 0);
+            tbBetreffBestellung = AddGridTextEdit(nummernGrid, 8, 1);
+            tbBestellungnummer = AddGridTextEdit(nummernGrid, 8, 2);
+            tbMahnungtext = AddGridTextEdit(nummernGrid, 9, 0);
+            tbBetreffMahnung = AddGridTextEdit(nummernGrid, 9, 1);
+            tbMahnungnummer = AddGridTextEdit(nummernGrid, 9, 2);
+            tbBrieftext = AddGridTextEdit(nummernGrid, 10, 0);
+            tbBetreffBrief = AddGridTextEdit(nummernGrid, 10, 1);
+            tbBriefnummer = AddGridTextEdit(nummernGrid, 10, 2);
+            tbWareneingangtext = AddGridTextEdit(nummernGrid, 11, 0);
+            tbBetreffWareneingang = AddGridTextEdit(nummernGrid, 11, 1);
+            tbWareneingangnummer = AddGridTextEdit(nummernGrid, 11, 2);
+            tbOffenerAuftragtext = AddGridTextEdit(nummernGrid, 12, 0);
+            tbBetreffOffenerAuftrag = AddGridTextEdit(nummernGrid, 12, 1);
+            tbOffenerAuftragnummer = AddGridTextEdit(nummernGrid, 12, 2);
+
+            chkBlog = AddCheckEdit(nummern);
+            tbKultur = AddTextEdit(nummern);
+            // Both currency-position buttons mark dirty only on a user click. If they share no
+            // GroupName, WPF groups them by their common parent panel.
+            rbCurrLeft = AddRadioButton(nummern, RadioButtonMarkDirty);
+            rbCurrRight = AddRadioButton(nummern, RadioButtonMarkDirty);
+            tbWaehrung = AddTextEdit(nummern);
+        }
+
+        /// <summary>
+        /// The two unnamed radio buttons and the twenty unnamed text edits mark dirty on change but
+        /// cannot be reached through a field.
+        /// </summary>
+        private void BuildUStPanel()
+        {
+            dpUSt = new DocumentPanel();
+            var ust = AddDocumentPanel(dpUSt);
+            AddRadioButton(ust, RadioButtonMarkDirty);
+            AddRadioButton(ust, RadioButtonMarkDirty);
+            chkVerrechneUst = AddCheckEdit(ust);
+            for (int i = 0; i < 20; i++)
+            {
+                AddTextEdit(ust);
+            }
+        }
+
+        /// <summary>
+        /// Each template has one path field and three buttons: choose, edit, import.
+        /// </summary>
+        private void BuildReportDesignerPanel()
+        {
+            dpReportDesigner = new DocumentPanel();
+            var vorlagen = AddDocumentPanel(dpReportDesigner);
+
+            tbAngebotVorlagenPfad = AddTextEdit(vorlagen);
+            AddButton(vorlagen, AngebotVorlageClick);
+            AddButton(vorlagen, AngebotEditClick);
+            AddButton(vorlagen, AngebotImportClick);
+
+            tbRechnungVorlagenPfad = AddTextEdit(vorlagen);
+            AddButton(vorlagen, RechnungVorlageClick);
+            AddButton(vorlagen, RechnungEditClick);
+            AddButton(vorlagen, RechnungImportClick);
+
+            tbAuftragVorlagenPfad = AddTextEdit(vorlagen);
+            AddButton(vorlagen, AuftragVorlageClick);
+            AddButton(vorlagen, AuftragEditClick);
+            AddButton(vorlagen, AuftragImportClick);
+
+            tbLieferscheinVorlagenPfad = AddTextEdit(vorlagen);
+            AddButton(vorlagen, LieferscheinVorlageClick);
+            AddButton(vorlagen, LieferscheinEditClick);
+            AddButton(vorlagen, LieferscheinImportClick);
+
+            tbGutschriftVorlagenPfad = AddTextEdit(vorlagen);
+            AddButton(vorlagen, GutschriftVorlageClick);
+            AddButton(vorlagen, GutschriftEditClick);
+            AddButton(vorlagen, GutschriftImportClick);
+
+            tbBestellungVorlagenPfad = AddTextEdit(vorlagen);
+            AddButton(vorlagen, BestellungVorlageClick);
+            AddButton(vorlagen, BestellungEditClick);
+            AddButton(vorlagen, BestellungImportClick);
+
+            tbBriefVorlagenPfad = AddTextEdit(vorlagen);
+            AddButton(vorlagen, BriefVorlageClick);
+            AddButton(vorlagen, BriefEditClick);
+            AddButton(vorlagen, BriefImportClick);
+
+            tbWareneingangVorlagenPfad = AddTextEdit(vorlagen);
+            AddButton(vorlagen, WareneingangVorlageClick);
+            AddButton(vorlagen, WareneingangEditClick);
+            AddButton(vorlagen, WareneingangImportClick);
+
+            tbOffenerAuftragVorlagenPfad = AddTextEdit(vorlagen);
+            AddButton(vorlagen, OffenerAuftragVorlageClick);
+            AddButton(vorlagen, OffenerAuftragEditClick);
+            AddButton(vorlagen, OffenerAuftragImportClick);
+
+            // The clear and select handlers used here are also used by the Pfad panel, so both
+            // panels' buttons run the same code.
+            tbVorlagenVerzeichnisPfad = AddTextEdit(vorlagen);
+            AddButton(vorlagen, BtnClearVorlagenVerzeichnisPfadClick);
+            AddButton(vorlagen, BtnSelectVorlagenVerzeichnisPfadClick);
+            btnRestorVorlagen = AddButton(vorlagen, BtnRestoreVorlagenClick);
+            btnSaveVorlagen = AddButton(vorlagen, BtnSaveVorlageClick);
+            ckUseMandantNameInSaveFileName = AddCheckEdit(vorlagen);
+        }
+
+        /// <summary>
+        /// Like the Texte panel, this uses a LayoutGroup, so its StackPanels are wrapped in
+        /// LayoutControlItems.
+        /// </summary>
+        private void BuildPfadPanel()
+        {
+            dpPfad = new DocumentPanel();
+            var pfadGroup = new LayoutGroup { Orientation = System.Windows.Controls.Orientation.Vertical };
+            dpPfad.Content = pfadGroup;
+            panelsDocumentGroup.Items.Add(dpPfad);
+
+            var pfad = new StackPanel();
+            pfadGroup.Items.Add(CreateLayoutItem(pfad));
+            // Unnamed path edit; it marks dirty but has no field.
+            AddTextEdit(pfad);
+            Btn = AddButton(pfad, BtnRestoreDefaultDatenbankPfad);
+            AddButton(pfad, BtnSelectSqlCeConnectionClick);
+            AddButton(pfad, BtnUseCeConnString);
+            // markDirty is false, so changes to this field never flag unsaved settings.
+            tbDatenbankVersion = AddTextEdit(pfad, false);
+            tbAttachmentsVerzeichnis = AddTextEdit(pfad);
+            AttachmentsClearBtn = AddButton(pfad, BtnClearAttachmentsVerzeichnisPfadClick);
+            AddButton(pfad, BtnSelectAttachmentsVerzeichnisPfadClick);
+            // A second unnamed path edit whose buttons reuse the template-folder handlers from the
+            // report-designer panel.
+            AddTextEdit(pfad);
+            AddButton(pfad, BtnClearVorlagenVerzeichnisPfadClick);
+            AddButton(pfad, BtnSelectVorlagenVerzeichnisPfadClick);
+            tbSicherungVerzeichnisPfad = AddTextEdit(pfad);
+            AddButton(pfad, BtnClearSicherungVerzeichnisPfadClick);
+            AddButton(pfad, BtnSelectSicherungVerzeichnisPfadClick);
+
+            // Network and server actions sit in their own group so they can be shown or hidden
+            // apart from the local paths.
+            lgNetzwerk = new LayoutGroup { Orientation = System.Windows.Controls.Orientation.Vertical };
+            pfadGroup.Items.Add(lgNetzwerk);
+            var netzwerk = new StackPanel();
+            lgNetzwerk.Items.Add(CreateLayoutItem(netzwerk));
+            AddButton(netzwerk, BtnSelectNetzwerkClick);
+            AddTextEdit(netzwerk);
+            AddButton(netzwerk, BtnCopySqlCeToLocalSql);
+            AddButton(netzwerk, BtnCopyLocalSqlToSqlCe);
+            AddButton(netzwerk, BtnUseLocalDbConnString);
+            // Four unnamed text edits that mark dirty on change but have no fields.
+            AddTextEdit(netzwerk);
+            AddTextEdit(netzwerk);
+            AddTextEdit(netzwerk);
+            AddTextEdit(netzwerk);
+            AddButton(netzwerk, ImportSqlServerCredentials);
+            AddButton(netzwerk, ExportSqlServerCredentials);
+            AddButton(netzwerk, BtnCopySqlCeToSqlServer);
+            AddButton(netzwerk, BtnCopyEf1ToSqlServer);
+            AddButton(netzwerk, BtnCopySqlServerToSqlCe);
+            AddButton(netzwerk, BtnUseSqlServer);
+            AddButton(netzwerk, BtnCreateSqlServerDb);
+            AddButton(netzwerk, BtnMergeSqlServer);
+        }
+
+        /// <summary>
+        /// The three edition check edits use markDirty false, so toggling them is not an unsaved
+        /// edit. The unnamed check edits between them still mark dirty.
+        /// </summary>
+        private void BuildUpgradePanel()
+        {
+            dpUpgrade = new DocumentPanel();
+            var upgrade = AddDocumentPanel(dpUpgrade);
+            enterLicenceControl = AddElement(upgrade, new EnterLicenceControl());
+
+            chkCyriVelStandard = AddCheckEdit(upgrade, false);
+            // Five, four and six unnamed check edits follow Standard, Premium and Ultimate in that
+            // order. Changing these counts changes which options sit under which edition.
+            for (int i = 0; i < 5; i++)
+            {
+                AddCheckEdit(upgrade);
+            }
+
+            chkCyriVelPremium = AddCheckEdit(upgrade, false);
+            for (int i = 0; i < 4; i++)
+            {
+                AddCheckEdit(upgrade);
+            }
+
+            chkCyriVelUltimate = AddCheckEdit(upgrade, false);
+            for (int i = 0; i < 6; i++)
+            {
+                AddCheckEdit(upgrade);
+            }
+
+            AddButton(upgrade, BtnDeleteDatabaseDataClick);
+            AddCheckEdit(upgrade);
+            // This check edit does not mark dirty. Its Checked handler fires only when it changes
+            // to checked, not when it is unchecked.
+            chkGobSperre = AddCheckEdit(upgrade, false);
+            chkGobSperre.Checked += ShowGobLockChecked;
+            AddCheckEdit(upgrade);
+        }
+
+        /// <summary>
+        /// Forty-eight fields: document, product and customer blocks of 8 text, 5 number and 3 date
+        /// labels each.
+        /// </summary>
+        private void BuildFreieFelderPanel()
+        {
+            dpFreieFelder = new DocumentPanel();
+            var felder = AddDocumentPanel(dpFreieFelder);
+
+            tbDokFeld1 = AddTextEdit(felder);
+            tbDokFeld2 = AddTextEdit(felder);
+            tbDokFeld3 = AddTextEdit(felder);
+            tbDokFeld4 = AddTextEdit(felder);
+            tbDokFeld5 = AddTextEdit(felder);
+            tbDokFeld6 = AddTextEdit(felder);
+            tbDokFeld7 = AddTextEdit(felder);
+            tbDokFeld8 = AddTextEdit(felder);
+            tbDokZahl1 = AddTextEdit(felder);
+            tbDokZahl2 = AddTextEdit(felder);
+            tbDokZahl3 = AddTextEdit(felder);
+            tbDokZahl4 = AddTextEdit(felder);
+            tbDokZahl5 = AddTextEdit(felder);
+            tbDokDatum1 = AddTextEdit(felder);
+            tbDokDatum2 = AddTextEdit(felder);
+            tbDokDatum3 = AddTextEdit(felder);
+
+            tbProduktFeld1 = AddTextEdit(felder);
+            tbProduktFeld2 = AddTextEdit(felder);
+            tbProduktFeld3 = AddTextEdit(felder);
+            tbProduktFeld4 = AddTextEdit(felder);
+            tbProduktFeld5 = AddTextEdit(felder);
+            tbProduktFeld6 = AddTextEdit(felder);
+            tbProduktFeld7 = AddTextEdit(felder);
+            tbProduktFeld8 = AddTextEdit(felder);
+            tbProduktZahl1 = AddTextEdit(felder);
+            tbProduktZahl2 = AddTextEdit(felder);
+            tbProduktZahl3 = AddTextEdit(felder);
+            tbProduktZahl4 = AddTextEdit(felder);
+            tbProduktZahl5 = AddTextEdit(felder);
+            tbProduktDatum1 = AddTextEdit(felder);
+            tbProduktDatum2 = AddTextEdit(felder);
+            tbProduktDatum3 = AddTextEdit(felder);
+
+            tbKundeFeld1 = AddTextEdit(felder);
+            tbKundeFeld2 = AddTextEdit(felder);
+            tbKundeFeld3 = AddTextEdit(felder);
+            tbKundeFeld4 = AddTextEdit(felder);
+            tbKundeFeld5 = AddTextEdit(felder);
+            tbKundeFeld6 = AddTextEdit(felder);
+            tbKundeFeld7 = AddTextEdit(felder);
+            tbKundeFeld8 = AddTextEdit(felder);
+            tbKundeZahl1 = AddTextEdit(felder);
+            tbKundeZahl2 = AddTextEdit(felder);
+            tbKundeZahl3 = AddTextEdit(felder);
+            tbKundeZahl4 = AddTextEdit(felder);
+            tbKundeZahl5 = AddTextEdit(felder);
+            tbKundeDatum1 = AddTextEdit(felder);
+            tbKundeDatum2 = AddTextEdit(felder);
+            tbKundeDatum3 = AddTextEdit(felder);
+        }
+
+        /// <summary>
+        /// Each list preset is a check edit, a fill button and a text edit. All ten buttons share
+        /// BtnFillTbClick, so that handler has to work out from sender which preset it belongs to.
+        /// </summary>
+        private void BuildListboxesPanel()
+        {
+            dpListboxes = new DocumentPanel();
+            var listen = AddDocumentPanel(dpListboxes);
+
+            CbAnrede = AddCheckEdit(listen);
+            AddButton(listen, BtnFillTbClick);
+            tEAndrede = AddTextEdit(listen);
+
+            CbTitel = AddCheckEdit(listen);
+            AddButton(listen, BtnFillTbClick);
+            TeTitel = AddTextEdit(listen);
+
+            CbZahlungsziel = AddCheckEdit(listen);
+            AddButton(listen, BtnFillTbClick);
+            TeZahlungsziel = AddTextEdit(listen);
+
+            CbPLZ = AddCheckEdit(listen);
+            AddButton(listen, BtnFillTbClick);
+            TePLZ = AddTextEdit(listen);
+
+            CbOrt = AddCheckEdit(listen);
+            AddButton(listen, BtnFillTbClick);
+            TeOrt = AddTextEdit(listen);
+
+            CbLand = AddCheckEdit(listen);
+            AddButton(listen, BtnFillTbClick);
+            TeLand = AddTextEdit(listen);
+
+            CbGruppe = AddCheckEdit(listen);
+            AddButton(listen, BtnFillTbClick);
+            TeGruppe = AddTextEdit(listen);
+
+            CbKategorie = AddCheckEdit(listen);
+            AddButton(listen, BtnFillTbClick);
+            TeKategorie = AddTextEdit(listen);
+
+            CbEinheit = AddCheckEdit(listen);
+            AddButton(listen, BtnFillTbClick);
+            TeEinheit = AddTextEdit(listen);
+
+            CbLieferbedingungen = AddCheckEdit(listen);
+            AddButton(listen, BtnFillTbClick);
+            TeLieferbedingungen = AddTextEdit(listen);
+        }
+
+        /// <summary>
+        /// Most controls here are unnamed. The four text edits and seven check edits from the loops
+        /// still mark dirty.
+        /// </summary>
+        private void BuildAllPanel()
+        {
+            dpAll = new DocumentPanel();
+            var allgemein = AddDocumentPanel(dpAll);
+
+            for (int i = 0; i < 4; i++)
+            {
+                AddTextEdit(allgemein);
+            }
+            for (int i = 0; i < 7; i++)
+            {
+                AddCheckEdit(allgemein);
+            }
+            AddTextEdit(allgemein);
+            AddComboBoxEdit(allgemein);
+            AddTextEdit(allgemein);
+            tbAgbsPath = AddTextEdit(allgemein);
+            AddButton(allgemein, SelectAgbClick);
+            AddCheckEdit(allgemein);
+            AddTextEdit(allgemein);
+            AddTextEdit(allgemein);
+            AddTextEdit(allgemein);
+
+            // Plain WPF CheckBoxes: they mark dirty through Click, so only on user input, unlike
+            // the DevExpress editors, which mark dirty on any EditValue change.
+            ckAngebot = AddCheckBox(allgemein);
+            ckRechnung = AddCheckBox(allgemein);
+            ckAuftrag = AddCheckBox(allgemein);
+            ckLieferschein = AddCheckBox(allgemein);
+            ckGutschrift = AddCheckBox(allgemein);
+            ckBestellungen = AddCheckBox(allgemein);
+            ckWareneingang = AddCheckBox(allgemein);
+
+            AddCheckEdit(allgemein);
+            AddCheckEdit(allgemein);
+            cbFontName = AddComboBoxEdit(allgemein);
+            tbFontSize = AddTextEdit(allgemein);
+            tbAnredeFrau = AddTextEdit(allgemein);
+            tbAnredeMann = AddTextEdit(allgemein);
+            tbAnredeDefault = AddTextEdit(allgemein);
+            cbMailPersoenlicheAnrede2 = AddCheckEdit(allgemein);
+        }
+
+        /// <summary>
+        /// The three dunning-level radio buttons use their own handlers instead of
+        /// RadioButtonMarkDirty, so choosing a level does not mark the settings dirty here.
+        /// </summary>
+        private void BuildMahnungenPanel()
+        {
+            dpMahnungen = new DocumentPanel();
+            var mahnungen = AddDocumentPanel(dpMahnungen);
+
+            rbZahlungserinnerung = AddRadioButton(mahnungen, RbZahlungserinnerung_OnClick);
+            rbErsteMahnung = AddRadioButton(mahnungen, RbErsteMahnung_OnClick);
+            rbLetzteMahnung = AddRadioButton(mahnungen, RbLetzteMahnung_OnClick);
+
+            tbMahnungVorlagenPfad = AddTextEdit(mahnungen);
+            AddButton(mahnungen, MahnungVorlageClick);
+            AddButton(mahnungen, MahnungEditClick);
+            AddButton(mahnungen, MahnungImportClick);
+
+            tbMahnungBezeichnung = AddTextEdit(mahnungen);
+            tbMahnungFrist = AddTextEdit(mahnungen);
+            tbMahnungZinsen = AddTextEdit(mahnungen);
+            tbMahnungGebühr = AddTextEdit(mahnungen);
+
+            // The five dunning editors go straight into the StackPanel without a
+            // LayoutControlItem, unlike the Texte panel editors.
+            MahnungKopftextRichTextEditorUc = AddElement(mahnungen, new RichTextOrTextBoxEditorUc());
+            MahnungHaupttextRichTextEditorUc = AddElement(mahnungen, new RichTextOrTextBoxEditorUc());
+            MahnungExtratextRichTextEditorUc = AddElement(mahnungen, new RichTextOrTextBoxEditorUc());
+            MahnungSchlusstextRichTextEditorUc = AddElement(mahnungen, new RichTextOrTextBoxEditorUc());
+            MahnungEmailTextBoxEditorUc = AddElement(mahnungen, new RichTextOrTextBoxEditorUc());
+        }
+
+        /// <summary>
+        /// Fifteen account-number fields, each marking dirty on change.
+        /// </summary>
+        private void BuildEinnahmenAusgabenPanel()
+        {
+            dpEinnahmenAusgaben = new DocumentPanel();
+            var konten = AddDocumentPanel(dpEinnahmenAusgaben);
+
+            tbKontenplanErtrag = AddTextEdit(konten);
+            tbKontenplanErtragskontoEu0Prozent = AddTextEdit(konten);
+            tbKontenplanErtragskontoAusland0Prozent = AddTextEdit(konten);
+            tbKontenplanSonstigerErtrag = AddTextEdit(konten);
+            tbKontenplaZahlungsmittel = AddTextEdit(konten);
+            tbKontenplanPrivat = AddTextEdit(konten);
+            tbGeleisteteAnzahlungen = AddTextEdit(konten);
+            tbKontenplanGutschriften = AddTextEdit(konten);
+            tbKontenplanVerbindlichkeitenGutschrift = AddTextEdit(konten);
+            tbKontenplanGebühren = AddTextEdit(konten);
+            tbKontenplanBuchungen = AddTextEdit(konten);
+            tbKontenplanOffeneForderung = AddTextEdit(konten);
+            tbKontenplanVorsteuer = AddTextEdit(konten);
+            tbKontenplanUmsatzsteuer = AddTextEdit(konten);
+            tbKontenplanAusgaben = AddTextEdit(konten);
+
+            tbBelegeVerzeichnis = AddTextEdit(konten);
+            BelegeClearBtn = AddButton(konten, BtnClearBelegeVerzeichnisPfadClick);
+            AddButton(konten, BtnelectBelegeVerzeichnisPfadPfadClick);
+
+            // The import type selector does not mark dirty; it only chooses the chart-of-accounts
+            // format.
+            cbImportKontenplanTyp = AddComboBoxEdit(konten, false);
+            AddButton(konten, BtnImportKontenplanClick);
+            AddButton(konten, BtnExportKontenplanClick);
+            ckAusgabenAlsoAuftrage = AddCheckEdit(konten);
+            AddHyperlink(konten, BtnGoToEaClick);
+        }
+
+        /// <summary>
+        /// Serial, register ID and register number do not mark dirty, so setting them from code
+        /// leaves the settings saved. The key field tbRegAES256 does mark dirty.
+        /// </summary>
+        private void BuildRegistrierkassePanel()
+        {
+            dpRegistrierkasse = new DocumentPanel();
+            var kasse = AddDocumentPanel(dpRegistrierkasse);
+
+            btnRegInitKasse = AddButton(kasse, BtnRegInitClick);
+            tbRegSerial = AddTextEdit(kasse, false);
+            tbRegAES256 = AddTextEdit(kasse);
+            tbRegKassenidentifikationsnummer = AddTextEdit(kasse, false);
+            tbRegKassennummer = AddTextEdit(kasse, false);
+            tbRegistrierkasseVorlagePfad = AddTextEdit(kasse);
+            AddButton(kasse, BtnSelectRegistrierkassenVorlagenVerzeichnisPfadClick);
+            tbRegistrierkasseKopftext = AddElement(kasse, new RtfTextControl());
+            tbRegistrierkasseFusstext = AddElement(kasse, new RtfTextControl());
+            tbRegKassaBezahlarten = AddTextEdit(kasse);
+            tbRegKassenKontonummer = AddTextEdit(kasse);
+            tbRegKassaKontoEntnahmen = AddTextEdit(kasse);
+            chkRegKassenUseBarcode = AddCheckEdit(kasse);
+            tbRegistrierkasseVorlagePfadEntnahme = AddTextEdit(kasse);
+            AddButton(kasse, BtnSelectRegistrierkassenVorlagenVerzeichnisEntnahmePfadClick);
+            AddButton(kasse, BtnRegistrierkasseJahreswechselClick);
+            AddHyperlink(kasse, BtnGoToRegistrierkasseClick);
+            AddButton(kasse, BtnShowRegisterKasseReportPreview);
+        }
+
+        /// <summary>
+        /// Four equal-width columns for invoice series 2 to 4: text, subject, number and currency.
+        /// Rows 0 to 2 map to series 2 to 4.
+        /// </summary>
+        private void BuildRechnungskreisPanel()
+        {
+            dpRechnungskreis = new DocumentPanel();
+            var kreis = AddDocumentPanel(dpRechnungskreis);
+            var kreisGrid = CreateGrid(4);
+            kreis.Children.Add(kreisGrid);
+
+            rowRechnung2 = AddRow(kreisGrid);
+            rowRechnung3 = AddRow(kreisGrid);
+            rowRechnung4 = AddRow(kreisGrid);
+
+            tbRechnung2text = AddGridTextEdit(kreisGrid, 0, 0);
+            tbBetreffRechnung2 = AddGridTextEdit(kreisGrid, 0, 1);
+            tbRechnungnummer2 = AddGridTextEdit(kreisGrid, 0, 2);
+            tbWaehrung2 = AddGridTextEdit(kreisGrid, 0, 3);
+            tbRechnung3text = AddGridTextEdit(kreisGrid, 1, 0);
+            tbBetreffRechnung3 = AddGridTextEdit(kreisGrid, 1, 1);
+            tbRechnungnummer3 = AddGridTextEdit(kreisGrid, 1, 2);
+            tbWaehrung3 = AddGridTextEdit(kreisGrid, 1, 3);
+            tbRechnung4text = AddGridTextEdit(kreisGrid, 2, 0);
+            tbBetreffRechnung4 = AddGridTextEdit(kreisGrid, 2, 1);
+            tbRechnungnummer4 = AddGridTextEdit(kreisGrid, 2, 2);
+            tbWaehrung4 = AddGridTextEdit(kreisGrid, 2, 3);
+
+            tbRechnung2VorlagenPfad = AddTextEdit(kreis);
+            AddButton(kreis, Rechnung2VorlageClick);
+            AddButton(kreis, Rechnung2EditClick);
+            AddButton(kreis, Rechnung2ImportClick);
+
+            tbRechnung3VorlagenPfad = AddTextEdit(kreis);
+            AddButton(kreis, Rechnung3VorlageClick);
+            AddButton(kreis, Rechnung3EditClick);
+            AddButton(kreis, Rechnung3ImportClick);
+
+            tbRechnung4VorlagenPfad = AddTextEdit(kreis);
+            AddButton(kreis, Rechnung4VorlageClick);
+            AddButton(kreis, Rechnung4EditClick);
+            AddButton(kreis, Rechnung4ImportClick);
+
+            AddButton(kreis, BtnRechnung2PreviewClick);
+            AddButton(kreis, BtnRechnung3PreviewClick);
+            AddButton(kreis, BtnRechnung4PreviewClick);
+        }
+
+        /// <summary>
+        /// The five unnamed text edits mark dirty. The four WPF ComboBoxes are not hooked to
+        /// MarkDirty.
+        /// </summary>
+        private void BuildAmazonApiPanel()
+        {
+            dpAmazonAPI = new DocumentPanel();
+            var amazon = AddDocumentPanel(dpAmazonAPI);
+
+            for (int i = 0; i < 5; i++)
+            {
+                AddTextEdit(amazon);
+            }
+
+            CbAmazonKopftext = AddElement(amazon, new System.Windows.Controls.ComboBox());
+            CbAmazonHaupttext = AddElement(amazon, new System.Windows.Controls.ComboBox());
+            CbAmazonExtratext2 = AddElement(amazon, new System.Windows.Controls.ComboBox());
+            CbAmazonSchlusstext = AddElement(amazon, new System.Windows.Controls.ComboBox());
+            AddButton(amazon, BtnSaveClick);
+            Vorschau = AddElement(amazon, new DokumentVorschauToolBar());
+        }
+
+        /// <summary>
+        /// Wraps content in a ScrollViewer so long panels scroll vertically. Registers the panel
+        /// with the document group, which must already exist.
+        /// </summary>
+        private StackPanel AddDocumentPanel(DocumentPanel panel)
+        {
+            var content = new StackPanel();
+            panel.Content = new ScrollViewer { Content = content, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
+            panelsDocumentGroup.Items.Add(panel);
+            return content;
+        }
+
+        /// <summary>
+        /// Returns the element with its own type so the caller can assign it to a typed field.
+        /// </summary>
+        private static T AddElement<T>(Panel parent, T element) where T : UIElement
+        {
+            parent.Children.Add(element);
+            return element;
+        }
+
+        /// <summary>
+        /// Marking dirty is on by default. Pass false for fields that are display-only or filled
+        /// from code, so that loading them does not flag unsaved changes.
+        /// </summary>
+        private TextEdit AddTextEdit(Panel parent, bool markDirty = true)
+        {
+            var edit = new TextEdit();
+            if (markDirty)
+            {
+                // EditValueChanged also fires when values are set in code, so loading settings
+                // into these editors will mark dirty unless the handler checks for that.
+                edit.EditValueChanged += TextEditMarkDirty;
+            }
+            parent.Children.Add(edit);
+            return edit;
+        }
+
+        private CheckEdit AddCheckEdit(Panel parent, bool markDirty = true)
+        {
+            var check = new CheckEdit();
+            if (markDirty)
+            {
+                check.EditValueChanged += TextEditMarkDirty;
+            }
+            parent.Children.Add(check);
+            return check;
+        }
+
+        private ComboBoxEdit AddComboBoxEdit(Panel parent, bool markDirty = true)
+        {
+            var combo = new ComboBoxEdit();
+            if (markDirty)
+            {
+                combo.EditValueChanged += TextEditMarkDirty;
+            }
+            parent.Children.Add(combo);
+            return combo;
+        }
+
+        /// <summary>
+        /// Hooked to Click, not Checked, so only user clicks mark dirty.
+        /// </summary>
+        private System.Windows.Controls.CheckBox AddCheckBox(Panel parent)
+        {
+            var check = new System.Windows.Controls.CheckBox();
+            check.Click += RadioButtonMarkDirty;
+            parent.Children.Add(check);
+            return check;
+        }
+
+        private static Button AddButton(Panel parent, RoutedEventHandler click)
+        {
+            var button = new Button();
+            button.Click += click;
+            parent.Children.Add(button);
+            return button;
+        }
+
+        private static RadioButton AddRadioButton(Panel parent, RoutedEventHandler click)
+        {
+            var radio = new RadioButton();
+            radio.Click += click;
+            parent.Children.Add(radio);
+            return radio;
+        }
+
+        /// <summary>
+        /// A Hyperlink is a text element, not a UIElement, so it has to be wrapped in a TextBlock
+        /// before a Panel can hold it.
+        /// </summary>
+        private static void AddHyperlink(Panel parent, RoutedEventHandler click)
+        {
+            var link = new System.Windows.Documents.Hyperlink();
+            link.Click += click;
+            parent.Children.Add(new TextBlock(link));
+        }
+
+        /// <summary>
+        /// New ColumnDefinitions default to star width, so all columns share the width equally. For
+        /// example, a 600-pixel-wide grid with 3 columns gives 200 pixels each.
+        /// </summary>
+        private static Grid CreateGrid(int columns)
+        {
+            var grid = new Grid();
+            for (int i = 0; i < columns; i++)
+            {
+                grid.ColumnDefinitions.Add(new ColumnDefinition());
+            }
+            return grid;
+        }
+
+        /// <summary>
+        /// Auto height sizes each row to its tallest editor.
+        /// </summary>
+        private static RowDefinition AddRow(Grid grid)
+        {
+            var row = new RowDefinition { Height = GridLength.Auto };
+            grid.RowDefinitions.Add(row);
+            return row;
+        }
+
+        /// <summary>
+        /// row and column must be below the grid's current row and column counts, otherwise WPF
+        /// clamps the element into the last row or column. Marks dirty like any other text edit.
+        /// </summary>
+        private TextEdit AddGridTextEdit(Grid grid, int row, int column)
+        {
+            var edit = AddTextEdit(grid);
+            Grid.SetRow(edit, row);
+            Grid.SetColumn(edit, column);
+            return edit;
+        }
+
+        /// <summary>
+        /// DockLayoutManager groups hold layout items, not raw UIElements, so controls are wrapped
+        /// before being added.
+        /// </summary>
+        private static LayoutControlItem CreateLayoutItem(UIElement control)
+        {
+            return new LayoutControlItem { Control = control };
+        }
+
+        private static RichTextOrTextBoxEditorUc AddEditor(LayoutGroup group)
+        {
+            var editor = new RichTextOrTextBoxEditorUc();
+            group.Items.Add(CreateLayoutItem(editor));
+            return editor;
+        }
+    }
+}
