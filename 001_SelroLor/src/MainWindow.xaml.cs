@@ -13,7 +13,6 @@ using SelroLor.Forms;
 using SelroLor.Konfig;
 using SelroLor.UserControls;
 using SelroLor.Windows;
-using SelroLor.WaiSvc;
 using SelroLor.Zugferd;
 using Application = System.Windows.Application;
 using DockLayoutManager = DevExpress.Xpf.Docking.DockLayoutManager;

@@ -1,12 +1,12 @@
 using System;
 
-namespace FakturaPlusDb
+namespace SelroLor.DAL
 {
     /// <summary>
     /// A named text block. Nothing in the shown model links it to a document row; DokumentTyp and
     /// TextTyp are plain ints.
     /// </summary>
-    public class DokTexte
+    public class DokText
     {
         public System.Guid ID { get; set; }
         public int DokumentTyp { get; set; }

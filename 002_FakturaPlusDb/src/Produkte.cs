@@ -1,18 +1,20 @@
 using System;
 using System.Collections.Generic;
+using SelroLor.AppDataSettings;
+using SelroLor.Konfig;
 
-namespace FakturaPlusDb
+namespace SelroLor.DAL
 {
     /// <summary>
     /// Product row. Registerdatum is a required DateTime, and an unset value saves as
     /// DateTime.MinValue, which a SQL Server datetime column rejects.
     /// </summary>
-    public class Produkte
+    public class Produkt : ModelBase<int>
     {
-        public Produkte()
+        public Produkt()
         {
-            this.Positionens = new HashSet<Positionen>();
-            this.Kundens = new HashSet<Kunden>();
+            this.Position = new HashSet<Position>();
+            this.Lieferanten = new HashSet<Kunde>();
         }
     
         public System.Guid ID { get; set; }
@@ -32,10 +34,9 @@ namespace FakturaPlusDb
         public Nullable<decimal> Einkaufspreis { get; set; }
         public Nullable<decimal> Maximalerrabatt { get; set; }
         /// <summary>
-        /// This property name contains a non-ASCII character; it must match the model mapping
-        /// exactly.
+        /// Takes the place of the older column Verfügbar; a blocked product is not sold.
         /// </summary>
-        public Nullable<bool> Verfügbar { get; set; }
+        public Nullable<bool> Gesperrt { get; set; }
         public Nullable<bool> Lager { get; set; }
         /// <summary>
         /// Bestand is decimal, so fractional stock quantities are possible; Lager says whether
@@ -61,7 +62,6 @@ namespace FakturaPlusDb
         public Nullable<decimal> Zahl3 { get; set; }
         public Nullable<decimal> Zahl4 { get; set; }
         public Nullable<decimal> Zahl5 { get; set; }
-        public Nullable<decimal> Fee { get; set; }
         public string Artikelnummer { get; set; }
         public string StueckListe { get; set; }
         public string Anhang { get; set; }
@@ -73,7 +73,32 @@ namespace FakturaPlusDb
         /// </summary>
         public string Staffelpreise { get; set; }
     
-        public virtual ICollection<Positionen> Positionens { get; set; }
-        public virtual ICollection<Kunden> Kundens { get; set; }
+        public Nullable<int> Status { get; set; }
+        /// <summary>
+        /// The marketplace article number that imported orders are matched by.
+        /// </summary>
+        public string ASIN { get; set; }
+        public Nullable<System.DateTime> Datum1 { get; set; }
+        public Nullable<System.DateTime> Datum2 { get; set; }
+        public Nullable<System.DateTime> Datum3 { get; set; }
+        public string Feld6 { get; set; }
+        public string Feld7 { get; set; }
+        public string Feld8 { get; set; }
+    
+        public virtual ICollection<Position> Position { get; set; }
+        /// <summary>
+        /// The suppliers (Kunden) linked through the table ProduktKunde.
+        /// </summary>
+        public virtual ICollection<Kunde> Lieferanten { get; set; }
+
+        /// <summary>
+        /// Nettopreis with the product's Ust (a fraction) added, rounded to the price places.
+        /// </summary>
+        public decimal? Bruttopreis => Helpers.RoundToPreisDecimal(Nettopreis * (1 + (Ust ?? 0)));
+
+        /// <summary>
+        /// The price in the kind the settings show: gross when PreiseSindBrutto, else net.
+        /// </summary>
+        public decimal? Preis => AppSettings.PreiseSindBrutto ? Bruttopreis : Nettopreis;
     }
 }

@@ -501,8 +501,8 @@ namespace SelroLor.AppDataSettings
         /// the KundenStatus value. ToList takes a snapshot, so later cache changes do not show up
         /// in it.
         /// </summary>
-        public static IEnumerable<Kunde> KundeListFilterd => KundeList.Where(pX => pX.Status != (int)KundenStatus.GeloeschtErstellt).ToList();
-        public static IEnumerable<Produkt> ProduktListFilterd => ProduktList.Where(pX => pX.Status != (int)KundenStatus.GeloeschtErstellt).ToList();
+        public static IEnumerable<Kunde> KundeListFilterd => KundeList.Where(pX => pX.Status != (int)DokumentStatus.Deleted).ToList();
+        public static IEnumerable<Produkt> ProduktListFilterd => ProduktList.Where(pX => pX.Status != (int)DokumentStatus.Deleted).ToList();
 
         public static List<string> GetAnreden(IEnumerable<Kunde> pKundeListe, List<Dokument> pDokumentListe)
         {
@@ -612,9 +612,9 @@ namespace SelroLor.AppDataSettings
                 // Payment reminder, first reminder and last reminder are shown together as one
                 // list. Their own types are checked here instead of pCurrentDokumentTyp.
                 vDokuments = DokumentList.Where(vDok => ((!pShowIsDeleted
-                                                          && vDok.Status != (int)DokumentStatus.GeloeschtErstellt)
+                                                          && vDok.Status != (int)DokumentStatus.Deleted)
                                                          || (pShowIsDeleted
-                                                             && vDok.Status == (int)DokumentStatus.GeloeschtErstellt))
+                                                             && vDok.Status == (int)DokumentStatus.Deleted))
                                                         && (vDok.Typ == (int)DokumentTyp.LetzteMahnung
                                                             || vDok.Typ == (int)DokumentTyp.ErsteMahnung
                                                             || vDok.Typ == (int)DokumentTyp.Zahlungserinnerung)).OrderByDescending(vDok => vDok.Nummer).ToList();
@@ -625,9 +625,9 @@ namespace SelroLor.AppDataSettings
                 // both. Newest numbers come first.
                 vDokuments = DokumentList.Where(vDok => vDok.Typ == (int)pCurrentDokumentTyp
                                                         && ((!pShowIsDeleted
-                                                             && vDok.Status != (int)DokumentStatus.GeloeschtErstellt)
+                                                             && vDok.Status != (int)DokumentStatus.Deleted)
                                                             || (pShowIsDeleted
-                                                                && vDok.Status == (int)DokumentStatus.GeloeschtErstellt))).OrderByDescending(vDok => vDok.Nummer).ToList();
+                                                                && vDok.Status == (int)DokumentStatus.Deleted))).OrderByDescending(vDok => vDok.Nummer).ToList();
             }
 
             // The lists are materialised before this loop, so the recalculation changes the same

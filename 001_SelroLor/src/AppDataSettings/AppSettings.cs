@@ -9,7 +9,6 @@ using System.Security.Cryptography;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Forms;
-using DevExpress.Xpf.PivotGrid.PivotGridUICustomization.CustomExcelPredicates;
 using SelroLor.AppDataSettings.Localization;
 using SelroLor.DAL;
 using SelroLor.Forms.Localization;

@@ -112,18 +112,18 @@ namespace SelroLor.DAL
             // Uid is stored in Feld4.
             Uid = pSource.Uid;
 
-            if (pSource.Typ == (int)TyDokument.Gutschrift)
+            if (pSource.Typ == (int)DokumentTyp.Gutschrift)
             {
                 Konto = AppSettings.KontenplanGutschrift;
                 GKonto = AppSettings.KontenplanVerbindlichkeitGutschrift;
-                Typ = (int)BuchungTyp.Gutschrift;
+                Typ = (int)BuchungTyp.ZahlungGutschrift;
             }
             else
             {
                 Konto = AppSettings.KontenplanOffeneForderung;
                 // Null when the configured list of revenue accounts is empty.
                 GKonto = AppSettings.KontenplanErtragskontoList.FirstOrDefault();
-                Typ = (int)BuchungTyp.Forderung;
+                Typ = (int)BuchungTyp.OffeneForderung;
             }
 
             // Placeholders are reordered: Name comes first, e.g. "R-17 Customer - Subject".
@@ -230,12 +230,12 @@ namespace SelroLor.DAL
             get
             {
                 if (Typ == (int)BuchungTyp.Ausgabe) return AusgabeK;
-                if (Typ == (int)BuchungTyp.Privat) return AusgabeK;
-                if (Typ == (int)BuchungTyp.Gutschrift) return AusgabeK;
+                if (Typ == (int)BuchungTyp.Entnahme) return AusgabeK;
+                if (Typ == (int)BuchungTyp.ZahlungGutschrift) return AusgabeK;
 
-                if (Typ == (int)BuchungTyp.Sonstiges) return EinnahmeK;
+                if (Typ == (int)BuchungTyp.SonstigeEinnahme) return EinnahmeK;
                 if (Typ == (int)BuchungTyp.Einnahme) return EinnahmeK;
-                if (Typ == (int)BuchungTyp.Forderung) return EinnahmeK;
+                if (Typ == (int)BuchungTyp.OffeneForderung) return EinnahmeK;
 
                 if (Typ == null) return AusgabenUserControlResource.Buchung;
 
@@ -252,11 +252,11 @@ namespace SelroLor.DAL
             get
             {
                 if (Typ == (int)BuchungTyp.Ausgabe) return AusgabeK;
-                if (Typ == (int)BuchungTyp.Sonstiges) return SonstEinnahmeK;
-                if (Typ == (int)BuchungTyp.Gutschrift) return GutschriftK;
-                if (Typ == (int)BuchungTyp.EntnahmeRegistrierkasse) return EntnahmeRegistrierkasseK;
-                if (Typ == (int)BuchungTyp.EinlageRegistrierkasse) return EinlageRegistrierkasseK;
-                if (Typ == (int)BuchungTyp.Forderung) return ForderungK;
+                if (Typ == (int)BuchungTyp.SonstigeEinnahme) return SonstEinnahmeK;
+                if (Typ == (int)BuchungTyp.ZahlungGutschrift) return GutschriftK;
+                if (Typ == (int)BuchungTyp.EntnahmeRegKasse) return EntnahmeRegistrierkasseK;
+                if (Typ == (int)BuchungTyp.EinlageRegKasse) return EinlageRegistrierkasseK;
+                if (Typ == (int)BuchungTyp.OffeneForderung) return ForderungK;
 
                 if (Typ == null) return AusgabenUserControlResource.Buchung;
 

@@ -204,7 +204,7 @@ namespace SelroLor.DAL {
             var subKatIndex = 0;
             var artikelIndex = 0;
 
-            var mPList = pIsAttached ? Position.Where(x => x.Status != PositionStatus.Removed).OrderBy(x => x.Index).ToList() : PositionList.Where(x => x.DokumentID == ID && x.Status != PositionStatus.Removed).OrderBy(x => x.Index).ToList();
+            var mPList = pIsAttached ? Position.Where(x => x.Status != (int)PositionStatus.Removed).OrderBy(x => x.Index).ToList() : PositionList.Where(x => x.DokumentID == ID && x.Status != (int)PositionStatus.Removed).OrderBy(x => x.Index).ToList();
 
             if (mPList.Count > 0) {
                 var currKat = mPList[0].Kategorie;
@@ -1309,7 +1309,7 @@ namespace SelroLor.DAL {
                 }
 
                 var viewItem = new ViewItems.ZahlungViewItem() {Nummer = vBuchung.Nummer.GetValueOrDefault(0), Datum = vBuchung.Datum, Betrag = vBuchung.Netto, Konto = vKonto, Text = vBuchung.Text, BuchungId = vBuchung.ID};
-                if (vBuchung.Typ == (int) BuchungsTyp.SteuerUeberweisung) {
+                if (vBuchung.Typ == (int) BuchungTyp.SteuerUeberweisung) {
                     viewItem.Konto = vBuchung.GKonto;
                     viewItem.Text = vBuchung.Text;
                 }
@@ -1326,18 +1326,18 @@ namespace SelroLor.DAL {
         /// </summary>
         public IList<Buchung> GetZahlungen() {
             return AppData.BuchungList.Where(pBuchung => pBuchung.Typ != null &&
-                                                          pBuchung.Status != (int)BookStatus.Removed &&
+                                                          pBuchung.Status != (int)DokumentStatus.Deleted &&
                                                           pBuchung.Dokument_ID == ID &&
-                                                          (pBuchung.Typ == (int) BuchungsTyp.Einnahme ||
-                                                           pBuchung.Typ == (int) BuchungsTyp.Ausgabe ||
-                                                           pBuchung.Typ == (int) BuchungsTyp.SteuerUeberweisung ||
-                                                           pBuchung.Typ == (int) BuchungsTyp.Zahlungsausgang)).OrderBy(pX => pX.Nummer)
+                                                          (pBuchung.Typ == (int) BuchungTyp.Zahlung ||
+                                                           pBuchung.Typ == (int) BuchungTyp.Skonto ||
+                                                           pBuchung.Typ == (int) BuchungTyp.SteuerUeberweisung ||
+                                                           pBuchung.Typ == (int) BuchungTyp.ZahlungGutschrift)).OrderBy(pX => pX.Nummer)
                                        .ToList();
         }
 
         public IList<Buchung> GetBuchungen() {
             return AppData.BuchungList.Where(pBuchung => pBuchung.Typ != null &&
-                                                          pBuchung.Status != (int)BookStatus.Removed &&
+                                                          pBuchung.Status != (int)DokumentStatus.Deleted &&
                                                           pBuchung.Dokument_ID == ID).OrderBy(pX => pX.Nummer)
                                        .ToList();
         }
@@ -1743,7 +1743,7 @@ namespace SelroLor.DAL {
                     return new List<Position>();
                 }
 
-                var tArr = AppData.PositionList[ID].Where(pX => pX.Status != PositionStatus.Removed).OrderBy(pX => pX.Index).ToArray();
+                var tArr = AppData.PositionList[ID].Where(pX => pX.Status != (int)PositionStatus.Removed).OrderBy(pX => pX.Index).ToArray();
 
                 for (var i = 0; i < tArr.Length; i++) {
                     tArr[i].Index = i + 1;

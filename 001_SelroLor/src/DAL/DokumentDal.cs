@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using SelroLor.AppDataSettings;
 using SelroLor.Forms;
 using SelroLor.Konfig;
-using FakturaPlusDb.Modules;
 using MarketplaceWebServiceOrders.Model;
 
 namespace SelroLor.DAL
@@ -272,20 +271,20 @@ namespace SelroLor.DAL
             // Only entries marked as standard are considered. The first match in list order is
             // used.
             var vKopfText = pDokTextList.Find(pX =>
-                pX.Standard == true && pX.DokumentTyp == (int)pDokumentTyp && pX.TextTyp == (int)DokTextTyp.Kopftext);
-            vKopfText = GetAlleDokumentText(vKopfText, pDokTextList, (int)DokTextTyp.Kopftext);
+                pX.Standard == true && pX.DokumentTyp == (int)pDokumentTyp && pX.TextTyp == (int)DokumentTextTyp.Kopftext);
+            vKopfText = GetAlleDokumentText(vKopfText, pDokTextList, (int)DokumentTextTyp.Kopftext);
             pDok.Kopftext = pKopftext ?? vKopfText?.Text ?? string.Empty;
             var vHauptText = pDokTextList.Find(pX =>
-                pX.Standard == true && pX.DokumentTyp == (int)pDokumentTyp && pX.TextTyp == (int)DokTextTyp.Haupttext);
-            vHauptText = GetAlleDokumentText(vHauptText, pDokTextList, (int)DokTextTyp.Haupttext);
+                pX.Standard == true && pX.DokumentTyp == (int)pDokumentTyp && pX.TextTyp == (int)DokumentTextTyp.Haupttext);
+            vHauptText = GetAlleDokumentText(vHauptText, pDokTextList, (int)DokumentTextTyp.Haupttext);
             pDok.Haupttext = pHaupttext ?? vHauptText?.Text ?? string.Empty;
             var vExtratext = pDokTextList.Find(pX =>
-                pX.Standard == true && pX.DokumentTyp == (int)pDokumentTyp && pX.TextTyp == (int)DokTextTyp.Extratext);
-            vExtratext = GetAlleDokumentText(vExtratext, pDokTextList, (int)DokTextTyp.Extratext);
+                pX.Standard == true && pX.DokumentTyp == (int)pDokumentTyp && pX.TextTyp == (int)DokumentTextTyp.Extratext);
+            vExtratext = GetAlleDokumentText(vExtratext, pDokTextList, (int)DokumentTextTyp.Extratext);
             pDok.Extratext = pExtratext ?? vExtratext?.Text ?? string.Empty;
             var vSchlusstext = pDokTextList.Find(pX =>
-                pX.Standard == true && pX.DokumentTyp == (int)pDokumentTyp && pX.TextTyp == (int)DokTextTyp.Schlusstext);
-            vSchlusstext = GetAlleDokumentText(vSchlusstext, pDokTextList, (int)DokTextTyp.Schlusstext);
+                pX.Standard == true && pX.DokumentTyp == (int)pDokumentTyp && pX.TextTyp == (int)DokumentTextTyp.Schlusstext);
+            vSchlusstext = GetAlleDokumentText(vSchlusstext, pDokTextList, (int)DokumentTextTyp.Schlusstext);
             pDok.Schlusstext = pSchlusstext ?? vSchlusstext?.Text ?? string.Empty;
 
             // Only an Extratext whose Name has two digits, one character, then "Tage" sets the

@@ -1,7 +1,5 @@
 using System.Windows;
-using DevExpress.SpreadsheetSource;
 using SelroLor.Konfig;
-using SelroLor.BL.Einstellung;
 using System.Data.Entity;
 
 namespace SelroLor.DAL

@@ -1,5 +1,5 @@
 using SelroLor.AppDataSettings;
-using SelroLor.AppDataSettings.AppData;
+using static SelroLor.AppDataSettings.AppData;
 using SelroLor.DAL.ViewItems;
 using SelroLor.Konfig;
 using System;
@@ -50,7 +50,7 @@ namespace SelroLor.DAL
                 vWiederholung.Von = DateTime.Now.Date;
                 vWiederholung.LetzteBisAnzahl = 0;
                 vWiederholung.BisAnzahl = 1;
-                vWiederholung.Typ = (int) WiederholungTyp.Endlos;
+                vWiederholung.Typ = (int) WiederholungsTyp.Endlos;
                 vWiederholung.IntervalTyp = Enum.GetName(typeof(WiederholungIntervalTyp), WiederholungIntervalTyp.Monat);
                 vWiederholung.Interval = 1;
 

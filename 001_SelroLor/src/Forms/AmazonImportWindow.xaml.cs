@@ -12,7 +12,6 @@ using SelroLor.AmazonAPI;
 using static SelroLor.AmazonAPI.AmazonFinanceAPI;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
-using SelroLor.DAL.Tables;
 using SelroLor.Konfig;
 using MarketplaceWebServiceOrders.Model;
 using Common = SelroLor.Konfig.Common;

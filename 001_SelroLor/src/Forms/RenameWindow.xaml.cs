@@ -5,7 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 using SelroLor.AppDataSettings;
 using SelroLor.Konfig;
-using SelroLor.UserControls.AusgabenUserControl;
+using static SelroLor.UserControls.AusgabenUserControl;
 using SelroLor.DAL;
 
 namespace SelroLor.Forms

@@ -22,6 +22,8 @@ namespace SelroLor.Konfig
     EntnahmeRegKasse = 14,
     EinlageRegKasse = 15,
     AusgabeRegKasse = 16,
-    AusgabeRegStorno = 17
+    AusgabeRegStorno = 17,
+    Auslagen = 18,
+    SteuerUeberweisung = 19
   };
 }

@@ -552,7 +552,7 @@ namespace SelroLor.Konfig
                     string vCurrentDbConnString = GetEntityConnectionStringConnectionString();
 
 
-                    await Task.Run(() => DatabaseConverterEF1CEToEF2SQL.DoConvert(
+                    await Task.Run(() => DatabaseMergers.DatabaseMergerEF1CEToEF2SQL.DoMerge(
                         vSdfConnectionString,
                         vCurrentDbConnString,
                         vCts,

@@ -16,16 +16,10 @@ using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using SelroLor.AppDataSettings;
-using SelroLor.Auswertung;
 using SelroLor.DAL;
-using SelroLor.DAL.DbOperations;
 using SelroLor.DAL.ViewItems;
-using SelroLor.Helpers;
 using SelroLor.Import;
 using SelroLor.Import.Restext;
-using SelroLor.Log;
-using SelroLor.Popups;
-using SelroLor.Popups.Ausgaben;
 using SelroLor.Resources.Localization;
 using SelroLor.UserControls;
 using SelroLor.Windows;
@@ -504,7 +498,7 @@ namespace SelroLor.Konfig
 
         #region helpers
 
-        public static string MakeVersionString(Version pVer)
+        public static string MakeVersionString(this Version pVer)
         {
             return pVer.ToString().Substring(0, pVer.ToString().Length - 2);
         }
@@ -525,7 +519,7 @@ namespace SelroLor.Konfig
         /// <summary>
         /// Gibt Dokumentenamen zum Übergabe DokumentTyp wieder.
         /// </summary>
-        public static string GetDokumentName(int? pTyp)
+        public static string GetDokumentName(this int? pTyp)
         {
             // The reminder levels and the open order get readable names with spaces. All invoice
             // variants are shown as "Rechnung". Every other type uses its enum name.
@@ -606,7 +600,7 @@ namespace SelroLor.Konfig
         /// Same half-away-from-zero rounding as RoundToPreisDecimal, fixed to 2 places. Example:
         /// 0.125 becomes 0.13, and -0.125 becomes -0.13.
         /// </summary>
-        public static decimal? RoundTo2Decimal(decimal? pValue)
+        public static decimal? RoundTo2Decimal(this decimal? pValue)
         {
             if (pValue != null)
             {
@@ -624,7 +618,7 @@ namespace SelroLor.Konfig
             return null;
         }
 
-        public static decimal? RoundTo4Decimal(decimal? pValue)
+        public static decimal? RoundTo4Decimal(this decimal? pValue)
         {
             if (pValue != null)
             {
@@ -779,7 +773,7 @@ namespace SelroLor.Konfig
         /// <summary>
         /// Rundet eine decimal Zahl auf 0.05
         /// </summary>
-        internal static decimal? RappenRundung(decimal? pBetrag)
+        internal static decimal? RappenRundung(this decimal? pBetrag)
         {
             if (pBetrag != null)
             {
@@ -1279,7 +1273,7 @@ namespace SelroLor.Konfig
         /// ToCompareString. The first match in order 1 to 5 wins, and null is returned when none
         /// matches.
         /// </summary>
-        public static decimal? FindZahl(Produkt pProdukt, string pZahlName)
+        public static decimal? FindZahl(this Produkt pProdukt, string pZahlName)
         {
             if (AppSettings.ProduktZahl1.ToCompareString() == pZahlName.ToCompareString())
             {
@@ -1313,7 +1307,7 @@ namespace SelroLor.Konfig
         /// Same lookup for the eight text fields. When two fields share a label, the lower number
         /// wins.
         /// </summary>
-        public static string FindField(Produkt pProdukt, string pFieldName)
+        public static string FindField(this Produkt pProdukt, string pFieldName)
         {
             if (AppSettings.ProduktFeld1.ToCompareString() == pFieldName.ToCompareString())
             {
@@ -1361,7 +1355,7 @@ namespace SelroLor.Konfig
         /// <summary>
         /// Removes null, empty and whitespace entries from the list in place.
         /// </summary>
-        public static void RemoveNull(List<string> pList)
+        public static void RemoveNull(this List<string> pList)
         {
             pList.RemoveAll(string.IsNullOrWhiteSpace);
         }
@@ -1371,7 +1365,7 @@ namespace SelroLor.Konfig
         /// sorted, and blanks are dropped. Then one empty entry is put first, as the "no choice"
         /// item.
         /// </summary>
-        public static List<string> RemoveNullAndInsertStringEmpty(List<string> pList)
+        public static List<string> RemoveNullAndInsertStringEmpty(this List<string> pList)
         {
             // Sorting uses the current culture's default string comparison.
             List<string> vNewList = pList.Select(vX => vX.CleanUp()).Distinct().OrderBy(pX => pX).ToList();

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using SelroLor.DAL;
-using SelroLor.Dialogs;
 using LogicNP.CryptoLicensing;
 
 namespace SelroLor.Konfig

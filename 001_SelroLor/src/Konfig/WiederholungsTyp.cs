@@ -7,6 +7,7 @@ namespace SelroLor.Konfig
   {
     BisAnzahl=0,
     BisDatum=1,
-    Vertrag=2    
+    Vertrag=2,
+    Endlos=3
   }
 }

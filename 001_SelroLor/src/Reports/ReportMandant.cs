@@ -1,4 +1,3 @@
-using CyriVel.Helper;
 using System;
 
 namespace SelroLor.Reports

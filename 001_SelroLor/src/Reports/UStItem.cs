@@ -1,4 +1,3 @@
-using CyriVel.Helper;
 
 namespace SelroLor.Reports
 {

@@ -7,7 +7,6 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using SelroLor.Konfig;
-using SelroLor.Konfig.Printing;
 using SelroLor.Resources.Localization;
 using SelroLor.Windows;
 using SelroLor.DAL;

@@ -5,13 +5,10 @@ using System.Linq;
 using System.Windows;
 using DevExpress.Xpf.Editors;
 using SelroLor.AppDataSettings;
-using SelroLor.Gardaren.Unit;
 using SelroLor.DAL;
-using SelroLor.gemBoxTipps;
 using SelroLor.Konfig;
 using SelroLor.Konfig.Enum;
 using SelroLor.UserControls.Localization;
-using SelroLor.ViewModels;
 
 namespace SelroLor.UserControls
 {

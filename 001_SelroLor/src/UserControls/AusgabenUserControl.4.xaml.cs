@@ -14,12 +14,10 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
 using DevExpress.Xpf.RichEdit;
-using SelroLor.Abstract;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
 using SelroLor.Konfig;
 using SelroLor.SubControls;
-using SelroLor.UserControls.Ui;
 
 namespace SelroLor.UserControls
 {

@@ -13,7 +13,6 @@ using SelroLor.Computation;
 using SelroLor.DAL;
 using SelroLor.Konfig;
 using SelroLor.Resources.Localization;
-using SelroLor.UI.Resources.Localization;
 using SelroLor.UserControls.Localization;
 using IComparer = System.Collections.IComparer;
 

@@ -16,7 +16,6 @@ namespace SelroLor.UserControls
 
     using SelroLor.AppDataSettings;
     using SelroLor.DAL;
-    using SelroLor.Exceptions;
     using SelroLor.Forms;
     using SelroLor.Konfig;
     using SelroLor.UserControls.Localization;

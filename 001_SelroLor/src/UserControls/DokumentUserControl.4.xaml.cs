@@ -22,7 +22,6 @@ using DevExpress.Xpf.PivotGrid;
 using DevExpress.Xpf.Ribbon;
 using FakturaPlusDb;
 using GemBox.Spreadsheet;
-using Export = SelroLor.Berichte.Export;
 using SelroLor.UdControls.Account;
 using System.ComponentModel;
 using System.Windows.Threading;

@@ -15,11 +15,9 @@ using SelroLor.Reports;
 using SelroLor.Reports.DataSources;
 using DevExpress.XtraReports.UI;
 using SelroLor.DAL.ViewItems;
-using SelroLor.Reports.Designer;
-using SelroLor.Reports.Previewer;
 using SelroLor.SubControls;
 using SelroLor.Windows;
-using Extensions = SelroLor.Konfig.Extensions;
+using Extensions = SelroLor.Extensions;
 using MessageBox = SelroLor.Windows.MessageBox;
 
 namespace SelroLor.UserControls

@@ -15,7 +15,6 @@ using SelroLor.Reports;
 using SelroLor.Reports.DataSources;
 using SelroLor.SubControls;
 using SelroLor.UserControls.Localization;
-using SelroLor.Windows.BenutzerUndNutzereinstellungen;
 using DevExpress.XtraReports.UI;
 
 namespace SelroLor.UserControls

@@ -567,7 +567,7 @@ namespace SelroLor.UserControls
                 var vCeConnectionString = DbHelpers.GetCeConnectionStringFromPath(vDbConnStringFrom);
                 await Task.Run(() =>
                 {
-                    DatabaseConverterEF1CEToEF2SQL.DoConvert(vCeConnectionString, vDbConnStringTo, vCts, vLoadingWindow);
+                    Konfig.DatabaseMergers.DatabaseMergerEF1CEToEF2SQL.DoMerge(vCeConnectionString, vDbConnStringTo, vCts, vLoadingWindow);
                 }, vCts.Token);
 
                 Mouse.OverrideCursor = null;

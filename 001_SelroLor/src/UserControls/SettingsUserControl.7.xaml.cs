@@ -6,19 +6,10 @@ using System.Windows.Media;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Editors;
 using DevExpress.XtraRichEdit;
-using SelroLor.Classes;
-using SelroLor.Classes.Belege;
 using SelroLor.Dialogs;
-using SelroLor.Enums;
-using SelroLor.Helpers;
 using SelroLor.SubControls;
 using SelroLor.Windows;
-using FakturaPlusDb.Class;
-using FakturaPlusDb.Class.MainSetup;
-using FakturaPlusDb.Class.MainSetup.Mandant;
 using GemBox.Spreadsheet;
-using Mandant = FakturaPlusDb.Class.MainSetup.Mandant.Mandant;
-using Settings = FakturaPlusDb.Properties.Settings;
 
 namespace SelroLor.UserControls
 {

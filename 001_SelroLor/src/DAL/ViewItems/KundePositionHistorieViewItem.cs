@@ -1,5 +1,4 @@
 using SelroLor.Konfig;
-using CyriVelPlus_V2.DAL;
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using CyriVelPlus_V2.DAL;
 using System;
 using System.Collections.Generic;
 
