@@ -249,7 +249,7 @@ namespace SelroLor.Windows
         private void ClientDownloadProgressChanged(object pSender, DownloadProgressChangedEventArgs pE)
         {
             pBDownloadStatus.Value = pE.ProgressPercentage;
-            tbProgressInfo.Text = $"{pE.BytesReceived / (1024.0 * 1024.0):n2} {Forms.Localization.ProvisionWindowRes.Von} {pE.TotalBytesToReceive / (1024.0 * 1024.0):n2} MB {Resources.Localization.Resources.Heruntergeladen}.";
+            tbProgressInfo.Text = $"{pE.BytesReceived / (1024.0 * 1024.0):n2} {Forms.Localization.VertragWindowRes.Von} {pE.TotalBytesToReceive / (1024.0 * 1024.0):n2} MB {Resources.Localization.Resources.Heruntergeladen}.";
         }
 
         /// <summary>
