@@ -1,3 +1,5 @@
+using System.Data.Common;
+using System.Data.SqlClient;
 using System.Windows;
 
 namespace SelroLor
@@ -7,5 +9,11 @@ namespace SelroLor
     /// </summary>
     public partial class App : Application
     {
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            // No machine.config registers the SqlClient provider on .NET, and EF opens DbDal through it.
+            DbProviderFactories.RegisterFactory("System.Data.SqlClient", SqlClientFactory.Instance);
+            base.OnStartup(e);
+        }
     }
 }

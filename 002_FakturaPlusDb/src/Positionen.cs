@@ -50,7 +50,6 @@ namespace SelroLor.DAL
         public Nullable<decimal> Zahl3 { get; set; }
         public Nullable<decimal> Zahl4 { get; set; }
         public Nullable<decimal> Zahl5 { get; set; }
-        public Nullable<decimal> Fee { get; set; }
         public string Aufmass { get; set; }
         public string Anhang { get; set; }
         public string RtfText { get; set; }
