@@ -42,7 +42,7 @@ namespace DevExpress.Xpf.Editors
             _box.SetBinding(HorizontalContentAlignmentProperty, new Binding("HorizontalContentAlignment") { Source = this });
             _box.TextChanged += (s, e) => { if (!_syncing) Text = _box.Text; };
             _box.LostKeyboardFocus += (s, e) => Reformat();
-            var grid = new Grid();
+            var grid = new System.Windows.Controls.Grid();
             grid.Children.Add(_box);
             grid.Children.Add(nullText);
             Editor = grid;

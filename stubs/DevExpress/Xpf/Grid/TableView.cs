@@ -1,0 +1,226 @@
+// Stand-in for DevExpress: DevExpress.Xpf.Grid.DataViewBase and TableView, the settings of how a
+// GridControl shows its rows (editing, column widths, grid lines, row indicator, check-box
+// selector column, total summary, row colours through CustomRowAppearance), and the grid's print
+// preview: a window with the visible columns and rows as a table, with a button that prints it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using System.Windows.Media;
+
+namespace DevExpress.Xpf.Grid
+{
+    public class CustomRowAppearanceEventArgs : RoutedEventArgs
+    {
+        public CustomRowAppearanceEventArgs(RoutedEvent routedEvent, object source, object row) : base(routedEvent, source)
+        {
+            Row = row;
+        }
+
+        /// <summary>The row's object.</summary>
+        public object Row { get; }
+
+        /// <summary>Set by a handler to colour the row.</summary>
+        public Brush Background { get; set; }
+
+        /// <summary>Set by a handler to colour the row's text.</summary>
+        public Brush Foreground { get; set; }
+    }
+
+    public delegate void CustomRowAppearanceEventHandler(object sender, CustomRowAppearanceEventArgs e);
+
+    public abstract class DataViewBase : FrameworkContentElement
+    {
+        public static readonly DependencyProperty ShowCheckBoxSelectorColumnProperty = Register("ShowCheckBoxSelectorColumn", false, true);
+
+        internal GridControl Grid { get; set; }
+
+        /// <summary>Adds a first column of check boxes that select their rows.</summary>
+        public bool ShowCheckBoxSelectorColumn
+        {
+            get => (bool)GetValue(ShowCheckBoxSelectorColumnProperty);
+            set => SetValue(ShowCheckBoxSelectorColumnProperty, value);
+        }
+
+        /// <summary>The hidden columns (those the user could show again).</summary>
+        public IList<GridColumn> ColumnChooserColumns =>
+            Grid?.Columns.Where(c => !c.Visible).ToList() ?? new List<GridColumn>();
+
+        /// <summary>Shows the grid's visible rows as a table in a window that can print them.</summary>
+        public void ShowPrintPreview(Window owner) => ShowPrintPreview(owner, false);
+
+        internal void ShowPrintPreview(Window owner, bool landscape)
+        {
+            if (Grid == null) return;
+            var document = CreateDocument(landscape);
+            var reader = new FlowDocumentReader { Document = document, ViewingMode = FlowDocumentReaderViewingMode.Page };
+            var print = new Button { Content = "Drucken", Margin = new Thickness(4), HorizontalAlignment = HorizontalAlignment.Left, Padding = new Thickness(12, 2, 12, 2) };
+            var window = new Window { Title = "Druckvorschau", Owner = owner, Width = 900, Height = 700, WindowStartupLocation = WindowStartupLocation.CenterOwner };
+            print.Click += (s, e) =>
+            {
+                var dialog = new PrintDialog();
+                if (dialog.ShowDialog() != true) return;
+                var printed = CreateDocument(landscape);
+                printed.PageWidth = dialog.PrintableAreaWidth;
+                printed.PageHeight = dialog.PrintableAreaHeight;
+                printed.ColumnWidth = double.PositiveInfinity;
+                dialog.PrintDocument(((IDocumentPaginatorSource)printed).DocumentPaginator, window.Title);
+            };
+            DockPanel.SetDock(print, Dock.Top);
+            window.Content = new DockPanel { Children = { print, reader } };
+            window.ShowDialog();
+        }
+
+        /// <summary>The visible columns and rows as a printable table.</summary>
+        internal FlowDocument CreateDocument(bool landscape)
+        {
+            var (columns, rows) = Grid.GetDisplayTable();
+            var table = new Table { CellSpacing = 0, BorderBrush = Brushes.Gray, BorderThickness = new Thickness(0.5) };
+            foreach (var _ in columns) table.Columns.Add(new TableColumn());
+            var header = new TableRowGroup();
+            header.Rows.Add(CreateRow(columns.Select(c => c.Caption), FontWeights.Bold));
+            var body = new TableRowGroup();
+            foreach (var row in rows) body.Rows.Add(CreateRow(row, FontWeights.Normal));
+            table.RowGroups.Add(header);
+            table.RowGroups.Add(body);
+            return new FlowDocument(table)
+            {
+                FontSize = 10,
+                FontFamily = new FontFamily("Segoe UI"),
+                PagePadding = new Thickness(40),
+                PageWidth = landscape ? 1123 : 794,
+                PageHeight = landscape ? 794 : 1123,
+                ColumnWidth = double.PositiveInfinity
+            };
+        }
+
+        private static TableRow CreateRow(IEnumerable<string> cells, FontWeight weight)
+        {
+            var row = new TableRow();
+            foreach (var text in cells)
+                row.Cells.Add(new TableCell(new Paragraph(new Run(text)) { Margin = new Thickness(2) })
+                {
+                    FontWeight = weight,
+                    BorderBrush = Brushes.LightGray,
+                    BorderThickness = new Thickness(0.5)
+                });
+            return row;
+        }
+
+        /// <summary>Applies the view's settings to the grid's DataGrid.</summary>
+        internal virtual void Apply(DataGrid grid)
+        {
+        }
+
+        internal virtual void OnLoadingRow(DataGridRow row)
+        {
+        }
+
+        /// <summary>Registers a setting; when it changes the grid applies it again (and rebuilds its columns if asked).</summary>
+        protected static DependencyProperty Register<T>(string name, T defaultValue, bool rebuildColumns = false, Type owner = null) =>
+            DependencyProperty.Register(name, typeof(T), owner ?? typeof(DataViewBase), new PropertyMetadata(defaultValue, (d, e) =>
+            {
+                var grid = ((DataViewBase)d).Grid;
+                if (grid == null) return;
+                grid.ApplyView();
+                if (rebuildColumns) grid.RebuildColumns();
+            }));
+    }
+
+    public class TableView : DataViewBase
+    {
+        public static readonly DependencyProperty AllowEditingProperty = Register("AllowEditing", true, owner: typeof(TableView));
+        public static readonly DependencyProperty AllowFixedColumnMenuProperty = Register("AllowFixedColumnMenu", true, owner: typeof(TableView));
+        public static readonly DependencyProperty AllowPerPixelScrollingProperty = Register("AllowPerPixelScrolling", false, owner: typeof(TableView));
+        public static readonly DependencyProperty AutoWidthProperty = Register("AutoWidth", false, true, typeof(TableView));
+        public static readonly DependencyProperty EditorShowModeProperty = Register("EditorShowMode", EditorShowMode.Default, owner: typeof(TableView));
+        public static readonly DependencyProperty FixedLineWidthProperty = Register("FixedLineWidth", 1.0, owner: typeof(TableView));
+        public static readonly DependencyProperty NavigationStyleProperty = Register("NavigationStyle", GridViewNavigationStyle.Cell, owner: typeof(TableView));
+        public static readonly DependencyProperty NewItemRowPositionProperty = Register("NewItemRowPosition", NewItemRowPosition.None, owner: typeof(TableView));
+        public static readonly DependencyProperty RowAnimationKindProperty = Register("RowAnimationKind", RowAnimationKind.Default, owner: typeof(TableView));
+        public static readonly DependencyProperty RowMinHeightProperty = Register("RowMinHeight", 0.0, owner: typeof(TableView));
+        public static readonly DependencyProperty SearchColumnsProperty = Register<string>("SearchColumns", null, owner: typeof(TableView));
+        public static readonly DependencyProperty SearchPanelNullTextProperty = Register<string>("SearchPanelNullText", null, owner: typeof(TableView));
+        public static readonly DependencyProperty ShowColumnCommandsProperty = Register("ShowColumnCommands", true, owner: typeof(TableView));
+        public static readonly DependencyProperty ShowDataNavigatorProperty = Register("ShowDataNavigator", false, owner: typeof(TableView));
+        public static readonly DependencyProperty ShowExportNotAppliedMessageProperty = Register("ShowExportNotAppliedMessage", true, owner: typeof(TableView));
+        public static readonly DependencyProperty ShowFilterPanelModeProperty = Register("ShowFilterPanelMode", ShowFilterPanelMode.Default, owner: typeof(TableView));
+        public static readonly DependencyProperty ShowGroupPanelProperty = Register("ShowGroupPanel", true, owner: typeof(TableView));
+        public static readonly DependencyProperty ShowHorizontalLinesProperty = Register("ShowHorizontalLines", true, owner: typeof(TableView));
+        public static readonly DependencyProperty ShowIndicatorProperty = Register("ShowIndicator", true, owner: typeof(TableView));
+        public static readonly DependencyProperty ShowIndicatorHeaderProperty = Register("ShowIndicatorHeader", true, owner: typeof(TableView));
+        public static readonly DependencyProperty ShowSearchPanelCloseButtonProperty = Register("ShowSearchPanelCloseButton", true, owner: typeof(TableView));
+        public static readonly DependencyProperty ShowSearchPanelFindButtonProperty = Register("ShowSearchPanelFindButton", false, owner: typeof(TableView));
+        public static readonly DependencyProperty ShowSearchPanelMRUButtonProperty = Register("ShowSearchPanelMRUButton", false, owner: typeof(TableView));
+        public static readonly DependencyProperty ShowTotalSummaryProperty = Register("ShowTotalSummary", false, owner: typeof(TableView));
+        public static readonly DependencyProperty ShowUpdateRowButtonsProperty = Register("ShowUpdateRowButtons", false, owner: typeof(TableView));
+        public static readonly DependencyProperty ShowVerticalLinesProperty = Register("ShowVerticalLines", true, owner: typeof(TableView));
+
+        public static readonly RoutedEvent CustomRowAppearanceEvent = EventManager.RegisterRoutedEvent(
+            "CustomRowAppearance", RoutingStrategy.Direct, typeof(CustomRowAppearanceEventHandler), typeof(TableView));
+
+        public bool AllowEditing { get => (bool)GetValue(AllowEditingProperty); set => SetValue(AllowEditingProperty, value); }
+        public bool AllowFixedColumnMenu { get => (bool)GetValue(AllowFixedColumnMenuProperty); set => SetValue(AllowFixedColumnMenuProperty, value); }
+        public bool AllowPerPixelScrolling { get => (bool)GetValue(AllowPerPixelScrollingProperty); set => SetValue(AllowPerPixelScrollingProperty, value); }
+        /// <summary>Columns without a width of their own share the grid's width.</summary>
+        public bool AutoWidth { get => (bool)GetValue(AutoWidthProperty); set => SetValue(AutoWidthProperty, value); }
+        public EditorShowMode EditorShowMode { get => (EditorShowMode)GetValue(EditorShowModeProperty); set => SetValue(EditorShowModeProperty, value); }
+        public double FixedLineWidth { get => (double)GetValue(FixedLineWidthProperty); set => SetValue(FixedLineWidthProperty, value); }
+        public GridViewNavigationStyle NavigationStyle { get => (GridViewNavigationStyle)GetValue(NavigationStyleProperty); set => SetValue(NavigationStyleProperty, value); }
+        public NewItemRowPosition NewItemRowPosition { get => (NewItemRowPosition)GetValue(NewItemRowPositionProperty); set => SetValue(NewItemRowPositionProperty, value); }
+        public RowAnimationKind RowAnimationKind { get => (RowAnimationKind)GetValue(RowAnimationKindProperty); set => SetValue(RowAnimationKindProperty, value); }
+        public double RowMinHeight { get => (double)GetValue(RowMinHeightProperty); set => SetValue(RowMinHeightProperty, value); }
+        public string SearchColumns { get => (string)GetValue(SearchColumnsProperty); set => SetValue(SearchColumnsProperty, value); }
+        public string SearchPanelNullText { get => (string)GetValue(SearchPanelNullTextProperty); set => SetValue(SearchPanelNullTextProperty, value); }
+        public bool ShowColumnCommands { get => (bool)GetValue(ShowColumnCommandsProperty); set => SetValue(ShowColumnCommandsProperty, value); }
+        public bool ShowDataNavigator { get => (bool)GetValue(ShowDataNavigatorProperty); set => SetValue(ShowDataNavigatorProperty, value); }
+        public bool ShowExportNotAppliedMessage { get => (bool)GetValue(ShowExportNotAppliedMessageProperty); set => SetValue(ShowExportNotAppliedMessageProperty, value); }
+        public ShowFilterPanelMode ShowFilterPanelMode { get => (ShowFilterPanelMode)GetValue(ShowFilterPanelModeProperty); set => SetValue(ShowFilterPanelModeProperty, value); }
+        public bool ShowGroupPanel { get => (bool)GetValue(ShowGroupPanelProperty); set => SetValue(ShowGroupPanelProperty, value); }
+        public bool ShowHorizontalLines { get => (bool)GetValue(ShowHorizontalLinesProperty); set => SetValue(ShowHorizontalLinesProperty, value); }
+        /// <summary>Shows the row headers at the left.</summary>
+        public bool ShowIndicator { get => (bool)GetValue(ShowIndicatorProperty); set => SetValue(ShowIndicatorProperty, value); }
+        public bool ShowIndicatorHeader { get => (bool)GetValue(ShowIndicatorHeaderProperty); set => SetValue(ShowIndicatorHeaderProperty, value); }
+        public bool ShowSearchPanelCloseButton { get => (bool)GetValue(ShowSearchPanelCloseButtonProperty); set => SetValue(ShowSearchPanelCloseButtonProperty, value); }
+        public bool ShowSearchPanelFindButton { get => (bool)GetValue(ShowSearchPanelFindButtonProperty); set => SetValue(ShowSearchPanelFindButtonProperty, value); }
+        public bool ShowSearchPanelMRUButton { get => (bool)GetValue(ShowSearchPanelMRUButtonProperty); set => SetValue(ShowSearchPanelMRUButtonProperty, value); }
+        /// <summary>Shows the TotalSummary items in a footer line.</summary>
+        public bool ShowTotalSummary { get => (bool)GetValue(ShowTotalSummaryProperty); set => SetValue(ShowTotalSummaryProperty, value); }
+        public bool ShowUpdateRowButtons { get => (bool)GetValue(ShowUpdateRowButtonsProperty); set => SetValue(ShowUpdateRowButtonsProperty, value); }
+        public bool ShowVerticalLines { get => (bool)GetValue(ShowVerticalLinesProperty); set => SetValue(ShowVerticalLinesProperty, value); }
+
+        /// <summary>Raised for each row shown; a handler may colour it.</summary>
+        public event CustomRowAppearanceEventHandler CustomRowAppearance
+        {
+            add => AddHandler(CustomRowAppearanceEvent, value);
+            remove => RemoveHandler(CustomRowAppearanceEvent, value);
+        }
+
+        internal override void Apply(DataGrid grid)
+        {
+            grid.IsReadOnly = !AllowEditing;
+            grid.CanUserAddRows = AllowEditing && NewItemRowPosition != NewItemRowPosition.None;
+            grid.SelectionUnit = NavigationStyle == GridViewNavigationStyle.Cell && grid.SelectionMode == DataGridSelectionMode.Single && AllowEditing
+                ? DataGridSelectionUnit.CellOrRowHeader
+                : DataGridSelectionUnit.FullRow;
+            grid.GridLinesVisibility = ShowHorizontalLines
+                ? (ShowVerticalLines ? DataGridGridLinesVisibility.All : DataGridGridLinesVisibility.Horizontal)
+                : (ShowVerticalLines ? DataGridGridLinesVisibility.Vertical : DataGridGridLinesVisibility.None);
+            grid.HeadersVisibility = ShowIndicator ? DataGridHeadersVisibility.All : DataGridHeadersVisibility.Column;
+            grid.MinRowHeight = RowMinHeight;
+            VirtualizingPanel.SetScrollUnit(grid, AllowPerPixelScrolling ? ScrollUnit.Pixel : ScrollUnit.Item);
+        }
+
+        internal override void OnLoadingRow(DataGridRow row)
+        {
+            var e = new CustomRowAppearanceEventArgs(CustomRowAppearanceEvent, this, row.Item);
+            RaiseEvent(e);
+            if (e.Background != null) row.Background = e.Background;
+            else row.ClearValue(Control.BackgroundProperty);
+            if (e.Foreground != null) row.Foreground = e.Foreground;
+            else row.ClearValue(Control.ForegroundProperty);
+        }
+    }
+}
