@@ -281,18 +281,16 @@ namespace DevExpress.Xpf.Grid
             }
         }
 
-        /// <summary>The visible columns and the filtered, sorted rows as shown (for printing and export).</summary>
-        internal (List<GridColumn> Columns, List<string[]> Rows) GetDisplayTable()
+        /// <summary>The visible columns (in display order) and the values of the filtered, sorted rows.</summary>
+        internal (List<GridColumn> Columns, List<object[]> Rows) GetDisplayTable()
         {
             var columns = Columns.Where(c => c.Visible)
                 .OrderBy(c => _gridColumns.TryGetValue(c, out var g) ? g.DisplayIndex : int.MaxValue).ToList();
-            var rows = new List<string[]>();
+            var rows = new List<object[]>();
             for (int i = 0; i < VisibleRowCount; i++)
-                rows.Add(columns.Select(c => c.FormatValue(GetCellValue(i, c))).ToArray());
+                rows.Add(columns.Select(c => GetCellValue(i, c)).ToArray());
             return (columns, rows);
         }
-
-        internal DataGrid InnerGrid => _grid;
 
         protected override IEnumerator LogicalChildren =>
             new object[] { _root }.Concat(Columns).Concat(View == null ? new object[0] : new object[] { View }).GetEnumerator();

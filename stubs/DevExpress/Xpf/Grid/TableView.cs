@@ -31,7 +31,7 @@ namespace DevExpress.Xpf.Grid
 
     public delegate void CustomRowAppearanceEventHandler(object sender, CustomRowAppearanceEventArgs e);
 
-    public abstract class DataViewBase : FrameworkContentElement
+    public abstract partial class DataViewBase : FrameworkContentElement
     {
         public static readonly DependencyProperty ShowCheckBoxSelectorColumnProperty = Register("ShowCheckBoxSelectorColumn", false, true);
 
@@ -82,7 +82,7 @@ namespace DevExpress.Xpf.Grid
             var header = new TableRowGroup();
             header.Rows.Add(CreateRow(columns.Select(c => c.Caption), FontWeights.Bold));
             var body = new TableRowGroup();
-            foreach (var row in rows) body.Rows.Add(CreateRow(row, FontWeights.Normal));
+            foreach (var row in rows) body.Rows.Add(CreateRow(row.Select((v, i) => columns[i].FormatValue(v)), FontWeights.Normal));
             table.RowGroups.Add(header);
             table.RowGroups.Add(body);
             return new FlowDocument(table)
