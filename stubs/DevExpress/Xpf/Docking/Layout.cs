@@ -139,46 +139,28 @@ namespace DevExpress.Xpf.Docking
 
         private static void OnSizeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) => ((BaseLayoutItem)d).Group?.Rebuild();
 
-        /// <summary>A template showing the caption (docked by the given side, when shown) beside the content.</summary>
-        protected static ControlTemplate CreateCaptionTemplate(Type owner, Dock captionSide)
+        /// <summary>A template showing the caption (when shown) above the content.</summary>
+        protected static ControlTemplate CreateCaptionTemplate(Type owner)
         {
-            var grid = new FrameworkElementFactory(typeof(System.Windows.Controls.Grid));
+            var panel = new FrameworkElementFactory(typeof(DockPanel));
             var caption = new FrameworkElementFactory(typeof(TextBlock));
             caption.SetBinding(TextBlock.TextProperty, new Binding("Caption") { RelativeSource = RelativeSource.TemplatedParent });
             caption.SetBinding(VisibilityProperty, new Binding("ShowCaption") { RelativeSource = RelativeSource.TemplatedParent, Converter = new BooleanToVisibilityConverter() });
-            caption.SetValue(FrameworkElement.MarginProperty, new Thickness(2, 2, 6, 2));
-            caption.SetValue(FrameworkElement.VerticalAlignmentProperty, VerticalAlignment.Center);
+            caption.SetValue(FrameworkElement.MarginProperty, new Thickness(2, 2, 2, 4));
+            caption.SetValue(TextBlock.FontWeightProperty, FontWeights.SemiBold);
+            caption.SetValue(DockPanel.DockProperty, Dock.Top);
             var content = new FrameworkElementFactory(typeof(ContentPresenter));
             content.SetValue(FrameworkElement.MarginProperty, new Thickness(2));
-            if (captionSide == Dock.Left)
-            {
-                var first = new FrameworkElementFactory(typeof(ColumnDefinition));
-                first.SetValue(ColumnDefinition.WidthProperty, GridLength.Auto);
-                first.SetValue(DefinitionBase.SharedSizeGroupProperty, "LayoutCaption");
-                var second = new FrameworkElementFactory(typeof(ColumnDefinition));
-                grid.AppendChild(first);
-                grid.AppendChild(second);
-                content.SetValue(System.Windows.Controls.Grid.ColumnProperty, 1);
-            }
-            else
-            {
-                var first = new FrameworkElementFactory(typeof(RowDefinition));
-                first.SetValue(RowDefinition.HeightProperty, GridLength.Auto);
-                grid.AppendChild(first);
-                grid.AppendChild(new FrameworkElementFactory(typeof(RowDefinition)));
-                caption.SetValue(TextBlock.FontWeightProperty, FontWeights.SemiBold);
-                content.SetValue(System.Windows.Controls.Grid.RowProperty, 1);
-            }
-            grid.AppendChild(caption);
-            grid.AppendChild(content);
-            return new ControlTemplate(owner) { VisualTree = grid };
+            panel.AppendChild(caption);
+            panel.AppendChild(content);
+            return new ControlTemplate(owner) { VisualTree = panel };
         }
     }
 
     /// <summary>A panel: its content under its caption (in a tabbed group the caption is the tab's).</summary>
     public class LayoutPanel : BaseLayoutItem
     {
-        private static readonly ControlTemplate CaptionTemplate = CreateCaptionTemplate(typeof(LayoutPanel), Dock.Top);
+        private static readonly ControlTemplate CaptionTemplate = CreateCaptionTemplate(typeof(LayoutPanel));
 
         public LayoutPanel()
         {
@@ -190,21 +172,33 @@ namespace DevExpress.Xpf.Docking
     {
     }
 
-    /// <summary>One control with its caption at its left.</summary>
+    /// <summary>One control with its caption at its left (captions of a group share one width).</summary>
     [ContentProperty("Control")]
     public class LayoutControlItem : BaseLayoutItem
     {
-        private static readonly ControlTemplate CaptionTemplate = CreateCaptionTemplate(typeof(LayoutControlItem), Dock.Left);
+        public static readonly DependencyProperty ControlProperty = DependencyProperty.Register(
+            "Control", typeof(UIElement), typeof(LayoutControlItem), new PropertyMetadata(null, (d, e) => ((LayoutControlItem)d)._host.Content = e.NewValue));
+
+        private readonly ContentControl _host = new ContentControl { Margin = new Thickness(2), Focusable = false };
 
         public LayoutControlItem()
         {
-            Template = CaptionTemplate;
+            var grid = new System.Windows.Controls.Grid();
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto, SharedSizeGroup = "LayoutCaption" });
+            grid.ColumnDefinitions.Add(new ColumnDefinition());
+            var caption = new TextBlock { Margin = new Thickness(2, 2, 6, 2), VerticalAlignment = VerticalAlignment.Center };
+            caption.SetBinding(TextBlock.TextProperty, new Binding("Caption") { Source = this });
+            caption.SetBinding(VisibilityProperty, new Binding("ShowCaption") { Source = this, Converter = new BooleanToVisibilityConverter() });
+            System.Windows.Controls.Grid.SetColumn(_host, 1);
+            grid.Children.Add(caption);
+            grid.Children.Add(_host);
+            Content = grid;
         }
 
         public UIElement Control
         {
-            get => Content as UIElement;
-            set => Content = value;
+            get => (UIElement)GetValue(ControlProperty);
+            set => SetValue(ControlProperty, value);
         }
     }
 
@@ -227,6 +221,7 @@ namespace DevExpress.Xpf.Docking
         private TabControl _tabs;
         private System.Windows.Controls.Grid _grid;
         private BaseLayoutItem _selected;
+        private bool _rebuilding;
 
         public LayoutGroup()
         {
@@ -289,7 +284,10 @@ namespace DevExpress.Xpf.Docking
             _grid = null;
             if (IsTabbed)
             {
+                // The tab control selects its first tab as tabs are added; that is not the group's choice.
+                _rebuilding = true;
                 _tabs = new TabControl();
+                _tabs.SelectionChanged += OnTabSelectionChanged;
                 foreach (var item in Items)
                 {
                     var tab = new TabItem { Content = item };
@@ -298,7 +296,7 @@ namespace DevExpress.Xpf.Docking
                     _tabs.Items.Add(tab);
                 }
                 if (SelectedTabIndex >= 0 && SelectedTabIndex < Items.Count) _tabs.SelectedIndex = SelectedTabIndex;
-                _tabs.SelectionChanged += OnTabSelectionChanged;
+                _rebuilding = false;
                 Content = _tabs;
                 UpdateSelection();
                 return;
@@ -342,7 +340,7 @@ namespace DevExpress.Xpf.Docking
         {
             if (!ReferenceEquals(e.OriginalSource, _tabs)) return;
             e.Handled = true;
-            if (_tabs.SelectedIndex >= 0) SetCurrentValue(SelectedTabIndexProperty, _tabs.SelectedIndex);
+            if (!_rebuilding && _tabs.SelectedIndex >= 0) SetCurrentValue(SelectedTabIndexProperty, _tabs.SelectedIndex);
         }
 
         /// <summary>Marks the selected tab active and reports a change of it.</summary>

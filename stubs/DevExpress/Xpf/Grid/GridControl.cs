@@ -460,6 +460,8 @@ namespace DevExpress.Xpf.Grid
 
         private void OnGridSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
+            // Selectors inside cells bubble their own selection changes through the grid.
+            if (!ReferenceEquals(e.OriginalSource, _grid)) return;
             e.Handled = true;
             if (!_syncingSelection)
             {
