@@ -244,6 +244,11 @@ namespace SelroLor
             return vResult;
         }
 
+        /// <summary>
+        /// The template folder itself, ending in a backslash.
+        /// </summary>
+        public static string GetVorlagenPath() => GetVorlagenPath(string.Empty);
+
         public static string GetVorlagenPath(this string pFileName)
         {
             string vDirPath = Helpers.GetStandardVorlagenVereichnisPfad();

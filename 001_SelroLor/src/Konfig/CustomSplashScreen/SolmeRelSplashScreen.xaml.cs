@@ -10,6 +10,11 @@ namespace SelroLor.Konfig.CustomSplashScreen
     public partial class SolmeRelSplashScreen : Window, ISplashScreen
     {
         /// <summary>
+        /// The fade-out of the window's resources; a resource gets no field from its x:Name.
+        /// </summary>
+        private Storyboard board => (Storyboard)FindResource("board");
+
+        /// <summary>
         /// Borderless, transparent, topmost splash window; it closes itself only after a
         /// half-second opacity fade started by CloseSplashScreen.
         /// </summary>
