@@ -18,9 +18,9 @@ namespace SelroLor.Datanorm
     {
         /// <summary>
         /// Code page 850 is used for both reading and writing, so exported files round-trip through
-        /// the parser.
+        /// the parser. .NET serves the code pages only through their provider.
         /// </summary>
-        internal static Encoding encoding = Encoding.GetEncoding(850);
+        internal static Encoding encoding = CodePagesEncodingProvider.Instance.GetEncoding(850);
 
         public static IEnumerable<DataNormSatz> ParseFiles(string pFolderPath)
         {

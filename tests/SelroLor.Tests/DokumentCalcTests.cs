@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using SelroLor.AppDataSettings;
+using SelroLor.DAL;
+using SelroLor.Konfig;
+using Xunit;
+
+namespace SelroLor.Tests
+{
+    /// <summary>
+    /// Document totals as the program computes them: Dokument.CalcAll over the cached positions
+    /// and payments (AppData), with the price mode and 5-cent rounding from AppSettings.
+    /// </summary>
+    [Collection("AppData")]
+    public class DokumentCalcTests
+    {
+        private static Dokument Load(params Position[] pPositions)
+        {
+            var vDokument = new Dokument { ID = Guid.NewGuid(), Typ = (int)DokumentTyp.Rechnung, Status = (int)DokumentStatus.Offen };
+            foreach (var vPosition in pPositions)
+            {
+                vPosition.ID = Guid.NewGuid();
+                vPosition.DokumentID = vDokument.ID;
+            }
+            AppData.PositionList.Load(pPositions);
+            return vDokument;
+        }
+
+        [Fact]
+        public void NetPricesTwoRatesDiscountAndRappenRundung()
+        {
+            AppSettings.PreiseSindBrutto = false;
+            AppSettings.RappenRundung = true;
+            var vDokument = Load(
+                new Position { Index = 1, Name = "A", Netto = 10m, Menge = 3, Ustprozent = 0.2m, Rabattprozent = 0.1m },
+                new Position { Index = 2, Name = "B", Netto = 7.33m, Menge = 1, Ustprozent = 0.1m },
+                new Position { Index = 3, Name = "gelöscht", Netto = 50m, Menge = 1, Ustprozent = 0.2m, Status = (int)PositionStatus.Deleted });
+            // 10 % off the document
+            vDokument.ZuAbSchlagBetrag1 = -0.1m;
+            AppData.BuchungList.Load(new[] { new Buchung { ID = Guid.NewGuid(), Dokument_ID = vDokument.ID, Typ = (int)BuchungTyp.Zahlung, Netto = 20m, Ust = 0m, Nummer = 1 } });
+
+            vDokument.CalcAll();
+
+            // article net 27 + 7.33 = 34.33, VAT 5.40 + 0.733 = 6.13; less 10 %: 3.43 net, 0.61 VAT
+            Assert.Equal(34.33m, vDokument.ArtikelNetto);
+            Assert.Equal(30.90m, vDokument.Netto);
+            Assert.Equal(5.52m, vDokument.Ust);
+            // 36.42 rounded to 5 cents
+            Assert.Equal(36.40m, vDokument.Brutto);
+            // the line discount of 3.00 and the document's 3.43
+            Assert.Equal(-6.43m, vDokument.Rabatt);
+
+            Assert.Equal(new[] { 0.1m, 0.2m }, vDokument.UStItemList.Select(pX => pX.Prozent));
+            Assert.Equal(6.60m, vDokument.UStItemList[0].Netto);
+            Assert.Equal(0.663m, vDokument.UStItemList[0].Betrag);
+            Assert.Equal(24.30m, vDokument.UStItemList[1].Netto);
+            Assert.Equal(4.86m, vDokument.UStItemList[1].Betrag);
+
+            Assert.Equal(20m, vDokument.Offen);
+            Assert.Equal(16.40m, vDokument.OffenerBetrag);
+            Assert.Equal((int)DokumentStatus.Offen, vDokument.Status);
+        }
+
+        [Fact]
+        public void GrossPricesKeepGrossAndPaidInFullSetsBezahlt()
+        {
+            AppSettings.PreiseSindBrutto = true;
+            AppSettings.RappenRundung = false;
+            var vDokument = Load(
+                new Position { Index = 1, Brutto = 11.90m, Menge = 2, Ustprozent = 0.19m, IstPreisBrutto = true },
+                new Position { Index = 2, Brutto = 10.70m, Menge = 1, Ustprozent = 0.07m, IstPreisBrutto = true, Rabattprozent = 0.5m },
+                new Position { Index = 3, Brutto = 99m, Menge = 1, Ustprozent = 0.19m, IstPreisBrutto = true, IstAlternativ = true });
+            AppData.BuchungList.Load(new[]
+            {
+                new Buchung { ID = Guid.NewGuid(), Dokument_ID = vDokument.ID, Typ = (int)BuchungTyp.Zahlung, Netto = 25m, Ust = 0m, Nummer = 1, Datum = new DateTime(2024, 3, 5) },
+                new Buchung { ID = Guid.NewGuid(), Dokument_ID = vDokument.ID, Typ = (int)BuchungTyp.Skonto, Netto = 4.15m, Ust = 0m, Nummer = 2, Datum = new DateTime(2024, 3, 6) },
+                // a fee the bank kept is no payment of the invoice
+                new Buchung { ID = Guid.NewGuid(), Dokument_ID = vDokument.ID, Typ = (int)BuchungTyp.Gebühr, Netto = -5m, Ust = 0m, Nummer = 3 },
+            });
+
+            vDokument.CalcAll();
+
+            // 23.80 + 5.35 gross; the alternative line is left out; VAT 3.80 + 0.35
+            Assert.Equal(29.15m, vDokument.Brutto);
+            Assert.Equal(4.15m, vDokument.Ust);
+            Assert.Equal(25.00m, vDokument.Netto);
+            Assert.Equal(0m, vDokument.OffenerBetrag);
+            Assert.Equal((int)DokumentStatus.Bezahlt, vDokument.Status);
+            Assert.Equal(new DateTime(2024, 3, 6), vDokument.Zahldatum);
+        }
+    }
+}
