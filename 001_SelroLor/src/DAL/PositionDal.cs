@@ -271,7 +271,7 @@ namespace SelroLor.DAL
                     // Every imported price is treated as gross, whether or not a price field is
                     // present.
                     vPos.IstPreisBrutto = true;
-                    if (l.Length > 3) vPos.Rabatt = Common.GetDecimalFromPercent(l[3].ToNullString());
+                    if (l.Length > 3) vPos.Rabattprozent = Common.GetDecimalFromPercent(l[3].ToNullString());
                     if (l.Length > 4) vPos.Ustprozent = Common.GetDecimalFromPercent(l[4].ToNullString());
                     if (l.Length > 5) vPos.Beschreibung = l[5].ToNullString();
 

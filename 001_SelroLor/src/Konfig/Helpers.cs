@@ -1034,9 +1034,9 @@ namespace SelroLor.Konfig
         {
             // A template folder set by the user takes precedence over the Vorlagen folder next to
             // the application.
-            if (!string.IsNullOrWhiteSpace(UserSettings.VorlagenPfad))
+            if (!string.IsNullOrWhiteSpace(AppSettings.VorlagenVerzeichnisPfad))
             {
-                return UserSettings.VorlagenPfad;
+                return AppSettings.VorlagenVerzeichnisPfad;
             }
 
             return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\Vorlagen\\";
@@ -1131,7 +1131,7 @@ namespace SelroLor.Konfig
         /// Same rule as for documents: status 200 is the deleted set. Empty search accepts
         /// everything in that set.
         /// </summary>
-        internal static bool SearchInKunde(string pSearch, Kunde pX, bool pIsShowJustDeleted = false)
+        internal static bool SearchInKunde(this string pSearch, Kunde pX, bool pIsShowJustDeleted = false)
         {
             if ((!pIsShowJustDeleted && pX.Status != 200) || (pIsShowJustDeleted && pX.Status == 200))
             {
