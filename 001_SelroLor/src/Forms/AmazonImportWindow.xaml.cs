@@ -24,9 +24,9 @@ namespace SelroLor.Forms
     /// </summary>
     public partial class AmazonImportWindow
     {
-        protected internal string NotFetchedAllOrdersInTheSelectedDateRangeBecauseThrottleLimitReached = Resources.Localization.Resources.NotAllOrdersFetchedInTheSelectedDateRangeBecauseThrottleLimitReached;
-        protected internal string NotFetchedAllOrderItemsInTheSelectedDateRangeBecauseThrottleLimitReached = Resources.Localization.Resources.NotAllOrderItemsFetchedInTheSelectedDateRangeBecauseThrottleLimitReached;
-        protected internal string NotFetchedAllTransactionsInTheSelectedDateRangeBecauseThrottleLimitReached = Resources.Localization.Resources.NotFetchedAllTransactionsInTheSelectedDateRangeBecauseThrottleLimitReached;
+        protected internal string NotFetchedAllOrdersInTheSelectedDateRangeBecauseThrottleLimitReached = SelroLor.Resources.Localization.Resources.NotAllOrdersFetchedInTheSelectedDateRangeBecauseThrottleLimitReached;
+        protected internal string NotFetchedAllOrderItemsInTheSelectedDateRangeBecauseThrottleLimitReached = SelroLor.Resources.Localization.Resources.NotAllOrderItemsFetchedInTheSelectedDateRangeBecauseThrottleLimitReached;
+        protected internal string NotFetchedAllTransactionsInTheSelectedDateRangeBecauseThrottleLimitReached = SelroLor.Resources.Localization.Resources.NotFetchedAllTransactionsInTheSelectedDateRangeBecauseThrottleLimitReached;
 
         internal const string ShippedK = "Shipped";
         internal const string CanceledK = "Canceled";
@@ -34,7 +34,7 @@ namespace SelroLor.Forms
 
         public AmazonImportWindow()
         {
-            Title = Resources.Localization.Resources.ImportAmazonOrders;
+            Title = SelroLor.Resources.Localization.Resources.ImportAmazonOrders;
             InitializeComponent();
             CbShipped.Checked += CbShipped_OnChecked;
             CbShipped.Unchecked += CbShipped_OnChecked;
@@ -55,7 +55,7 @@ namespace SelroLor.Forms
             {
                 Clear();
 
-                AppendText(Resources.Localization.Resources.StartToGettingOrders,false);
+                AppendText(SelroLor.Resources.Localization.Resources.StartToGettingOrders,false);
                 mainDataGrid.ShowLoadingPanel = true;
 
                 DateTime vDateFrom = DateFrom.DateTime;
@@ -65,7 +65,7 @@ namespace SelroLor.Forms
                 // reversed range (To before From) gives a negative span and is not caught.
                 if ((vDateTo - vDateFrom).TotalDays > 180)
                 {
-                    Windows.MessageBox.ShowInformation(Resources.Localization.Resources.DerDatumsbereichKannMaximal180TageBetragen);
+                    Windows.MessageBox.ShowInformation(SelroLor.Resources.Localization.Resources.DerDatumsbereichKannMaximal180TageBetragen);
                     return;
                 }
 
@@ -209,7 +209,7 @@ namespace SelroLor.Forms
 
             try
             {
-                AppendText($"{Resources.Localization.Resources.StartToRetrieveOrderItemsForTheSelectedOrders}", true);
+                AppendText($"{SelroLor.Resources.Localization.Resources.StartToRetrieveOrderItemsForTheSelectedOrders}", true);
 
                 await Task.Run(() =>
                 {
@@ -235,11 +235,11 @@ namespace SelroLor.Forms
                 });
                 var vNoOfOrderRequestedSuccessful = vAllOrderItemsByOrderId.Count;
 
-                var vLog = string.Format(Resources.Localization.Resources._0OrdersAndConnectedItemsAreRetrievedSuccessfully,
+                var vLog = string.Format(SelroLor.Resources.Localization.Resources._0OrdersAndConnectedItemsAreRetrievedSuccessfully,
                                  vNoOfOrderRequestedSuccessful);
                 AppendText(vLog, true);
 
-                var vLog2 = string.Format(Resources.Localization.Resources.StartImporting0Orders,
+                var vLog2 = string.Format(SelroLor.Resources.Localization.Resources.StartImporting0Orders,
                                    vNoOfOrderRequestedSuccessful);
                 AppendText(vLog2, true);
 
@@ -263,7 +263,7 @@ namespace SelroLor.Forms
                     }
                 });
 
-                var vOrderImportReady = string.Format(Resources.Localization.Resources.Importing0OrdersReady,
+                var vOrderImportReady = string.Format(SelroLor.Resources.Localization.Resources.Importing0OrdersReady,
                                 vNoOfOrderRequestedSuccessful);
                 AppendText(vOrderImportReady, true);
                 if (vIsThrottleReached)

@@ -8,7 +8,6 @@ namespace SelroLor.Forms
     using System.Windows.Controls;
     using AppDataSettings;
     using DAL;
-    using Localization = Resources.Localization.Resources;
     using Konfig;
     using Import;
     using UserControls;
@@ -123,7 +122,7 @@ namespace SelroLor.Forms
                 var saveFile = new System.Windows.Forms.SaveFileDialog
                 {
                     FileName = ZipHelper.GetFileNameDate("BMD-Export"),
-                    Title = Localization.PleaseSelectTheExportPath,
+                    Title = SelroLor.Resources.Localization.Resources.PleaseSelectTheExportPath,
                     Filter = @"Csv |*.csv"
                 };
 

@@ -34,9 +34,9 @@ namespace SelroLor.Forms
         /// </summary>
         static readonly SaveFileDialog sfd = new SaveFileDialog
         {
-            Title = Resources.Localization.Resources.BitteWählenSieDenExportnamen,
+            Title = SelroLor.Resources.Localization.Resources.BitteWählenSieDenExportnamen,
             Filter = "Zip |*.zip",
-            FileName = $"{Resources.Localization.Resources.SicherungVorlagenSelroLor} {DateTime.Now.Year}-{DateTime.Now.Month:D2}-{DateTime.Now.Day:D2}"
+            FileName = $"{SelroLor.Resources.Localization.Resources.SicherungVorlagenSelroLor} {DateTime.Now.Year}-{DateTime.Now.Month:D2}-{DateTime.Now.Day:D2}"
         };
 
 
@@ -163,8 +163,8 @@ namespace SelroLor.Forms
                 }
 
                 MessageBox.ShowInformation(
-                    Resources.Localization.Resources.DieGewähltenVorlagenWurdeErfolgreichEingepielt,
-                    Resources.Localization.Resources.VorlagenEingespielt);
+                    SelroLor.Resources.Localization.Resources.DieGewähltenVorlagenWurdeErfolgreichEingepielt,
+                    SelroLor.Resources.Localization.Resources.VorlagenEingespielt);
 
                 AppSettings.Save();
 
@@ -233,8 +233,8 @@ namespace SelroLor.Forms
                         }
                     }
 
-                    MessageBox.ShowInformation(string.Format(Resources.Localization.Resources.DieSicherungDerVorlagenWurdeErfolgreichErstellt),
-                        Resources.Localization.Resources.SicherungDerVorlagenErfolgreichErstellt);
+                    MessageBox.ShowInformation(string.Format(SelroLor.Resources.Localization.Resources.DieSicherungDerVorlagenWurdeErfolgreichErstellt),
+                        SelroLor.Resources.Localization.Resources.SicherungDerVorlagenErfolgreichErstellt);
 
                     AppSettings.Save();
                     DialogResult = true;

@@ -8,7 +8,6 @@ using System.Xml;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
 using SelroLor.Konfig;
-using Resources = SelroLor.Resources.Localization.Resources;
 
 namespace SelroLor.Forms
 {
@@ -166,13 +165,13 @@ namespace SelroLor.Forms
             switch (vAdrLand)
             {
                 case "13":
-                    vKd.AdrLand = Resources.Österreich;
+                    vKd.AdrLand = SelroLor.Resources.Localization.Resources.Österreich;
                     break;
                 case "53":
-                    vKd.AdrLand = Resources.Deutschland;
+                    vKd.AdrLand = SelroLor.Resources.Localization.Resources.Deutschland;
                     break;
                 case "40":
-                    vKd.AdrLand = Resources.Schweiz;
+                    vKd.AdrLand = SelroLor.Resources.Localization.Resources.Schweiz;
                     break;
                 default:
                     vKd.AdrLand = vAdrLand;
@@ -211,12 +210,12 @@ namespace SelroLor.Forms
                     var vOrderHeader = vGroup.Nodes.FirstOrDefault()?.XmlNode;
 
                     //Kunde importieren
-                    var vKundeNummer = $"XML-Import {Resources.Customer} {vOrderHeader?["CustomerID"]?.InnerText}";
+                    var vKundeNummer = $"XML-Import {SelroLor.Resources.Localization.Resources.Customer} {vOrderHeader?["CustomerID"]?.InnerText}";
                     // The customer name built here is the dedup key; importing the same file again
                     // reuses the customer instead of making a new one.
                     var vKunde = AppData.KundeList.FirstOrDefault(pX => pX.Name == vKundeNummer) ?? CreateKunde(vKundeNummer, vOrderHeader);
 
-                    var vDokname = $"XML-Import {Resources.Order} {vOrderHeader?["OrderID"]?.InnerText}";
+                    var vDokname = $"XML-Import {SelroLor.Resources.Localization.Resources.Order} {vOrderHeader?["OrderID"]?.InnerText}";
                     // An earlier import is found by Feld3, but a new document never sets Feld3
                     // here, so that lookup depends on code outside this file.
                     var vDokument = AppData.DokumentList.FirstOrDefault(pX => pX.Feld3 == vDokname);
@@ -241,10 +240,10 @@ namespace SelroLor.Forms
                         switch (vOrderHeader?["PaymentType"]?.InnerText)
                         {
                             case "Vorkasse":
-                                vDokument.Feld1 = Resources.Invoice;
+                                vDokument.Feld1 = SelroLor.Resources.Localization.Resources.Invoice;
                                 break;
                             case "CreditCard":
-                                vDokument.Feld1 = Resources.Kreditkarte;
+                                vDokument.Feld1 = SelroLor.Resources.Localization.Resources.Kreditkarte;
                                 break;
                             default:
                                 vDokument.Feld1 = vOrderHeader?["PaymentType"]?.InnerText;
@@ -300,8 +299,8 @@ namespace SelroLor.Forms
 
                 }
 
-                MessageBox.Show(string.Format(Resources.DieGewähltenRechnungenWurdeErfolgreichImportiert),
-                                Resources.RechnungenImportiert, MessageBoxButton.OK,
+                MessageBox.Show(string.Format(SelroLor.Resources.Localization.Resources.DieGewähltenRechnungenWurdeErfolgreichImportiert),
+                                SelroLor.Resources.Localization.Resources.RechnungenImportiert, MessageBoxButton.OK,
                                 MessageBoxImage.Information);
 
                 AppSettings.Save();

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Windows;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
-using Localization = SelroLor.Resources.Localization.Resources;
 
 namespace SelroLor.Forms
 {
@@ -22,21 +21,21 @@ namespace SelroLor.Forms
             var source = new List<DokumentTypeSelected>
             {
                 new DokumentTypeSelected
-                    {Name = Localization.Offer, Value = (int) Konfig.DokumentTyp.Angebot},
+                    {Name = SelroLor.Resources.Localization.Resources.Offer, Value = (int) Konfig.DokumentTyp.Angebot},
                 new DokumentTypeSelected
-                    {Name = Localization.Invoice, Value = (int) Konfig.DokumentTyp.Rechnung},
+                    {Name = SelroLor.Resources.Localization.Resources.Invoice, Value = (int) Konfig.DokumentTyp.Rechnung},
                 new DokumentTypeSelected
-                    {Name = Localization.OrderConfirmation, Value = (int) Konfig.DokumentTyp.Auftragsbestätigung},
+                    {Name = SelroLor.Resources.Localization.Resources.OrderConfirmation, Value = (int) Konfig.DokumentTyp.Auftragsbestätigung},
                 new DokumentTypeSelected
-                    {Name = Localization.DeliveryNote, Value = (int) Konfig.DokumentTyp.Lieferschein},
+                    {Name = SelroLor.Resources.Localization.Resources.DeliveryNote, Value = (int) Konfig.DokumentTyp.Lieferschein},
                 new DokumentTypeSelected
-                    {Name = Localization.Credit, Value = (int) Konfig.DokumentTyp.Gutschrift},
+                    {Name = SelroLor.Resources.Localization.Resources.Credit, Value = (int) Konfig.DokumentTyp.Gutschrift},
                 new DokumentTypeSelected
-                    {Name = Localization.Order, Value = (int) Konfig.DokumentTyp.Bestellung},
+                    {Name = SelroLor.Resources.Localization.Resources.Order, Value = (int) Konfig.DokumentTyp.Bestellung},
                 new DokumentTypeSelected
-                    {Name = Localization.IncomingGoods,Value = (int)Konfig.DokumentTyp.Wareneingang},
+                    {Name = SelroLor.Resources.Localization.Resources.IncomingGoods,Value = (int)Konfig.DokumentTyp.Wareneingang},
                 new DokumentTypeSelected
-                    {Name = Localization.OpenOrder,Value = (int)Konfig.DokumentTyp.OffenerPosten}
+                    {Name = SelroLor.Resources.Localization.Resources.OpenOrder,Value = (int)Konfig.DokumentTyp.OffenerPosten}
             };
             // The three extra invoice types are offered only when
             // VersionSettings.HasRechnungsKreis is true. Otherwise Rechnung2 to Rechnung4 cannot
@@ -44,11 +43,11 @@ namespace SelroLor.Forms
             if (VersionSettings.HasRechnungsKreis)
             {
                 source.Add(new DokumentTypeSelected
-                    { Name = Localization.Rechnung2, Value = (int)Konfig.DokumentTyp.Rechnung2 });
+                    { Name = SelroLor.Resources.Localization.Resources.Rechnung2, Value = (int)Konfig.DokumentTyp.Rechnung2 });
                 source.Add(new DokumentTypeSelected
-                    { Name = Localization.Rechnung3, Value = (int)Konfig.DokumentTyp.Rechnung3 });
+                    { Name = SelroLor.Resources.Localization.Resources.Rechnung3, Value = (int)Konfig.DokumentTyp.Rechnung3 });
                 source.Add(new DokumentTypeSelected
-                   { Name = Localization.Rechnung4, Value = (int)Konfig.DokumentTyp.Rechnung4 });
+                   { Name = SelroLor.Resources.Localization.Resources.Rechnung4, Value = (int)Konfig.DokumentTyp.Rechnung4 });
             }
 
             // The combo shows Name and writes Value into the document's Typ through the two-way

@@ -267,7 +267,7 @@ namespace SelroLor.Forms
                 var vDialog = new OpenFileDialog()
                     {
                         InitialDirectory = vDir,
-                        Title = Resources.Localization.Resources.PleaseSelectTheDatabase,
+                        Title = SelroLor.Resources.Localization.Resources.PleaseSelectTheDatabase,
                         Filter = "SQL Compact (SelroLor) |*.sdf",
                     };
 
@@ -311,7 +311,7 @@ namespace SelroLor.Forms
                 var vDialog = new OpenFileDialog()
                 {
                     InitialDirectory = vDir,
-                    Title = Resources.Localization.Resources.PleaseSelectTheDatabase,
+                    Title = SelroLor.Resources.Localization.Resources.PleaseSelectTheDatabase,
                     Filter = "SQL Local DB (SelroLor) |*.mdf",
                 };
 
@@ -353,7 +353,7 @@ namespace SelroLor.Forms
                 var vDialog = new OpenFileDialog()
                 {
                     InitialDirectory = vDir,
-                    Title = Resources.Localization.Resources.PleaseSelectTheDatabase,
+                    Title = SelroLor.Resources.Localization.Resources.PleaseSelectTheDatabase,
                     Filter = "SQL Compact (SelroLor) |*.sdf",
                 };
 
@@ -397,7 +397,7 @@ namespace SelroLor.Forms
                 var vDialog = new OpenFileDialog()
                 {
                     InitialDirectory = vDir,
-                    Title = Resources.Localization.Resources.PleaseSelectTheDatabase,
+                    Title = SelroLor.Resources.Localization.Resources.PleaseSelectTheDatabase,
                     Filter = "SQL Local DB (SelroLor) |*.mdf",
                 };
 

@@ -36,7 +36,7 @@ namespace SelroLor.Forms
         /// </summary>
         private static readonly SaveFileDialog Sfd = new SaveFileDialog
         {
-            Title = Resources.Localization.Resources.BitteWählenSieDenExportnamen,
+            Title = SelroLor.Resources.Localization.Resources.BitteWählenSieDenExportnamen,
             Filter = "Zip |*.zip",
             FileName = String.Format("{0} {1}-{2:D2}-{3:D2}", TexteImportExportWizardRes.SicherungTexteSelroLor,
                 DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day)
@@ -223,8 +223,8 @@ namespace SelroLor.Forms
                     }
                 }
                 Mouse.OverrideCursor = null;
-                string vMessage = Resources.Localization.Resources.DieGewähltenTexteWurdeErfolgreichEingespielt;
-                MessageBox.ShowInformation(this, vMessage, Resources.Localization.Resources.TexteEingespielt);
+                string vMessage = SelroLor.Resources.Localization.Resources.DieGewähltenTexteWurdeErfolgreichEingespielt;
+                MessageBox.ShowInformation(this, vMessage, SelroLor.Resources.Localization.Resources.TexteEingespielt);
                 // The cache is refreshed only after all writes, so the lookups inside the loop do
                 // not see templates created in the same import.
                 await AppData.RefreshAsync(AppData.CacheToRefresh.DokumentTexte);

@@ -128,8 +128,8 @@ namespace SelroLor.SubControls
 
         private readonly SaveFileDialog _saveFileDialog = new SaveFileDialog
         {
-            Title = Resources.Localization.Resources.PleaseSelectTheExportPath,
-            Filter = ".PDF |*.pdf|" + Resources.Localization.Resources.AlleDateien + "|*.*"
+            Title = SelroLor.Resources.Localization.Resources.PleaseSelectTheExportPath,
+            Filter = ".PDF |*.pdf|" + SelroLor.Resources.Localization.Resources.AlleDateien + "|*.*"
         };
 
         #region Delegates
@@ -413,8 +413,8 @@ namespace SelroLor.SubControls
                 _report.ExportToPdf(_saveFileDialog.FileName, vPdfExportOptions);
             }
 
-            if (Windows.MessageBox.ShowQuestion(Resources.Localization.Resources.DoYouWantToOpen,
-                    Resources.Localization.Resources.OpenFile) == MessageBoxResult.Yes)
+            if (Windows.MessageBox.ShowQuestion(SelroLor.Resources.Localization.Resources.DoYouWantToOpen,
+                    SelroLor.Resources.Localization.Resources.OpenFile) == MessageBoxResult.Yes)
             {
                 // Opens the file with whatever application the shell associates with it.
                 Process.Start(_saveFileDialog.FileName);

@@ -38,23 +38,23 @@ namespace SelroLor.UserControls {
         private readonly Microsoft.Win32.OpenFileDialog _openFileDialogAddBeleg
             = new Microsoft.Win32.OpenFileDialog {
                 Title = AusgabenUserControlResource.BitteWählenSieDenBeleg,
-                Filter = Resources.Localization.Resources.AlleDateien + "|*.*"
+                Filter = SelroLor.Resources.Localization.Resources.AlleDateien + "|*.*"
             };
 
         private readonly Microsoft.Win32.SaveFileDialog _saveFileDialog
             = new Microsoft.Win32.SaveFileDialog {
                 Title
-                    = Resources.Localization.Resources.PleaseSelectTheExportFile,
+                    = SelroLor.Resources.Localization.Resources.PleaseSelectTheExportFile,
                 Filter
-                    = "CSV|*.csv|" + Resources.Localization.Resources.AlleDateien + "|*.*"
+                    = "CSV|*.csv|" + SelroLor.Resources.Localization.Resources.AlleDateien + "|*.*"
             };
 
         private readonly Microsoft.Win32.OpenFileDialog _openFileDialog
             = new Microsoft.Win32.OpenFileDialog {
                 Title
-                    = Resources.Localization.Resources.PleaseSelectTheImportFile,
+                    = SelroLor.Resources.Localization.Resources.PleaseSelectTheImportFile,
                 Filter
-                    = "CSV|*.csv|" + Resources.Localization.Resources.AlleDateien + "|*.*"
+                    = "CSV|*.csv|" + SelroLor.Resources.Localization.Resources.AlleDateien + "|*.*"
             };
 
         private readonly Microsoft.Win32.OpenFileDialog _openFileDialog4Pdf
@@ -62,7 +62,7 @@ namespace SelroLor.UserControls {
                 Title = AusgabenUserControlResource.BitteWählenSieRechnung,
                 Filter
                     = "ebInterface |*.xml;*.pdf|PDF|*.pdf|XML|*.xml|" +
-                      Resources.Localization.Resources.AlleDateien + "|*.*",
+                      SelroLor.Resources.Localization.Resources.AlleDateien + "|*.*",
                 Multiselect = true
             };
 

@@ -40,7 +40,7 @@ namespace SelroLor.UserControls
 
                 // Only an explicit Yes continues, because the script replaces any existing data in
                 // the target database.
-                if (Windows.MessageBox.ShowQuestion(Resources.Localization.Resources.AreYouSureYouWantToCreateANewDatabaseExistingDataWillBeOverwritten) != MessageBoxResult.Yes)
+                if (Windows.MessageBox.ShowQuestion(SelroLor.Resources.Localization.Resources.AreYouSureYouWantToCreateANewDatabaseExistingDataWillBeOverwritten) != MessageBoxResult.Yes)
                 {
                     return;
                 }
@@ -63,7 +63,7 @@ namespace SelroLor.UserControls
                 AppData.Load();
 
                 System.Windows.Input.Mouse.OverrideCursor = null;
-                Windows.MessageBox.ShowInformation(Resources.Localization.Resources.DatabaseCreatedSuccessfully);
+                Windows.MessageBox.ShowInformation(SelroLor.Resources.Localization.Resources.DatabaseCreatedSuccessfully);
             }
             catch (Exception vEx)
             {
@@ -90,7 +90,7 @@ namespace SelroLor.UserControls
         {
             if (string.IsNullOrWhiteSpace(AppSettings.SqlLocalDbPath))
             {
-                Windows.MessageBox.ShowWarning(Resources.Localization.Resources.PleaseEnterYourSQLLocalDBConnectionData);
+                Windows.MessageBox.ShowWarning(SelroLor.Resources.Localization.Resources.PleaseEnterYourSQLLocalDBConnectionData);
 				return true;
             }
 			return false;
@@ -193,7 +193,7 @@ namespace SelroLor.UserControls
                 System.Windows.Forms.SaveFileDialog vSaveFileDialog = new System.Windows.Forms.SaveFileDialog
                 {
                     FileName = SettingsUserControlResource.SqlServerZugangsdatenDatei,
-                    Title = Resources.Localization.Resources.PleaseSelectTheExportPath,
+                    Title = SelroLor.Resources.Localization.Resources.PleaseSelectTheExportPath,
                     Filter = @"Txt |*.txt"
                 };
 
@@ -234,7 +234,7 @@ namespace SelroLor.UserControls
                     {
                         InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop),
                         Title = SettingsUserControlResource.BitteWählenSieEineTexteZipDatei,
-                        Filter = @"*.zip|*.zip|" + Resources.Localization.Resources.AlleDateien + @"|*.*"
+                        Filter = @"*.zip|*.zip|" + SelroLor.Resources.Localization.Resources.AlleDateien + @"|*.*"
                     };
                 }
                 else

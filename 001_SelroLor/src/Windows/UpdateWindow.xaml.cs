@@ -40,7 +40,7 @@ namespace SelroLor.Windows
                     return;
 
                 _assemblyVersion = VersionSettings.GetAssemblyVersion();
-                tbAssemblyVersion.Text = string.Format(Resources.Localization.Resources.Installierte0, _assemblyVersion.MakeVersionString());
+                tbAssemblyVersion.Text = string.Format(SelroLor.Resources.Localization.Resources.Installierte0, _assemblyVersion.MakeVersionString());
                 RunVersionBackgroundWorker();
 
                 _downloader = new WebClient();
@@ -132,7 +132,7 @@ namespace SelroLor.Windows
                 btnFinish.IsEnabled = false;
                 btnUpdateStart.IsEnabled = false;
 
-                tbProgressInfo.Text = Resources.Localization.Resources.UpdateWirdGestartet;
+                tbProgressInfo.Text = SelroLor.Resources.Localization.Resources.UpdateWirdGestartet;
 
                 if (AppSettings.OpenBlog)
                 {
@@ -221,9 +221,9 @@ namespace SelroLor.Windows
             try
             {
                 if (_internetVersion != null)
-                    tbInternetVersion.Text = string.Format(Resources.Localization.Resources.DownloadVersion0, _internetVersion);
+                    tbInternetVersion.Text = string.Format(SelroLor.Resources.Localization.Resources.DownloadVersion0, _internetVersion);
                 else
-                    tbInternetVersion.Text = string.Format(Resources.Localization.Resources.EsKonnteKeineInternetverbindungZurDownloadSeiteHerstgestelltWerdenNÜberprüfenSieOb0ErreichbarIst, "https://www.softwarevendor.example/download");
+                    tbInternetVersion.Text = string.Format(SelroLor.Resources.Localization.Resources.EsKonnteKeineInternetverbindungZurDownloadSeiteHerstgestelltWerdenNÜberprüfenSieOb0ErreichbarIst, "https://www.softwarevendor.example/download");
             }
             catch (Exception ex)
             {
@@ -249,7 +249,7 @@ namespace SelroLor.Windows
         private void ClientDownloadProgressChanged(object pSender, DownloadProgressChangedEventArgs pE)
         {
             pBDownloadStatus.Value = pE.ProgressPercentage;
-            tbProgressInfo.Text = $"{pE.BytesReceived / (1024.0 * 1024.0):n2} {Forms.Localization.VertragWindowRes.Von} {pE.TotalBytesToReceive / (1024.0 * 1024.0):n2} MB {Resources.Localization.Resources.Heruntergeladen}.";
+            tbProgressInfo.Text = $"{pE.BytesReceived / (1024.0 * 1024.0):n2} {Forms.Localization.VertragWindowRes.Von} {pE.TotalBytesToReceive / (1024.0 * 1024.0):n2} MB {SelroLor.Resources.Localization.Resources.Heruntergeladen}.";
         }
 
         /// <summary>
@@ -264,14 +264,14 @@ namespace SelroLor.Windows
 
             if (pE.Cancelled)
             {
-                tbProgressInfo.Text = Resources.Localization.Resources.AbbruchDurchBenutzer;
+                tbProgressInfo.Text = SelroLor.Resources.Localization.Resources.AbbruchDurchBenutzer;
                 pBDownloadStatus.Value = 0;
                 btnCancel.IsEnabled = true;
                 btnFinish.IsEnabled = false;
             }
             else
             {
-                tbProgressInfo.Text = Resources.Localization.Resources.SetupErfolgreichHeruntergeladen;
+                tbProgressInfo.Text = SelroLor.Resources.Localization.Resources.SetupErfolgreichHeruntergeladen;
                 btnUpdateStart.IsEnabled = false;
 
                 try
