@@ -331,38 +331,34 @@ namespace DevExpress.XtraReports.UI
 
         /// <summary>
         /// Lays out the band's controls relative to its top. A control that grows or shrinks moves
-        /// the controls below it (that share its horizontal extent) by as much; the band's height
-        /// follows the lowest control.
+        /// the controls right below it: each control keeps its distance to the controls directly
+        /// above it (those that no other control between them hides within their common width)
+        /// and takes the lowest place that leaves. The band keeps the space below its lowest control.
         /// </summary>
         private List<PageItem> LayoutBand(Band pBand, RowScope pScope, out float pHeight)
         {
             var vEntries = pBand.Controls
                 .Select(pControl => LayoutControl(pControl, pScope))
                 .Where(pX => pX != null)
-                .OrderBy(pX => pX.Top).ToList();
+                .OrderBy(pX => pX.Top).ThenBy(pX => pX.Bottom).ToList();
 
-            for (var vI = 0; vI < vEntries.Count; vI++)
+            foreach (var vEntry in vEntries)
             {
-                var vEntry = vEntries[vI];
-                var vAbove = vEntries.Take(vI)
-                    .Where(pX => pX.Bottom <= vEntry.Top + Epsilon && pX.Left < vEntry.Right - Epsilon && vEntry.Left < pX.Right - Epsilon)
+                var vAbove = vEntries.TakeWhile(pX => pX != vEntry)
+                    .Where(pX => pX.Bottom <= vEntry.Top + Epsilon && Overlaps(pX, vEntry.Left, vEntry.Right))
                     .ToList();
-                if (vAbove.Count > 0)
-                {
-                    var vNearest = vAbove.Max(pX => pX.Bottom);
-                    vEntry.Shift = vAbove.Where(pX => pX.Bottom >= vNearest - Epsilon).Max(pX => pX.ShiftBelow);
-                }
+                var vDirect = vAbove.Where(pA => !vAbove.Any(pB => pB != pA && pB.Top >= pA.Bottom - Epsilon
+                    && pB.Left <= Math.Max(pA.Left, vEntry.Left) + Epsilon && pB.Right >= Math.Min(pA.Right, vEntry.Right) - Epsilon)).ToList();
+                if (vDirect.Count > 0)
+                    vEntry.Shift = vDirect.Max(pA => pA.NewBottom + vEntry.Top - pA.Bottom) - vEntry.Top;
             }
 
             var vBandHeight = pBand.HeightF * _pointsPerUnit;
-            var vLowest = vEntries.Where(pX => pX.Bottom >= vBandHeight - Epsilon).ToList();
-            pHeight = vBandHeight + (vLowest.Count > 0 ? vLowest.Max(pX => pX.ShiftBelow) : 0);
+            pHeight = vEntries.Count == 0 ? vBandHeight
+                : vEntries.Max(pX => pX.NewBottom) + Math.Max(0, vBandHeight - vEntries.Max(pX => pX.Bottom));
             var vItems = new List<PageItem>();
-            foreach (var vEntry in vEntries)
+            foreach (var vEntry in vEntries.Where(pX => pX.Item != null))
             {
-                pHeight = Math.Max(pHeight, vEntry.Top + vEntry.Shift + vEntry.NewHeight);
-                if (vEntry.Item == null)
-                    continue;
                 vEntry.Item.Bounds.Offset(0, vEntry.Shift);
                 if (vEntry.Item is TextItem vText)
                     vText.TextBounds.Offset(0, vEntry.Shift);
@@ -370,6 +366,11 @@ namespace DevExpress.XtraReports.UI
             }
             pHeight = Math.Max(0, pHeight);
             return vItems;
+        }
+
+        private static bool Overlaps(Entry pEntry, float pLeft, float pRight)
+        {
+            return pEntry.Left < pRight - Epsilon && pLeft < pEntry.Right - Epsilon;
         }
 
         private sealed class Entry
@@ -382,8 +383,8 @@ namespace DevExpress.XtraReports.UI
             public float NewHeight;
             public float Shift;
 
-            /// <summary>How far the controls below this one move.</summary>
-            public float ShiftBelow => Shift + NewHeight - (Bottom - Top);
+            /// <summary>The bottom after growing, shrinking and moving.</summary>
+            public float NewBottom => Top + Shift + NewHeight;
         }
 
         private Entry LayoutControl(XRControl pControl, RowScope pScope)

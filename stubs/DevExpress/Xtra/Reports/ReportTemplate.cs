@@ -26,7 +26,10 @@ namespace DevExpress.XtraReports.UI
 
         public static void Save(XtraReport pReport, string pPath)
         {
-            new XDocument(WriteObject(pReport)).Save(pPath);
+            // The root is an XtraReport whatever class the report was made from; FromFile builds a plain XtraReport.
+            var vRoot = new XElement(nameof(XtraReport));
+            WriteMembers(vRoot, pReport, new XtraReport());
+            new XDocument(vRoot).Save(pPath);
         }
 
         public static XtraReport Load(string pPath)
@@ -42,18 +45,19 @@ namespace DevExpress.XtraReports.UI
         private static XElement WriteObject(object pObject)
         {
             var vElement = new XElement(pObject.GetType().Name);
-            WriteMembers(vElement, pObject);
+            WriteMembers(vElement, pObject, CreateObject(pObject.GetType()));
             return vElement;
         }
 
-        private static void WriteMembers(XElement pElement, object pObject)
+        /// <summary>Writes the values that differ from those of the default object (a new one of the type that loading creates).</summary>
+        private static void WriteMembers(XElement pElement, object pObject, object pDefault)
         {
             foreach (var vProperty in pObject.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
                 if (vProperty.GetIndexParameters().Length > 0 || !vProperty.CanRead)
                     continue;
                 var vValue = vProperty.GetValue(pObject);
-                if (vValue == null)
+                if (vValue == null || vProperty.CanWrite && Equals(vValue, vProperty.GetValue(pDefault)))
                     continue;
                 if (vValue is IList vList && !vProperty.CanWrite)
                 {
@@ -72,8 +76,9 @@ namespace DevExpress.XtraReports.UI
                 else if (vProperty.PropertyType.Namespace?.StartsWith("DevExpress") == true)
                 {
                     var vChild = new XElement(vProperty.Name);
-                    WriteMembers(vChild, vValue);
-                    pElement.Add(vChild);
+                    WriteMembers(vChild, vValue, vProperty.GetValue(pDefault) ?? CreateObject(vProperty.PropertyType));
+                    if (vChild.HasAttributes || vChild.HasElements || vProperty.CanWrite)
+                        pElement.Add(vChild);
                 }
             }
         }
@@ -115,17 +120,21 @@ namespace DevExpress.XtraReports.UI
 
         private static object Create(string pTypeName)
         {
-            switch (pTypeName)
-            {
-                case nameof(ExpressionBinding): return new ExpressionBinding(null, null, null);
-                case nameof(GroupField): return new GroupField(null, XRColumnSortOrder.None);
-                case nameof(Parameter): return new Parameter();
-                case nameof(PdfAttachment): return new PdfAttachment();
-            }
-            var vType = typeof(XtraReport).Assembly.GetType(typeof(XRControl).Namespace + "." + pTypeName);
-            if (vType == null || !typeof(XRControl).IsAssignableFrom(vType))
+            var vType = new[] { typeof(ExpressionBinding), typeof(GroupField), typeof(Parameter), typeof(PdfAttachment) }
+                .FirstOrDefault(pX => pX.Name == pTypeName)
+                ?? typeof(XtraReport).Assembly.GetType(typeof(XRControl).Namespace + "." + pTypeName);
+            if (vType == null || vType.Name != pTypeName)
                 throw new InvalidDataException("Unknown report element: " + pTypeName);
-            return Activator.CreateInstance(vType);
+            return CreateObject(vType);
+        }
+
+        private static object CreateObject(Type pType)
+        {
+            if (pType == typeof(ExpressionBinding))
+                return new ExpressionBinding(null, null, null);
+            if (pType == typeof(GroupField))
+                return new GroupField(null, XRColumnSortOrder.None);
+            return Activator.CreateInstance(pType);
         }
 
         /// <summary>Text for a value that is written as an attribute; null for other values.</summary>
