@@ -97,7 +97,8 @@ namespace DevExpress.XtraReports.UserDesigner
                 { DesignDockPanelType.FieldList, new DesignDockPanel(_fields) }
             });
 
-            var vSplit = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 350 };
+            var vSplit = new SplitContainer { Dock = DockStyle.Fill };
+            Load += (pS, pE) => vSplit.SplitterDistance = 350;
             vSplit.Panel1.Controls.Add(_structure);
             vSplit.Panel2.Controls.Add(_properties);
             var vToolBar = new ToolStrip();

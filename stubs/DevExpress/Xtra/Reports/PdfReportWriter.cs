@@ -1,12 +1,15 @@
 // Stand-in for DevExpress's report renderer: writes a report's laid-out pages as a PDF with
 // PDFsharp. The export options give the document information, the files to embed (each with its
 // description and MIME type, linked from the catalog's /AF as PDF/A-3 does) and, for PDF/A-3b or
-// extra metadata, an XMP metadata stream with the PDF/A identification and the given fragment.
+// extra metadata, an XMP metadata stream with the PDF/A identification and the given fragment
+// (added as an incremental update, since PDFsharp writes its own metadata when it saves).
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Security;
 using System.Text;
+using System.Text.RegularExpressions;
 using DevExpress.XtraPrinting;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
@@ -40,10 +43,17 @@ namespace DevExpress.XtraReports.UI
                 if (vFileSpecs.Elements.Count > 0)
                     vDocument.Internals.Catalog.Elements["/AF"] = vFileSpecs;
 
+                byte[] vPdf;
+                using (var vStream = new MemoryStream())
+                {
+                    vDocument.Save(vStream, false);
+                    vPdf = vStream.ToArray();
+                }
+                // PDFsharp writes its own XMP metadata when it saves; PDF/A-3b identification and the
+                // extra metadata go into a metadata stream of an incremental update after it.
                 if (pOptions.PdfACompatibility == PdfACompatibility.PdfA3b || !string.IsNullOrEmpty(pOptions.AdditionalMetadata))
-                    AddMetadata(vDocument, pOptions);
-
-                vDocument.Save(pPath);
+                    vPdf = AppendMetadata(vPdf, Xmp(vDocument, pOptions));
+                File.WriteAllBytes(pPath, vPdf);
             }
         }
 
@@ -65,7 +75,7 @@ namespace DevExpress.XtraReports.UI
             return (PdfItem)vFileSpec.Reference ?? vFileSpec;
         }
 
-        private static void AddMetadata(PdfDocument pDocument, PdfExportOptions pOptions)
+        private static string Xmp(PdfDocument pDocument, PdfExportOptions pOptions)
         {
             var vXmp = new StringBuilder();
             vXmp.Append("<?xpacket begin=\"\uFEFF\" id=\"W5M0MpCehiHzreSzNTczkc9d\"?>\n");
@@ -76,16 +86,59 @@ namespace DevExpress.XtraReports.UI
                 .Append(SecurityElement.Escape(pDocument.Info.Title)).Append("</rdf:li></rdf:Alt></dc:title></rdf:Description>\n");
             vXmp.Append("<rdf:Description rdf:about=\"\" xmlns:xmp=\"http://ns.adobe.com/xap/1.0/\"><xmp:CreatorTool>")
                 .Append(SecurityElement.Escape(pDocument.Info.Creator)).Append("</xmp:CreatorTool></rdf:Description>\n");
+            vXmp.Append("<rdf:Description rdf:about=\"\" xmlns:pdf=\"http://ns.adobe.com/pdf/1.3/\"><pdf:Producer>")
+                .Append(SecurityElement.Escape(pDocument.Info.Producer)).Append("</pdf:Producer></rdf:Description>\n");
             if (!string.IsNullOrEmpty(pOptions.AdditionalMetadata))
                 vXmp.Append(pOptions.AdditionalMetadata).Append('\n');
             vXmp.Append("</rdf:RDF>\n</x:xmpmeta>\n<?xpacket end=\"w\"?>");
+            return vXmp.ToString();
+        }
 
-            var vMetadata = new PdfDictionary(pDocument);
-            vMetadata.Elements.SetName("/Type", "/Metadata");
-            vMetadata.Elements.SetName("/Subtype", "/XML");
-            vMetadata.CreateStream(Encoding.UTF8.GetBytes(vXmp.ToString()));
-            pDocument.Internals.AddObject(vMetadata);
-            pDocument.Internals.Catalog.Elements["/Metadata"] = vMetadata.Reference;
+        /// <summary>
+        /// Appends an incremental update to a saved PDF: a new XMP metadata stream and the catalog
+        /// again, now pointing to it.
+        /// </summary>
+        private static byte[] AppendMetadata(byte[] pPdf, string pXmp)
+        {
+            var vText = Encoding.Latin1.GetString(pPdf);
+            var vTrailer = Regex.Matches(vText, @"trailer\s*(<<.*?>>)\s*(?:%[^\n]*)?\s*startxref\s*(\d+)", RegexOptions.Singleline).Last();
+            var vTrailerDictionary = vTrailer.Groups[1].Value;
+            var vPreviousXref = int.Parse(vTrailer.Groups[2].Value, CultureInfo.InvariantCulture);
+            var vSize = int.Parse(Regex.Match(vTrailerDictionary, @"/Size\s+(\d+)").Groups[1].Value, CultureInfo.InvariantCulture);
+            var vRoot = Regex.Match(vTrailerDictionary, @"/Root\s+(\d+)\s+(\d+)\s+R");
+            var vRootNumber = int.Parse(vRoot.Groups[1].Value, CultureInfo.InvariantCulture);
+
+            // The catalog's offset is its entry in the cross-reference table (one section from 0).
+            var vXref = Regex.Match(vText.Substring(vPreviousXref), @"^xref\s+0\s+\d+\r?\n");
+            var vEntry = vText.Substring(vPreviousXref + vXref.Length + vRootNumber * 20, 10);
+            var vCatalogStart = int.Parse(vEntry, CultureInfo.InvariantCulture);
+            var vCatalogEnd = vText.IndexOf("endobj", vCatalogStart, StringComparison.Ordinal);
+            var vCatalog = vText.Substring(vCatalogStart, vCatalogEnd - vCatalogStart);
+            var vMetadataReference = vSize + " 0 R";
+            vCatalog = Regex.IsMatch(vCatalog, @"/Metadata\s+\d+\s+\d+\s+R")
+                ? Regex.Replace(vCatalog, @"/Metadata\s+\d+\s+\d+\s+R", "/Metadata " + vMetadataReference)
+                : vCatalog.Insert(vCatalog.IndexOf("<<", StringComparison.Ordinal) + 2, "/Metadata " + vMetadataReference);
+
+            var vXmp = Encoding.UTF8.GetBytes(pXmp);
+            using (var vOut = new MemoryStream())
+            {
+                vOut.Write(pPdf, 0, pPdf.Length);
+                void Write(string pString) => vOut.Write(Encoding.Latin1.GetBytes(pString));
+                Write("\n");
+                var vMetadataOffset = vOut.Position;
+                Write(vSize + " 0 obj\n<</Type/Metadata/Subtype/XML/Length " + vXmp.Length + ">>\nstream\n");
+                vOut.Write(vXmp, 0, vXmp.Length);
+                Write("\nendstream\nendobj\n");
+                var vNewCatalogOffset = vOut.Position;
+                Write(vCatalog + "endobj\n");
+                var vNewXref = vOut.Position;
+                Write("xref\n" + vRootNumber + " 1\n" + vNewCatalogOffset.ToString("D10") + " " + vRoot.Groups[2].Value.PadLeft(5, '0') + " n \n"
+                      + vSize + " 1\n" + vMetadataOffset.ToString("D10") + " 00000 n \n");
+                var vNewTrailer = Regex.Replace(vTrailerDictionary, @"/Size\s+\d+", "/Size " + (vSize + 1));
+                vNewTrailer = vNewTrailer.Insert(vNewTrailer.Length - 2, "/Prev " + vPreviousXref);
+                Write("trailer\n" + vNewTrailer + "\nstartxref\n" + vNewXref + "\n%%EOF\n");
+                return vOut.ToArray();
+            }
         }
 
         private static XColor ToXColor(System.Drawing.Color pColor)
