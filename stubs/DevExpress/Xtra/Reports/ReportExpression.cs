@@ -5,7 +5,6 @@
 // sumMin/sumMax. A field is looked up on the current row first, then on the rows of the reports
 // around it.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
