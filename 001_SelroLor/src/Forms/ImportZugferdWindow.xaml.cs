@@ -35,7 +35,7 @@ namespace SelroLor.Forms
                 new DokumentTypeSelected
                     {Name = SelroLor.Resources.Localization.Resources.IncomingGoods,Value = (int)Konfig.DokumentTyp.Wareneingang},
                 new DokumentTypeSelected
-                    {Name = SelroLor.Resources.Localization.Resources.OpenOrder,Value = (int)Konfig.DokumentTyp.OffenerPosten}
+                    {Name = SelroLor.Resources.Localization.Resources.OpenOrder,Value = (int)Konfig.DokumentTyp.OffenerAuftrag}
             };
             // The three extra invoice types are offered only when
             // VersionSettings.HasRechnungsKreis is true. Otherwise Rechnung2 to Rechnung4 cannot

@@ -66,7 +66,7 @@ namespace SelroLor.Forms
 
                     // Created documents are excluded from export. The list is sorted by document
                     // type and then name, so the grid order is stable.
-                    foreach (DokText vText in AppData.DokTextList.Where(vX => vX.DokumentTyp != (int)DokumentTyp.DTI_ErstelltDokument)
+                    foreach (DokText vText in AppData.DokTextList.Where(vX => vX.DokumentTyp != (int)DokumentTyp.Internal)
                         .OrderBy(vX => vX.DokumentTyp).ThenBy(vX => vX.Name).ToList())
                     {
                         vTexteList.Add(new ImportTexteViewItem
@@ -176,7 +176,7 @@ namespace SelroLor.Forms
                         Mouse.OverrideCursor = Cursors.Wait;
                         // Created documents (DTI_ErstelltDokument) are excluded here, the same as
                         // in the export list, so they are never deleted.
-                        await DokTextDal.DeleteAsync(AppData.DokTextList.Where(vX => vX.DokumentTyp != (int)DokumentTyp.DTI_ErstelltDokument).ToList());
+                        await DokTextDal.DeleteAsync(AppData.DokTextList.Where(vX => vX.DokumentTyp != (int)DokumentTyp.Internal).ToList());
                     }
                 }
 

@@ -224,7 +224,7 @@ namespace SelroLor.SubControls
                 // Offers e-mail texts for this document type plus those stored under Hinweis,
                 // sorted by name for display.
                 vDokTexte = AppData.DokTextList.Where(
-                        vX => (vX.DokumentTyp == (int)pDokumentTyp || vX.DokumentTyp == (int)DokumentTyp.Hinweis) && vX.TextTyp == (int)DokumentTextTyp.EMail).OrderBy(vX => vX.Name)
+                        vX => (vX.DokumentTyp == (int)pDokumentTyp || vX.DokumentTyp == (int)DokumentTyp.Alle) && vX.TextTyp == (int)DokumentTextTyp.EMail).OrderBy(vX => vX.Name)
                     .ToList();
             }
 

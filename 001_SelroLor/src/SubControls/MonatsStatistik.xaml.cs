@@ -436,7 +436,7 @@ namespace SelroLor.SubControls
 
         private void StatusFaelligClick(object pSender, RoutedEventArgs pE)
         {
-            SelectedDokumentStatus = (int)Konfig.DokumentStatus.Faellig;
+            SelectedDokumentStatus = (int)Konfig.DokumentStatus.Fällig;
             AppDataSettings.UserSettings.ShowDokumentStatus = (int) SelectedDokumentStatus;
             Refresh();
         }
