@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Entity;
 using System.Data.Entity.Migrations;
 using System.Linq;
 using System.Threading.Tasks;
@@ -278,7 +279,7 @@ namespace SelroLor.DAL
                 foreach (var vItem in vList)
                 {
                     //  Buchung aus DB holen
-                    var vBuchung = vDal.Buchungen
+                    var vBuchung = vDal.Buchungen.Include(pX => pX.Dokument)
                         .FirstOrDefault(pX => pX.ID == vItem.ID);
 
                     if (vBuchung != null)
@@ -365,7 +366,7 @@ namespace SelroLor.DAL
                 foreach (var vItem in pBuchungen)
                 {
                     //  Buchung aus DB holen
-                    var vBuchung = vDal.Buchungen
+                    var vBuchung = vDal.Buchungen.Include(pX => pX.Dokument)
                         .FirstOrDefault(pX => pX.ID == vItem.ID);
 
                     if (vBuchung != null)

@@ -7,6 +7,7 @@ using System.Data.Entity.Migrations;
 using System.Data.Entity.SqlServer;
 using System.Data.SqlServerCe;
 using System.IO;
+using System.Data.Entity;
 using System.Linq;
 using System.Threading.Tasks;
 using SelroLor.AppDataSettings;
@@ -419,7 +420,7 @@ namespace SelroLor.DAL
 			{
 				// Reloaded in a fresh context so the supplier relation can load here and not on
 				// the caller's detached object.
-				var  vP = vDal.Produkte.FirstOrDefault(pX => pX.ID == pProdukt.ID);
+				var  vP = vDal.Produkte.Include(pX => pX.Lieferanten).FirstOrDefault(pX => pX.ID == pProdukt.ID);
 
 				if (vP?.Lieferanten != null)
 				{

@@ -502,7 +502,7 @@ namespace SelroLor.DAL
         {
             using (var vDal = new DbDal("DbDal"))
             {
-                Kunde vKunde = vDal.Kunden.FirstOrDefault(pX => pX.ID == pKunde.ID);
+                Kunde vKunde = vDal.Kunden.Include(pX => pX.Produkte).FirstOrDefault(pX => pX.ID == pKunde.ID);
                 return vKunde?.Produkte != null 
                     ? vKunde.Produkte.ToList()
                     : new List<Produkt>();
