@@ -234,7 +234,7 @@ namespace SelroLor.SubControls
                 var vDokText = vDokTexte[vI];
                 var vItem = new BarButtonItem
                 {
-                    BarItemName = Name = "EMail" + vI,
+                    BarItemName = "EMail" + vI,
                     Content = vDokText.Name,
                     Tag = vDokText.Text
                 };
@@ -406,6 +406,7 @@ namespace SelroLor.SubControls
             if (vItem != null)
             {
                 ZugferdHelper.WriteZugferdPdf(vItem, _saveFileDialog.FileName, _report);
+                DokumentDal.WriteHistorie(vItem, Constants.PdfK);
             } else
             {
                 // PDF/A-3b is the archival level that allows embedded files.
@@ -417,7 +418,7 @@ namespace SelroLor.SubControls
                     SelroLor.Resources.Localization.Resources.OpenFile) == MessageBoxResult.Yes)
             {
                 // Opens the file with whatever application the shell associates with it.
-                Process.Start(_saveFileDialog.FileName);
+                Process.Start(new ProcessStartInfo(_saveFileDialog.FileName) { UseShellExecute = true });
             }
         }
 

@@ -69,7 +69,7 @@ namespace SelroLor.Zugferd
 
                 if (pOpenDokument)
                 {
-                    Process.Start(pFileName);
+                    Process.Start(new ProcessStartInfo(pFileName) { UseShellExecute = true });
                 }
 
                 return true;

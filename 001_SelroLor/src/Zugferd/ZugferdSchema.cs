@@ -305,4 +305,307 @@ namespace SelroLor.Zugferd
             }
         }
     }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute("CrossIndustryDocumentType", Namespace="urn:ferd:CrossIndustryDocument:invoice:1p0")]
+    [System.Xml.Serialization.XmlRootAttribute("CrossIndustryDocument", Namespace="urn:ferd:CrossIndustryDocument:invoice:1p0", IsNullable=false)]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class CrossIndustryDocumentType {
+        
+        /// <remarks/>
+        public ExchangedDocumentContextType SpecifiedExchangedDocumentContext { get; set; }
+        
+        /// <remarks/>
+        public ExchangedDocumentType HeaderExchangedDocument { get; set; }
+        
+        /// <remarks/>
+        public SupplyChainTradeTransactionType SpecifiedSupplyChainTradeTransaction { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class ExchangedDocumentContextType {
+        
+        /// <remarks/>
+        public IndicatorType TestIndicator { get; set; }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("GuidelineSpecifiedDocumentContextParameter")]
+        public DocumentContextParameterType[] GuidelineSpecifiedDocumentContextParameter { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class NoteType {
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("Content")]
+        public TextType[] Content { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class SpecifiedPeriodType {
+        
+        /// <remarks/>
+        public MakeDateTime StartDateTime { get; set; }
+        
+        /// <remarks/>
+        public MakeDateTime EndDateTime { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class SupplyChainTradeAgreementType {
+        
+        /// <remarks/>
+        public TradePartyType SellerTradeParty { get; set; }
+        
+        /// <remarks/>
+        public TradePartyType BuyerTradeParty { get; set; }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("GrossPriceProductTradePrice")]
+        public TradePriceType[] GrossPriceProductTradePrice { get; set; }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("NetPriceProductTradePrice")]
+        public TradePriceType[] NetPriceProductTradePrice { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class TradePartyType {
+        
+        /// <remarks/>
+        public TextType Name { get; set; }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("DefinedTradeContact")]
+        public TradeContactType[] DefinedTradeContact { get; set; }
+        
+        /// <remarks/>
+        public TradeAddressType PostalTradeAddress { get; set; }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("SpecifiedTaxRegistration")]
+        public TaxRegistrationType[] SpecifiedTaxRegistration { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class TradeContactType {
+        
+        /// <remarks/>
+        public TextType DepartmentName { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class TradeAddressType {
+        
+        /// <remarks/>
+        public TextType LineOne { get; set; }
+        
+        /// <remarks/>
+        public TextType LineTwo { get; set; }
+        
+        /// <remarks/>
+        public TextType CityName { get; set; }
+        
+        /// <remarks/>
+        public CountryIDType CountryID { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class TaxRegistrationType {
+        
+        /// <remarks/>
+        public IDType ID { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class SupplyChainTradeDeliveryType {
+        
+        /// <remarks/>
+        public QuantityType BilledQuantity { get; set; }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("ActualDeliverySupplyChainEvent")]
+        public MakeDateTime[] ActualDeliverySupplyChainEvent { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class SupplyChainTradeSettlementType {
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("PaymentReference")]
+        public TextType[] PaymentReference { get; set; }
+        
+        /// <remarks/>
+        public CodeType InvoiceCurrencyCode { get; set; }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("SpecifiedTradeSettlementPaymentMeans")]
+        public TradeSettlementPaymentMeansType[] SpecifiedTradeSettlementPaymentMeans { get; set; }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("ApplicableTradeTax")]
+        public TradeTaxType[] ApplicableTradeTax { get; set; }
+        
+        /// <remarks/>
+        public TradeSettlementMonetarySummationType SpecifiedTradeSettlementMonetarySummation { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class TradeTaxType {
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("CalculatedAmount")]
+        public AmountType[] CalculatedAmount { get; set; }
+        
+        /// <remarks/>
+        public TaxTypeCodeType TypeCode { get; set; }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("BasisAmount")]
+        public AmountType[] BasisAmount { get; set; }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("LineTotalBasisAmount")]
+        public AmountType[] LineTotalBasisAmount { get; set; }
+        
+        /// <remarks/>
+        public TaxCategoryCodeType CategoryCode { get; set; }
+        
+        /// <remarks/>
+        public PercentType ApplicablePercent { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class TradeSettlementPaymentMeansType {
+        
+        /// <remarks/>
+        public PaymentMeansCodeType TypeCode { get; set; }
+        
+        /// <remarks/>
+        public CreditorFinancialAccountType PayeePartyCreditorFinancialAccount { get; set; }
+        
+        /// <remarks/>
+        public CreditorFinancialInstitutionType PayeeSpecifiedCreditorFinancialInstitution { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class CreditorFinancialAccountType {
+        
+        /// <remarks/>
+        public IDType IBANID { get; set; }
+        
+        /// <remarks/>
+        public TextType AccountName { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class CreditorFinancialInstitutionType {
+        
+        /// <remarks/>
+        public IDType BICID { get; set; }
+        
+        /// <remarks/>
+        public TextType Name { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class SupplyChainTradeLineItemType {
+        
+        /// <remarks/>
+        public DocumentLineDocumentType AssociatedDocumentLineDocument { get; set; }
+        
+        /// <remarks/>
+        public SupplyChainTradeAgreementType SpecifiedSupplyChainTradeAgreement { get; set; }
+        
+        /// <remarks/>
+        public SupplyChainTradeDeliveryType SpecifiedSupplyChainTradeDelivery { get; set; }
+        
+        /// <remarks/>
+        public SupplyChainTradeSettlementType SpecifiedSupplyChainTradeSettlement { get; set; }
+        
+        /// <remarks/>
+        public TradeProductType SpecifiedTradeProduct { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class DocumentLineDocumentType {
+        
+        /// <remarks/>
+        public IDType LineID { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class TradePriceType {
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("ChargeAmount")]
+        public AmountType4[] ChargeAmount { get; set; }
+    }
+    
+    /// <remarks/>
+    [System.Serializable()]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="urn:un:unece:uncefact:data:standard:ReusableAggregateBusinessInformationEntity:12")]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class TradeProductType {
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("Name")]
+        public TextType[] Name { get; set; }
+        
+        /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("Description")]
+        public TextType[] Description { get; set; }
+    }
 }
