@@ -59,8 +59,26 @@ namespace SelroLor.SubControls
             }
         }
 
+        private bool _isSyncing;
+
+        /// <summary>
+        /// Loads a new RtfText into the editor; the editor's own edits come back through
+        /// RtfControl_OnContentChanged and are not loaded again.
+        /// </summary>
         private static void PropertyChangedCallback(DependencyObject pDependencyObject, DependencyPropertyChangedEventArgs pDependencyPropertyChangedEventArgs)
         {
+            var vControl = (RtfTextControl)pDependencyObject;
+            if (vControl._isSyncing)
+                return;
+            vControl._isSyncing = true;
+            try
+            {
+                vControl.rtfControl.Document.RtfText = (string)pDependencyPropertyChangedEventArgs.NewValue;
+            }
+            finally
+            {
+                vControl._isSyncing = false;
+            }
         }
 
         /// <summary>
@@ -89,6 +107,13 @@ namespace SelroLor.SubControls
 
         private void RtfControl_OnContentChanged(object pSender, EventArgs pE)
         {
+            // Edits reach RtfText (keeping a binding on it), so readers of RtfText get them.
+            if (!_isSyncing)
+            {
+                _isSyncing = true;
+                SetCurrentValue(RtfTextProperty, Text);
+                _isSyncing = false;
+            }
             // Raises the event only while the editor has keyboard focus, so changes made from code
             // without focus are not reported.
             if (pSender is DevExpress.Xpf.RichEdit.RichEditControl control

@@ -96,6 +96,24 @@ namespace DevExpress.Xpf.RichEdit
                 return Encoding.UTF8.GetString(stream.ToArray());
             }
         }
+
+        /// <summary>The whole document as RTF; set, it replaces the content (plain text too, null clears).</summary>
+        public string RtfText
+        {
+            get => GetRtfText(Range, null);
+            set
+            {
+                var range = new TextRange(_box.Document.ContentStart, _box.Document.ContentEnd);
+                var isRtf = value != null && value.TrimStart().StartsWith(@"{\rtf", StringComparison.Ordinal);
+                if (!isRtf)
+                {
+                    range.Text = value ?? string.Empty;
+                    return;
+                }
+                using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(value)))
+                    range.Load(stream, DataFormats.Rtf);
+            }
+        }
     }
 
     public class SpellCheckerOptions
