@@ -1293,8 +1293,8 @@ namespace SelroLor.DAL {
         }
 
         /// <summary>
-        /// Betrag is the booking's net amount. Tax transfers show the counter account instead, and
-        /// the removal of the account number does not apply to it.
+        /// Betrag is the booking's net amount. Payments of a credit note show the counter account
+        /// instead, and the removal of the account number does not apply to it.
         /// </summary>
         public static List<ViewItems.ZahlungViewItem> GetZahlungViewItems(Buchung[] pBuchung, bool pRemoveKontoNummer) {
             var mZahlungen = new List<ViewItems.ZahlungViewItem>(pBuchung.Length);
@@ -1309,7 +1309,7 @@ namespace SelroLor.DAL {
                 }
 
                 var viewItem = new ViewItems.ZahlungViewItem() {Nummer = vBuchung.Nummer.GetValueOrDefault(0), Datum = vBuchung.Datum, Betrag = vBuchung.Netto, Konto = vKonto, Text = vBuchung.Text, BuchungId = vBuchung.ID};
-                if (vBuchung.Typ == (int) BuchungTyp.SteuerUeberweisung) {
+                if (vBuchung.Typ == (int) BuchungTyp.ZahlungGutschrift) {
                     viewItem.Konto = vBuchung.GKonto;
                     viewItem.Text = vBuchung.Text;
                 }
@@ -1321,8 +1321,9 @@ namespace SelroLor.DAL {
         }
 
         /// <summary>
-        /// Payments are bookings of the four listed types that are linked to this document and not
-        /// removed, ordered by Nummer.
+        /// Payments are the payment, cash-discount and credit-note payment bookings (what
+        /// ZahlungWindow books; its fees are not) linked to this document and not removed, ordered
+        /// by Nummer.
         /// </summary>
         public IList<Buchung> GetZahlungen() {
             return AppData.BuchungList.Where(pBuchung => pBuchung.Typ != null &&
@@ -1330,7 +1331,6 @@ namespace SelroLor.DAL {
                                                           pBuchung.Dokument_ID == ID &&
                                                           (pBuchung.Typ == (int) BuchungTyp.Zahlung ||
                                                            pBuchung.Typ == (int) BuchungTyp.Skonto ||
-                                                           pBuchung.Typ == (int) BuchungTyp.SteuerUeberweisung ||
                                                            pBuchung.Typ == (int) BuchungTyp.ZahlungGutschrift)).OrderBy(pX => pX.Nummer)
                                        .ToList();
         }

@@ -360,6 +360,7 @@ namespace SelroLor.Forms
 				}
 
 				DokumentDal.Update(dok);
+				MahnungId = dok.ID;
 				AppDataSettings.UserSettings.Save();
 				DialogResult = true;
 			}

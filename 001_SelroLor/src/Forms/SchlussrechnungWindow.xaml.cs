@@ -1,6 +1,7 @@
 using DevExpress.Xpf.Core;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
+using SelroLor.DAL.ViewItems;
 using SelroLor.Forms.Localization;
 using SelroLor.Konfig;
 using System;
@@ -220,9 +221,9 @@ namespace SelroLor.Forms
                         pos.RenewPreise();
                         _schlussrechnungViewItemsList.Add(new SchlussrechnungViewItem
                         {
-                            Brutto = dok.Brutto,
-                            Netto = dok.Netto,
-                            Ust = dok.Ust,
+                            Brutto = pos.BruttoGesamt,
+                            Netto = pos.NettoGesamt,
+                            Ust = pos.UstGesamt,
                             Betreff = $"{pos.Menge:n2} {pos.Einheit} {pos.Name}",
                             UStProzent = pos.Ustprozent,
                             Datum = dok.Datum,

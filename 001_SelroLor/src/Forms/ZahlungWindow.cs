@@ -9,6 +9,7 @@ using System.Windows.Input;
 using DevExpress.Xpf.Editors;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
+using SelroLor.DAL.ViewItems;
 using SelroLor.Konfig;
 using SelroLor.Windows;
 using MessageBox = SelroLor.Windows.MessageBox;
@@ -137,7 +138,7 @@ namespace SelroLor.Forms
                         Buchung vToDeleteItem = AppData.BuchungList.FirstOrDefault(pX => pX.ID == vItem.BuchungId);
                         if (vToDeleteItem != null)
                         {
-                            await BuchungDal.DeleteAsync(vToDeleteItem);
+                            await BuchungDal.DeleteAsync(new[] { vToDeleteItem });
                             AppData.BuchungList.Remove(vToDeleteItem);
                         }
                     }

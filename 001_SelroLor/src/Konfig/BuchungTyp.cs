@@ -23,7 +23,6 @@ namespace SelroLor.Konfig
     EinlageRegKasse = 15,
     AusgabeRegKasse = 16,
     AusgabeRegStorno = 17,
-    Auslagen = 18,
-    SteuerUeberweisung = 19
+    Auslagen = 18
   };
 }

@@ -51,9 +51,9 @@ namespace SelroLor.Konfig
         /// </summary>
         internal static void WriteToFile(string pFilename, List<Dokument> pDokumente)
         {
-            // Encoding.Default is the machine's ANSI code page, so umlauts in names end up in that
-            // code page, not UTF-8.
-            using (StreamWriter vWriter = new StreamWriter(pFilename, false, Encoding.Default))
+            // The machine's ANSI code page, so umlauts in names end up in that code page, not UTF-8.
+            var vAnsi = CodePagesEncodingProvider.Instance.GetEncoding(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ANSICodePage);
+            using (StreamWriter vWriter = new StreamWriter(pFilename, false, vAnsi))
             {
                 vWriter.WriteLine(HeaderLineK);
 
