@@ -312,6 +312,13 @@ namespace SelroLor.SubControls
                     }
 
                     RaiseEvent(vRoutedEventArgs);
+
+                    // The shown document gets the marker EmailVersandt reads.
+                    var vDokument = GetShownDokument();
+                    if (vDokument != null)
+                    {
+                        DokumentDal.WriteHistorie(vDokument, Constants.EmailK);
+                    }
                 }
             }
             catch (Exception e)
@@ -346,19 +353,7 @@ namespace SelroLor.SubControls
         {
             if (_report != null)
             {
-                var vReportDataSource = _report.DataSource as ReportDokumentDataSource;
-                Dokument vItem = null;
-                // Only the first row of the data source is used to identify the document. An empty
-                // source falls through to the generic export.
-                if (vReportDataSource != null && vReportDataSource.Count > 0)
-                {
-                    var vSdkReportDokumentData = vReportDataSource[0];
-                    if (vSdkReportDokumentData.Dokument != null)
-                    {
-                        var vId = vSdkReportDokumentData.Dokument.Id;
-                        vItem = AppData.DokumentList.FirstOrDefault(pX => pX.ID == vId);
-                    }
-                }
+                var vItem = GetShownDokument();
 
                 // A known document goes through ZugferdHelper so the e-invoice data can be
                 // embedded.
@@ -388,6 +383,21 @@ namespace SelroLor.SubControls
                 var vRoutedEventArgs = new RoutedEventArgs { RoutedEvent = NotifyPdfEvent };
                 RaiseEvent(vRoutedEventArgs);
             }
+        }
+
+        /// <summary>
+        /// The document the report shows, or null. Only the first row of the data source is used to
+        /// identify the document; an empty source gives null.
+        /// </summary>
+        private Dokument GetShownDokument()
+        {
+            var vReportDataSource = _report?.DataSource as ReportDokumentDataSource;
+            if (vReportDataSource != null && vReportDataSource.Count > 0 && vReportDataSource[0].Dokument != null)
+            {
+                var vId = vReportDataSource[0].Dokument.Id;
+                return AppData.DokumentList.FirstOrDefault(pX => pX.ID == vId);
+            }
+            return null;
         }
 
         /// <summary>
