@@ -23,6 +23,7 @@ namespace SelroLor.Konfig
     EinlageRegKasse = 15,
     AusgabeRegKasse = 16,
     AusgabeRegStorno = 17,
-    Auslagen = 18
+    Auslagen = 18,
+    SteuerUeberweisung = 19
   };
 }
