@@ -63,6 +63,8 @@ namespace SelroLor.UserControls
             }
 
             cbDokumentFilter.ItemsSource = AppData.GetDokumentTypen();
+            // The presets in the order ComputeDateValues reads their indexes.
+            cbDatumFilter.ItemsSource = AppSettingsListBoxes.PeriodList;
             cbDatumVon.EditValue = new DateTime(DateTime.Now.Year, 1, 1).Date;
 
             // Index 1 selects the second entry in each list, so both lists need at least two items
@@ -478,7 +480,7 @@ namespace SelroLor.UserControls
             try
             {
                 Mouse.OverrideCursor = Cursors.Wait;
-                Helpers.ComputeDateValues(cbDatumFilter, cbDatumVon, cbDatumBis);
+                Helpers.ComputeDateValues(cbDatumFilter, cbDatumVon, cbDatumBis, null);
             }
             catch (Exception vEx)
             {
