@@ -55,6 +55,10 @@ namespace SelroLor
             // MainWindow instance. A second MainWindow would receive every request twice.
             InitStaticRoutedEvents();
             tbVersionInfo.Text = Helpers.GetVersion().ToString();
+
+            // The start view shows from the start and opens documents through the same dispatcher.
+            startUserControl.ShowControl += HandleEvents;
+            HandleEvents(this, new ShowEventsArgs { ControlType = ControlType.StartControl });
         }
 
         /// <summary>
@@ -627,7 +631,7 @@ namespace SelroLor
                 // Opens the URL with the shell's default handler. If no browser is registered,
                 // Process.Start throws and the user gets a message containing the address and the
                 // error text.
-                System.Diagnostics.Process.Start("https://www.softwarehaus.example/support");
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://www.softwarehaus.example/support") { UseShellExecute = true });
             }
             catch (Exception e)
             {
@@ -644,7 +648,7 @@ namespace SelroLor
             try
             {
                 // Passes the version found by the background check, which can still be null here.
-                VersionSettings.ShowUpdateWindow(Window.GetWindow(this), this._internetVersion);
+                VersionSettings.ShowUpdateWindow(Window.GetWindow(this), this._internetVersion, true);
             }
             catch (Exception e)
             {
@@ -659,7 +663,7 @@ namespace SelroLor
             {
                 // A mailto URI hands composing the message to whatever mail client is registered
                 // for that scheme.
-                System.Diagnostics.Process.Start("mailto:office@softwarehaus.example?subject=SelroLor");
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mailto:office@softwarehaus.example?subject=SelroLor") { UseShellExecute = true });
             }
             catch (Exception e)
             {
@@ -676,7 +680,7 @@ namespace SelroLor
         {
             try
             {
-                System.Diagnostics.Process.Start("https://www.softwarehaus.example/");
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://www.softwarehaus.example/") { UseShellExecute = true });
             }
             catch (Exception e)
             {
@@ -760,7 +764,7 @@ namespace SelroLor
                 if (result == MessageBoxResult.Yes)
                 {
                     //Starts a new instance of the program itself
-                    System.Diagnostics.Process.Start(Application.ResourceAssembly.Location);
+                    System.Diagnostics.Process.Start(Environment.ProcessPath);
                     
                     //Closes the current process
                     Environment.Exit(0);

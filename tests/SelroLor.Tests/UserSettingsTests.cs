@@ -9,6 +9,7 @@ namespace SelroLor.Tests
     /// User settings kept in SelroLorUserSettings.ini beside the program, written and read back
     /// through UserSettings.
     /// </summary>
+    [Collection("UserSettings ini")]
     public class UserSettingsTests
     {
         [Fact]

@@ -149,6 +149,27 @@ namespace SelroLor.AppDataSettings
             UserSettings.Refresh();
         }
 
+        /// <summary>
+        /// The window the program opens after start: an expired trial leads to DemoExpiredWindow;
+        /// no valid licence, or a first run whose setup is not yet done, to the StartPage (licence
+        /// or setup); else the main window.
+        /// </summary>
+        public static StartWindow GetStartWindow(LicenseStatus pStatus, bool pStartedFirstTime)
+        {
+            if (pStatus == LicenseStatus.TrialExpired)
+                return StartWindow.DemoExpiredWindow;
+            if (pStatus != LicenseStatus.OK || !pStartedFirstTime)
+                return StartWindow.StartPage;
+            return StartWindow.MainWindow;
+        }
+
+        public enum StartWindow
+        {
+            DemoExpiredWindow,
+            StartPage,
+            MainWindow
+        }
+
         #endregion
         #region Version   
 

@@ -106,7 +106,7 @@ namespace SelroLor.LicenseForms
             try
             {
                 Mouse.OverrideCursor = Cursors.Wait;
-                System.Diagnostics.Process.Start("https://www.shop.example/shop?utm_source=selrolor&utm_medium=exe&utm_campaign=shop");
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://www.shop.example/shop?utm_source=selrolor&utm_medium=exe&utm_campaign=shop") { UseShellExecute = true });
             }
             catch (Exception ex)
             {

@@ -52,6 +52,19 @@ namespace SelroLor.LicenseForms
                 // Shows the stored logo. A null or unreadable buffer is only logged, so the page
                 // still opens without a logo.
                 BildImage.Source = Common.BitmapImageFromBuffer(AppSettings.Logo);
+
+                // The company data, as step 1 preset it for the country.
+                RbDe0.Text = AppSettings.MandantName;
+                TeKuerzel.Text = AppSettings.MandantKuerzel;
+                RbDe1.Text = AppSettings.MandantAnschrift;
+                TeMandantPlz.Text = AppSettings.MandantPlz;
+                TeMandantOrt.Text = AppSettings.MandantOrt;
+                TeMandantLand.Text = AppSettings.MandantLand;
+                TeMandantEmail.Text = AppSettings.MandantEmail;
+                TeMandantTelefon.Text = AppSettings.MandantTelefon;
+                TeMandantUid.Text = AppSettings.MandantUid;
+                TeIban.Text = AppSettings.MandantIban;
+                TeBic.Text = AppSettings.MandantBic;
             }
             catch (Exception ex)
             {
@@ -81,13 +94,28 @@ namespace SelroLor.LicenseForms
                 // letterhead generation runs, so it cannot be used again.
                 Hide();
 
+                // Saved before the letterhead is made from them.
+                AppSettings.MandantName = RbDe0.Text;
+                AppSettings.MandantKuerzel = TeKuerzel.Text;
+                AppSettings.MandantAnschrift = RbDe1.Text;
+                AppSettings.MandantPlz = TeMandantPlz.Text;
+                AppSettings.MandantOrt = TeMandantOrt.Text;
+                AppSettings.MandantLand = TeMandantLand.Text;
+                AppSettings.MandantEmail = TeMandantEmail.Text;
+                AppSettings.MandantTelefon = TeMandantTelefon.Text;
+                AppSettings.MandantUid = TeMandantUid.Text;
+                AppSettings.MandantIban = TeIban.Text;
+                AppSettings.MandantBic = TeBic.Text;
+                AppSettings.Save();
+
                 // An indeterminate checkbox counts as unchecked.
                 if (ChkKopfzeile.IsChecked ?? false)
                     Common.Generate_Kopf_Fubz_Absender();
 
                 // MainWindow must be shown before Close; otherwise the last window would close and
-                // the application could shut down.
-                Helpers.ShowWindowAndHideSplash(new MainWindow(), false);
+                // the application could shut down. It becomes the application's main window, which
+                // the message boxes and the update's backup take as owner.
+                Helpers.ShowWindowAndHideSplash(new MainWindow(), true);
                 Close();
             }
             catch (Exception ex)

@@ -390,31 +390,35 @@ namespace SelroLor.LicenseForms
             if (rbDeutschland.IsChecked.GetValueOrDefault(false))
             {
                 currency = rbDe3.Text;
-                Common.GetDecimalFromPercent(rbDe0.DisplayText).GetValueOrDefault(0.0m);
-                Common.GetDecimalFromPercent(rbDe1.DisplayText).GetValueOrDefault(0.07m);
-                Common.GetDecimalFromPercent(rbDe2.DisplayText).GetValueOrDefault(0.19m);
+                AppSettings.Ust1 = Common.GetDecimalFromPercent(rbDe0.DisplayText).GetValueOrDefault(0.0m);
+                AppSettings.Ust2 = Common.GetDecimalFromPercent(rbDe1.DisplayText).GetValueOrDefault(0.07m);
+                AppSettings.Ust3 = Common.GetDecimalFromPercent(rbDe2.DisplayText).GetValueOrDefault(0.19m);
             }
             else if (rbAustria.IsChecked.GetValueOrDefault(false))
             {
                 currency = rbAt3.Text;
-                Common.GetDecimalFromPercent(rbAt0.DisplayText).GetValueOrDefault(0.0m);
-                Common.GetDecimalFromPercent(rbAt1.DisplayText).GetValueOrDefault(0.1m);
-                Common.GetDecimalFromPercent(rbAt2.DisplayText).GetValueOrDefault(0.2m);
+                AppSettings.Ust1 = Common.GetDecimalFromPercent(rbAt0.DisplayText).GetValueOrDefault(0.0m);
+                AppSettings.Ust2 = Common.GetDecimalFromPercent(rbAt1.DisplayText).GetValueOrDefault(0.1m);
+                AppSettings.Ust3 = Common.GetDecimalFromPercent(rbAt2.DisplayText).GetValueOrDefault(0.2m);
             }
             else if (rbSchweiz.IsChecked.GetValueOrDefault(false))
             {
                 currency = rbSw3.Text;
-                Common.GetDecimalFromPercent(rbSw0.DisplayText).GetValueOrDefault(0.025m);
-                Common.GetDecimalFromPercent(rbSw1.DisplayText).GetValueOrDefault(0.038m);
-                Common.GetDecimalFromPercent(rbSw2.DisplayText).GetValueOrDefault(0.08m);
+                AppSettings.Ust1 = Common.GetDecimalFromPercent(rbSw0.DisplayText).GetValueOrDefault(0.025m);
+                AppSettings.Ust2 = Common.GetDecimalFromPercent(rbSw1.DisplayText).GetValueOrDefault(0.038m);
+                AppSettings.Ust3 = Common.GetDecimalFromPercent(rbSw2.DisplayText).GetValueOrDefault(0.08m);
             }
             else if (rbAndere.IsChecked.GetValueOrDefault(false))
             {
                 currency = rbAn3.Text;
-                Common.GetDecimalFromPercent(rbAn0.DisplayText).GetValueOrDefault(0.0m);
-                Common.GetDecimalFromPercent(rbAn1.DisplayText).GetValueOrDefault(0.05m);
-                Common.GetDecimalFromPercent(rbAn2.DisplayText).GetValueOrDefault(0.10m);
+                AppSettings.Ust1 = Common.GetDecimalFromPercent(rbAn0.DisplayText).GetValueOrDefault(0.0m);
+                AppSettings.Ust2 = Common.GetDecimalFromPercent(rbAn1.DisplayText).GetValueOrDefault(0.05m);
+                AppSettings.Ust3 = Common.GetDecimalFromPercent(rbAn2.DisplayText).GetValueOrDefault(0.10m);
             }
+
+            // The checked column is the default rate; without a choice, the third (normal) rate.
+            AppSettings.StandardUst = rbSt0.IsChecked.GetValueOrDefault(false) ? AppSettings.Ust1
+                : rbSt1.IsChecked.GetValueOrDefault(false) ? AppSettings.Ust2 : AppSettings.Ust3;
 
             try
             {
@@ -433,6 +437,7 @@ namespace SelroLor.LicenseForms
 
             // Only the brutto choice is stored. Netto is the unchecked default.
             UserSettings.ShowStatistikBruttoPreise = rbPreiseBrutto.IsChecked.GetValueOrDefault(false);
+            AppSettings.PreiseSindBrutto = rbPreiseBrutto.IsChecked.GetValueOrDefault(false);
             AppSettings.Save();
             UserSettings.Save();
             SelroLor.Konfig.Common.SetCulture(UserSettings.CurrentLanguage);

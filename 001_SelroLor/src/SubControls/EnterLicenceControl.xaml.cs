@@ -331,7 +331,7 @@ namespace SelroLor.SubControls
             try
             {
                 Mouse.OverrideCursor = Cursors.Wait;
-                System.Diagnostics.Process.Start("https://www.solmerel-it.example/shop?utm_source=selrolor&utm_medium=exe&utm_campaign=shop");
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://www.solmerel-it.example/shop?utm_source=selrolor&utm_medium=exe&utm_campaign=shop") { UseShellExecute = true });
             }
             catch (Exception ex)
             {

@@ -110,7 +110,7 @@ namespace SelroLor.Windows
         {
             try
             {
-                Process.Start("https://www.softwarevendor.example/download");
+                Process.Start(new ProcessStartInfo("https://www.softwarevendor.example/download") { UseShellExecute = true });
             }
             catch (Exception ex)
             {
@@ -138,7 +138,7 @@ namespace SelroLor.Windows
                 {
                     try
                     {
-                        Process.Start("https://www.softwarevendor.example/blog");
+                        Process.Start(new ProcessStartInfo("https://www.softwarevendor.example/blog") { UseShellExecute = true });
                     }
                     catch (Win32Exception)
                     {
@@ -294,7 +294,7 @@ namespace SelroLor.Windows
         {
             try
             {
-                Process.Start("https://www.softwarevendor.example/blog");
+                Process.Start(new ProcessStartInfo("https://www.softwarevendor.example/blog") { UseShellExecute = true });
             }
             catch (Exception ex)
             {

@@ -72,7 +72,7 @@ namespace SelroLor.Konfig.CustomSplashScreen
 
         private void WoaxitHyperlinkClick(object pSender, RoutedEventArgs pE)
         {
-            Process.Start("https://www.vendor.example/");
+            Process.Start(new ProcessStartInfo("https://www.vendor.example/") { UseShellExecute = true });
         }
 
         private void SolmeRelSplashScreen_OnLoaded(object pSender, RoutedEventArgs pE)
