@@ -241,9 +241,18 @@ namespace SelroLor.ElRechnung
             _worker.ReportProgress(100, "Einbringung beendet!");
         }
 
+        /// <summary>
+        /// Sends the document's ebInterface XML to the web service of the settings and returns its
+        /// answer. A document whose XML can't be made is a type error: the user decides whether
+        /// the others go on.
+        /// </summary>
         private string SendDokument(Dokument pItem)
         {
-            return "";
+            var vXml = EbInterfaceV40Helper.MakeEbInterfaceString(pItem);
+            // MakeEbInterfaceString hands back the error text instead of the XML.
+            if (!vXml.StartsWith("<?xml"))
+                throw new TypeErrorException(vXml);
+            return EbInterfaceV40Helper.UploadEbInterface(vXml);
         }
 
         private async void DXTabControl_SelectionChanged(object sender, TabControlSelectionChangedEventArgs e)

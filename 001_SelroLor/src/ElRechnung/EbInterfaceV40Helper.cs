@@ -6,7 +6,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
+using System.Text;
 using System.Windows;
+using System.Xml.Linq;
 using System.Xml.Serialization;
 
 namespace SelroLor.ElRechnung
@@ -71,6 +74,43 @@ namespace SelroLor.ElRechnung
                 return ex.ToString();
             }
         }
+        /// <summary>
+        /// Sends an ebInterface XML to the e-invoice web service the settings name
+        /// (MandanERBWebserviceEndpoint): a SOAP upload with the web-service user's name and password
+        /// and the test flag of the settings. Returns the text of the service's answer; a refused
+        /// call throws with its HTTP status in the message (500 for wrong credentials).
+        /// </summary>
+        internal static string UploadEbInterface(string pXml)
+        {
+            XNamespace vSoap = "http://schemas.xmlsoap.org/soap/envelope/";
+            XNamespace vWsse = "http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd";
+            XNamespace vErb = "http://erb.eproc.brz.gv.at/ws/invoicedelivery/201306/";
+            var vEnvelope = new XElement(vSoap + "Envelope",
+                new XElement(vSoap + "Header",
+                    new XElement(vWsse + "Security",
+                        new XElement(vWsse + "UsernameToken",
+                            new XElement(vWsse + "Username", AppDataSettings.AppSettings.MandantERBUsername),
+                            new XElement(vWsse + "Password", AppDataSettings.AppSettings.MandantERBPassword)))),
+                new XElement(vSoap + "Body",
+                    new XElement(vErb + "uploadInvoice",
+                        new XElement("invoice", new XAttribute("encoding", "UTF-8"), Convert.ToBase64String(Encoding.UTF8.GetBytes(pXml))),
+                        new XElement("settings", new XAttribute("language", "de"),
+                            new XAttribute("test", AppDataSettings.AppSettings.MandantERBUseTestflag ? "true" : "false")))));
+
+            using (var vClient = new HttpClient())
+            {
+                var vRequest = new HttpRequestMessage(HttpMethod.Post, AppDataSettings.AppSettings.MandanERBWebserviceEndpoint)
+                {
+                    Content = new StringContent(vEnvelope.ToString(SaveOptions.DisableFormatting), Encoding.UTF8, "text/xml")
+                };
+                vRequest.Headers.Add("SOAPAction", "uploadInvoice");
+                var vResponse = vClient.SendAsync(vRequest).GetAwaiter().GetResult();
+                vResponse.EnsureSuccessStatusCode();
+                var vAnswer = vResponse.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                var vBody = XDocument.Parse(vAnswer).Descendants(vSoap + "Body").FirstOrDefault();
+                return (vBody?.Value ?? vAnswer).Trim();
+            }
+        }
         #endregion
 
 
@@ -94,9 +134,11 @@ namespace SelroLor.ElRechnung
                     GeneratingSystem = "CyriVel",
                     DocumentType = DocumentTypeType.Invoice,
                     ManualProcessing = true,
+                    ManualProcessingSpecified = true,
                     DocumentTitle = pDokument.Betreff,
                     InvoiceCurrency = CurrencyType.EUR,
                     Language = LanguageType.deu,
+                    LanguageSpecified = true,
                     InvoiceNumber = pDokument.Name,
                     InvoiceDate = pDokument.Datum ?? DateTime.Now,
                 };
@@ -134,7 +176,7 @@ namespace SelroLor.ElRechnung
 
                 //========= Payment =========
                 UniversalBankTransactionType barr = new UniversalBankTransactionType();
-                AccountType LAccBank = new AccountType() { IBAN = AppDataSettings.AppSettings.MandantIban, BIC = AppDataSettings.AppSettings.MandantBic, BankAccountOwner = AppDataSettings.AppSettings.MandantName, BankName = AppDataSettings.AppSettings.MandantBic };
+                AccountType LAccBank = new AccountType() { IBAN = AppDataSettings.AppSettings.MandantIban, BIC = AppDataSettings.AppSettings.MandantBic, BankAccountOwner = AppDataSettings.AppSettings.MandantName, BankName = AppDataSettings.AppSettings.MandantBankName };
                 barr.BeneficiaryAccount = new AccountType[] { LAccBank };
                 invoice.PaymentMethod = barr;
                 //========= Payment =========

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using SelroLor.AppDataSettings;
 using SelroLor.Konfig;
-using static SelroLor.UserControls.AusgabenUserControl;
 using SelroLor.DAL;
 
 namespace SelroLor.Forms
@@ -15,7 +14,7 @@ namespace SelroLor.Forms
         private readonly List<Buchung> _buchungenSource;
         private readonly List<Buchung> _allBuchungen;
 
-        public RenameWindow(ReportEaDataSource pEinnahmenAusgabenList, List<Buchung> pAusgabenList)
+        public RenameWindow(List<Buchung> pEinnahmenAusgabenList, List<Buchung> pAusgabenList)
         {
             InitializeComponent();
             _buchungenSource = pEinnahmenAusgabenList;

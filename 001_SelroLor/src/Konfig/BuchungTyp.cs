@@ -24,6 +24,17 @@ namespace SelroLor.Konfig
     AusgabeRegKasse = 16,
     AusgabeRegStorno = 17,
     Auslagen = 18,
-    SteuerUeberweisung = 19
+    SteuerUeberweisung = 19,
+    // Types of the other edition's expenses screen that no member above holds; nothing books
+    // them here, the statement and its report still sort them.
+    Kassabuch = 20,
+    Bankbuch = 21,
+    Transfer = 22,
+    Lieferschein = 23,
+    VorsteuerKorrektur = 24,
+    Kreditorenzahlung = 25,
+    AbschreibungStorno = 26,
+    TransferUmbuchungStorno = 27,
+    InVorbereitung = 28
   };
 }

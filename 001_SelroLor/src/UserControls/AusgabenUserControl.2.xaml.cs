@@ -7,21 +7,12 @@ using DevExpress.Xpf.Editors;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
 using SelroLor.Konfig;
-using SelroLor.Konfig.Enum;
 using SelroLor.UserControls.Localization;
 
 namespace SelroLor.UserControls
 {
     public partial class AusgabenUserControl
     {
-        #region [FIELDS]
-
-        private SolmeRelList<Buchung> _buchungenComputedList;
-        private bool _isReverse;
-
-        #endregion // Fields [FIELDS]
-
-
         #region Methods
 
         #region [DataBind (Allgemein)]
@@ -57,10 +48,10 @@ namespace SelroLor.UserControls
                 //To list is necessary because of TLinq
                 var xDokumenteOffene = AppDataSettings.AppData.DokumentList
                     .Where(vDok =>
-                        ((vDok.Typ == (int) EDokOption.Rechnung) ||
-                         (vDok.Typ == (int) EDokOption.Gutschrift) ||
-                         (vDok.Typ == (int) EDokOption.Auftrag && AppDataSettings.AppSettings.AusgabenAlsoAuftrage)) &&
-                        (vDok.Status != (int) EDokStatus.Gutschrift))
+                        ((vDok.Typ == (int) DokumentTyp.Rechnung) ||
+                         (vDok.Typ == (int) DokumentTyp.Gutschrift) ||
+                         (vDok.Typ == (int) DokumentTyp.Auftragsbestätigung && AppDataSettings.AppSettings.AusgabenAlsoAuftrage)) &&
+                        (vDok.Status != (int) DokumentStatus.Storniert))
                     .ToList();
 
                 var xDokumentenListeBuffer = new List<Dokument>(xDokumenteOffene.Count);
@@ -80,7 +71,7 @@ namespace SelroLor.UserControls
             if (VersionSettings.HasKasse)
             {
                 var xKassenbonsOffene = AppDataSettings.AppData.DokumentList
-                    .Where(vDok => (vDok.Typ == (int) EDokOption.KasseOhne)).ToList();
+                    .Where(vDok => (vDok.Typ == (int) DokumentTyp.Registrierkasse)).ToList();
 
                 var xKassenboenBuffer = new List<Dokument>(xKassenbonsOffene.Count);
                 xKassenboenBuffer.AddRange(from xDokument in xKassenbonsOffene
@@ -127,7 +118,7 @@ namespace SelroLor.UserControls
                 if (CheckKontoNummer(xBuchungenFinal[i].Konto, xKontenAusgaben))
                 {
                     xBuchungenFinal[i].Gewinn = xBuchungenFinal[i].Netto;
-                    xBuchungenFinal[i].Typ = (int) EBuchungTyp.Ausgabe;
+                    xBuchungenFinal[i].Typ = (int) BuchungTyp.Ausgabe;
                     xBuchungenFinal[i].UstCode = "Ausgabe";
 
                     // Expenses always end with Gewinn at or below zero and Netto and UstBetrag at
@@ -151,7 +142,7 @@ namespace SelroLor.UserControls
                 else if (CheckKontoNummer(xBuchungenFinal[i].GKonto, xKontenErtraege))
                 {
                     xBuchungenFinal[i].Gewinn = xBuchungenFinal[i].Netto;
-                    xBuchungenFinal[i].Typ = (int) EBuchungTyp.Einahme;
+                    xBuchungenFinal[i].Typ = (int) BuchungTyp.Einnahme;
                     // Keeps a code already set by CheckUstCode on invoice and receipt entries;
                     // only entries without a code get the default.
                     if (string.IsNullOrWhiteSpace(xBuchungenFinal[i].UstCode))
@@ -163,7 +154,7 @@ namespace SelroLor.UserControls
                 {
                     // Other entries keep the Gewinn they already had; only expense and income
                     // entries get Gewinn from Netto here.
-                    xBuchungenFinal[i].Typ = (int) EBuchungTyp.Sonstige;
+                    xBuchungenFinal[i].Typ = (int) BuchungTyp.Buchung;
                     xBuchungenFinal[i].UstCode = "Sonstige";
                 }
             }
@@ -380,7 +371,7 @@ namespace SelroLor.UserControls
 
                 // Credit notes are booked against the credit-note account and typed as expense, so
                 // the classification loop later treats them as expenses.
-                if (pDokument.Typ == (int) EDokOption.Gutschrift)
+                if (pDokument.Typ == (int) DokumentTyp.Gutschrift)
                 {
                     xHaben.UstCode = "Ausgabe";
                     xHaben.Konto = AppDataSettings.AppSettings.KontenplanGutschrift;

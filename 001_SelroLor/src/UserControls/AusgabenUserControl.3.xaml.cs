@@ -66,13 +66,13 @@ namespace SelroLor.UserControls
             //----------Erlöse sontstige-------------------
 
             if (pItem.Typ == (int)BuchungTyp.AusgabeNeu ||
-                pItem.Typ == (int)BuchungTyp.Rechnung)
+                pItem.Typ == (int)BuchungTyp.OffeneForderung)
             {
                 pBuchungenFinal.Add(pItem);
                 pItem.UstCode = "Erlös Inland";
             }
 
-            if (pItem.Typ == (int)BuchungTyp.Gutschrift ||
+            if (pItem.Typ == (int)BuchungTyp.ZahlungGutschrift ||
                 pItem.Typ == (int)BuchungTyp.Lieferschein)
             {
                 pBuchungenFinal.Add(pItem);
@@ -103,19 +103,21 @@ namespace SelroLor.UserControls
                 pItem.UstCode = "Ausgabe";
             }
 
-            if (pItem.Typ == (int)BuchungTyp.Eingang)
+            if (pItem.Typ == (int)BuchungTyp.Zahlung)
             {
                 var lDokument = AppData.DokumentList.FirstOrDefault(pX => pX.ID == pItem.Dokument_ID);
                 if (lDokument != null)
                 {
-                    // Only documents that are not archived and are of these types are split.
+                    // Only documents that are not archived (here: not deleted) and are of these types
+                    // are split. The other edition's order is the invoice here, so a payment on an
+                    // invoice is income; its purchase offer is the goods receipt.
                     // Purchase offers only count when the AusgabenAlsoAuftrage setting is on. Any
                     // other document adds nothing.
-                    if (lDokument.Status != (int)DocumentStatusTyp.Archiviert
-                        && (lDokument.Typ == (int)DocumentTyp.Auftrag
-                            || lDokument.Typ == (int)DocumentTyp.Bestellung
-                            || (lDokument.Typ == (int)DocumentTyp.Einkaufsangebot && AppSettings.AusgabenAlsoAuftrage)
-                            || lDokument.Typ == (int)DocumentTyp.Gutschrift))
+                    if (lDokument.Status != (int)DokumentStatus.Deleted
+                        && (lDokument.Typ == (int)DokumentTyp.Rechnung
+                            || lDokument.Typ == (int)DokumentTyp.Bestellung
+                            || (lDokument.Typ == (int)DokumentTyp.Wareneingang && AppSettings.AusgabenAlsoAuftrage)
+                            || lDokument.Typ == (int)DokumentTyp.Gutschrift))
                     {
                         // The original item is not added for this type. Only the per-rate bookings
                         // from PerformMultiUSt end up in the list.
@@ -296,8 +298,8 @@ namespace SelroLor.UserControls
                 // For orders and credit notes, the entry is posted against the down-payment
                 // account, with the item's own account as the counter account. Its amounts are
                 // negated through lFaktor.
-                if(pDokument.Typ==(int)DocumentTyp.Bestellung
-                    || pDokument.Typ == (int)DocumentTyp.Gutschrift)
+                if(pDokument.Typ==(int)DokumentTyp.Bestellung
+                    || pDokument.Typ == (int)DokumentTyp.Gutschrift)
                 {
                     lTempBuchung.UstCode = "Ausgabe";
                     lTempBuchung.GKonto = pItem.Konto;
@@ -312,8 +314,20 @@ namespace SelroLor.UserControls
 
         #region DataBind
 
+        /// <summary>
+        /// Keeps the bookings and statement lines whose account or counter account is one of the
+        /// accounts checked in the filter; with none checked every line shows.
+        /// </summary>
         private void DataBindKontoFilter()
         {
+            var vKonten = cbKontoSelect.SelectedItems.Cast<object>().Select(pX => pX.ToNullString()).ToList();
+            Predicate<object> vFilter = null;
+            if (vKonten.Count > 0)
+            {
+                vFilter = pX => vKonten.Contains(((Buchung)pX).Konto) || vKonten.Contains(((Buchung)pX).GKonto);
+            }
+            _viewBuchungenList.Filter = vFilter;
+            SearchAusgabenInContext(tbSuche.Text, true);
         }
 
         private Buchung GetCurrentItem()

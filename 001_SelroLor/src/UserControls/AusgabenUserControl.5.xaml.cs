@@ -13,22 +13,12 @@ using DevExpress.Xpf.Grid;
 using SelroLor.DAL;
 using SelroLor.Konfig;
 using SelroLor.SubControls;
-using SelroLor.Ea;
 using DevExpress.Xpf.Docking;
 
 namespace SelroLor.UserControls
 {
     public partial class AusgabenUserControl 
     {
-        /// <summary>
-        /// Bubbling routed event raised to request loading this control.
-        /// </summary>
-        public static RoutedEvent LoadControl = EventManager.RegisterRoutedEvent(
-                "LoadControlAusgabenUserControl",
-                RoutingStrategy.Bubble, typeof(ShowEventHandler),
-                typeof(AusgabenUserControl)
-                );
-
         #region << ReportErstellung  >>
         public class ReportEaDataSource : SolmeRelList<Buchung>, IDisplayNameProvider
         {
@@ -46,11 +36,11 @@ namespace SelroLor.UserControls
                     {
                         // Bookings with no type, or any type not listed here, keep their sign and
                         // tax code.
-                        if (tBuch.Typ.Value == (long)BillType.AusgabenStorno
-                            || tBuch.Typ.Value == (long)BillType.AbschreibungStorno
-                            || tBuch.Typ.Value == (long)BillType.TransferUmbuchungStorno
-                            || tBuch.Typ.Value == (long)BillType.Ausgabe
-                            || tBuch.Typ.Value == (long)BillType.InVorbereitung)
+                        if (tBuch.Typ.Value == (long)BuchungTyp.AusgabeRegStorno
+                            || tBuch.Typ.Value == (long)BuchungTyp.AbschreibungStorno
+                            || tBuch.Typ.Value == (long)BuchungTyp.TransferUmbuchungStorno
+                            || tBuch.Typ.Value == (long)BuchungTyp.Ausgabe
+                            || tBuch.Typ.Value == (long)BuchungTyp.InVorbereitung)
                         {
                             tBuch.Netto = tBuch.Netto * maltiString;
                             tBuch.UstBetrag = tBuch.UstBetrag * maltiString;

@@ -9,7 +9,6 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using DevExpress.Xpf.Printing;
 using SelroLor.AppDataSettings;
-using SelroLor.Computation;
 using SelroLor.DAL;
 using SelroLor.Konfig;
 using SelroLor.Resources.Localization;
@@ -24,7 +23,7 @@ namespace SelroLor.UserControls {
     /// </summary>
     public partial class AusgabenUserControl {
         public const string AusgabenBuchPageSettingsK = "AusgabenBuchPageSettingsK.xml";
-        public const string AusgabenEinnahmenSettingsK = "DokumentGridSettingsK.xml";
+        public const string AusgabenEinnahmenSettingsK = "AusgabenEinnahmenSettingsK.xml";
         private static PrintableControlLink _printableControlLink;
         private int _panelsCounter;
         private SolmeRelList<Buchung> _ausgabenList = new SolmeRelList<Buchung>();
@@ -111,6 +110,7 @@ namespace SelroLor.UserControls {
             _viewBuchungenList.CurrentChanged += ViewBuchungenOnCurrentChanged;
 
             cbUst.ItemsSource = AppSettings.UstListe;
+            cbKontoSelect.ItemsSource = AppSettings.KontenplanAlleList;
             cbUst.SelectedIndex = AppSettings.StandardUstIndex;
 
             rbNetto.IsChecked = AppSettings.AusgabenPreiseSindNetto;
@@ -140,6 +140,9 @@ namespace SelroLor.UserControls {
             // The combo boxes are bound using the type text as it is now, before the deferred
             // index change above has run.
             DataBindComboBoxes(cbBuchungTyp.Text);
+            // The bookings tab opens filled; the tab change above is the first one, which the tab
+            // handler skips.
+            _ = DataBind(null, false);
         }
 
         private void ViewBuchungenOnCurrentChanged(object pSender, EventArgs pEventArgs) { }
@@ -185,15 +188,19 @@ namespace SelroLor.UserControls {
 
             // A deleted entry appears only in the recycle bin view and never in the normal list. A
             // missing start or end date leaves that side of the range open.
-            var x = AppData.BuchungList.Where(pX => (!pIsShowJustDeleted && pX.Status != Status.Geloescht
-                                                     || pIsShowJustDeleted && pX.Status == Status.Geloescht)
-                                                    && (pX.Typ == BuchungsTyp.Ausgabe
-                                                        || pX.Typ == BuchungsTyp.Lastschrift
-                                                        || pX.Typ == BuchungsTyp.Bankgebühren
-                                                        || pX.Typ == BuchungsTyp.Privat
-                                                        || pX.Typ == BuchungsTyp.Privatsteuern
-                                                        || pX.Typ == BuchungsTyp.VAPayment
-                                                        || pX.Typ == BuchungsTyp.Abschreibung)
+            // The types of the other edition's list (expense, fees, private, tax payment) and the
+            // types this screen books (GetBuchungTyp).
+            var x = AppData.BuchungList.Where(pX => (!pIsShowJustDeleted && pX.Status != (int)DokumentStatus.Deleted
+                                                     || pIsShowJustDeleted && pX.Status == (int)DokumentStatus.Deleted)
+                                                    && (pX.Typ == (int)BuchungTyp.Ausgabe
+                                                        || pX.Typ == (int)BuchungTyp.AusgabeNeu
+                                                        || pX.Typ == (int)BuchungTyp.Gebühr
+                                                        || pX.Typ == (int)BuchungTyp.Entnahme
+                                                        || pX.Typ == (int)BuchungTyp.SteuerUeberweisung
+                                                        || pX.Typ == (int)BuchungTyp.Buchung
+                                                        || pX.Typ == (int)BuchungTyp.Einlage
+                                                        || pX.Typ == (int)BuchungTyp.Eröffnung
+                                                        || pX.Typ == (int)BuchungTyp.SonstigeEinnahme)
                                                     && (!vDatumVon.HasValue
                                                         || pX.Datum >= vDatumVon)
                                                     && (!vDatumBis.HasValue || pX.Datum <= vDatumBis));
