@@ -919,6 +919,23 @@ namespace SelroLor.Konfig
         private static readonly Regex Regex = new Regex(@"\(\d{4}\)");
 
         /// <summary>
+        /// The revenue account for a VAT rate: a 0 % line for a customer in another country goes to
+        /// the EU or the export account; otherwise the first account of the list whose text names
+        /// the rate ("Erlöse 20%" for 0.2), or null.
+        /// </summary>
+        internal static string FindKontoByUst(decimal pUst, List<string> pKonten, string pLand)
+        {
+            if (pUst == 0 && !string.IsNullOrWhiteSpace(pLand) && pLand != AppSettings.MandantLand)
+            {
+                return AppSettingsListBoxes.EuLand.Contains(pLand)
+                    ? AppSettings.KontenplanErtragskontoEu0Prozent
+                    : AppSettings.KontenplanErtragskontoAusland0Prozent;
+            }
+            var vProzent = Regex.Escape((pUst * 100).ToString("0.##"));
+            return pKonten.FirstOrDefault(pX => pX != null && Regex.IsMatch(pX, @"(^|[^\d,.])" + vProzent + @"\s?%"));
+        }
+
+        /// <summary>
         /// Gibt die Nummer von einem String wieder.
         /// </summary>
         public static string GetKontoNummer(string pKonto)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using SelroLor.DAL;
 
@@ -28,5 +29,36 @@ namespace SelroLor.Konfig
         public DateTime? BelegDatum { get; set; }
         public string Uid { get; set; }
         public Buchung Buchung { get; set; }
+
+        /// <summary>
+        /// Each booking as two lines: its amount in Soll on its account and in Haben on its counter
+        /// account; gross amounts when the balance is shown with VAT, else net.
+        /// </summary>
+        internal static IEnumerable<SollHabenViewItem> FromBuchungen(IEnumerable<Buchung> pBuchungen, bool pSaldoWithUst)
+        {
+            foreach (var vBuchung in pBuchungen)
+            {
+                var vBetrag = pSaldoWithUst ? vBuchung.Brutto : vBuchung.Netto;
+                yield return MakeItem(vBuchung, vBuchung.Konto, vBuchung.GKonto, vBetrag, null);
+                yield return MakeItem(vBuchung, vBuchung.GKonto, vBuchung.Konto, null, vBetrag);
+            }
+        }
+
+        private static SollHabenViewItem MakeItem(Buchung pBuchung, string pKonto, string pGegenKonto, decimal? pSoll, decimal? pHaben)
+            => new SollHabenViewItem
+            {
+                Typ = pBuchung.TypTextEA,
+                Datum = pBuchung.Datum,
+                Konto = pKonto,
+                GegenKonto = pGegenKonto,
+                KontoNummer = Helpers.GetKontoNummer(pKonto),
+                Text = pBuchung.Text,
+                Soll = pSoll,
+                Haben = pHaben,
+                Beleg = pBuchung.Beleg,
+                BelegDatum = pBuchung.BelegDatum,
+                Uid = pBuchung.Uid,
+                Buchung = pBuchung
+            };
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
@@ -74,53 +73,11 @@ namespace SelroLor.UserControls
             _buchungenList.Load(Helpers.SearchInAusgaben(pSearch, _buchungenComputedList));
         }
 
-        /// <summary>
-        /// The revenue account for a VAT rate: a 0 % line for a customer in another country goes to
-        /// the EU or the export account; otherwise the first account of the list whose text names
-        /// the rate ("Erlöse 20%" for 0.2), or null.
-        /// </summary>
         private static string FindKontoByUst(decimal pUst, List<string> pKonten, string pLand)
-        {
-            if (pUst == 0 && !string.IsNullOrWhiteSpace(pLand) && pLand != AppSettings.MandantLand)
-            {
-                return AppSettingsListBoxes.EuLand.Contains(pLand)
-                    ? AppSettings.KontenplanErtragskontoEu0Prozent
-                    : AppSettings.KontenplanErtragskontoAusland0Prozent;
-            }
-            var vProzent = Regex.Escape((pUst * 100).ToString("0.##"));
-            return pKonten.FirstOrDefault(pX => pX != null && Regex.IsMatch(pX, @"(^|[^\d,.])" + vProzent + @"\s?%"));
-        }
+            => Helpers.FindKontoByUst(pUst, pKonten, pLand);
 
-        /// <summary>
-        /// Each booking as two lines: its amount in Soll on its account and in Haben on its counter
-        /// account; gross amounts when the balance is shown with VAT, else net.
-        /// </summary>
         private static IEnumerable<SollHabenViewItem> GetSollHabenDataSource(IEnumerable<Buchung> pBuchungen, bool pSaldoWithUst)
-        {
-            foreach (var vBuchung in pBuchungen)
-            {
-                var vBetrag = pSaldoWithUst ? vBuchung.Brutto : vBuchung.Netto;
-                yield return NewSollHabenViewItem(vBuchung, vBuchung.Konto, vBuchung.GKonto, vBetrag, null);
-                yield return NewSollHabenViewItem(vBuchung, vBuchung.GKonto, vBuchung.Konto, null, vBetrag);
-            }
-        }
-
-        private static SollHabenViewItem NewSollHabenViewItem(Buchung pBuchung, string pKonto, string pGegenKonto, decimal? pSoll, decimal? pHaben)
-            => new SollHabenViewItem
-            {
-                Typ = pBuchung.TypTextEA,
-                Datum = pBuchung.Datum,
-                Konto = pKonto,
-                GegenKonto = pGegenKonto,
-                KontoNummer = Helpers.GetKontoNummer(pKonto),
-                Text = pBuchung.Text,
-                Soll = pSoll,
-                Haben = pHaben,
-                Beleg = pBuchung.Beleg,
-                BelegDatum = pBuchung.BelegDatum,
-                Uid = pBuchung.Uid,
-                Buchung = pBuchung
-            };
+            => SollHabenViewItem.FromBuchungen(pBuchungen, pSaldoWithUst);
 
         /// <summary>The statement templates (EA-*.repx) by name without the prefix.</summary>
         private void InitReportCb()
