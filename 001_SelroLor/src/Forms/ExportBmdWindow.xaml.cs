@@ -132,7 +132,7 @@ namespace SelroLor.Forms
                     // holds what Refresh last bound.
                     Helpers.CsvExporter(saveFile.FileName, mainDataGrid, WizardImportTarget.BMDExport, true);
                     // Opens the written file with the program Windows associates with .csv.
-                    Process.Start(saveFile.FileName);
+                    Process.Start(new ProcessStartInfo(saveFile.FileName) { UseShellExecute = true });
                 }
             }
             catch (Exception ex)

@@ -149,7 +149,7 @@ namespace SelroLor.UserControls
         /// <summary>The chart unit, the open invoices option and the report choice refresh the open tab.</summary>
         private async void RefreshPanelClick(object pSender, RoutedEventArgs pE)
         {
-            if (_panelsCounter < 1) return;
+            if (_panelsCounter < 1 || panelsDocumentGroup.SelectedItem == homePanel) return;
             try
             {
                 Mouse.OverrideCursor = Cursors.Wait;
