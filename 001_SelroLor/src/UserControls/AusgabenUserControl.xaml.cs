@@ -188,15 +188,14 @@ namespace SelroLor.UserControls {
 
             // A deleted entry appears only in the recycle bin view and never in the normal list. A
             // missing start or end date leaves that side of the range open.
-            // The types of the other edition's list (expense, fees, private, tax payment) and the
-            // types this screen books (GetBuchungTyp).
+            // The types of the other edition's list that this one holds (expense, fees, private) and
+            // the types this screen books (GetBuchungTyp).
             var x = AppData.BuchungList.Where(pX => (!pIsShowJustDeleted && pX.Status != (int)DokumentStatus.Deleted
                                                      || pIsShowJustDeleted && pX.Status == (int)DokumentStatus.Deleted)
                                                     && (pX.Typ == (int)BuchungTyp.Ausgabe
                                                         || pX.Typ == (int)BuchungTyp.AusgabeNeu
                                                         || pX.Typ == (int)BuchungTyp.Gebühr
                                                         || pX.Typ == (int)BuchungTyp.Entnahme
-                                                        || pX.Typ == (int)BuchungTyp.SteuerUeberweisung
                                                         || pX.Typ == (int)BuchungTyp.Buchung
                                                         || pX.Typ == (int)BuchungTyp.Einlage
                                                         || pX.Typ == (int)BuchungTyp.Eröffnung
