@@ -85,6 +85,8 @@ namespace SelroLor.UserControls {
             DataContext = _viewAusgabenList;
 
 
+            // The presets in the order ComputeDateValues reads their indexes.
+            cbDatumFilter.ItemsSource = AppSettingsListBoxes.PeriodList;
             cbDatumFilter.SelectedIndex = UserSettings.DatumFilterIndex;
             Helpers.ComputeDateValues(cbDatumFilter, cbDatumVon, cbDatumBis, TbDatumSearchEditValueChanged);
         }
