@@ -61,6 +61,8 @@ namespace SelroLor.Forms
                         {
                             importViewItem = new ImportViewItem
                             {
+                                Pfad = filename,
+                                Datei = Path.GetFileName(filename),
                                 Betrag = dokument.Betrag,
                                 Datum = dokument.Datum,
                                 Name = dokument.Name,
@@ -203,13 +205,15 @@ namespace SelroLor.Forms
 
         private void WritePlain(WorkerParameter parameter, ImportViewItem item)
         {
+            // Betrag is the gross amount: net is gross less the VAT, the rate VAT over net
+            // (119 with 19 VAT gives 100 at 0.19).
             var ausgabeNeuDto = new Buchung
             {
                 Netto = item.Betrag,
                 UstBetrag = item.Ust ?? 0
             };
-            ausgabeNeuDto.Netto = ausgabeNeuDto.Brutto - ausgabeNeuDto.UstBetrag;
-            ausgabeNeuDto.Ust = 1 - ausgabeNeuDto.Brutto / ausgabeNeuDto.Netto;
+            ausgabeNeuDto.Netto = item.Betrag - ausgabeNeuDto.UstBetrag;
+            ausgabeNeuDto.Ust = Helpers.Divide(ausgabeNeuDto.UstBetrag, ausgabeNeuDto.Netto, 0);
             ausgabeNeuDto.Datum = item.Datum;
             ausgabeNeuDto.BelegDatum = item.Datum;
             ausgabeNeuDto.Beleg = item.Name;
