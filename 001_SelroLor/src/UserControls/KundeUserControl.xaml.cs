@@ -939,6 +939,11 @@ namespace SelroLor.UserControls
 
                     RefreshDocmentPreview();
                 }
+                //Listendruck
+                else if (vDocumentGroup.SelectedTabIndex == 4)
+                {
+                    FillKundeListBox();
+                }
             }
         }
 
@@ -1130,9 +1135,8 @@ namespace SelroLor.UserControls
             try
             {
                 Mouse.OverrideCursor = Cursors.Wait;
-                // Both search boxes share this handler but only the details box text is read, so
-                // typing in the grid box only refreshes the view with the details text.
-                _searchString = tbSearchDetails.Text;
+                // Both search boxes share this handler; the box typed in gives the search text.
+                _searchString = ((DevExpress.Xpf.Editors.TextEdit)sender).Text;
                 RefreshView();
             }
             finally
@@ -1610,6 +1614,16 @@ namespace SelroLor.UserControls
             {
                 Common.HandleException(vEx);
                 Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        /// <summary>The list print's "open" shows the customer in the details tab.</summary>
+        private void KundeListBoxOpenKunde(object pSender, RoutedEventArgs pE)
+        {
+            if (kundeListBox.SelectedItem is Kunde vKunde)
+            {
+                SetCurrentItem(vKunde.ID);
+                ShowTabDetails();
             }
         }
 

@@ -326,10 +326,11 @@ namespace SelroLor.UserControls
 
         private async Task DeleteItemsAsync(Produkt[] pSelectedItems)
         {
-            // The bulk path needs both conditions: every visible row selected and more than 100 of
-            // them. Example: 150 of 150 rows selected goes here; 80 of 80, or 150 of 200, takes
-            // the per-item path with the named list instead.
-            if ( (pSelectedItems.Length == _view.Count) && (_view.Count > 100) )
+            // The bulk path empties the whole product table, so it needs every product selected
+            // (not only all rows a search shows) and more than 100 of them. Example: 150 of 150
+            // products goes here; 80 of 80, or 150 of 200, takes the per-item path instead.
+            var vAlleProdukte = AppData.ProduktListFilterd.Count();
+            if ( (pSelectedItems.Length == vAlleProdukte) && (vAlleProdukte > 100) )
             {
                 if ( Windows.MessageBox.ShowQuestion(ProduktResource.DoYouWantToDeleteAllProd.ToStringWithNewLine(),
                         string.Empty) == MessageBoxResult.Yes )
@@ -454,7 +455,7 @@ namespace SelroLor.UserControls
         private async void BtnNewClick(object pSender, RoutedEventArgs pE)
         {
             await CreateNewAsync();
-            SearchProdukteInContext();
+            SearchProdukteInContext(tbSearchDetails.Text);
         }
 
         private async Task CreateNewAsync()
@@ -721,7 +722,7 @@ namespace SelroLor.UserControls
                     {
                         var vE = new ShowEventsArgs
                         {
-                            ControlType = vD.Typ.Value.GetUserControlName(),
+                            ControlType = Helpers.GetUserControlName(vD.Typ.Value),
                             Action = ControlAction.ActionOpen,
                             OpenId = vD.ID,
                             RoutedEvent = LoadControl
@@ -1240,14 +1241,13 @@ namespace SelroLor.UserControls
 
         private void TbSearchEditValueChanged(object pSender, EditValueChangedEventArgs pE)
         {
-            SearchProdukteInContext();
+            // Both search boxes share this handler; the box typed in gives the search text.
+            SearchProdukteInContext(((TextEdit)pSender).Text);
         }
 
-        private void SearchProdukteInContext()
+        private void SearchProdukteInContext(string pSearchText)
         {
-            // The search text is always read from the details search box, whichever box raised the
-            // event.
-            _searchString = tbSearchDetails.Text;
+            _searchString = pSearchText;
             RefreshView();
             // The selection is restored after the filter refresh because refreshing the view drops
             // the grid's row selection.
@@ -1449,6 +1449,16 @@ namespace SelroLor.UserControls
             {
                 vEx.HandleException();
                 vEx.ShowExceptionMessageBox();
+            }
+        }
+
+        /// <summary>The list print's "open" shows the product in the details tab.</summary>
+        private void ProduktListBoxOpenProdukt(object pSender, RoutedEventArgs pE)
+        {
+            if ( produktListBox.SelectedItem is Produkt vProdukt )
+            {
+                SetCurrentItem(vProdukt.ID);
+                ShowTabDetails();
             }
         }
 
