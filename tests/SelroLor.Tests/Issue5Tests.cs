@@ -1,0 +1,82 @@
+using System;
+using System.Data.Common;
+using System.Data.SqlClient;
+using System.Linq;
+using SelroLor.AppDataSettings;
+using SelroLor.DAL;
+using SelroLor.Konfig;
+using Xunit;
+
+namespace SelroLor.Tests
+{
+    /// <summary>
+    /// The logic under the customer screen: a new customer (KundeDal.Create), the search and the
+    /// recycle bin's filter (Helpers.SearchInKunde).
+    /// </summary>
+    [Collection("AppData")]
+    public class Issue5Tests
+    {
+        /// <summary>The shipped model without a server: saving fails, Create still hands the customer back.</summary>
+        internal static DbDal ModelOnly()
+        {
+            DbProviderFactories.RegisterFactory("System.Data.SqlClient", SqlClientFactory.Instance);
+            return new DbDal("metadata=res://*/DAL.DbDal.csdl|res://*/DAL.DbDal.ssdl|res://*/DAL.DbDal.msl;provider=System.Data.SqlClient;"
+                             + "provider connection string=\"data source=(LocalDB)\\MSSQLLocalDB;initial catalog=SelroLor;integrated security=True\"", true);
+        }
+
+        [Fact]
+        public void CreateNumbersTheNewCustomerFromTheSettings()
+        {
+            AppSettings.Kundennummer = 41;
+            AppSettings.Kundetext = "Kunde {0}";
+
+            Kunde vKunde;
+            using (var vDal = ModelOnly())
+            {
+                vKunde = KundeDal.Create(vDal);
+            }
+
+            Assert.Equal(41, vKunde.Nummer);
+            Assert.Equal(42, AppSettings.Kundennummer);
+            Assert.Equal("Kunde 41", vKunde.Name);
+            Assert.NotEqual(Guid.Empty, vKunde.ID);
+            Assert.Equal("Firma", vKunde.Typ);
+            Assert.Equal((int)DokumentStatus.Offen, vKunde.Status);
+            Assert.False(vKunde.LiefIstAdr);
+            Assert.Equal(DateTime.Today, vKunde.Registerdatum.Date);
+        }
+
+        [Fact]
+        public void SearchFindsCustomersInAnyFieldAndLeavesDeletedOnesOut()
+        {
+            var vKunden = new[]
+            {
+                new Kunde { Nummer = 1, Firma = "Muster GmbH", AdrOrt = "Wien", Status = 1 },
+                new Kunde { Nummer = 2, Nachname = "Huber", AdrOrt = "Graz" },
+                new Kunde { Nummer = 3, Firma = "Wiener Bau", Status = 200 },
+                new Kunde { Nummer = 4, Feld3 = "wien-nord", Status = 1 }
+            };
+
+            // case-insensitive, any field; highest number first when sorted descending
+            Assert.Equal(new int?[] { 4, 1 }, Helpers.SearchInKunde("WIEN", vKunden, true).Select(pX => pX.Nummer));
+            // a trailing blank asks for the whole field
+            Assert.Equal(new int?[] { 1 }, Helpers.SearchInKunde("wien ", vKunden, false).Select(pX => pX.Nummer));
+            Assert.Equal(new int?[] { 1, 2, 4 }, Helpers.SearchInKunde("", vKunden, false).Select(pX => pX.Nummer));
+        }
+
+        [Fact]
+        public void DeletedCustomersShowOnlyInTheRecycleBinUntilRestored()
+        {
+            var vKunde = new Kunde { Firma = "Wiener Bau", Status = (int)DokumentStatus.Deleted };
+
+            Assert.False("Wiener".SearchInKunde(vKunde));
+            Assert.True("Wiener".SearchInKunde(vKunde, true));
+            Assert.False("Linz".SearchInKunde(vKunde, true));
+
+            // restored customers are open again (KundeDal.RestoreAsync sets status 1)
+            vKunde.Status = 1;
+            Assert.True("Wiener".SearchInKunde(vKunde));
+            Assert.False("Wiener".SearchInKunde(vKunde, true));
+        }
+    }
+}
