@@ -1182,6 +1182,29 @@ namespace SelroLor.UserControls
             }
         }
 
+        /// <summary>
+        /// A month of the customer's figures was clicked: the document screen of the chosen type
+        /// opens with this customer's documents of that period and status.
+        /// </summary>
+        private async void MonatsStatistikOpenDokuments(object pSender, RoutedEventArgs pE)
+        {
+            var vKunde = GetCurrentItem();
+            if (vKunde == null || !await CanLeaveOrClose())
+            {
+                return;
+            }
+            RaiseEvent(new ShowEventsArgs
+            {
+                ControlType = MonatsStatistikUc.SelectedControlType,
+                Action = ControlAction.ActionKundeId,
+                OpenId = vKunde.ID,
+                SelectedStartDate = MonatsStatistikUc.SelectedStartDate,
+                SelectedEndDate = MonatsStatistikUc.SelectedEndDate,
+                DokumentStatus = MonatsStatistikUc.SelectedDokumentStatus,
+                RoutedEvent = LoadControl
+            });
+        }
+
         private void RefreshDocmentPreview()
         {
             Dokument vDokument = DokumentListBox.SelectedItem as Dokument;
