@@ -646,7 +646,7 @@ namespace SelroLor.UserControls
                     {
                         // Opens the file with the application registered in the shell for its
                         // extension.
-                        System.Diagnostics.Process.Start(vSaveFileDialog.FileName);
+                        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(vSaveFileDialog.FileName) { UseShellExecute = true });
                     }
                 }
             }

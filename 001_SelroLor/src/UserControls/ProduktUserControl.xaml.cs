@@ -586,7 +586,7 @@ namespace SelroLor.UserControls
                     if ( Windows.MessageBox.ShowQuestion(SelroLor.Resources.Localization.Resources.DoYouWantToOpen,
                             SelroLor.Resources.Localization.Resources.OpenFile) == MessageBoxResult.Yes )
                     {
-                        System.Diagnostics.Process.Start(_saveFileDialog.FileName);
+                        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(_saveFileDialog.FileName) { UseShellExecute = true });
                     }
                 }
             }
@@ -781,7 +781,7 @@ namespace SelroLor.UserControls
                         var vPath = Path.GetDirectoryName(_sfd.FileName);
                         if ( vPath != null )
                         {
-                            System.Diagnostics.Process.Start(vPath);
+                            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(vPath) { UseShellExecute = true });
                         }
                     }
                 }
