@@ -1452,10 +1452,10 @@ namespace SelroLor.UserControls
             }
         }
 
-        /// <summary>The list print's "open" shows the product in the details tab.</summary>
+        /// <summary>A product list's "open" shows the product in the details tab.</summary>
         private void ProduktListBoxOpenProdukt(object pSender, RoutedEventArgs pE)
         {
-            if ( produktListBox.SelectedItem is Produkt vProdukt )
+            if ( ((ListBox) pSender).SelectedItem is Produkt vProdukt )
             {
                 SetCurrentItem(vProdukt.ID);
                 ShowTabDetails();
