@@ -1,6 +1,7 @@
 using SelroLor.AppDataSettings;
 using static SelroLor.AppDataSettings.AppData;
 using SelroLor.DAL.ViewItems;
+using SelroLor.Forms.Localization;
 using SelroLor.Konfig;
 using System;
 using System.Collections.Generic;
@@ -375,6 +376,162 @@ namespace SelroLor.DAL
 
                 pDokument.Position.Add(vPosition);
             }
+        }
+
+        /// <summary>
+        /// The contract's lines due up to pStichtag: each of its positions once for every billing
+        /// period not yet billed. Periods follow on from VerrechnetBis (else from Von): a month, a
+        /// year, the whole contract (Von to Bis) or Interval × IntervalTyp; a period is due on its
+        /// first day, or on its last when the billing type is due at the end (Endfällig). Without
+        /// AutoWiederholung the contract ends at BisDatum. Each line's LeistungszeitraumDate is
+        /// its period's last day. Only active contracts are due.
+        /// </summary>
+        public static List<VertragsPositionViewItem> GetFaelligePositionen(VertragViewItem pVertrag, DateTime pStichtag)
+        {
+            var vResult = new List<VertragsPositionViewItem>();
+            if (pVertrag.Status != VertragStatus.Aktiv)
+            {
+                return vResult;
+            }
+
+            var vIntervalTyp = "Monat";
+            int? vInterval = 1;
+            var vEndfaellig = false;
+            switch (pVertrag.VerrechnungsTyp)
+            {
+                case VertragAbbrechnungStatus.Monatsende: vEndfaellig = true; break;
+                case VertragAbbrechnungStatus.Jahresende: vEndfaellig = true; vIntervalTyp = "Jahr"; break;
+                case VertragAbbrechnungStatus.Jahresbeginn: vIntervalTyp = "Jahr"; break;
+                case VertragAbbrechnungStatus.Vertragsende: vEndfaellig = true; vIntervalTyp = null; break;
+                case VertragAbbrechnungStatus.Vertragbeginn: vIntervalTyp = null; break;
+                case VertragAbbrechnungStatus.IndividuellEnde: vEndfaellig = true; vIntervalTyp = pVertrag.IntervalTyp; vInterval = pVertrag.Interval; break;
+                case VertragAbbrechnungStatus.Individuell: vIntervalTyp = pVertrag.IntervalTyp; vInterval = pVertrag.Interval; break;
+                // Monatsbeginn, and any other type, as the contract window shows it: monthly, due at the start.
+            }
+
+            var vBis = pVertrag.AutoWiederholung == true ? null : pVertrag.BisDatum?.Date;
+            var vBeginn = pVertrag.VerrechnetBis?.Date.AddDays(1) ?? (pVertrag.VonDatum ?? pVertrag.Datum ?? pStichtag).Date;
+            while (vBis == null || vBeginn <= vBis)
+            {
+                DateTime? vEnde = vIntervalTyp == null ? pVertrag.BisDatum?.Date : WiederholungDal.AddInterval(1, vBeginn, vIntervalTyp, vInterval).AddDays(-1);
+                if (vEnde > vBis)
+                {
+                    vEnde = vBis;
+                }
+                // No end (a whole-contract period without Bis) or no step (an unknown interval type) bills nothing.
+                if (vEnde == null || vEnde < vBeginn || (vEndfaellig ? vEnde.Value : vBeginn) > pStichtag.Date)
+                {
+                    break;
+                }
+
+                foreach (var vPosition in pVertrag.VertragsPosition)
+                {
+                    vResult.Add(new VertragsPositionViewItem
+                    {
+                        ID = vPosition.ID,
+                        SortId = vPosition.SortId,
+                        VertragID = pVertrag.ID,
+                        Vertrag = pVertrag.Name,
+                        Kunde = pVertrag.Kunde,
+                        KundeID = pVertrag.KundeId,
+                        Name = vPosition.Name,
+                        Menge = vPosition.Menge,
+                        Preis = vPosition.Preis,
+                        Beschreibung = vPosition.Beschreibung,
+                        ProduktID = vPosition.ProduktID,
+                        Ustprozent = vPosition.Ustprozent,
+                        Leistungszeitraum = $"{vBeginn:d} - {vEnde.Value:d}",
+                        LeistungszeitraumDate = vEnde
+                    });
+                }
+                vBeginn = vEnde.Value.AddDays(1);
+            }
+
+            return vResult;
+        }
+
+        /// <summary>
+        /// Writes one document of pTyp (an invoice or an offer) for each given contract that has
+        /// lines due up to pStichtag, with those lines as its positions and the contract's
+        /// customer. Each contract is read again first, so lines billed meanwhile are not billed
+        /// twice. An invoice moves the contract's VerrechnetBis to the end of its last billed
+        /// period and counts the periods in LetzteBisAnzahl; an offer bills nothing.
+        /// </summary>
+        public static List<Dokument> Verrechnen(IEnumerable<VertragViewItem> pVertraege, DateTime pStichtag, DokumentTyp pTyp)
+        {
+            var vDokumente = new List<Dokument>();
+            foreach (var vVertrag in pVertraege.Select(pX => Read(pX.ID)).Where(pX => pX != null))
+            {
+                var vPositionen = GetFaelligePositionen(vVertrag, pStichtag);
+                if (vPositionen.Count == 0)
+                {
+                    continue;
+                }
+
+                var vDok = DokumentDal.Create(pTyp);
+                DokumentDal.InsertKundeValuesToDokument(AppData.KundeList.Get(vVertrag.KundeId), vDok);
+                var vIndex = 1;
+                foreach (var vLine in vPositionen)
+                {
+                    vDok.Position.Add(PositionDal.Create(vDok, vIndex++, vLine.Ustprozent, FillPosition(new Position(), vLine)));
+                }
+                vDok.Calc(true);
+                DokumentDal.Update(vDok);
+                vDokumente.Add(vDok);
+
+                if (pTyp == DokumentTyp.Rechnung)
+                {
+                    using (var vDal = new DbDal("DbDal"))
+                    {
+                        var vWiederholung = vDal.Wiederholungen.First(pX => pX.Dokument_ID == vVertrag.ID);
+                        SetVerrechnet(vWiederholung, vPositionen);
+                        WiederholungDal.Update(vWiederholung, vDal);
+                    }
+                }
+            }
+
+            return vDokumente;
+        }
+
+        /// <summary>
+        /// Marks the lines' periods billed on the contract's schedule: LetzteBisDatum (the
+        /// contract's VerrechnetBis) moves to the end of the last period, LetzteBisAnzahl counts
+        /// the periods.
+        /// </summary>
+        internal static void SetVerrechnet(Wiederholung pWiederholung, List<VertragsPositionViewItem> pPositionen)
+        {
+            pWiederholung.LetzteBisDatum = pPositionen.Max(pX => pX.LeistungszeitraumDate);
+            pWiederholung.LetzteBisAnzahl = pWiederholung.LetzteBisAnzahl.GetValueOrDefault() + pPositionen.Select(pX => pX.LeistungszeitraumDate).Distinct().Count();
+        }
+
+        /// <summary>
+        /// A document position from a due contract line: its product, text, quantity, net price
+        /// and rate, the billing period under its description.
+        /// </summary>
+        internal static Position FillPosition(Position pPosition, VertragsPositionViewItem pLine)
+        {
+            pPosition.Name = pLine.Name;
+            pPosition.Beschreibung = string.IsNullOrEmpty(pLine.Beschreibung)
+                ? $"{VertragWindowRes.Leistungszeitraum}: {pLine.Leistungszeitraum}"
+                : $"{pLine.Beschreibung}{Environment.NewLine}{VertragWindowRes.Leistungszeitraum}: {pLine.Leistungszeitraum}";
+            pPosition.Menge = pLine.Menge;
+            pPosition.Netto = pLine.Preis;
+            pPosition.Ustprozent = pLine.Ustprozent;
+            pPosition.ProduktID = pLine.ProduktID;
+            return pPosition.RenewPreise();
+        }
+
+        /// <summary>
+        /// The positions of the selected contracts that UpdateVertragsPositions reprices, each with
+        /// the product's net price it takes.
+        /// </summary>
+        public static List<Tuple<VertragViewItem, VertragsPositionViewItem, decimal?>> GetPreisAenderungen(List<VertragViewItem> pSelectedItems)
+        {
+            return (from vVertrag in pSelectedItems
+                    from vPosition in vVertrag.VertragsPosition
+                    let vProdukt = AppData.ProduktList.Get(vPosition.ProduktID)
+                    where vProdukt != null && vProdukt.Preis != vPosition.Preis
+                    select Tuple.Create(vVertrag, vPosition, vProdukt.Nettopreis)).ToList();
         }
 
         /// <summary>

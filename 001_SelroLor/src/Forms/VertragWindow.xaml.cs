@@ -351,6 +351,7 @@ namespace SelroLor.Forms
             // position.
             cbProdukt.ItemsSource = AppData.ProduktListFilterd.OrderBy(x => x.Name).ThenByDescending(y => y.Nummer).Where(x => x.Gesperrt != true);
             tbStatus.ItemsSource = Enum.GetNames(typeof(VertragStatus));
+            cbUst.ItemsSource = AppSettings.UstListe;
         }
 
         private void CbProduktSelectedIndexChanged(object sender, RoutedEventArgs e)
