@@ -473,7 +473,8 @@ namespace SelroLor.DAL
                 var vIndex = 1;
                 foreach (var vLine in vPositionen)
                 {
-                    vDok.Position.Add(PositionDal.Create(vDok, vIndex++, vLine.Ustprozent, FillPosition(new Position(), vLine)));
+                    var vPosition = FillPosition(new Position(), vLine);
+                    vDok.Position.Add(PositionDal.Create(vDok, vIndex++, vPosition.Ustprozent, vPosition));
                 }
                 vDok.Calc(true);
                 DokumentDal.Update(vDok);
@@ -506,7 +507,7 @@ namespace SelroLor.DAL
 
         /// <summary>
         /// A document position from a due contract line: its product, text, quantity, net price
-        /// and rate, the billing period under its description.
+        /// and rate (else the standard rate), the billing period under its description.
         /// </summary>
         internal static Position FillPosition(Position pPosition, VertragsPositionViewItem pLine)
         {
@@ -516,7 +517,7 @@ namespace SelroLor.DAL
                 : $"{pLine.Beschreibung}{Environment.NewLine}{VertragWindowRes.Leistungszeitraum}: {pLine.Leistungszeitraum}";
             pPosition.Menge = pLine.Menge;
             pPosition.Netto = pLine.Preis;
-            pPosition.Ustprozent = pLine.Ustprozent;
+            pPosition.Ustprozent = pLine.Ustprozent ?? AppSettings.StandardUst;
             pPosition.ProduktID = pLine.ProduktID;
             return pPosition.RenewPreise();
         }

@@ -328,13 +328,21 @@ namespace SelroLor.UserControls
             try
             {
                 var vStichtag = GetStichtag();
-                verrechnungDataGrid.ItemsSource = GetSelectedItems().SelectMany(pX => VertragsDal.GetFaelligePositionen(pX, vStichtag)).ToList();
+                verrechnungDataGrid.ItemsSource = GetVerrechenbareItems().SelectMany(pX => VertragsDal.GetFaelligePositionen(pX, vStichtag)).ToList();
             }
             catch (Exception vEx)
             {
                 Common.HandleException(vEx);
                 Common.ShowExceptionMessageBox(vEx);
             }
+        }
+
+        /// <summary>
+        /// The selected contracts, none while the recycle bin shows deleted ones.
+        /// </summary>
+        private List<VertragViewItem> GetVerrechenbareItems()
+        {
+            return _showRecycleBin ? new List<VertragViewItem>() : GetSelectedItems();
         }
 
         private DateTime GetStichtag()
@@ -362,7 +370,7 @@ namespace SelroLor.UserControls
         {
             try
             {
-                var vSelectedItems = GetSelectedItems();
+                var vSelectedItems = GetVerrechenbareItems();
                 var vStichtag = GetStichtag();
                 Mouse.OverrideCursor = Cursors.Wait;
                 var vDokumente = await Task.Run(() => VertragsDal.Verrechnen(vSelectedItems, vStichtag, pTyp));
