@@ -8,16 +8,6 @@ using SelroLor.Konfig;
 
 namespace SelroLor.Forms
 {
-    //====================================================================  
-    // Public enums
-    //====================================================================  
-    public enum EntnahmeWindowStatus
-    {
-        Entnahme,
-        Einlage,
-        Ausgabe
-    }
-
     /// <summary>
     /// Interaction logic for EntnahmeWindow.xaml
     /// </summary>
@@ -67,6 +57,7 @@ namespace SelroLor.Forms
             {
                 lcKonto.Visibility = Visibility.Visible;
                 liUst.Visibility = Visibility.Visible;
+                cbKonto.ItemsSource = AppSettings.KontenplanAusgabenList;
             }
             else
             {

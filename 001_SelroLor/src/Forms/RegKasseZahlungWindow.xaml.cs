@@ -77,6 +77,7 @@ namespace SelroLor.Forms
                 // Takes the shown text, so a payment method typed freely into the combo box is
                 // also accepted.
                 Zahlungsmittel = cbZahlart.Text;
+                AppSettings.RegKassenLastSelectedBezahlart = Zahlungsmittel;
                 DialogResult = true;
             }
             catch (Exception ex)

@@ -1252,7 +1252,7 @@ namespace SelroLor.Konfig
             }
         }
 
-        public static IEnumerable<Produkt> SearchInProdukte(string pSearch, IEnumerable<Produkt> pRoduktListe, bool pProduktSortAbsteigend, bool pShowGesperrt)
+        public static IEnumerable<Produkt> SearchInProdukte(string pSearch, IEnumerable<Produkt> pRoduktListe, bool pProduktSortAbsteigend, bool pShowGesperrt = false)
         {
             var vSearchInProdukteEnumerable = SearchInProdukteOr(
                 pSearch,

@@ -280,7 +280,9 @@ namespace SelroLor.UserControls
         {
             try
             {
-                if (VersionSettings.Version != default(EditionType))
+                // The register's keys, counters and last DEP line, so receipts go on signing and chaining.
+                RKHelper.Load();
+                if (VersionSettings.Version != default(VersionCodes))
                     tbTestBlock.Visibility = Visibility.Collapsed;
 
 
@@ -1720,7 +1722,7 @@ namespace SelroLor.UserControls
             var vZahlung = BuchungDal.CreateDefault(BuchungTyp.Bareinnahme);
             vZahlung.Nummer = 1;
             vZahlung.Datum = vRechnung.Datum;
-            vZahlung.Konto = AppSettings.RegKassennummer;
+            vZahlung.Konto = AppSettings.RegKassenKontonummer;
             vZahlung.GKonto = vRechnung.Name;
             vZahlung.Text = Localization.KassaUserControlResource.Bareinnahme + ": " + pDok.Name + " - " + vRechnung.Name;
             vZahlung.Netto = vRechnung.Brutto; //Bei keiner Bezahlung ist die Rechnung Komplet UST
