@@ -302,6 +302,8 @@ namespace SelroLor.UserControls
 
                 InitReport();
                 InitReportCb();
+                // the reports' mail button, which raises SendMail
+                reportsVorschau.RefreshEmail(DokumentTyp.Alle);
 
                 // Switches to Übersicht before _isInit is set, so
                 // PanelsDocumentGroupSelectedItemChanged ignores this switch and neither refreshes
