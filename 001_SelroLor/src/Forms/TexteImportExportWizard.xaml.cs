@@ -43,7 +43,7 @@ namespace SelroLor.Forms
         };
         private static readonly Random vRnd = new Random();
 
-        public TexteImportExportWizard(bool pExport, string pPath)
+        public TexteImportExportWizard(bool pExport, string pPath = null)
         {
             _export = pExport;
             _path = pPath;

@@ -662,7 +662,7 @@ namespace SelroLor.Konfig
 
             // File opening rights!
             FieldInfo readOnly = typeof(ConfigurationElement).GetField(
-                "_bReadOnly",
+                "_readOnly",
                 BindingFlags.Instance | BindingFlags.NonPublic);
 
             // The element returned by ConfigurationManager is read-only. This clears its private
@@ -724,7 +724,7 @@ namespace SelroLor.Konfig
 
             // File opening rights!
             FieldInfo readOnly = typeof(ConfigurationElement).GetField(
-                "_bReadOnly",
+                "_readOnly",
                 BindingFlags.Instance | BindingFlags.NonPublic);
 
             // Same read-only workaround as in SetConnectionStringSql.

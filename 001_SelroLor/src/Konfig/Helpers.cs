@@ -1095,7 +1095,7 @@ namespace SelroLor.Konfig
         /// <summary>
         /// Frage nach ob gespeichert werden soll
         /// </summary>	
-        internal static MessageBoxResult GetQuestionSaveResult(bool pShowCancel)
+        internal static MessageBoxResult GetQuestionSaveResult(bool pShowCancel = true)
         {
             return MessageBox.ShowQuestion(Resources.Localization.Resources.WollenSieDieÄnderungenSpeichern, "", "", pShowCancel, MessageBoxOptions.None);
         }

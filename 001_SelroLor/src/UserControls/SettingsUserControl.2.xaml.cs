@@ -94,7 +94,7 @@ namespace SelroLor.UserControls
                     {
                         chkCyriVelStandard.EditValueChanged -= chkCyriVelStandard_EditValueChanged;
                         chkCyriVelPremium.EditValueChanged -= chkCyriVelPremium_EditValueChanged;
-                        chkCyriVelUltimate.EditValueChanged -= chkCyriVelStandard_EditValueChanged;
+                        chkCyriVelUltimate.EditValueChanged -= chkCyriVelUltimate_EditValueChanged;
                         // Unhooking the tab handler keeps the group from re-entering this method
                         // while the save question and the cache refresh run. It is not hooked up
                         // again here, because the control is then replaced by the start page.
@@ -163,6 +163,11 @@ namespace SelroLor.UserControls
             DataBindTexte(null, CbAmazonHaupttext, _currentDokumentTyp, DokumentTextTyp.Haupttext, AppData.DokTextList, false, false);
             DataBindTexte(null, CbAmazonExtratext2, _currentDokumentTyp, DokumentTextTyp.Extratext, AppData.DokTextList, false, false);
             DataBindTexte(null, CbAmazonSchlusstext, _currentDokumentTyp, DokumentTextTyp.Schlusstext, AppData.DokTextList, false, false);
+            // The stored choices (text names) are selected again, so that Save keeps them.
+            CbAmazonKopftext.SelectedValue = AppSettings.AmazonKopftextValue;
+            CbAmazonHaupttext.SelectedValue = AppSettings.AmazonHaupttextValue;
+            CbAmazonExtratext2.SelectedValue = AppSettings.AmazonExtratextValue;
+            CbAmazonSchlusstext.SelectedValue = AppSettings.AmazonSchlusstextValue;
         }
 
         /// <summary>
@@ -195,8 +200,8 @@ namespace SelroLor.UserControls
             ComboBox pComboBoxEdit,
             DokumentTyp pDokumentTyp, DokumentTextTyp pTextTyp,
             IEnumerable<DokText> pSource,
-            bool pSetSelecetedItem,
-            bool pAddAlle,
+            bool pSetSelecetedItem = true,
+            bool pAddAlle = false,
             SubControls.RichTextOrTextBoxEditorUc pRichTextEditorUc = null)
         {
             // A source that is already a list is used as it is. Anything else is enumerated once
@@ -494,7 +499,8 @@ namespace SelroLor.UserControls
             try
             {
                 Mouse.OverrideCursor = Cursors.Wait;
-                bildImage.Source = null;
+                // The image shows AppSettings.Logo, so clearing the setting clears both.
+                AppSettings.Logo = null;
                 SetDirty();
             }
             catch (Exception ex)

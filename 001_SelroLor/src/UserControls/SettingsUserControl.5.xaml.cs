@@ -9,6 +9,7 @@ using SelroLor.Windows;
 using Microsoft.Win32;
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
@@ -149,6 +150,78 @@ namespace SelroLor.UserControls
             finally
             {
                 Mouse.OverrideCursor = null;
+            }
+        }
+
+        private void BtnClearVorlagenVerzeichnisPfadClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
+
+                // An empty template path stands for the standard folder beside the program, as
+                // BtnSelectVorlagenVerzeichnisPfadClick stores it.
+                AppSettings.VorlagenVerzeichnisPfad = string.Empty;
+                AppSettings.Save();
+
+                // refresh the UI
+                Init(null, false);
+            }
+            catch (Exception ex)
+            {
+                Common.HandleException(ex, true);
+                Common.ShowExceptionMessageBox(ex);
+            }
+            finally
+            {
+                Mouse.OverrideCursor = null;
+            }
+        }
+
+        private void BtnClearBelegeVerzeichnisPfadClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
+                AppSettings.BelegeVerzeichnis = string.Empty;
+                AppSettings.Save();
+
+                // refresh the UI
+                Init(null, false);
+            }
+            catch (Exception ex)
+            {
+                Common.HandleException(ex, true);
+                Common.ShowExceptionMessageBox(ex);
+            }
+            finally
+            {
+                Mouse.OverrideCursor = null;
+            }
+        }
+
+        /// <summary>
+        /// The receipts folder is typed in, so a network path works as well; an empty answer or
+        /// Cancel leaves it as it is.
+        /// </summary>
+        private void BtnelectBelegeVerzeichnisPfadPfadClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vPfad = AskForBelegeVerzeichnisPfad(SettingsUserControlResource.BelegePfadZumVerzeichnis,
+                    SettingsUserControlResource.BitteWählenSieDenPfadZumVerzeichnisIhrerBelege);
+                if (string.IsNullOrWhiteSpace(vPfad)) return;
+
+                AppSettings.BelegeVerzeichnis = vPfad;
+                AppSettings.Save();
+
+                // refresh the UI
+                Init(null, false);
+            }
+            catch (Exception ex)
+            {
+                Common.HandleException(ex, true);
+                Common.ShowExceptionMessageBox(ex);
             }
         }
 
@@ -415,6 +488,35 @@ namespace SelroLor.UserControls
                 ShowEventsArgs vArgs = new ShowEventsArgs
                 {
                     ControlType = ControlType.KassaControl,
+                    RoutedEvent = LoadControl,
+                    CallingControl = ControlType.SettingsControl,
+                    Action = ControlAction.ActionAlle
+                };
+                RaiseEvent(vArgs);
+            }
+            catch (Exception ex)
+            {
+                Common.HandleException(ex, true);
+                Common.ShowExceptionMessageBox(ex);
+            }
+            finally
+            {
+                Mouse.OverrideCursor = vCursor;
+            }
+        }
+
+        private async void BtnGoToEaClick(object pSender, RoutedEventArgs pE)
+        {
+            var vCursor = Mouse.OverrideCursor;
+            try
+            {
+                Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
+                // Pending settings (the charts of accounts) are saved before the expenses open.
+                await Save(true);
+
+                ShowEventsArgs vArgs = new ShowEventsArgs
+                {
+                    ControlType = ControlType.AusgabenControl,
                     RoutedEvent = LoadControl,
                     CallingControl = ControlType.SettingsControl,
                     Action = ControlAction.ActionAlle
@@ -742,6 +844,76 @@ namespace SelroLor.UserControls
             finally
             {
                 Mouse.OverrideCursor = null;
+            }
+        }
+
+        /// <summary>
+        /// Chooses a compact database file. A database of the older generation is refused; a
+        /// current one becomes the CE path and is offered as the new connection.
+        /// </summary>
+        private void BtnSelectSqlCeConnectionClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vFileDialog = new OpenFileDialog
+                {
+                    Title = SettingsUserControlResource.HierKönnenSieDenPfadZurDatenbankWählen,
+                    Filter = "*.sdf|*.sdf"
+                };
+                if (vFileDialog.ShowDialog() != true) return;
+
+                if (!DatabaseConverterCommon.DatabaseIsSelroLor(vFileDialog.FileName))
+                {
+                    MessageBox.ShowWarning(SettingsUserControlResource.DieAusgewählteDatenbankIstNichtSelroLorRNBitteWählenSieSelroLorDatenbank.ToStringWithNewLine());
+                    return;
+                }
+
+                AppSettings.SqlCePath = vFileDialog.FileName;
+                AppSettings.Save();
+                AskConnectionString(vFileDialog.FileName, true);
+            }
+            catch (Exception ex)
+            {
+                Common.HandleException(ex, true);
+                Common.ShowExceptionMessageBox(ex);
+            }
+        }
+
+        /// <summary>
+        /// Network operation: the compact database of the same name is taken from a folder on a
+        /// network drive and offered as the new connection.
+        /// </summary>
+        private void BtnSelectNetzwerkClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                if (!DriveInfo.GetDrives().Any(pX => pX.DriveType == DriveType.Network))
+                {
+                    MessageBox.ShowWarning(SettingsUserControlResource.EsWurdeKeinNetzwerklaufwerkGefundenZBSXY, SettingsUserControlResource.KeinNetzwerklaufwerk);
+                    return;
+                }
+
+                var vFolderDlg = new System.Windows.Forms.FolderBrowserDialog
+                {
+                    Description = SettingsUserControlResource.HierKönnenSieDasNetzwerklaufwerkAuswählenUndCyriVelFürDenNetzwerkbetriebEinreichten
+                };
+                if (vFolderDlg.ShowDialog() != System.Windows.Forms.DialogResult.OK) return;
+
+                var vDbPath = Path.Combine(vFolderDlg.SelectedPath, Path.GetFileName(AppSettings.SqlCePath));
+                if (!File.Exists(vDbPath))
+                {
+                    MessageBox.ShowWarning(SettingsUserControlResource.DateiNichtGefunden + vDbPath);
+                    return;
+                }
+
+                AppSettings.SqlCePath = vDbPath;
+                AppSettings.Save();
+                AskConnectionString(vDbPath, true);
+            }
+            catch (Exception ex)
+            {
+                Common.HandleException(ex, true);
+                Common.ShowExceptionMessageBox(ex);
             }
         }
 

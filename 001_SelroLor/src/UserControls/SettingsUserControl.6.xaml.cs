@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Data.SqlServerCe;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Windows;
 using System.Windows.Input;
 using DevExpress.Xpf.Docking;
+using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.RichEdit;
 using SelroLor.AppDataSettings;
@@ -412,6 +415,105 @@ namespace SelroLor.UserControls
         }
 
         #endregion //Attachments
+
+        #region Listboxes and charts of accounts
+
+        /// <summary>
+        /// Fills the list beside the button with the values the stored customers, documents and
+        /// products use, one a line.
+        /// </summary>
+        private void BtnFillTbClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vChildren = ((System.Windows.Controls.Panel)((FrameworkElement)pSender).Parent).Children;
+                var vTextEdit = (TextEdit)vChildren[vChildren.IndexOf((UIElement)pSender) + 1];
+                List<string> vValues =
+                    vTextEdit == tEAndrede ? AppData.GetAnreden(AppData.KundeList, AppData.DokumentList) :
+                    vTextEdit == TeTitel ? AppData.GetTitel(AppData.KundeList, AppData.DokumentList) :
+                    vTextEdit == TeZahlungsziel ? AppData.GetZahlungziel(AppData.KundeList) :
+                    vTextEdit == TePLZ ? AppData.GetPlz(AppData.KundeList, AppData.DokumentList) :
+                    vTextEdit == TeOrt ? AppData.GetOrt(AppData.KundeList, AppData.DokumentList) :
+                    vTextEdit == TeLand ? AppData.GetLand(AppData.KundeList, AppData.DokumentList) :
+                    vTextEdit == TeGruppe ? AppData.GetGruppen() :
+                    vTextEdit == TeKategorie ? AppData.GetKategorien(AppData.ProduktList, AppData.PositionList.GetAll()) :
+                    vTextEdit == TeEinheit ? AppData.GetEinheiten(AppData.ProduktList, AppData.PositionList.GetAll()) :
+                    AppData.GetLieferbedingungen(AppData.KundeList);
+                vTextEdit.Text = Helpers.FillWithValuesFromList(vValues.Where(pX => !string.IsNullOrWhiteSpace(pX)).ToList());
+                SetDirty();
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        /// <summary>
+        /// The charts of accounts in the order of cbImportKontenplanTyp's entries.
+        /// </summary>
+        private TextEdit[] KontenplanEdits => new[]
+        {
+            tbKontenplanErtrag, tbKontenplanErtragskontoEu0Prozent, tbKontenplanErtragskontoAusland0Prozent, tbKontenplanSonstigerErtrag,
+            tbKontenplaZahlungsmittel, tbKontenplanPrivat, tbGeleisteteAnzahlungen, tbKontenplanGutschriften, tbKontenplanVerbindlichkeitenGutschrift,
+            tbKontenplanGebühren, tbKontenplanBuchungen, tbKontenplanOffeneForderung, tbKontenplanVorsteuer, tbKontenplanUmsatzsteuer, tbKontenplanAusgaben
+        };
+
+        /// <summary>
+        /// Reads a chart of accounts ("Nummer;Name" or a name a line) into the chart chosen in
+        /// cbImportKontenplanTyp; Save stores it.
+        /// </summary>
+        private void BtnImportKontenplanClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                if (cbImportKontenplanTyp.SelectedIndex < 0) return;
+                _ofdImportKonten = _ofdImportKonten ?? new OpenFileDialog
+                {
+                    Title = SettingsUserControlResource.BitteWählenSieEineKontenplandatei,
+                    Filter = @"*.csv;*.txt|*.csv;*.txt|" + SelroLor.Resources.Localization.Resources.AlleDateien + @"|*.*"
+                };
+                if (_ofdImportKonten.ShowDialog() != true) return;
+
+                KontenplanEdits[cbImportKontenplanTyp.SelectedIndex].Text = Helpers.ReadFromFile(_ofdImportKonten.FileName);
+                SetDirty();
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        /// <summary>
+        /// Writes the chart chosen in cbImportKontenplanTyp as "Nummer;Name" lines, which the import
+        /// reads back.
+        /// </summary>
+        private void BtnExportKontenplanClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                if (cbImportKontenplanTyp.SelectedIndex < 0) return;
+                _sfdExportKonten = _sfdExportKonten ?? new SaveFileDialog
+                {
+                    Title = SelroLor.Resources.Localization.Resources.PleaseSelectTheExportPath,
+                    Filter = @"*.csv|*.csv"
+                };
+                if (_sfdExportKonten.ShowDialog() != true) return;
+
+                var vKonten = Helpers.FillWithValuesFromText(KontenplanEdits[cbImportKontenplanTyp.SelectedIndex].Text.Replace(Environment.NewLine, ";"))
+                    .Where(pX => !string.IsNullOrWhiteSpace(pX))
+                    .Select(pX => Helpers.GetKontoNummer(pX) + ";" + Helpers.GetKontoWithoutNummer(pX).Trim());
+                File.WriteAllText(_sfdExportKonten.FileName, string.Join("\r\n", vKonten), Encoding.Default);
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        #endregion
 
         #region Merge
 

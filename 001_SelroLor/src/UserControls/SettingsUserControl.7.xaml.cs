@@ -2,10 +2,16 @@ using System;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using System.Windows.Media;
 using DevExpress.Xpf.Docking;
 using DevExpress.Xpf.Editors;
 using DevExpress.XtraRichEdit;
+using SelroLor.AppDataSettings;
+using SelroLor.Konfig;
+using SelroLor.Konfig.Converters;
+using SelroLor.UserControls.Localization;
 using SelroLor.Dialogs;
 using SelroLor.SubControls;
 using SelroLor.Windows;
@@ -281,54 +287,6 @@ namespace SelroLor.UserControls
         internal System.Windows.Controls.ComboBox CbAmazonSchlusstext;
         internal DokumentVorschauToolBar Vorschau;
 
-        public SettingsUserControl()
-        {
-            InitializeComponent();
-        }
-
-        /// <summary>
-        /// Empties header, footer and sender text. It does not call MarkDirty itself, so whether
-        /// this counts as an unsaved edit depends on RtfTextControl.
-        /// </summary>
-        private void RegenerateKopfFubzAbsClick(object sender, RoutedEventArgs e)
-        {
-            tbKopfzeile.Document.Text = "";
-            tbFusszeile.Document.Text = "";
-            tbAbsender.Document.Text = "";
-        }
-
-        /// <summary>
-        /// Clearing Source only removes the logo from the preview; nothing is deleted on disk.
-        /// </summary>
-        private void BtnDeleteBildClick(object sender, RoutedEventArgs e)
-        {
-            bildImage.Source = null;
-        }
-
-        private void BtnAddBildClick(object sender, RoutedEventArgs e)
-        {
-            // Cancelling the dialog leaves the current logo unchanged.
-            Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
-            dlg.Filter = "Bild (*.gif; *.jpg; *.png)|*.gif; *.jpg; *.png"; // Filter files by extension
-            if (dlg.ShowDialog() == true)
-            {
-                string path = dlg.FileName;
-                // new Uri(path) needs an absolute path, which the file dialog returns. Choosing a
-                // picture does not mark the settings dirty.
-                bildImage.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(path));
-            }
-        }
-
-        private void BtnExportTexte_OnClick(object sender, RoutedEventArgs e)
-        {
-            DokumentZeilenSelectControl.doExport();
-        }
-
-        private void BtnImportTexte_OnClick(object sender, RoutedEventArgs e)
-        {
-            DokumentZeilenSelectControl.doImport();
-        }
-
         
         private void RegenerateSigText(object sender, RoutedEventArgs e)
         {
@@ -376,15 +334,6 @@ namespace SelroLor.UserControls
         }
 
         /// <summary>
-        /// Shared by radio buttons and plain CheckBoxes through Click, which fires only on user
-        /// input. Setting IsChecked in code therefore never marks the settings dirty.
-        /// </summary>
-        private void RadioButtonMarkDirty(object sender, RoutedEventArgs e)
-        {
-            this.MarkDirty();
-        }
-
-        /// <summary>
         /// Depth-first search that returns the first descendant of type T, checking a child before
         /// its subtree and earlier siblings before later ones. Returns null for reference types
         /// when nothing matches or current has no visual children.
@@ -402,17 +351,6 @@ namespace SelroLor.UserControls
             }
 
             return default(T);
-        }
-
-        private void SelectAgbClick(object sender, RoutedEventArgs e)
-        {
-            Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
-            dlg.Filter = "Word-File (*.docx)|*.docx"; // Filter files by extension
-            if (dlg.ShowDialog() == true)
-            {
-                string path = dlg.FileName;
-                tbAgbsPath.EditValue = path;
-            }
         }
 
         /// <summary>
@@ -448,6 +386,212 @@ namespace SelroLor.UserControls
             BuildRegistrierkassePanel();
             BuildRechnungskreisPanel();
             BuildAmazonApiPanel();
+            BindSettings();
+        }
+
+        /// <summary>
+        /// The named editors and the settings they show and edit.
+        /// </summary>
+        private void BindSettings()
+        {
+            Bind(tbAngebottext, nameof(AppSettings.Angebottext));
+            Bind(tbBetreffAngebot, nameof(AppSettings.BetreffAngebot));
+            Bind(tbAngebotnummer, nameof(AppSettings.Angebotnummer));
+            Bind(tbRechnungtext, nameof(AppSettings.Rechnungtext));
+            Bind(tbBetreffRechnung, nameof(AppSettings.BetreffRechnung));
+            Bind(tbRechnungnummer, nameof(AppSettings.Rechnungnummer));
+            Bind(tbAuftragtext, nameof(AppSettings.Auftragtext));
+            Bind(tbBetreffAuftrag, nameof(AppSettings.BetreffAuftrag));
+            Bind(tbAuftragnummer, nameof(AppSettings.Auftragnummer));
+            Bind(tbLieferscheintext, nameof(AppSettings.Lieferscheintext));
+            Bind(tbBetreffLieferschein, nameof(AppSettings.BetreffLieferschein));
+            Bind(tbLieferscheinnummer, nameof(AppSettings.Lieferscheinnummer));
+            Bind(tbGutschrifttext, nameof(AppSettings.Gutschrifttext));
+            Bind(tbBetreffGutschrift, nameof(AppSettings.BetreffGutschrift));
+            Bind(tbGutschriftnummer, nameof(AppSettings.Gutschriftnummer));
+            Bind(tbKundetext, nameof(AppSettings.Kundetext));
+            Bind(tbBetreffKunde, nameof(AppSettings.BetreffKunde));
+            Bind(tbKundenummer, nameof(AppSettings.Kundennummer));
+            Bind(tbProdukttext, nameof(AppSettings.Produkttext));
+            Bind(tbBetreffProdukt, nameof(AppSettings.BetreffProdukt));
+            Bind(tbProduktnummer, nameof(AppSettings.Produktnummer));
+            Bind(tbVertragtext, nameof(AppSettings.VertragsNameVorlage));
+            Bind(tbBetreffVertrag, nameof(AppSettings.BetreffVertraege));
+            Bind(tbVertragnummer, nameof(AppSettings.VertragsNummer));
+            Bind(tbBestellungtext, nameof(AppSettings.BestellungNameVorlage));
+            Bind(tbBetreffBestellung, nameof(AppSettings.BetreffBestellung));
+            Bind(tbBestellungnummer, nameof(AppSettings.BestellungNummer));
+            Bind(tbMahnungtext, nameof(AppSettings.MahnungNameVorlage));
+            Bind(tbBetreffMahnung, nameof(AppSettings.BetreffMahnung));
+            Bind(tbMahnungnummer, nameof(AppSettings.MahnungNummer));
+            Bind(tbBrieftext, nameof(AppSettings.BriefNameVorlage));
+            Bind(tbBetreffBrief, nameof(AppSettings.BetreffBrief));
+            Bind(tbBriefnummer, nameof(AppSettings.BriefNummer));
+            Bind(tbWareneingangtext, nameof(AppSettings.WareneingangNameVorlage));
+            Bind(tbBetreffWareneingang, nameof(AppSettings.BetreffWareneingang));
+            Bind(tbWareneingangnummer, nameof(AppSettings.WareneingangNummer));
+            Bind(tbOffenerAuftragtext, nameof(AppSettings.OffenerAuftragNameVorlage));
+            Bind(tbBetreffOffenerAuftrag, nameof(AppSettings.BetreffOffenerAuftrag));
+            Bind(tbOffenerAuftragnummer, nameof(AppSettings.OffenerAuftragNummer));
+            Bind(tbRechnung2text, nameof(AppSettings.Rechnung2text));
+            Bind(tbBetreffRechnung2, nameof(AppSettings.BetreffRechnung2));
+            Bind(tbRechnungnummer2, nameof(AppSettings.Rechnung2nummer));
+            Bind(tbWaehrung2, nameof(AppSettings.Waehrung2));
+            Bind(tbRechnung3text, nameof(AppSettings.Rechnung3text));
+            Bind(tbBetreffRechnung3, nameof(AppSettings.BetreffRechnung3));
+            Bind(tbRechnungnummer3, nameof(AppSettings.Rechnung3nummer));
+            Bind(tbWaehrung3, nameof(AppSettings.Waehrung3));
+            Bind(tbRechnung4text, nameof(AppSettings.Rechnung4text));
+            Bind(tbBetreffRechnung4, nameof(AppSettings.BetreffRechnung4));
+            Bind(tbRechnungnummer4, nameof(AppSettings.Rechnung4nummer));
+            Bind(tbWaehrung4, nameof(AppSettings.Waehrung4));
+            Bind(chkBlog, nameof(AppSettings.OpenBlog));
+            Bind(tbKultur, nameof(UserSettings.CurrentLanguage));
+            Bind(rbCurrLeft, nameof(AppSettings.CurrSymbolLeft));
+            Bind(rbCurrRight, nameof(AppSettings.CurrSymbolLeft), BindingMode.OneWay, new InverseBooleanConverter());
+            Bind(tbWaehrung, nameof(AppSettings.Waehrung));
+            Bind(chkVerrechneUst, nameof(AppSettings.VerrechneUst));
+
+            Bind(tbAngebotVorlagenPfad, nameof(AppSettings.AngebotVorlagePfad));
+            Bind(tbRechnungVorlagenPfad, nameof(AppSettings.RechnungVorlagePfad));
+            Bind(tbAuftragVorlagenPfad, nameof(AppSettings.AuftragVorlagePfad));
+            Bind(tbLieferscheinVorlagenPfad, nameof(AppSettings.LieferscheinVorlagePfad));
+            Bind(tbGutschriftVorlagenPfad, nameof(AppSettings.GutschriftVorlagePfad));
+            Bind(tbBestellungVorlagenPfad, nameof(AppSettings.BestellungVorlagePfad));
+            Bind(tbBriefVorlagenPfad, nameof(AppSettings.BriefVorlagePfad));
+            Bind(tbWareneingangVorlagenPfad, nameof(AppSettings.WareneingangVorlagePfad));
+            Bind(tbOffenerAuftragVorlagenPfad, nameof(AppSettings.OffenerAuftragVorlagePfad));
+            Bind(tbRechnung2VorlagenPfad, nameof(AppSettings.Rechnung2VorlagePfad));
+            Bind(tbRechnung3VorlagenPfad, nameof(AppSettings.Rechnung3VorlagePfad));
+            Bind(tbRechnung4VorlagenPfad, nameof(AppSettings.Rechnung4VorlagePfad));
+            Bind(tbMahnungVorlagenPfad, nameof(AppSettings.MahnungVorlagePfad));
+            Bind(tbVorlagenVerzeichnisPfad, nameof(AppSettings.VorlagenVerzeichnisPfad));
+            Bind(ckUseMandantNameInSaveFileName, nameof(AppSettings.UseMandantNameInSaveFileName));
+            Bind(tbAttachmentsVerzeichnis, nameof(AppSettings.AttachmentsFolder));
+            Bind(tbSicherungVerzeichnisPfad, nameof(AppSettings.SicherungVerzeichnisPfad));
+
+            Bind(tbDokFeld1, nameof(AppSettings.DokumentFeld1));
+            Bind(tbDokFeld2, nameof(AppSettings.DokumentFeld2));
+            Bind(tbDokFeld3, nameof(AppSettings.DokumentFeld3));
+            Bind(tbDokFeld4, nameof(AppSettings.DokumentFeld4));
+            Bind(tbDokFeld5, nameof(AppSettings.DokumentFeld5));
+            Bind(tbDokFeld6, nameof(AppSettings.DokumentFeld6));
+            Bind(tbDokFeld7, nameof(AppSettings.DokumentFeld7));
+            Bind(tbDokFeld8, nameof(AppSettings.DokumentFeld8));
+            Bind(tbDokZahl1, nameof(AppSettings.DokumentZahl1));
+            Bind(tbDokZahl2, nameof(AppSettings.DokumentZahl2));
+            Bind(tbDokZahl3, nameof(AppSettings.DokumentZahl3));
+            Bind(tbDokZahl4, nameof(AppSettings.DokumentZahl4));
+            Bind(tbDokZahl5, nameof(AppSettings.DokumentZahl5));
+            Bind(tbDokDatum1, nameof(AppSettings.DokumentDatum1));
+            Bind(tbDokDatum2, nameof(AppSettings.DokumentDatum2));
+            Bind(tbDokDatum3, nameof(AppSettings.DokumentDatum3));
+            Bind(tbProduktFeld1, nameof(AppSettings.ProduktFeld1));
+            Bind(tbProduktFeld2, nameof(AppSettings.ProduktFeld2));
+            Bind(tbProduktFeld3, nameof(AppSettings.ProduktFeld3));
+            Bind(tbProduktFeld4, nameof(AppSettings.ProduktFeld4));
+            Bind(tbProduktFeld5, nameof(AppSettings.ProduktFeld5));
+            Bind(tbProduktFeld6, nameof(AppSettings.ProduktFeld6));
+            Bind(tbProduktFeld7, nameof(AppSettings.ProduktFeld7));
+            Bind(tbProduktFeld8, nameof(AppSettings.ProduktFeld8));
+            Bind(tbProduktZahl1, nameof(AppSettings.ProduktZahl1));
+            Bind(tbProduktZahl2, nameof(AppSettings.ProduktZahl2));
+            Bind(tbProduktZahl3, nameof(AppSettings.ProduktZahl3));
+            Bind(tbProduktZahl4, nameof(AppSettings.ProduktZahl4));
+            Bind(tbProduktZahl5, nameof(AppSettings.ProduktZahl5));
+            Bind(tbProduktDatum1, nameof(AppSettings.ProduktDatum1));
+            Bind(tbProduktDatum2, nameof(AppSettings.ProduktDatum2));
+            Bind(tbProduktDatum3, nameof(AppSettings.ProduktDatum3));
+            Bind(tbKundeFeld1, nameof(AppSettings.KundeFeld1));
+            Bind(tbKundeFeld2, nameof(AppSettings.KundeFeld2));
+            Bind(tbKundeFeld3, nameof(AppSettings.KundeFeld3));
+            Bind(tbKundeFeld4, nameof(AppSettings.KundeFeld4));
+            Bind(tbKundeFeld5, nameof(AppSettings.KundeFeld5));
+            Bind(tbKundeFeld6, nameof(AppSettings.KundeFeld6));
+            Bind(tbKundeFeld7, nameof(AppSettings.KundeFeld7));
+            Bind(tbKundeFeld8, nameof(AppSettings.KundeFeld8));
+            Bind(tbKundeZahl1, nameof(AppSettings.KundeZahl1));
+            Bind(tbKundeZahl2, nameof(AppSettings.KundeZahl2));
+            Bind(tbKundeZahl3, nameof(AppSettings.KundeZahl3));
+            Bind(tbKundeZahl4, nameof(AppSettings.KundeZahl4));
+            Bind(tbKundeZahl5, nameof(AppSettings.KundeZahl5));
+            Bind(tbKundeDatum1, nameof(AppSettings.KundeDatum1));
+            Bind(tbKundeDatum2, nameof(AppSettings.KundeDatum2));
+            Bind(tbKundeDatum3, nameof(AppSettings.KundeDatum3));
+
+            Bind(CbAnrede, nameof(AppSettings.AnredeListFillFromDb));
+            Bind(tEAndrede, nameof(AppSettings.Anrede));
+            Bind(CbTitel, nameof(AppSettings.TitelListFillFromDb));
+            Bind(TeTitel, nameof(AppSettings.Titel));
+            Bind(CbZahlungsziel, nameof(AppSettings.ZahlungszielListFillFromDb));
+            Bind(TeZahlungsziel, nameof(AppSettings.Zahlungsziel));
+            Bind(CbPLZ, nameof(AppSettings.PLZListFillFromDb));
+            Bind(TePLZ, nameof(AppSettings.PLZ));
+            Bind(CbOrt, nameof(AppSettings.OrtListFillFromDb));
+            Bind(TeOrt, nameof(AppSettings.Ort));
+            Bind(CbLand, nameof(AppSettings.LandListFillFromDb));
+            Bind(TeLand, nameof(AppSettings.Land));
+            Bind(CbGruppe, nameof(AppSettings.GruppeListFillFromDb));
+            Bind(TeGruppe, nameof(AppSettings.Gruppe));
+            Bind(CbKategorie, nameof(AppSettings.KategorieListFillFromDb));
+            Bind(TeKategorie, nameof(AppSettings.Kategorie));
+            Bind(CbEinheit, nameof(AppSettings.EinheitListFillFromDb));
+            Bind(TeEinheit, nameof(AppSettings.Einheit));
+            Bind(CbLieferbedingungen, nameof(AppSettings.LieferbedingungenListFillFromDb));
+            Bind(TeLieferbedingungen, nameof(AppSettings.Lieferbedingungen));
+
+            Bind(tbAgbsPath, nameof(AppSettings.AgbPath));
+            Bind(ckAngebot, nameof(AppSettings.LagerAngebot));
+            Bind(ckRechnung, nameof(AppSettings.LagerRechnung));
+            Bind(ckAuftrag, nameof(AppSettings.LagerAuftrag));
+            Bind(ckLieferschein, nameof(AppSettings.LagerLieferschein));
+            Bind(ckGutschrift, nameof(AppSettings.LagerGutschrift));
+            Bind(ckBestellungen, nameof(AppSettings.LagerBestellung));
+            Bind(ckWareneingang, nameof(AppSettings.LagerWareneingang));
+            Bind(tbFontSize, nameof(AppSettings.FontSize));
+            Bind(tbAnredeFrau, nameof(AppSettings.AnredeFrau));
+            Bind(tbAnredeMann, nameof(AppSettings.AnredeMann));
+            Bind(tbAnredeDefault, nameof(AppSettings.AnredeDefault));
+            Bind(cbMailPersoenlicheAnrede2, nameof(AppSettings.MailPersoenlicheAnrede));
+
+            Bind(tbKontenplanErtrag, nameof(AppSettings.KontenplanErtragskonto));
+            Bind(tbKontenplanErtragskontoEu0Prozent, nameof(AppSettings.KontenplanErtragskontoEu0Prozent));
+            Bind(tbKontenplanErtragskontoAusland0Prozent, nameof(AppSettings.KontenplanErtragskontoAusland0Prozent));
+            Bind(tbKontenplanSonstigerErtrag, nameof(AppSettings.KontenplanSonstigeErtragskonto));
+            Bind(tbKontenplaZahlungsmittel, nameof(AppSettings.KontenplanZahlungsmittel));
+            Bind(tbKontenplanPrivat, nameof(AppSettings.KontenplanPrivat));
+            Bind(tbGeleisteteAnzahlungen, nameof(AppSettings.KontenplanAnzahlungenBestellungen));
+            Bind(tbKontenplanGutschriften, nameof(AppSettings.KontenplanGutschrift));
+            Bind(tbKontenplanVerbindlichkeitenGutschrift, nameof(AppSettings.KontenplanVerbindlichkeitGutschrift));
+            Bind(tbKontenplanGebühren, nameof(AppSettings.KontenplanGebühr));
+            Bind(tbKontenplanBuchungen, nameof(AppSettings.KontenplanAnfangBuchungen));
+            Bind(tbKontenplanOffeneForderung, nameof(AppSettings.KontenplanOffeneForderung));
+            Bind(tbKontenplanVorsteuer, nameof(AppSettings.KontenplanVorsteuer));
+            Bind(tbKontenplanUmsatzsteuer, nameof(AppSettings.KontenplanUmsatzsteuer));
+            Bind(tbKontenplanAusgaben, nameof(AppSettings.KontenplanAusgaben));
+            Bind(tbBelegeVerzeichnis, nameof(AppSettings.BelegeVerzeichnis));
+            Bind(ckAusgabenAlsoAuftrage, nameof(AppSettings.AusgabenAlsoAuftrage));
+            cbImportKontenplanTyp.ItemsSource = new[]
+            {
+                SettingsUserControlResource.ErlöseBeiZahlungseingang, SettingsUserControlResource.Erlös0UStEUInnergemeinschaftlich, SettingsUserControlResource.Erlös0UStAusland,
+                SettingsUserControlResource.SonstigeErlöse, SettingsUserControlResource.Zahlungsmittel, SettingsUserControlResource.PrivatKonten,
+                SettingsUserControlResource.GeleisteteAnzahlungen, SettingsUserControlResource.ProvisionenGutschriften, SettingsUserControlResource.VerbindlichkeitenGutschriften,
+                SettingsUserControlResource.Gebühren, SettingsUserControlResource.Anfangsbestand, SettingsUserControlResource.OffenenForderungen,
+                SettingsUserControlResource.Vorsteuer, "Umsatzsteuer", "Ausgaben"
+            };
+
+            Bind(tbRegSerial, nameof(RKHelper.RegKassenSerial), BindingMode.OneWay);
+            Bind(tbRegAES256, nameof(RKHelper.RegKassenAes), BindingMode.OneWay);
+            Bind(tbRegKassenidentifikationsnummer, nameof(RKHelper.RegKassenId), BindingMode.OneWay);
+            Bind(tbRegKassennummer, nameof(AppSettings.RegKassennummer));
+            Bind(tbRegistrierkasseVorlagePfad, nameof(AppSettings.RegistrierkasseVorlagePfad));
+            Bind(tbRegistrierkasseKopftext, nameof(AppSettings.RegistrierkasseKopftext)).ContentChanged += RtfControlMarkDirty;
+            Bind(tbRegistrierkasseFusstext, nameof(AppSettings.RegistrierkasseFusstext)).ContentChanged += RtfControlMarkDirty;
+            Bind(tbRegKassaBezahlarten, nameof(AppSettings.RegKassenBezahlarten));
+            Bind(tbRegKassenKontonummer, nameof(AppSettings.RegKassenKontonummer));
+            Bind(tbRegKassaKontoEntnahmen, nameof(AppSettings.RegKassenKontonummerEntnahme));
+            Bind(chkRegKassenUseBarcode, nameof(AppSettings.RegKassenUseBarcode));
+            Bind(tbRegistrierkasseVorlagePfadEntnahme, nameof(AppSettings.RegistrierkasseVorlagePfadEntnahme));
         }
 
         /// <summary>
@@ -458,9 +602,15 @@ namespace SelroLor.UserControls
         {
             dpBasisEinstellungen = new DocumentPanel();
             var basis = AddDocumentPanel(dpBasisEinstellungen);
-            for (int i = 0; i < 16; i++)
+            foreach (var vSetting in new[]
+                     {
+                         nameof(AppSettings.MandantName), nameof(AppSettings.MandantAnschrift), nameof(AppSettings.MandantPostfach), nameof(AppSettings.MandantPlz),
+                         nameof(AppSettings.MandantOrt), nameof(AppSettings.MandantLand), nameof(AppSettings.MandantTelefon), nameof(AppSettings.MandantEmail),
+                         nameof(AppSettings.MandantKontakt), nameof(AppSettings.MandantKuerzel), nameof(AppSettings.MandantUid), nameof(AppSettings.MandantSteuernummer),
+                         nameof(AppSettings.MandantKontoInhaber), nameof(AppSettings.MandantBankName), nameof(AppSettings.MandantIban), nameof(AppSettings.MandantBic)
+                     })
             {
-                AddTextEdit(basis);
+                Bind(AddTextEdit(basis), vSetting);
             }
             AddButton(basis, RegenerateKopfFubzAbsClick);
         }
@@ -478,6 +628,10 @@ namespace SelroLor.UserControls
             tbKopfzeile = AddElement(dokument, new RtfTextControl());
             tbAbsender = AddElement(dokument, new RtfTextControl());
             tbFusszeile = AddElement(dokument, new RtfTextControl());
+            Bind(bildImage, nameof(AppSettings.Logo), BindingMode.OneWay);
+            Bind(tbKopfzeile, nameof(AppSettings.Kopfzeile)).ContentChanged += RtfControlMarkDirty;
+            Bind(tbAbsender, nameof(AppSettings.Absender)).ContentChanged += RtfControlMarkDirty;
+            Bind(tbFusszeile, nameof(AppSettings.Fusszeile)).ContentChanged += RtfControlMarkDirty;
         }
 
         /// <summary>
@@ -494,15 +648,16 @@ namespace SelroLor.UserControls
             // The selector is added before the editors so it sits above the texts it switches
             // between.
             DokumentZeilenSelectControl = new DokumentSelectControl();
+            DokumentZeilenSelectControl.SelectionChanged += DokumentZeilenSelectControl_OnSelectionChanged;
             texte.Items.Add(CreateLayoutItem(DokumentZeilenSelectControl));
 
             lgTextGroup = new LayoutGroup { Orientation = System.Windows.Controls.Orientation.Vertical };
             texte.Items.Add(lgTextGroup);
-            KopftextRichTextEditorUc = AddEditor(lgTextGroup);
-            HaupttextRichTextEditorUc = AddEditor(lgTextGroup);
-            ExtratextRichTextEditorUc = AddEditor(lgTextGroup);
-            SchlusstextRichTextEditorUc = AddEditor(lgTextGroup);
-            EmailTextBoxEditorUc = AddEditor(lgTextGroup);
+            KopftextRichTextEditorUc = AddEditor(lgTextGroup, KopftextNewClick, KopftextDeleteClick, KopftextStandardClick);
+            HaupttextRichTextEditorUc = AddEditor(lgTextGroup, HaupttextNewClick, HaupttextDeleteClick, HaupttextStandardClick);
+            ExtratextRichTextEditorUc = AddEditor(lgTextGroup, ExtratextNewClick, ExtratextDeleteClick, ExtratextStandardClick);
+            SchlusstextRichTextEditorUc = AddEditor(lgTextGroup, SchlusstextNewClick, SchlusstextDeleteClick, SchlusstextStandardClick);
+            EmailTextBoxEditorUc = AddEditor(lgTextGroup, EMailNewClick, EMailDeleteClick, EMailStandardClick);
 
             // The import and export buttons share one StackPanel, so a single LayoutControlItem
             // holds both.
@@ -597,12 +752,19 @@ namespace SelroLor.UserControls
         {
             dpUSt = new DocumentPanel();
             var ust = AddDocumentPanel(dpUSt);
-            AddRadioButton(ust, RadioButtonMarkDirty);
-            AddRadioButton(ust, RadioButtonMarkDirty);
+            Bind(AddRadioButton(ust, RadioButtonMarkDirty), nameof(AppSettings.PreiseSindBrutto));
+            Bind(AddRadioButton(ust, RadioButtonMarkDirty), nameof(AppSettings.PreiseSindBrutto), BindingMode.OneWay, new InverseBooleanConverter());
             chkVerrechneUst = AddCheckEdit(ust);
-            for (int i = 0; i < 20; i++)
+            foreach (var vSetting in new[]
+                     {
+                         nameof(AppSettings.Ust1), nameof(AppSettings.Ust2), nameof(AppSettings.Ust3), nameof(AppSettings.Ust4), nameof(AppSettings.Ust5),
+                         nameof(AppSettings.Ust6), nameof(AppSettings.Ust7), nameof(AppSettings.Ust8), nameof(AppSettings.Ust9), nameof(AppSettings.Ust10),
+                         nameof(AppSettings.Ust11), nameof(AppSettings.Ust12), nameof(AppSettings.Ust13), nameof(AppSettings.StandardUst),
+                         nameof(AppSettings.UStBefreiungText), nameof(AppSettings.UStBefreiungText1), nameof(AppSettings.UStBefreiungText2),
+                         nameof(AppSettings.UStBefreiungText3), nameof(AppSettings.UStBefreiungText4), nameof(AppSettings.UStBefreiungText5)
+                     })
             {
-                AddTextEdit(ust);
+                Bind(AddTextEdit(ust), vSetting);
             }
         }
 
@@ -683,7 +845,7 @@ namespace SelroLor.UserControls
             var pfad = new StackPanel();
             pfadGroup.Items.Add(CreateLayoutItem(pfad));
             // Unnamed path edit; it marks dirty but has no field.
-            AddTextEdit(pfad);
+            Bind(AddTextEdit(pfad), nameof(AppSettings.SqlCePath));
             Btn = AddButton(pfad, BtnRestoreDefaultDatenbankPfad);
             AddButton(pfad, BtnSelectSqlCeConnectionClick);
             AddButton(pfad, BtnUseCeConnString);
@@ -694,7 +856,7 @@ namespace SelroLor.UserControls
             AddButton(pfad, BtnSelectAttachmentsVerzeichnisPfadClick);
             // A second unnamed path edit whose buttons reuse the template-folder handlers from the
             // report-designer panel.
-            AddTextEdit(pfad);
+            Bind(AddTextEdit(pfad), nameof(AppSettings.VorlagenVerzeichnisPfad));
             AddButton(pfad, BtnClearVorlagenVerzeichnisPfadClick);
             AddButton(pfad, BtnSelectVorlagenVerzeichnisPfadClick);
             tbSicherungVerzeichnisPfad = AddTextEdit(pfad);
@@ -708,15 +870,15 @@ namespace SelroLor.UserControls
             var netzwerk = new StackPanel();
             lgNetzwerk.Items.Add(CreateLayoutItem(netzwerk));
             AddButton(netzwerk, BtnSelectNetzwerkClick);
-            AddTextEdit(netzwerk);
+            Bind(AddTextEdit(netzwerk), nameof(AppSettings.SqlLocalDbPath));
             AddButton(netzwerk, BtnCopySqlCeToLocalSql);
             AddButton(netzwerk, BtnCopyLocalSqlToSqlCe);
             AddButton(netzwerk, BtnUseLocalDbConnString);
             // Four unnamed text edits that mark dirty on change but have no fields.
-            AddTextEdit(netzwerk);
-            AddTextEdit(netzwerk);
-            AddTextEdit(netzwerk);
-            AddTextEdit(netzwerk);
+            Bind(AddTextEdit(netzwerk), nameof(UserSettings.DatenbankSqlServerAddress));
+            Bind(AddTextEdit(netzwerk), nameof(UserSettings.DatenbankSqlServerDbName));
+            Bind(AddTextEdit(netzwerk), nameof(UserSettings.DatenbankSqlServerUserId));
+            Bind(AddTextEdit(netzwerk), nameof(UserSettings.DatenbankSqlServerPwd));
             AddButton(netzwerk, ImportSqlServerCredentials);
             AddButton(netzwerk, ExportSqlServerCredentials);
             AddButton(netzwerk, BtnCopySqlCeToSqlServer);
@@ -736,25 +898,30 @@ namespace SelroLor.UserControls
             dpUpgrade = new DocumentPanel();
             var upgrade = AddDocumentPanel(dpUpgrade);
             enterLicenceControl = AddElement(upgrade, new EnterLicenceControl());
+            enterLicenceControl.LicenceValidated += EnterLicenceControl_OnLicenceValidated;
 
             chkCyriVelStandard = AddCheckEdit(upgrade, false);
             // Five, four and six unnamed check edits follow Standard, Premium and Ultimate in that
             // order. Changing these counts changes which options sit under which edition.
-            for (int i = 0; i < 5; i++)
+            foreach (var vSetting in new[] { nameof(UserSettings.ShowAngebote), nameof(UserSettings.ShowProdukt), nameof(UserSettings.ShowRechnungen), nameof(UserSettings.ShowKunde), nameof(UserSettings.ShowUmsatz) })
             {
-                AddCheckEdit(upgrade);
+                Bind(AddCheckEdit(upgrade), vSetting);
             }
 
             chkCyriVelPremium = AddCheckEdit(upgrade, false);
-            for (int i = 0; i < 4; i++)
+            foreach (var vSetting in new[] { nameof(UserSettings.ShowAuftrag), nameof(UserSettings.ShowLieferschein), nameof(UserSettings.ShowGutschrift), nameof(UserSettings.ShowBriefe) })
             {
-                AddCheckEdit(upgrade);
+                Bind(AddCheckEdit(upgrade), vSetting);
             }
 
             chkCyriVelUltimate = AddCheckEdit(upgrade, false);
-            for (int i = 0; i < 6; i++)
+            foreach (var vSetting in new[]
+                     {
+                         nameof(UserSettings.ShowVertrage), nameof(UserSettings.ShowMahnung), nameof(UserSettings.ShowAusgaben),
+                         nameof(UserSettings.ShowBestellungen), nameof(UserSettings.ShowWareneingang), nameof(UserSettings.ShowOffenerAuftrag)
+                     })
             {
-                AddCheckEdit(upgrade);
+                Bind(AddCheckEdit(upgrade), vSetting);
             }
 
             AddButton(upgrade, BtnDeleteDatabaseDataClick);
@@ -949,11 +1116,11 @@ namespace SelroLor.UserControls
 
             // The five dunning editors go straight into the StackPanel without a
             // LayoutControlItem, unlike the Texte panel editors.
-            MahnungKopftextRichTextEditorUc = AddElement(mahnungen, new RichTextOrTextBoxEditorUc());
-            MahnungHaupttextRichTextEditorUc = AddElement(mahnungen, new RichTextOrTextBoxEditorUc());
-            MahnungExtratextRichTextEditorUc = AddElement(mahnungen, new RichTextOrTextBoxEditorUc());
-            MahnungSchlusstextRichTextEditorUc = AddElement(mahnungen, new RichTextOrTextBoxEditorUc());
-            MahnungEmailTextBoxEditorUc = AddElement(mahnungen, new RichTextOrTextBoxEditorUc());
+            MahnungKopftextRichTextEditorUc = AddElement(mahnungen, WireEditor(new RichTextOrTextBoxEditorUc(), MahnungKopftextNewClick, MahnungKopftextDeleteClick, MahnungKopftextStandardClick));
+            MahnungHaupttextRichTextEditorUc = AddElement(mahnungen, WireEditor(new RichTextOrTextBoxEditorUc(), MahnungHaupttextNewClick, MahnungHaupttextDeleteClick, MahnungHaupttextStandardClick));
+            MahnungExtratextRichTextEditorUc = AddElement(mahnungen, WireEditor(new RichTextOrTextBoxEditorUc(), MahnungExtratextNewClick, MahnungExtratextDeleteClick, MahnungExtratextStandardClick));
+            MahnungSchlusstextRichTextEditorUc = AddElement(mahnungen, WireEditor(new RichTextOrTextBoxEditorUc(), MahnungSchlusstextNewClick, MahnungSchlusstextDeleteClick, MahnungSchlusstextStandardClick));
+            MahnungEmailTextBoxEditorUc = AddElement(mahnungen, WireEditor(new RichTextOrTextBoxEditorUc(), MahnungEMailNewClick, MahnungEMailDeleteClick, MahnungEMailStandardClick));
         }
 
         /// <summary>
@@ -1079,17 +1246,22 @@ namespace SelroLor.UserControls
             dpAmazonAPI = new DocumentPanel();
             var amazon = AddDocumentPanel(dpAmazonAPI);
 
-            for (int i = 0; i < 5; i++)
+            foreach (var vSetting in new[]
+                     {
+                         nameof(UserSettings.AmazonSellerID), nameof(UserSettings.AmazonMarketplaceID), nameof(UserSettings.AmazonAccessKey),
+                         nameof(UserSettings.AmazonSecretKey), nameof(UserSettings.AmazonToken)
+                     })
             {
-                AddTextEdit(amazon);
+                Bind(AddTextEdit(amazon), vSetting);
             }
 
-            CbAmazonKopftext = AddElement(amazon, new System.Windows.Controls.ComboBox());
-            CbAmazonHaupttext = AddElement(amazon, new System.Windows.Controls.ComboBox());
-            CbAmazonExtratext2 = AddElement(amazon, new System.Windows.Controls.ComboBox());
-            CbAmazonSchlusstext = AddElement(amazon, new System.Windows.Controls.ComboBox());
+            CbAmazonKopftext = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" });
+            CbAmazonHaupttext = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" });
+            CbAmazonExtratext2 = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" });
+            CbAmazonSchlusstext = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" });
             AddButton(amazon, BtnSaveClick);
             Vorschau = AddElement(amazon, new DokumentVorschauToolBar());
+            Vorschau.EditVorlage += VorschauEditVorlage;
         }
 
         /// <summary>
@@ -1235,11 +1407,41 @@ namespace SelroLor.UserControls
             return new LayoutControlItem { Control = control };
         }
 
-        private static RichTextOrTextBoxEditorUc AddEditor(LayoutGroup group)
+        private RichTextOrTextBoxEditorUc AddEditor(LayoutGroup group, RoutedEventHandler pNew, RoutedEventHandler pDelete, RoutedEventHandler pStandard)
         {
-            var editor = new RichTextOrTextBoxEditorUc();
+            var editor = WireEditor(new RichTextOrTextBoxEditorUc(), pNew, pDelete, pStandard);
             group.Items.Add(CreateLayoutItem(editor));
             return editor;
+        }
+
+        /// <summary>
+        /// Hands the editor's New, Delete and Save buttons to the handlers of its text type; an
+        /// edit in it marks the settings dirty.
+        /// </summary>
+        private RichTextOrTextBoxEditorUc WireEditor(RichTextOrTextBoxEditorUc pEditor, RoutedEventHandler pNew, RoutedEventHandler pDelete, RoutedEventHandler pStandard)
+        {
+            pEditor.NewClick += pNew;
+            pEditor.DeleteClick += pDelete;
+            pEditor.StandardClick += pStandard;
+            pEditor.ContentChanged += OnRichTextOrTextBoxContentChanged;
+            return pEditor;
+        }
+
+        /// <summary>
+        /// Binds the element's value to a static setting of AppSettings, UserSettings or RKHelper
+        /// (by name); they announce changes through StaticPropertyChanged, so the element shows
+        /// the stored value, and an edit writes it back (Save stores it, the save question's
+        /// "No" reloads it).
+        /// </summary>
+        private static T Bind<T>(T pElement, string pSetting, BindingMode pMode = BindingMode.TwoWay, IValueConverter pConverter = null) where T : DependencyObject
+        {
+            var vSetting = typeof(AppSettings).GetProperty(pSetting) ?? typeof(UserSettings).GetProperty(pSetting) ?? typeof(RKHelper).GetProperty(pSetting);
+            var vProperty = pElement is BaseEdit ? BaseEdit.EditValueProperty
+                : pElement is ToggleButton ? ToggleButton.IsCheckedProperty
+                : pElement is RtfTextControl ? RtfTextControl.RtfTextProperty
+                : System.Windows.Controls.Image.SourceProperty;
+            BindingOperations.SetBinding(pElement, vProperty, new Binding { Path = new PropertyPath("(0)", vSetting), Mode = pMode, Converter = pConverter });
+            return pElement;
         }
     }
 }

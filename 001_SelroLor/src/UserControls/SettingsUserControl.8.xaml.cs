@@ -36,7 +36,7 @@ namespace SelroLor.UserControls
         /// async void handler, it has no caller that could observe a failure, so every exception,
         /// including ones from the background conversion, is caught and reported here.
         /// </summary>
-        private async void btnConvertCEtoEF2SQL(object vSender, RoutedEventArgs vE)
+        private async void BtnCopySqlCeToLocalSql(object vSender, RoutedEventArgs vE)
         {
             try
             {
@@ -100,7 +100,7 @@ namespace SelroLor.UserControls
         /// Handles the button that copies the compact database into the configured SQL Server
         /// database.
         /// </summary>
-        private async void btnCopyDatabases(object vSender, RoutedEventArgs vE)
+        private async void BtnCopySqlCeToSqlServer(object vSender, RoutedEventArgs vE)
         {
             try
             {

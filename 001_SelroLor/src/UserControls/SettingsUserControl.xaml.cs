@@ -83,6 +83,12 @@ namespace SelroLor.UserControls
 
             AppSettings.Reload();
 
+            // The editors follow the settings through their bindings; the GoB lock is set here
+            // without raising its Checked question.
+            chkGobSperre.Checked -= ShowGobLockChecked;
+            chkGobSperre.IsChecked = AppSettings.ShowGobLock;
+            chkGobSperre.Checked += ShowGobLockChecked;
+
             // These handlers are attached only after SetVersionStatus and AppSettings.Reload have
             // run, so checkbox changes made by those calls cannot reach them.
             chkCyriVelStandard.EditValueChanged += chkCyriVelStandard_EditValueChanged;
