@@ -234,7 +234,7 @@ namespace SelroLor.SubControls
                 var vDokText = vDokTexte[vI];
                 var vItem = new BarButtonItem
                 {
-                    BarItemName = Name = "EMail" + vI,
+                    BarItemName = "EMail" + vI,
                     Content = vDokText.Name,
                     Tag = vDokText.Text
                 };
@@ -312,6 +312,13 @@ namespace SelroLor.SubControls
                     }
 
                     RaiseEvent(vRoutedEventArgs);
+
+                    // The shown document gets the marker EmailVersandt reads.
+                    var vDokument = GetShownDokument();
+                    if (vDokument != null)
+                    {
+                        DokumentDal.WriteHistorie(vDokument, Constants.EmailK);
+                    }
                 }
             }
             catch (Exception e)
@@ -346,19 +353,7 @@ namespace SelroLor.SubControls
         {
             if (_report != null)
             {
-                var vReportDataSource = _report.DataSource as ReportDokumentDataSource;
-                Dokument vItem = null;
-                // Only the first row of the data source is used to identify the document. An empty
-                // source falls through to the generic export.
-                if (vReportDataSource != null && vReportDataSource.Count > 0)
-                {
-                    var vSdkReportDokumentData = vReportDataSource[0];
-                    if (vSdkReportDokumentData.Dokument != null)
-                    {
-                        var vId = vSdkReportDokumentData.Dokument.Id;
-                        vItem = AppData.DokumentList.FirstOrDefault(pX => pX.ID == vId);
-                    }
-                }
+                var vItem = GetShownDokument();
 
                 // A known document goes through ZugferdHelper so the e-invoice data can be
                 // embedded.
@@ -391,6 +386,21 @@ namespace SelroLor.SubControls
         }
 
         /// <summary>
+        /// The document the report shows, or null. Only the first row of the data source is used to
+        /// identify the document; an empty source gives null.
+        /// </summary>
+        private Dokument GetShownDokument()
+        {
+            var vReportDataSource = _report?.DataSource as ReportDokumentDataSource;
+            if (vReportDataSource != null && vReportDataSource.Count > 0 && vReportDataSource[0].Dokument != null)
+            {
+                var vId = vReportDataSource[0].Dokument.Id;
+                return AppData.DokumentList.FirstOrDefault(pX => pX.ID == vId);
+            }
+            return null;
+        }
+
+        /// <summary>
         /// Asks for a target path, writes the PDF, then offers to open it. If vItem is null, the
         /// file is exported without e-invoice data.
         /// </summary>
@@ -406,6 +416,7 @@ namespace SelroLor.SubControls
             if (vItem != null)
             {
                 ZugferdHelper.WriteZugferdPdf(vItem, _saveFileDialog.FileName, _report);
+                DokumentDal.WriteHistorie(vItem, Constants.PdfK);
             } else
             {
                 // PDF/A-3b is the archival level that allows embedded files.
@@ -417,7 +428,7 @@ namespace SelroLor.SubControls
                     SelroLor.Resources.Localization.Resources.OpenFile) == MessageBoxResult.Yes)
             {
                 // Opens the file with whatever application the shell associates with it.
-                Process.Start(_saveFileDialog.FileName);
+                Process.Start(new ProcessStartInfo(_saveFileDialog.FileName) { UseShellExecute = true });
             }
         }
 
