@@ -164,13 +164,13 @@ namespace SelroLor.Tests
         [Fact]
         public void SettingIsStoredAndReadBackUnderItsKey()
         {
-            AppSettings.MandantName = "Muster GmbH";
+            AppSettings.MandantSteuernummer = "ATU12345678";
             AppSettings.Ust13 = 19.5m;
             AppSettings.Rechnung4nummer = 4711;
 
-            Assert.Equal("Muster GmbH", AppData.EinstellungList.Single(pX => pX.Name == nameof(AppSettings.MandantName)).Value);
+            Assert.Equal("ATU12345678", AppData.EinstellungList.Single(pX => pX.Name == nameof(AppSettings.MandantSteuernummer)).Value);
             Assert.Equal("19.5", AppData.EinstellungList.Single(pX => pX.Name == nameof(AppSettings.Ust13)).Value);
-            Assert.Equal("Muster GmbH", AppSettings.MandantName);
+            Assert.Equal("ATU12345678", AppSettings.MandantSteuernummer);
             Assert.Equal(19.5m, AppSettings.Ust13);
             Assert.Equal(4711, AppSettings.Rechnung4nummer);
 
