@@ -20,6 +20,7 @@ namespace SelroLor.UserControls
     using SelroLor.Konfig;
     using SelroLor.UserControls.Localization;
     using SelroLor.Windows;
+    using MessageBox = SelroLor.Windows.MessageBox;
 
     #endregion
 
@@ -218,15 +219,15 @@ namespace SelroLor.UserControls
         /// </summary>
         private async Task OverwriteKunde(Kunde vCurrentKunde)
         {
-            HeaderTextEditBearbeiter.Text = vCurrentKunde?.Bearbeiter;
-            HeaderTextEditKunde.Text = AppSettings.KundeSalutation(vCurrentKunde);
+            HeaderTextEditBearbeiter.Text = vCurrentKunde?.Ansprechpartner;
+            HeaderTextEditKunde.Text = vCurrentKunde?.AnredeNameTitel;
 
-            HeaderTextEditKundennr.Text = vCurrentKunde?.Kundennummer;
-            HeaderTextEditStrasse.Text = vCurrentKunde?.Strasse;
+            HeaderTextEditKundennr.Text = vCurrentKunde?.Kundennummer?.ToString();
+            HeaderTextEditStrasse.Text = vCurrentKunde?.AdrStrasse;
             // Trim drops the separating space when one part is empty: Plz "" and Ort "X" give "X".
-            HeaderTextEditPlzOrt.Text = vCurrentKunde == null ? null : $"{vCurrentKunde.Plz} {vCurrentKunde.Ort}".Trim();
+            HeaderTextEditPlzOrt.Text = vCurrentKunde == null ? null : $"{vCurrentKunde.AdrPlz} {vCurrentKunde.AdrOrt}".Trim();
 
-            HeaderTextEditZusatz.Text = vCurrentKunde?.Zusatz;
+            HeaderTextEditZusatz.Text = vCurrentKunde?.Abteilung;
             HeaderTextEditTelefon.Text = vCurrentKunde?.Telefon;
             HeaderTextEditEmail.Text = vCurrentKunde?.Email;
 
@@ -236,7 +237,7 @@ namespace SelroLor.UserControls
                                                      ? ""
                                                      : $"z.Hd {vAnsprechpartner}";
 
-            HeaderTextEditKundenwahl.Text = vCurrentKunde?.KundeDefinitionName;
+            HeaderTextEditKundenwahl.Text = vCurrentKunde?.Typ;
 
             var vDokument = GetCurrentItem();
 
@@ -244,7 +245,13 @@ namespace SelroLor.UserControls
                 && vDokument != null
                 && !ReadOnly)
             {
-                await KundeDal.OverwriteAsync(vDokument, vCurrentKunde, AppSettings);
+                // Edits in the form are kept; the customer's address, terms and products follow.
+                MapDok(vDokument, true, true, true);
+                DokumentDal.InsertKundeValuesToDokument(vCurrentKunde, vDokument);
+                MapDokToControls(vDokument);
+                MapKundeToControl();
+                MapDok(vDokument, false, true, true);
+                await DokumentDal.UpdateAsync(vDokument);
             }
         }
 
@@ -806,14 +813,14 @@ namespace SelroLor.UserControls
                 await Save();
 
                 // Position erstellen
-                var itemPos = await PositionDal.CreateAsync(vDok);
+                var itemPos = await PositionDal.CreateAsync(vDok, vDok.PositionList.Count + 1);
 
                 // in die Datenbank speichern
-                itemPos = await PositionDal.SaveAsync(itemPos);
+                itemPos = await SavePositionAsync(itemPos);
 
-                // ItemsSource is reassigned so the list shows vDok.Positionen including the new
+                // ItemsSource is reassigned so the list shows vDok.PositionList including the new
                 // position.
-                positionenLb.ItemsSource = vDok.Positionen;
+                positionenLb.ItemsSource = vDok.PositionList;
 
                 // Neue Position selektieren
                 positionenLb.SelectedItem = itemPos;
@@ -851,7 +858,7 @@ namespace SelroLor.UserControls
             if (positionenLb.SelectedItem is Position vPosition)
             {
                 DecodeMasken(vPosition);
-                await PositionDal.SaveAsync(vPosition);
+                await SavePositionAsync(vPosition);
             }
 
             // Kunde muss geholt werden
@@ -861,7 +868,8 @@ namespace SelroLor.UserControls
 
             if (pProdukt != null)
             {
-                vPos = await PositionDal.ToDokumentPositionAsync(vDok, pProdukt);
+                vPos = await PositionDal.CreateAsync(vDok, vDok.PositionList.Count + 1);
+                MapProduktToPosition(pProdukt, vPos);
                 // Selected before SaveAsync. The selection is set again below once the position is
                 // saved.
                 positionenLb.SelectedItem = vPos;
@@ -869,13 +877,13 @@ namespace SelroLor.UserControls
             else
             {
                 // Position erstellen
-                vPos = await PositionDal.CreateAsync(vDok);
+                vPos = await PositionDal.CreateAsync(vDok, vDok.PositionList.Count + 1);
             }
 
             // in die Datenbank speichern
-            vPos = await PositionDal.SaveAsync(vPos);
+            vPos = await SavePositionAsync(vPos);
 
-            positionenLb.ItemsSource = vDok.Positionen;
+            positionenLb.ItemsSource = vDok.PositionList;
 
             // Neue Position selektieren
             if (POSITION_MIT_NEGATIVPREIS && pProdukt != null)

@@ -62,7 +62,7 @@ namespace SelroLor.UserControls
             // three have finished.
             var vTask = Task.Run(() =>
             {
-                vCurrentDokument.Calc();
+                vCurrentDokument.Calc(false);
                 vCurrentDokument.CalcZahlungen();
                 vCurrentDokument.CalcUStItemList(false);
                 vGenerateReportDokument = vCurrentDokument.GenerateReportDokument();
@@ -81,7 +81,7 @@ namespace SelroLor.UserControls
             _reportDataSource.Clear();
 
             Common.Dbg("RefreshReportControl Start 2");
-            vCurrentDokument.SetReportData(_currentReport);
+            ReportHelper.SetReportData(vCurrentDokument, _currentReport);
             // The worker must finish before vGenerateReportDokument is read. Until then it is
             // still null, and a null entry would be added to the data source.
             Task.WaitAll(vTask);
@@ -238,8 +238,79 @@ namespace SelroLor.UserControls
             cbSchlusstext.SelectedItem = null;
 
             #endregion
+            #region Dokumentfelder
+            // The reverse of MapDok: every control MapDok reads shows the document's value.
+            tbNummer.EditValue = pDok.Nummer;
+            tbName.EditValue = pDok.Name;
+            tbBetreff.EditValue = pDok.Betreff;
+            tbDatum.EditValue = pDok.Datum;
+            tbNextmahnung.EditValue = pDok.Nextmahnung;
+            tbLeistungsdatum.EditValue = pDok.Leistungsdatum;
+            tbLeistungsdatumBis.EditValue = pDok.LeistungsdatumBis;
+            tbZahldatum.EditValue = pDok.Zahldatum;
+            rtfKopftext.SetRtfText(pDok.Kopftext);
+            rtfHaupttext.SetRtfText(pDok.Haupttext);
+            rtfExtratext.SetRtfText(pDok.Extratext);
+            rtfSchlusstext.SetRtfText(pDok.Schlusstext);
+            tbSachbearbeiter.EditValue = pDok.Sachbearbeiter;
+            tbReferenz.EditValue = pDok.Referenz;
+            tbUid.EditValue = pDok.Uid;
+            tbKeineUSt.IsChecked = pDok.KeineUSt ?? false;
+            tbKundenreferenz.EditValue = pDok.Kundenreferenz;
+            tbAnrede.EditValue = pDok.Anrede;
+            tbTitel.EditValue = pDok.Titel;
+            tbVorname.EditValue = pDok.Vorname;
+            tbNachname.EditValue = pDok.Nachname;
+            tbFirma.EditValue = pDok.Firma;
+            tbAbteilung.EditValue = pDok.Abteilung;
+            tbLiefIstAdr.IsChecked = pDok.LiefIstAdr ?? false;
+            tbAdrStrasse.EditValue = pDok.AdrStrasse;
+            tbAdrPlz.EditValue = pDok.AdrPlz;
+            tbAdrOrt.EditValue = pDok.AdrOrt;
+            tbAdrLand.EditValue = pDok.AdrLand;
+            tbAdrPostfach.EditValue = pDok.AdrPostfach;
+            tbLiefStrasse.EditValue = pDok.LiefStrasse;
+            tbLiefPlz.EditValue = pDok.LiefPlz;
+            tbLiefOrt.EditValue = pDok.LiefOrt;
+            tbLiefLand.EditValue = pDok.LiefLand;
+            tbLiefPostfach.EditValue = pDok.LiefPostfach;
+            tbFeld1.EditValue = pDok.Feld1;
+            tbFeld2.EditValue = pDok.Feld2;
+            tbFeld3.EditValue = pDok.Feld3;
+            tbFeld4.EditValue = pDok.Feld4;
+            tbFeld5.EditValue = pDok.Feld5;
+            tbFeld6.EditValue = pDok.Feld6;
+            tbFeld7.EditValue = pDok.Feld7;
+            tbFeld8.EditValue = pDok.Feld8;
+            tbDate1.EditValue = pDok.Datum1;
+            tbDate2.EditValue = pDok.Datum2;
+            tbDate3.EditValue = pDok.Datum3;
+            tbZahl1.EditValue = pDok.Zahl1;
+            tbZahl2.EditValue = pDok.Zahl2;
+            tbZahl3.EditValue = pDok.Zahl3;
+            tbZahl4.EditValue = pDok.Zahl4;
+            tbZahl5.EditValue = pDok.Zahl5;
+            cbKundeFeld1.EditValue = pDok.KundeFeld1;
+            cbKundeFeld2.EditValue = pDok.KundeFeld2;
+            cbKundeFeld3.EditValue = pDok.KundeFeld3;
+            cbKundeFeld4.EditValue = pDok.KundeFeld4;
+            cbKundeFeld5.EditValue = pDok.KundeFeld5;
+            cbKundeFeld6.EditValue = pDok.KundeFeld6;
+            cbKundeFeld7.EditValue = pDok.KundeFeld7;
+            cbKundeFeld8.EditValue = pDok.KundeFeld8;
+            tbKundeZahl1.EditValue = pDok.KundeZahl1;
+            tbKundeZahl2.EditValue = pDok.KundeZahl2;
+            tbKundeZahl3.EditValue = pDok.KundeZahl3;
+            tbKundeZahl4.EditValue = pDok.KundeZahl4;
+            tbKundeZahl5.EditValue = pDok.KundeZahl5;
+            tbKommentar.EditValue = pDok.Kommentar;
+            tbHistorie.EditValue = pDok.Historie;
+            tbKundeName.Text = pDok.KundenBezeichnung;
+            AttachmentCtrl.Attachments = pDok.Anhang;
+            #endregion
             #region Positionen
             ClearPositionControls();
+            positionenLb.ItemsSource = pDok.PositionList;
             #endregion
 
             // Selecting the stored customer also brings it into view. If the ID no longer
@@ -440,7 +511,7 @@ namespace SelroLor.UserControls
                     AppDataSettings.AppData.DokTextList.Find(pX => vKunde.Zahlungsziel != null
                         && pX.Name.ToLower().StartsWith(vKunde.Zahlungsziel.ToLower())
                         && pX.DokumentTyp == (int)_currentDokumentTyp
-                        && pX.TextTyp == (int)TextTyp.ExtratextText);
+                        && pX.TextTyp == (int)DokumentTextTyp.Extratext);
                 if (vAutoZahlungsziel != null)
                     rtfExtratext.RtfText = vAutoZahlungsziel.Text;
             }

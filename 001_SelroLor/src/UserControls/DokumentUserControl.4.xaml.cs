@@ -1,1128 +1,1901 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using SelroLor.Berichte;
-using SelroLor.Einstellungen;
-using SelroLor.UdControls;
-using DevExpress.Data.Filtering;
-using DevExpress.Data.Linq;
-using DevExpress.Data.Linq.Helpers;
-using DevExpress.Office.Utils;
-using DevExpress.Pdf;
-using DevExpress.Utils;
-using DevExpress.Xpf.Bars;
-using DevExpress.Xpf.Docking;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Media;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
-using DevExpress.Xpf.PivotGrid;
-using DevExpress.Xpf.Ribbon;
-using FakturaPlusDb;
-using GemBox.Spreadsheet;
-using SelroLor.UdControls.Account;
-using System.ComponentModel;
-using System.Windows.Threading;
-using System.Windows.Interop;
-using System.Runtime.Caching;
-using System.Runtime.CompilerServices;
-using System.Windows.Automation.Peers;
+using DevExpress.XtraReports.UI;
+using SelroLor.AppDataSettings;
+using SelroLor.DAL;
+using SelroLor.Forms;
+using SelroLor.Import.Providers;
+using SelroLor.Konfig;
 using SelroLor.Reports;
-using DevExpress.Spreadsheet;
-using DevExpress.XtraSpellChecker.Native;
-using Document = FakturaPlusDb.Document;
-using TextAlignment = System.Windows.TextAlignment;
-using SelroLor.XtraReports;
-using DevExpress.XtraRichEdit;
-using DevExpress.XtraRichEdit.Layout;
-using DevExpress.XtraSpellChecker;
+using SelroLor.Reports.DataSources;
 using SelroLor.SubControls;
-using Microsoft.Win32;
+using SelroLor.UserControls.Localization;
+using SelroLor.Zugferd;
+using MessageBox = SelroLor.Windows.MessageBox;
 
 namespace SelroLor.UserControls
 {
-    public partial class DokumentUserControl : UserControl, INotifyPropertyChanged
+    /// <summary>
+    /// The document screen's start, data binding, layout and the handlers its view wires. The
+    /// view (DokumentUserControl.xaml) declares the controls and attaches the handlers.
+    /// </summary>
+    public partial class DokumentUserControl
     {
-        public Document Document;
+        /// <summary>
+        /// Bubbles up to the hosting window, which switches to the control the ShowEventsArgs
+        /// name.
+        /// </summary>
+        public static RoutedEvent LoadControl =
+            EventManager.RegisterRoutedEvent("LoadControl", RoutingStrategy.Bubble, typeof(ShowEventHandler), typeof(DokumentUserControl));
 
-        public Position Position;
+        private bool _isDirty;
+        private bool _showRecycleBin;
+        private bool _sortKundenAbsteigend = true;
+        private bool _sortProdukteAbsteigend;
 
-        public bool RecycleView;
-
-        private Document _document;
-
-        private bool _displaySpinner = true;
-        private bool _initializing;
-        private bool _documentInitializing;
-        private bool _selectionChange;
-
-        private string _name;
+        public bool IsRecycleBinActive => _showRecycleBin;
 
         /// <summary>
-        /// Name, NeueKunde and ShowMenu notify on every assignment, even when the value is
-        /// unchanged. The other properties notify only on a real change.
+        /// A document locked for GoB is not written to from the customer step.
         /// </summary>
-        public string Name
-        {
-            get { return _name; }
-            set
-            {
-                _name = value;
-                OnPropertyChanged();
-            }
-        }
+        private bool ReadOnly => GetCurrentItem()?.IstGesperrt == true;
 
-        private bool _neueKunde;
-
-        public bool NeueKunde
-        {
-            get { return _neueKunde; }
-            set
-            {
-                _neueKunde = value;
-                OnPropertyChanged();
-            }
-        }
-
-        private bool _showMenu;
-
-        public bool ShowMenu
-        {
-            get { return _showMenu; }
-            set
-            {
-                _showMenu = value;
-                OnPropertyChanged();
-            }
-        }
-
-        private bool _showListPanel;
-
-        public bool ShowListPanel
-        {
-            get { return _showListPanel; }
-            set
-            {
-                _showListPanel = value;
-                // UpdateMenuButtons runs before listeners are notified. The buttons therefore
-                // already match the new value when PropertyChanged arrives.
-                UpdateMenuButtons();
-
-                OnPropertyChanged();
-            }
-        }
-
-        public string AppDir { get; set; }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        [NotifyPropertyChangedInvocator]
-        public virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
-        }
-
-        private Kunde _selectedKundeItem;
-
-        public Kunde SelectedKundeItem
-        {
-            get { return _selectedKundeItem; }
-            set
-            {
-                // Reference comparison: assigning a different instance that holds equal data still
-                // raises PropertyChanged.
-                if (value != _selectedKundeItem)
-                {
-                    _selectedKundeItem = value;
-                    OnPropertyChanged();
-                }
-            }
-        }
-
-        private Produkt _selectedProduktItem;
-
-        public Produkt SelectedProduktItem
-        {
-            get { return _selectedProduktItem; }
-            set
-            {
-                if (value != _selectedProduktItem)
-                {
-                    _selectedProduktItem = value;
-                    OnPropertyChanged();
-                }
-            }
-        }
-
-        private Position _selectedPosition;
-        public Position SelectedPosition
-        {
-            get { return _selectedPosition; }
-            set
-            {
-                if (value != _selectedPosition)
-                {
-                    _selectedPosition = value;
-                    OnPropertyChanged();
-                }
-            }
-        }
-
-        private DokumentTyp? _currentSelectedDokumentTyp;
-        public DokumentTyp? CurrentSelectedDokumentTyp
-        {
-            get { return _currentSelectedDokumentTyp; }
-            set
-            {
-                if (value != _currentSelectedDokumentTyp)
-                {
-                    _currentSelectedDokumentTyp = value;
-                    OnPropertyChanged();
-                }
-            }
-        }
-
-        private String _positionenLabelVorlage;
-        public String PositionenLabelVorlage
-        {
-            get { return _positionenLabelVorlage; }
-            set
-            {
-                if (value != _positionenLabelVorlage)
-                {
-                    _positionenLabelVorlage = value;
-                    OnPropertyChanged();
-                }
-            }
-        }
-
-        private String _tbFirmaLabelVorlage;
-        public String TbFirmaLabelVorlage
-        {
-            get { return _tbFirmaLabelVorlage; }
-            set
-            {
-                if (value != _tbFirmaLabelVorlage)
-                {
-                    _tbFirmaLabelVorlage = value;
-                    OnPropertyChanged();
-                }
-            }
-        }
-
-        private String _tbVornameLabelVorlage;
-        public String TbVornameLabelVorlage
-        {
-            get { return _tbVornameLabelVorlage; }
-            set
-            {
-                if (value != _tbVornameLabelVorlage)
-                {
-                    _tbVornameLabelVorlage = value;
-                    OnPropertyChanged();
-                }
-            }
-        }
-
-        private String _tbNachnameLabelVorlage;
-        public String TbNachnameLabelVorlage
-        {
-            get { return _tbNachnameLabelVorlage; }
-            set
-            {
-                if (value != _tbNachnameLabelVorlage)
-                {
-                    _tbNachnameLabelVorlage = value;
-                    OnPropertyChanged();
-                }
-            }
-        }
-
-        private String _nummerLabelVorlage;
-        public String NummerLabelVorlage
-        {
-            get { return _nummerLabelVorlage; }
-            set
-            {
-                if (value != _nummerLabelVorlage)
-                {
-                    _nummerLabelVorlage = value;
-                    OnPropertyChanged();
-                }
-            }
-        }
-
-        private string _registrierkasseText;
-        public string RegistrierkasseText
-        {
-            get { return _registrierkasseText; }
-            set
-            {
-                if (value != _registrierkasseText)
-                {
-                    _registrierkasseText = value;
-                    OnPropertyChanged();
-                }
-            }
-        }
-
-        private bool _takeAlwaysAdress;
-        public bool TakeAlwaysAdress
-        {
-            get { return _takeAlwaysAdress; }
-            set
-            {
-                if (value != _takeAlwaysAdress)
-                {
-                    _takeAlwaysAdress = value;
-                    OnPropertyChanged();
-                }
-            }
-        }
+        private const bool POSITION_MIT_NEGATIVPREIS = false;
+        private List<decimal> _tmpZusatzEinkaufspreise;
+        private bool _unstaticPos;
 
         /// <summary>
-        /// This collects the entries added by BackupEntity, in call order.
+        /// Purchase and net price of the product last shown in the position editor (MapProdukt).
         /// </summary>
-        List<Dokument_Status> _statusChanges = new List<Dokument_Status>();
-
-        public DokumentUserControl()
-        {
-            InitializeComponent();
-
-            // The history box is cleared after the handlers are attached. Its EditValueChanged
-            // handler may therefore run during construction.
-            tbHistorie.Text = string.Empty;
-        }
-
-        #region Layout
-
-        internal DokumentUserControl DokumentControl;
-        internal System.Windows.Controls.Image controlImage = new System.Windows.Controls.Image();
-        internal TextBlock controlName = new TextBlock();
-        internal DockLayoutManager mainManger = new DockLayoutManager();
-        internal LayoutGroup panelsLayoutGroup = new LayoutGroup();
-        internal DocumentGroup panelsDocumentGroup = new DocumentGroup();
-        internal DocumentPanel dpHome = new DocumentPanel();
-        internal DocumentPanel übersicht = new DocumentPanel();
-        internal ComboBoxEdit cbDatumFilter = new ComboBoxEdit();
-        internal DateEdit tbDatumVon = new DateEdit();
-        internal DateEdit tbDatumBis = new DateEdit();
-        internal TextEdit tbSearch = new TextEdit();
-        internal Button BtnAlle = new Button();
-        internal UmsatzStatusControl umsatzStatusUc = new UmsatzStatusControl();
-        internal WrapPanel BtnDefaultPanel = new WrapPanel();
-        internal Button btnNew = new Button();
-        internal Button btnAlsBezahlt = new Button();
-        internal TextBlock tbBtnAlsBezahlt = new TextBlock();
-        internal Button btnAlsUnbezahlt = new Button();
-        internal DevExpress.Xpf.Core.DropDownButton ddKopieren = new DevExpress.Xpf.Core.DropDownButton();
-        internal BarButtonItem btnCancel = new BarButtonItem();
-        internal BarButtonItem btnCancelDokument = new BarButtonItem();
-        internal DevExpress.Xpf.Core.DropDownButton spKopieren = new DevExpress.Xpf.Core.DropDownButton();
-        internal BarButtonItem miAngebot = new BarButtonItem();
-        internal BarButtonItem miRechnung = new BarButtonItem();
-        internal BarButtonItem miRechnung2 = new BarButtonItem();
-        internal BarButtonItem miRechnung3 = new BarButtonItem();
-        internal BarButtonItem miRechnung4 = new BarButtonItem();
-        internal BarButtonItem miAuftrag = new BarButtonItem();
-        internal BarButtonItem miLieferschein = new BarButtonItem();
-        internal BarButtonItem miGutschrift = new BarButtonItem();
-        internal BarButtonItem miBrief = new BarButtonItem();
-        internal BarButtonItem miWareneingang = new BarButtonItem();
-        internal BarButtonItem miOffenerAuftrag = new BarButtonItem();
-        internal DevExpress.Xpf.Core.DropDownButton spPdfDruckEmail = new DevExpress.Xpf.Core.DropDownButton();
-        internal BarButtonItem miPdf = new BarButtonItem();
-        internal BarButtonItem miDrucken = new BarButtonItem();
-        internal BarButtonItem miMail = new BarButtonItem();
-        internal BarButtonItem miExportAssistent = new BarButtonItem();
-        internal BarButtonItem miZugferd = new BarButtonItem();
-        internal BarButtonItem miImportRechnungCsv = new BarButtonItem();
-        internal BarButtonItem miExportDatev = new BarButtonItem();
-        internal Button btnZahlung = new Button();
-        internal Button btnProvision = new Button();
-        internal Button btnMahnung = new Button();
-        internal Button btnSchlussrechnung = new Button();
-        internal Button btnBestellung = new Button();
-        internal Button btnSerienBrief = new Button();
-        internal Button btnGobLock = new Button();
-        internal Button btnDelete = new Button();
-        internal Button btnAmazonImport = new Button();
-        internal Button btnRecycle = new Button();
-        internal WrapPanel wpRecyclePanel = new WrapPanel();
-        internal Button btnRestore = new Button();
-        internal Button btnDeletePhysically = new Button();
-        internal GridControl mainDataGrid = new GridControl();
-        internal TableView mainDataGridTableView = new TableView();
-        internal GridColumn colId = new GridColumn();
-        internal GridColumn colStatusIcon = new GridColumn();
-        internal GridColumn colStatusGesperrt = new GridColumn();
-        internal GridColumn colMahnstatus = new GridColumn();
-        internal GridColumn colNummer = new GridColumn();
-        internal GridColumn colName = new GridColumn();
-        internal GridColumn colDatum = new GridColumn();
-        internal GridColumn colJahr = new GridColumn();
-        internal GridColumn colMonat = new GridColumn();
-        internal GridColumn colBetreff = new GridColumn();
-        internal GridColumn colBetrag = new GridColumn();
-        internal GridColumn colOffenerBetrag = new GridColumn();
-        internal GridColumn colOffeneSumme = new GridColumn();
-        internal GridColumn colKundenBezeichnung = new GridColumn();
-        internal GridColumn colAdresseGesamt = new GridColumn();
-        internal GridColumn colAnredeTitleName = new GridColumn();
-        internal GridColumn colNetto = new GridColumn();
-        internal GridColumn colBrutto = new GridColumn();
-        internal GridColumn colUst = new GridColumn();
-        internal GridColumn colKundenreferenz = new GridColumn();
-        internal GridColumn colFirma = new GridColumn();
-        internal GridColumn colAnrede = new GridColumn();
-        internal GridColumn colTitel = new GridColumn();
-        internal GridColumn colVorname = new GridColumn();
-        internal GridColumn colNachname = new GridColumn();
-        internal GridColumn colAdrStrasse = new GridColumn();
-        internal GridColumn colAdrPlz = new GridColumn();
-        internal GridColumn colAdrOrt = new GridColumn();
-        internal GridColumn colAdrLand = new GridColumn();
-        internal GridColumn colSachbearbeiter = new GridColumn();
-        internal GridColumn colReferenz = new GridColumn();
-        internal GridColumn colFeld1 = new GridColumn();
-        internal GridColumn colFeld2 = new GridColumn();
-        internal GridColumn colFeld3 = new GridColumn();
-        internal GridColumn colFeld4 = new GridColumn();
-        internal GridColumn colFeld5 = new GridColumn();
-        internal GridColumn colFeld6 = new GridColumn();
-        internal GridColumn colFeld7 = new GridColumn();
-        internal GridColumn colFeld8 = new GridColumn();
-        internal GridColumn colZahl1 = new GridColumn();
-        internal GridColumn colZahl2 = new GridColumn();
-        internal GridColumn colZahl3 = new GridColumn();
-        internal GridColumn colZahl4 = new GridColumn();
-        internal GridColumn colZahl5 = new GridColumn();
-        internal GridColumn colDatum1 = new GridColumn();
-        internal GridColumn colDatum2 = new GridColumn();
-        internal GridColumn colDatum3 = new GridColumn();
-        internal GridColumn colKundeFeld1 = new GridColumn();
-        internal GridColumn colKundeFeld2 = new GridColumn();
-        internal GridColumn colKundeFeld3 = new GridColumn();
-        internal GridColumn colKundeFeld4 = new GridColumn();
-        internal GridColumn colKundeFeld5 = new GridColumn();
-        internal GridColumn colKundeFeld6 = new GridColumn();
-        internal GridColumn colKundeFeld7 = new GridColumn();
-        internal GridColumn colKundeFeld8 = new GridColumn();
-        internal GridColumn colKundeZahl1 = new GridColumn();
-        internal GridColumn colKundeZahl2 = new GridColumn();
-        internal GridColumn colKundeZahl3 = new GridColumn();
-        internal GridColumn colKundeZahl4 = new GridColumn();
-        internal GridColumn colKundeZahl5 = new GridColumn();
-        internal GridColumn colKundeDatum1 = new GridColumn();
-        internal GridColumn colKundeDatum2 = new GridColumn();
-        internal GridColumn colKundeDatum3 = new GridColumn();
-        internal GridColumn colNextmahnung = new GridColumn();
-        internal GridColumn colLeistungsdatum = new GridColumn();
-        internal GridColumn colLeistungsdatumBis = new GridColumn();
-        internal GridColumn colZahldatum = new GridColumn();
-        internal GridColumn colGedruckt = new GridColumn();
-        internal GridColumn colPdfErstellt = new GridColumn();
-        internal GridColumn colEmailVersandt = new GridColumn();
-        internal GridColumn colKeineUSt = new GridColumn();
-        internal GridColumn colUid = new GridColumn();
-        internal GridColumn colAbteilung = new GridColumn();
-        internal GridColumn colLiefStrasse = new GridColumn();
-        internal GridColumn colLiefPlz = new GridColumn();
-        internal GridColumn colLiefOrt = new GridColumn();
-        internal GridColumn colLiefPostfach = new GridColumn();
-        internal GridColumn colLiefLand = new GridColumn();
-        internal GridColumn colGobGeperrt = new GridColumn();
-        internal DocumentPanel details = new DocumentPanel();
-        internal DockLayoutManager DokumentDockLayoutManager = new DockLayoutManager();
-        internal LayoutGroup lcName = new LayoutGroup();
-        internal TextBlock tbDokumentTypName = new TextBlock();
-        internal StackPanel sbNeuSaveButton = new StackPanel();
-        internal LayoutGroup lcTab = new LayoutGroup();
-        internal DocumentGroup dgSteps = new DocumentGroup();
-        internal DocumentPanel dpStepKunde = new DocumentPanel();
-        internal DockLayoutManager dlKundeManager = new DockLayoutManager();
-        internal TextEdit tbFirma = new TextEdit();
-        internal TextEdit tbAbteilung = new TextEdit();
-        internal DevExpress.Xpf.Core.DropDownButton dropDownKunde = new DevExpress.Xpf.Core.DropDownButton();
-        internal BarButtonItem btnKundeEdit = new BarButtonItem();
-        internal BarButtonItem btnKundeNew = new BarButtonItem();
-        internal BarButtonItem btnKundeOpen = new BarButtonItem();
-        internal BarButtonItem btnKundeZuordnungRemove = new BarButtonItem();
-        internal BarButtonItem btnKundeZuordnungAdd = new BarButtonItem();
-        internal ComboBoxEdit tbAnrede = new ComboBoxEdit();
-        internal ComboBoxEdit tbTitel = new ComboBoxEdit();
-        internal TextEdit tbVorname = new TextEdit();
-        internal TextEdit tbNachname = new TextEdit();
-        internal LayoutGroup KundeTabControl = new LayoutGroup();
-        internal LayoutControlItem lcAdrStrasse = new LayoutControlItem();
-        internal TextEdit tbAdrStrasse = new TextEdit();
-        internal TextEdit tbAdrPostfach = new TextEdit();
-        internal ComboBoxEdit tbAdrPlz = new ComboBoxEdit();
-        internal ComboBoxEdit tbAdrOrt = new ComboBoxEdit();
-        internal ComboBoxEdit tbAdrLand = new ComboBoxEdit();
-        internal LayoutGroup tabLieferAdresse = new LayoutGroup();
-        internal TextEdit tbLiefPostfach = new TextEdit();
-        internal TextEdit tbLiefStrasse = new TextEdit();
-        internal ComboBoxEdit tbLiefPlz = new ComboBoxEdit();
-        internal ComboBoxEdit tbLiefOrt = new ComboBoxEdit();
-        internal ComboBoxEdit tbLiefLand = new ComboBoxEdit();
-        internal CheckEdit tbLiefIstAdr = new CheckEdit();
-        internal TextEdit tbKundenreferenz = new TextEdit();
-        internal CheckEdit tbKeineUSt = new CheckEdit();
-        internal TextEdit tbUid = new TextEdit();
-        internal TextBlock tbKundeName = new TextBlock();
-        internal LayoutControlItem lcKundeFeld1 = new LayoutControlItem();
-        internal ComboBoxEdit cbKundeFeld1 = new ComboBoxEdit();
-        internal LayoutControlItem lcKundeZahl1 = new LayoutControlItem();
-        internal TextEdit tbKundeZahl1 = new TextEdit();
-        internal LayoutControlItem lcKundeFeld2 = new LayoutControlItem();
-        internal ComboBoxEdit cbKundeFeld2 = new ComboBoxEdit();
-        internal LayoutControlItem lcKundeZahl2 = new LayoutControlItem();
-        internal TextEdit tbKundeZahl2 = new TextEdit();
-        internal LayoutControlItem lcKundeFeld3 = new LayoutControlItem();
-        internal ComboBoxEdit cbKundeFeld3 = new ComboBoxEdit();
-        internal LayoutControlItem lcKundeZahl3 = new LayoutControlItem();
-        internal TextEdit tbKundeZahl3 = new TextEdit();
-        internal LayoutControlItem lcKundeFeld4 = new LayoutControlItem();
-        internal ComboBoxEdit cbKundeFeld4 = new ComboBoxEdit();
-        internal LayoutControlItem lcKundeZahl4 = new LayoutControlItem();
-        internal TextEdit tbKundeZahl4 = new TextEdit();
-        internal LayoutControlItem lcKundeFeld5 = new LayoutControlItem();
-        internal ComboBoxEdit cbKundeFeld5 = new ComboBoxEdit();
-        internal LayoutControlItem lcKundeZahl5 = new LayoutControlItem();
-        internal TextEdit tbKundeZahl5 = new TextEdit();
-        internal LayoutControlItem lcKundeFeld6 = new LayoutControlItem();
-        internal ComboBoxEdit cbKundeFeld6 = new ComboBoxEdit();
-        internal LayoutControlItem lcKundeFeld7 = new LayoutControlItem();
-        internal ComboBoxEdit cbKundeFeld7 = new ComboBoxEdit();
-        internal LayoutControlItem lcKundeFeld8 = new LayoutControlItem();
-        internal ComboBoxEdit cbKundeFeld8 = new ComboBoxEdit();
-        internal TextBlock tbKundeListBoxLabel = new TextBlock();
-        internal TextEdit tbKundeSearch = new TextEdit();
-        internal Button btnSortKundeHinauf = new Button();
-        internal Button btnSortKundeHinunter = new Button();
-        internal KundeListBox KundeListBox = new KundeListBox();
-        internal DocumentPanel dpStepProdukt = new DocumentPanel();
-        internal ScrollViewer ProduktScrollViewer = new ScrollViewer();
-        internal DockLayoutManager dlProduktManager = new DockLayoutManager();
-        internal ListBox positionenLb = new ListBox();
-        internal TextEdit tbPositionName = new TextEdit();
-        internal TextEdit tbAufmasz = new TextEdit();
-        internal TextEdit tbMenge = new TextEdit();
-        internal TextEdit tbPreis = new TextEdit();
-        internal ComboBoxEdit cbUst = new ComboBoxEdit();
-        internal TextEdit tbRabatt = new TextEdit();
-        internal ComboBoxEdit tbEinheit = new ComboBoxEdit();
-        internal TextBlock tbGesamtpreis = new TextBlock();
-        internal LayoutGroup lgKalkulation = new LayoutGroup();
-        internal TextBlock tbDeckungsbeitragInfo = new TextBlock();
-        internal CheckBox ckKalkulation = new CheckBox();
-        internal TextBlock tbEinkaufspreis = new TextBlock();
-        internal TextEdit tbAufschlag = new TextEdit();
-        internal TextBlock tbDeckungsbeitrag = new TextBlock();
-        internal ComboBoxEdit tbHauptgruppe = new ComboBoxEdit();
-        internal LayoutControlItem lcAlternativ = new LayoutControlItem();
-        internal CheckBox ckAlternativ = new CheckBox();
-        internal LayoutControlItem lcRtfText = new LayoutControlItem();
-        internal LayoutGroup lgFelderMain = new LayoutGroup();
-        internal LayoutControlItem lcPosFeld1 = new LayoutControlItem();
-        internal ComboBoxEdit cbFeldPos1 = new ComboBoxEdit();
-        internal LayoutControlItem lcPosZahl1 = new LayoutControlItem();
-        internal TextEdit tbZahlPos1 = new TextEdit();
-        internal LayoutControlItem lcPosFeld2 = new LayoutControlItem();
-        internal ComboBoxEdit cbFeldPos2 = new ComboBoxEdit();
-        internal LayoutControlItem lcPosZahl2 = new LayoutControlItem();
-        internal TextEdit tbZahlPos2 = new TextEdit();
-        internal LayoutControlItem lcPosFeld3 = new LayoutControlItem();
-        internal ComboBoxEdit cbFeldPos3 = new ComboBoxEdit();
-        internal LayoutControlItem lcPosZahl3 = new LayoutControlItem();
-        internal TextEdit tbZahlPos3 = new TextEdit();
-        internal LayoutControlItem lcPosFeld4 = new LayoutControlItem();
-        internal ComboBoxEdit cbFeldPos4 = new ComboBoxEdit();
-        internal LayoutControlItem lcPosZahl4 = new LayoutControlItem();
-        internal TextEdit tbZahlPos4 = new TextEdit();
-        internal LayoutControlItem lcPosFeld5 = new LayoutControlItem();
-        internal ComboBoxEdit cbFeldPos5 = new ComboBoxEdit();
-        internal LayoutControlItem lcPosZahl5 = new LayoutControlItem();
-        internal TextEdit tbZahlPos5 = new TextEdit();
-        internal LayoutControlItem lcPosFeld6 = new LayoutControlItem();
-        internal ComboBoxEdit cbFeldPos6 = new ComboBoxEdit();
-        internal LayoutControlItem lcPosFeld7 = new LayoutControlItem();
-        internal ComboBoxEdit cbFeldPos7 = new ComboBoxEdit();
-        internal LayoutControlItem lcPosFeld8 = new LayoutControlItem();
-        internal ComboBoxEdit cbFeldPos8 = new ComboBoxEdit();
-        internal TextEdit tbPosDatum1 = new TextEdit();
-        internal LayoutControlItem lcDatum2 = new LayoutControlItem();
-        internal TextEdit tbPosDatum2 = new TextEdit();
-        internal LayoutControlItem lcDatum3 = new LayoutControlItem();
-        internal TextEdit tbPosDatum3 = new TextEdit();
-        internal TextEdit rtfProdukt = new TextEdit();
-        internal Button BtnPositionDazu = new Button();
-        internal Button BtnPositionNew = new Button();
-        internal Button BtnPositionDelete = new Button();
-        internal Button BtnPositionSave = new Button();
-        internal TextEdit tbProduktSearch = new TextEdit();
-        internal Button btnClearSearch = new Button();
-        internal Button btnSortHinauf = new Button();
-        internal Button btnSortHinunter = new Button();
-        internal DevExpress.Xpf.Core.DropDownButton dropDownProdukt = new DevExpress.Xpf.Core.DropDownButton();
-        internal BarButtonItem btnProduktdit = new BarButtonItem();
-        internal BarButtonItem btnProduktZuordnungRemove = new BarButtonItem();
-        internal BarButtonItem btnProduktZuordnungAdd = new BarButtonItem();
-        internal BarButtonItem btnProduktNew = new BarButtonItem();
-        internal BarButtonItem btnProduktOpen = new BarButtonItem();
-        internal ProduktListBox ProduktListBox = new ProduktListBox();
-        internal DocumentPanel dpStepTexte = new DocumentPanel();
-        internal DockLayoutManager dlTexteManager = new DockLayoutManager();
-        internal LayoutGroup lgNummerName = new LayoutGroup();
-        internal TextEdit tbNummer = new TextEdit();
-        internal TextEdit tbName = new TextEdit();
-        internal LayoutGroup lgBetreff = new LayoutGroup();
-        internal TextEdit tbBetreff = new TextEdit();
-        internal LayoutControlItem lcTexteDatum = new LayoutControlItem();
-        internal DateEdit tbDatum = new DateEdit();
-        internal LayoutControlItem lcAddtionalDate = new LayoutControlItem();
-        internal DateEdit tbNextmahnung = new DateEdit();
-        internal LayoutControlItem lgZahlungen = new LayoutControlItem();
-        internal Button btnZahlungenTexte = new Button();
-        internal LayoutControlItem lgFälligBezahltAm = new LayoutControlItem();
-        internal DateEdit tbZahldatum = new DateEdit();
-        internal LayoutControlItem lcSachbearbeiter = new LayoutControlItem();
-        internal ComboBoxEdit tbSachbearbeiter = new ComboBoxEdit();
-        internal LayoutControlItem lcLeistungsdatum = new LayoutControlItem();
-        internal DateEdit tbLeistungsdatum = new DateEdit();
-        internal LayoutControlItem lcLeistungsdatumBis = new LayoutControlItem();
-        internal DateEdit tbLeistungsdatumBis = new DateEdit();
-        internal LayoutControlItem lcReferenz = new LayoutControlItem();
-        internal TextEdit tbReferenz = new TextEdit();
-        internal LayoutControlItem lgRabatte = new LayoutControlItem();
-        internal Button btnRabatte = new Button();
-        internal ComboBox cbKopftext = new ComboBox();
-        internal RtfTextControl rtfKopftext = new RtfTextControl();
-        internal ComboBox cbHaupttext = new ComboBox();
-        internal RtfTextControl rtfHaupttext = new RtfTextControl();
-        internal ComboBox cbExtratext = new ComboBox();
-        internal RtfTextControl rtfExtratext = new RtfTextControl();
-        internal ComboBox cbSchlusstext = new ComboBox();
-        internal RtfTextControl rtfSchlusstext = new RtfTextControl();
-        internal DocumentPanel dpStepKommentar = new DocumentPanel();
-        internal DockLayoutManager dlKommentar = new DockLayoutManager();
-        internal LayoutControlItem lcRegistrierkasse = new LayoutControlItem();
-        internal Button btnRegkasseTexte = new Button();
-        internal TextEdit tbKommentar = new TextEdit();
-        internal TextEdit tbHistorie = new TextEdit();
-        internal LayoutControlItem lcFeld1 = new LayoutControlItem();
-        internal ComboBoxEdit tbFeld1 = new ComboBoxEdit();
-        internal LayoutControlItem lcFeld2 = new LayoutControlItem();
-        internal ComboBoxEdit tbFeld2 = new ComboBoxEdit();
-        internal LayoutControlItem lcFeld3 = new LayoutControlItem();
-        internal ComboBoxEdit tbFeld3 = new ComboBoxEdit();
-        internal LayoutControlItem lcFeld4 = new LayoutControlItem();
-        internal ComboBoxEdit tbFeld4 = new ComboBoxEdit();
-        internal LayoutControlItem lcFeld5 = new LayoutControlItem();
-        internal ComboBoxEdit tbFeld5 = new ComboBoxEdit();
-        internal LayoutControlItem lcFeld6 = new LayoutControlItem();
-        internal ComboBoxEdit tbFeld6 = new ComboBoxEdit();
-        internal LayoutControlItem lcFeld7 = new LayoutControlItem();
-        internal ComboBoxEdit tbFeld7 = new ComboBoxEdit();
-        internal LayoutControlItem lcFeld8 = new LayoutControlItem();
-        internal ComboBoxEdit tbFeld8 = new ComboBoxEdit();
-        internal LayoutControlItem lcZahl1 = new LayoutControlItem();
-        internal TextEdit tbZahl1 = new TextEdit();
-        internal LayoutControlItem lcZahl2 = new LayoutControlItem();
-        internal TextEdit tbZahl2 = new TextEdit();
-        internal LayoutControlItem lcZahl3 = new LayoutControlItem();
-        internal TextEdit tbZahl3 = new TextEdit();
-        internal LayoutControlItem lcZahl4 = new LayoutControlItem();
-        internal TextEdit tbZahl4 = new TextEdit();
-        internal LayoutControlItem lcZahl5 = new LayoutControlItem();
-        internal TextEdit tbZahl5 = new TextEdit();
-        internal LayoutControlItem lcDate1 = new LayoutControlItem();
-        internal TextEdit tbDate1 = new TextEdit();
-        internal LayoutControlItem lcDate2 = new LayoutControlItem();
-        internal TextEdit tbDate2 = new TextEdit();
-        internal LayoutControlItem lcDate3 = new LayoutControlItem();
-        internal TextEdit tbDate3 = new TextEdit();
-        internal AttachmentControl AttachmentCtrl = new AttachmentControl();
-        internal DokumentVorschauToolBar detailsVorschau = new DokumentVorschauToolBar();
-        internal DocumentPanel reports = new DocumentPanel();
-        internal TextEdit tbSearch2 = new TextEdit();
-        internal DateEdit deDatumVon = new DateEdit();
-        internal DateEdit deDatumBis = new DateEdit();
-        internal ComboBoxEdit cbReportName = new ComboBoxEdit();
-        internal CheckEdit ceOnlySelected = new CheckEdit();
-        internal CheckEdit ceAlleAnzeigen = new CheckEdit();
-        internal DokumentListBox reportDokumentListBox = new DokumentListBox();
-        internal DokumentVorschauToolBar reportVorschau = new DokumentVorschauToolBar();
+        private (decimal? Ek, decimal? Preis) ProduktMask;
 
         /// <summary>
-        /// This method is the only place the control's handlers are attached. Every line adds a
-        /// subscription, so calling it twice would make each handler run twice. Several position
-        /// editors subscribe to both EditValueChanging and EditValueChanged, so both fire on each
-        /// edit.
+        /// The position editor; MapProdukt2Position fills it from a product.
         /// </summary>
-        private void InitializeComponent()
+        private DokumentUserControl StaticPosMask => this;
+
+        #region Init
+
+        public async Task Init(ShowEventsArgs pE)
         {
-            DokumentControl = this;
-
-            panelsDocumentGroup.SelectedItemChanged += PanelsDocumentGroupSelectedItemChanged;
-            cbDatumFilter.SelectedIndexChanged += DatumFilterSelectedIndexChanged;
-            tbDatumVon.EditValueChanged += TbDatumSearchEditValueChanged;
-            tbDatumBis.EditValueChanged += TbDatumSearchEditValueChanged;
-            BtnAlle.Click += BtnSerachClick;
-            btnNew.Click += BtnNewClick;
-            btnAlsBezahlt.Click += BtnAlsBezahltClick;
-            btnAlsUnbezahlt.Click += BtnAlsUnbezahltClick;
-            btnCancel.ItemClick += BtnAlsStorniertClick;
-            btnCancelDokument.ItemClick += BtnStornoAsNewClick;
-            miPdf.ItemClick += MiExportPdfClick;
-            miDrucken.ItemClick += MiDruckenClick;
-            miMail.ItemClick += BtnSendMailAlleClick;
-            miExportAssistent.ItemClick += MiDruckenGridClick;
-            miZugferd.ItemClick += MiZugferdClick;
-            miImportRechnungCsv.ItemClick += MiImportRechnungCsv_OnClick;
-            miExportDatev.ItemClick += MiExportDatevClick;
-            btnZahlung.Click += BtnZahlungClick;
-            btnProvision.Click += BtnProvisionClick;
-            btnMahnung.Click += BtnMahnungClick;
-            btnSchlussrechnung.Click += BtnSchlussRechnungClick;
-            btnSerienBrief.Click += BtnSerienBriefClick;
-            btnGobLock.Click += BtnGobLockClick;
-            btnDelete.Click += BtnDeleteClick;
-            btnAmazonImport.Click += BtnAmazonImportClick;
-            btnRecycle.Click += BtnRecycleBinClick;
-            btnRestore.Click += BtnRestoreClick;
-            btnDeletePhysically.Click += BtnDeletePhysicallyClick;
-            mainDataGrid.MouseDoubleClick += MainDataGridMouseDoubleClick;
-            mainDataGrid.SelectionChanged += MainDataGrid_OnSelectionChanged;
-            mainDataGridTableView.CustomRowAppearance += mainDataGridTableView_CustomRowAppearance;
-
-            var btnDetailsNew = new Button();
-            btnDetailsNew.Click += BtnNewClick;
-            var btnDetailsDelete = new Button();
-            btnDetailsDelete.Click += BtnDeleteClick;
-            var btnDetailsSave = new Button();
-            btnDetailsSave.Click += BtnSaveClick;
-
-            dgSteps.SelectedItemChanged += DgStepsSelectedItemChanged;
-            tbFirma.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbAbteilung.EditValueChanged += MarkAsDirtyEditValueChanged;
-            btnKundeEdit.ItemClick += BtnKundeEditClick;
-            btnKundeNew.ItemClick += BtnKundeNewClick;
-            btnKundeOpen.ItemClick += BtnKundeOpenClick;
-            btnKundeZuordnungRemove.ItemClick += BtnKundeZuordnungRemoveClick;
-            btnKundeZuordnungAdd.ItemClick += BtnKundeZuordnungAddClick;
-            tbAnrede.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbTitel.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbVorname.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbNachname.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbAdrStrasse.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbAdrPostfach.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbAdrPlz.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbAdrOrt.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbAdrLand.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbLiefPostfach.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbLiefStrasse.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbLiefPlz.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbLiefOrt.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbLiefLand.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbKundenreferenz.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbKeineUSt.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbKeineUSt.Checked += CheckKeineUStChecked;
-            tbKeineUSt.Unchecked += CheckKeineUStChecked;
-            tbUid.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbKundeFeld1.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbKundeZahl1.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbKundeFeld2.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbKundeZahl2.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbKundeFeld3.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbKundeZahl3.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbKundeFeld4.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbKundeZahl4.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbKundeFeld5.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbKundeZahl5.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbKundeFeld6.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbKundeFeld7.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbKundeFeld8.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbKundeSearch.EditValueChanged += TbKundeSearchEditValueChanged;
-            btnSortKundeHinauf.Click += BtnSortKundenHinaufClick;
-            btnSortKundeHinunter.Click += BtnSortKundenHinunterClick;
-
-            var btnKundeUebernahme = new Button();
-            btnKundeUebernahme.Click += BtnKundeUebernahmeClick;
-
-            positionenLb.SelectionChanged += PositionenLbSelectionChanged;
-            tbPositionName.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbPositionName.EditValueChanging += MarkAsDirtyEditValueChanging;
-            tbAufmasz.EditValueChanging += MarkAsDirtyEditValueChanging;
-            tbAufmasz.EditValueChanged += TbAufmass_OnEditValueChanged;
-            tbMenge.EditValueChanging += MarkAsDirtyEditValueChanging;
-            tbMenge.EditValueChanged += TbMengeEditValueChanged;
-            tbPreis.EditValueChanging += MarkAsDirtyEditValueChanging;
-            tbPreis.EditValueChanged += TbPreisEditValueChanged;
-            cbUst.EditValueChanging += MarkAsDirtyEditValueChanging;
-            cbUst.EditValueChanged += TbUstEditValueChanged;
-            tbRabatt.EditValueChanging += MarkAsDirtyEditValueChanging;
-            tbRabatt.EditValueChanged += TbRabattEditValueChanged;
-            tbEinheit.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbEinheit.EditValueChanging += MarkAsDirtyEditValueChanging;
-            tbAufschlag.EditValueChanged += TbAufschlagEditValueChanged;
-            tbHauptgruppe.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbHauptgruppe.EditValueChanging += MarkAsDirtyEditValueChanging;
-            ckAlternativ.Click += ckAlternativ_Click;
-
-            var btnOpenDetails = new Button();
-            btnOpenDetails.Click += BtnOpenDetailsClick;
-
-            cbFeldPos1.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbZahlPos1.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbFeldPos2.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbZahlPos2.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbFeldPos3.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbZahlPos3.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbFeldPos4.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbZahlPos4.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbFeldPos5.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbZahlPos5.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbFeldPos6.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbFeldPos7.EditValueChanged += MarkAsDirtyEditValueChanged;
-            cbFeldPos8.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbPosDatum1.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbPosDatum2.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbPosDatum3.EditValueChanged += MarkAsDirtyEditValueChanged;
-            rtfProdukt.EditValueChanged += MarkAsDirtyEditValueChanged;
-            rtfProdukt.EditValueChanging += MarkAsDirtyEditValueChanging;
-
-            var btnPositionHinauf = new Button();
-            btnPositionHinauf.Click += BtnPositionHinaufClick;
-            var btnPositionHinunter = new Button();
-            btnPositionHinunter.Click += BtnPositionHinunterClick;
-            var btnRechtschreibung = new Button();
-            btnRechtschreibung.Click += BtnRechtschreibungBeschreibungClick;
-            var btnPositionUnDo = new Button();
-            btnPositionUnDo.Click += BtnPositionUnDo;
-            var btnPositionReDo = new Button();
-            btnPositionReDo.Click += BtnPositionReDo;
-
-            BtnPositionDazu.Click += BtnPositionDazuClick;
-            BtnPositionNew.Click += BtnPositionNewClick;
-            BtnPositionDelete.Click += BtnPositionDeleteClick;
-            BtnPositionSave.Click += BtnPositionSaveClick;
-            tbProduktSearch.EditValueChanged += TbProduktSearchEditValueChanged;
-            btnClearSearch.Click += BtnClearSearch_OnClick;
-            btnSortHinauf.Click += BtnSortHinaufClick;
-            btnSortHinunter.Click += BtnSortHinunterClick;
-
-            var btnProduktUebernahme = new Button();
-            btnProduktUebernahme.Click += BtnProduktUebernahmeClick;
-
-            btnProduktdit.ItemClick += BtnProduktEditClick;
-            btnProduktZuordnungRemove.ItemClick += BtnProduktZuordnungRemoveClick;
-            btnProduktZuordnungAdd.ItemClick += BtnProduktZuordnungAddClick;
-            btnProduktNew.ItemClick += BtnProduktNewClick;
-            btnProduktOpen.ItemClick += BtnProduktOpenClick;
-            tbNummer.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbName.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbBetreff.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbDatum.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbNextmahnung.EditValueChanged += MarkAsDirtyEditValueChanged;
-            btnZahlungenTexte.Click += BtnZahlungClick;
-            tbZahldatum.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbSachbearbeiter.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbLeistungsdatum.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbLeistungsdatumBis.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbReferenz.EditValueChanged += MarkAsDirtyEditValueChanged;
-            btnRabatte.Click += BtnRabatteClick;
-            cbKopftext.SelectionChanged += CbKopftext_OnSelectionChanged;
-            cbHaupttext.SelectionChanged += CbHaupttext_OnSelectionChanged;
-            cbExtratext.SelectionChanged += CbExtratext_OnSelectionChanged;
-            cbSchlusstext.SelectionChanged += CbSchlusstext_OnSelectionChanged;
-            btnRegkasseTexte.Click += BtnRegistrierkasseClick;
-            tbKommentar.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbHistorie.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbFeld1.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbFeld2.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbFeld3.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbFeld4.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbFeld5.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbFeld6.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbFeld7.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbFeld8.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbZahl1.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbZahl2.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbZahl3.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbZahl4.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbZahl5.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbDate1.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbDate2.EditValueChanged += MarkAsDirtyEditValueChanged;
-            tbDate3.EditValueChanged += MarkAsDirtyEditValueChanged;
-
-            var hlFreieFelder = new System.Windows.Documents.Hyperlink();
-            hlFreieFelder.Click += HlFreieFelderClick;
-
-            tbSearch2.EditValueChanged += TbSearchEditValueChanged;
-
-            var btnReportSearch = new Button();
-            btnReportSearch.Click += BtnSerachClick;
-
-            cbReportName.SelectedIndexChanged += cbReportName_SelectedIndexChanged;
-            ceOnlySelected.Checked += ceOnlySelected_Checked;
-            ceOnlySelected.Unchecked += ceOnlySelected_Checked;
-            ceAlleAnzeigen.Checked += ceOnlySelected_Checked;
-            ceAlleAnzeigen.Unchecked += ceOnlySelected_Checked;
-        }
-
-        #endregion
-
-        #region Back-Ups
-
-        /// <summary>
-        /// This queues a status entry in memory for the current Document. It does not persist
-        /// anything. Document must be non-null, because its ID is read directly. Each call adds one
-        /// entry, and nothing here removes duplicates.
-        /// </summary>
-        public void BackupEntity()
-        {
-            Dokument_Status status = new Dokument_Status()
+            if (!_isInit)
             {
-                Action = "UIStatusChange-Backup",
-                Datum = DateTime.Now,
-                Document = Document,
-                DocumentId = Document.ID,
-                User = UdEintellungen.UserLogInName
-            };
-            _statusChanges.Add(status);
-        }
-        #endregion
-
-        #region Methoden
-
-        private void BtnPositionNewClick(object sender, RoutedEventArgs e)
-        {
-            PositionErstellenAsync(false);
-        }
-
-        /// <summary>
-        /// This builds a new, unsaved Position bound to Document and resets the measurement editor.
-        /// It runs synchronously despite its name. Document may be null here. In that case the
-        /// output area and gpOutput are not updated.
-        /// </summary>
-        protected void PositionErstellenAsync(bool produktZuordnung, Kalkulation kalkulation = null)
-        {
-            AufmassControl.ClearValuesWithoutClosing();
-
-            // NeueKunde is set only when a product assignment is requested. It becomes true only
-            // if a customer is selected and that customer's product list is non-null and empty.
-            // With no customer selected it becomes false.
-            if (produktZuordnung)
-            {
-                List<Produkt> listKundeProdukt = SelectedKundeItem?.GetProduktList();
-
-                NeueKunde = SelectedKundeItem != null && listKundeProdukt != null && !listKundeProdukt.Any();
-            }
-
-            Position = new Position
-            {
-                Document = Document
-            };
-            // The log entry and the backup are taken before the calculation values are copied.
-            // They record the position in its blank state.
-            Dokument_log.CreateLog(Position, "Position New");
-            BackupEntity();
-
-            // Only Aufschlag, Hauptgruppe and Einkaufspreis come from the calculation. Price,
-            // quantity and the other values stay at their defaults.
-            if (kalkulation != null)
-            {
-                Position.Aufschlag = kalkulation.Aufschlag;
-                Position.Hauptgruppe = kalkulation.Hauptgruppe;
-                Position.Einkaufspreis = kalkulation.Einkaufspreis;
-            }
-
-            // The output area is shown only if the document already has positions. The new
-            // position is not in that list yet, so a first position leaves it hidden.
-            if (Document?.Positionen?.ToList() != null)
-            {
-                if (Document.Positionen.ToList().Count > 0)
-                {
-                    Output.Show();
-                }
-                else
-                {
-                    Output.Hidden();
-                }
-
-                gpOutput.DataContext = Document.GetGpOutput();
-            }
-
-            EnableControls();
-            // Clearing the selected product makes sure the new position starts without a product
-            // carried over from the previous one.
-            SelectedProduktItem = null;
-        }
-
-        /// <summary>
-        /// Only the position selected in the list is saved, not the Position field. Nothing happens
-        /// when the selection is empty or is not a Position.
-        /// </summary>
-        private void BtnPositionSaveClick(object sender, RoutedEventArgs e)
-        {
-            if (positionenLb.SelectedItem != null && positionenLb.SelectedItem is Position position)
-                speicherePosition(position);
-        }
-
-        private void BtnSortHinaufClick(object sender, RoutedEventArgs e)
-        {
-            ProduktListBox.SortHinauf();
-        }
-
-        private void BtnSortHinunterClick(object sender, RoutedEventArgs e)
-        {
-            ProduktListBox.SortHinunter();
-        }
-
-        private void BtnProduktUebernahmeClick(object sender, RoutedEventArgs e)
-        {
-            // Search text of one or two characters cancels the transfer. Null text does not cancel
-            // it, and neither does text of three or more characters.
-            if (tbProduktSearch.Text != null && tbProduktSearch.Text.Length < 3)
-            {
-                return;
-            }
-
-            // When the measurement control is open, its values go to both Position and the
-            // editors. Both are set, so the entity and the visible fields agree even if binding is
-            // not active.
-            if (AufmassControl.Visibility == Visibility.Visible)
-            {
-                Position.Aufmasz = AufmassControl.Aufmaß;
-                Position.Menge = AufmassControl.Gesamt;
-                Position.Einheit = AufmassControl.Einheit;
-                Position.Preis = AufmassControl.Einzelpreis;
-
-                tbAufmasz.EditValue = AufmassControl.Aufmaß;
-                tbMenge.EditValue = AufmassControl.Gesamt;
-                tbPreis.EditValue = AufmassControl.Einzelpreis;
-                tbEinheit.EditValue = AufmassControl.Einheit;
-            }
-
-            // The prompt appears only when the dropdown preview setting is on and no customer is
-            // selected. Its Yes/No result is not evaluated, so the transfer always continues.
-            if (UdEintellungen.ShowDropDownVorschau)
-                if (KundeListBox.SelectedItem == null)
-                {
-                    MessageBox.Show(Translations.Translate("Web_DownloadProductInfo"), null, MessageBoxButton.YesNo, MessageBoxImage.Information, MessageBoxResult.Yes);
-                }
-            // The transfer ends by switching the panel group to the tab at index 1.
-            panelsDocumentGroup.SelectedTabIndex = 1;
-        }
-
-        private void PositionenLbSelectionChanged(object sender, SelectionChangedEventArgs e)
-        {
-            // With an empty document list nothing is enabled or loaded. A null list does not count
-            // as empty, because null == 0 is false, so processing continues.
-            if (UdStammdaten.Default.Dokumente?.Count == 0)
-                return;
-
-            btnProduktNew.IsEnabled = true;
-            BtnPositionNew.IsEnabled = true;
-            BtnPositionDazu.IsEnabled = true;
-            AufmassControl.IsEnabled = true;
-            
-            // The buttons and the product checkbox are refreshed before the initializing guard.
-            // They update even while a document is being loaded.
-            UpdateProduktCheckbox();
-
-            // While a document or position is being loaded, selection changes must not save or
-            // switch the current Position.
-            if (_documentInitializing)
-            {
-                return;
-            }
-
-            // Only a real Position selection starts the switch. Any other selection, including
-            // null, hides the output area.
-            if (positionenLb.SelectedItem is Position position)
-            {
-                // The outgoing position is kept in posTemp before the field is replaced further
-                // down. That lets its pending changes be saved after Position already points at
-                // the new selection.
-                Position posTemp = Position;
-                Dokument_log.CreateLog(Position, "Position Changed");
-                // An ID of 0 means the outgoing position has never been stored. It goes through
-                // the backup and ManageEntity(ConstEf.Save) path, and only when HasChanges is set.
-                // An untouched new position is left unsaved.
-                if (Position.ID == 0)
-                {
-                    if (Position.HasChanges)
-                    {
-                        BackupEntity();
-                        ManageEntity(ConstEf.Save);
-                        if (AufmassVisibility)
-                        {
-                            // The measurement text is parsed twice on purpose. One object is saved
-                            // with the position, and a fresh parse is handed back to
-                            // AufmassControl, so the control never holds the instance that was
-                            // just saved.
-                            Aufmass_Position aufmass = tbAufmasz.EditValue?.ToString().ToAufmass_Position();
-                            aufmass.Position = Position;
-                            aufmass.Save();
-                            AufmassControl.Aufmaß = tbAufmasz.EditValue?.ToString().ToAufmass_Position();
-                        }
-                    }
-                }
-                else if (Position.HasChanges)
-                {
-                    if (AufmassVisibility)
-                    {
-                        Aufmass_Position aufmass = tbAufmasz.EditValue?.ToString().ToAufmass_Position();
-                        aufmass.Position = posTemp;
-                        aufmass.Save();
-                    }
-                    posTemp.Save();
-                }
-
-                // _documentInitializing stays true while Position, DataContext and the calculation
-                // values are swapped. Any nested SelectionChanged that fires meanwhile returns
-                // early at the guard above and does not save again. The flag must be reset on
-                // every path that sets it.
-                _documentInitializing = true;
-
-                Position = position;
-                Position.Document = Document;
-                Dokument_log.CreateLog(Position, "Position Changed");
-
-                // DataContext is switched only after the old position is saved. The bound editors
-                // still show the old values until this point.
-                DataContext = Position;
-
-                UpdateKalkulationValues();
-
-                CheckWLView();
-
-                // Alternativ und Rabatt sind hier nicht veränderbar und ohne Bedutung
-                if (Position != null && Document.Typ != (int)DokumentTyp.Auftrag &&
-                    Document.Typ != (int)DokumentTyp.Rechnung)
-                {
-                    Position.Rabatt = 0;
-                    Position.Alternativ = false;
-                    Position.Einheit = null;
-                }
-                
-                _documentInitializing = false;
-
-                Output.Show();
+                _solmeRelList = new SolmeRelList<Dokument>();
+                DataContext = _view = new ListCollectionView(_solmeRelList);
+                _view.CurrentChanging += ViewCurrentChanging;
+                _view.CurrentChanged += ViewCurrentChanged;
+                cbUst.DisplayMember = nameof(Ust.Name);
+                cbDatumFilter.SelectedIndex = UserSettings.DatumFilterIndex;
+                Helpers.ComputeDateValues(cbDatumFilter, tbDatumVon, tbDatumBis, TbDatumSearchEditValueChanged);
+                RestoreLayout();
             }
             else
             {
-                Output.Hidden();
+                await AskSaveIfDirty(false, false);
             }
-            
-            // The checkbox is set from the current selection on every path. It is unchecked when
-            // nothing or a non-Position item is selected.
-            ckAlternativ.IsChecked = positionenLb.SelectedItem is Position selectedPosition && selectedPosition.Alternativ == true;
+
+            _controlType = pE.ControlType;
+            _currentDokumentTyp = GetDokumentTyp(pE.ControlType);
+            controlName.Text = tbDokumentTypName.Text = Helpers.GetDokumentName(_currentDokumentTyp);
+            cbUst.ItemsSource = AppSettings.UstListe;
+            _positionCommandManager.Clear();
+
+            // Each kind has its own template; the preview builds it again on the next refresh.
+            _currentReport = ReportHelper.ReadReport(_currentDokumentTyp);
+            detailsVorschau.documentPreviewControl.DocumentSource = null;
+            detailsVorschau.RefreshEmail(_currentDokumentTyp);
+            reportVorschau.RefreshEmail(_currentDokumentTyp);
+            InitReportCb();
+            DataBindTexte();
+            CheckFreieFelder();
+            DataBindKunde();
+            DataBindProdukt(null);
+            _isInit = true;
+
+            if (pE.SelectedStartDate != null)
+            {
+                tbDatumVon.EditValue = pE.SelectedStartDate;
+                tbDatumBis.EditValue = pE.SelectedEndDate;
+            }
+
+            switch (pE.Action)
+            {
+                case ControlAction.ActionOpen:
+                    await DataBinAsync(false, pE.OpenId);
+                    SetPanel(2);
+                    break;
+                case ControlAction.ActionNeu:
+                    BtnNewClick(this, null);
+                    break;
+                case ControlAction.ActionNeuWithSelectedKunde:
+                    await CreateWithKundeAsync(AppData.KundeList.Get(pE.OpenId));
+                    break;
+                case ControlAction.ActionLetzte:
+                    // The list is sorted newest first, so the last document written is the first.
+                    await DataBinAsync(false);
+                    SetPanel(2);
+                    break;
+                case ControlAction.ActionBackWithSelectedProdukt:
+                    await DataBinAsync(false, pE.CallingId);
+                    SetPanel(2, 1);
+                    SetProdukt(pE.OpenId);
+                    break;
+                default:
+                    await DataBinAsync(false);
+                    SetPanel(1);
+                    break;
+            }
+
+            _isDirty = false;
+        }
+
+        private static DokumentTyp GetDokumentTyp(ControlType pControlType)
+        {
+            switch (pControlType)
+            {
+                case ControlType.AngeboteControl: return DokumentTyp.Angebot;
+                case ControlType.AufträgeControl: return DokumentTyp.Auftragsbestätigung;
+                case ControlType.LieferscheineControl: return DokumentTyp.Lieferschein;
+                case ControlType.Rechnungen2Control: return DokumentTyp.Rechnung2;
+                case ControlType.Rechnungen3Control: return DokumentTyp.Rechnung3;
+                case ControlType.Rechnungen4Control: return DokumentTyp.Rechnung4;
+                case ControlType.GutschriftenControl: return DokumentTyp.Gutschrift;
+                case ControlType.BestellungControl: return DokumentTyp.Bestellung;
+                case ControlType.MahnungenControl: return DokumentTyp.Zahlungserinnerung;
+                case ControlType.BriefControl: return DokumentTyp.Brief;
+                case ControlType.WareneingangControl: return DokumentTyp.Wareneingang;
+                case ControlType.OffenerAuftragControl: return DokumentTyp.OffenerAuftrag;
+                default: return DokumentTyp.Rechnung;
+            }
+        }
+
+        /// <summary>
+        /// The reminder screen lists all three reminder levels; every other screen its own kind.
+        /// </summary>
+        private bool BelongsToControl(Dokument pDokument) =>
+            _controlType == ControlType.MahnungenControl
+                ? Helpers.GetUserControlName(pDokument.Typ) == ControlType.MahnungenControl
+                : pDokument.Typ == (int)_currentDokumentTyp;
+
+        private async Task CreateWithKundeAsync(Kunde pKunde)
+        {
+            var vItem = await DokumentDal.CreateAsync(_currentDokumentTyp);
+            if (pKunde != null)
+            {
+                DokumentDal.InsertKundeValuesToDokument(pKunde, vItem);
+                await DokumentDal.UpdateAsync(vItem);
+            }
+
+            await DataBinAsync(true, vItem.ID, false, AppData.CacheToRefresh.Dokument, AppData.CacheToRefresh.Einstellung);
+            SetPanel(2, 1);
+        }
+
+        private void DataBindTexte()
+        {
+            ComboBox[] vBoxes = { cbKopftext, cbHaupttext, cbExtratext, cbSchlusstext };
+            for (var vI = 0; vI < vBoxes.Length; vI++)
+            {
+                var vTextTyp = vI + 1;
+                vBoxes[vI].ItemsSource = AppData.DokTextList.Where(pX => pX.TextTyp == vTextTyp
+                    && (pX.DokumentTyp == (int)_currentDokumentTyp || pX.DokumentTyp == (int)DokumentTyp.Alle)).OrderBy(pX => pX.Name).ToList();
+            }
+        }
+
+        /// <summary>
+        /// Free fields show under the names the settings give them; a field without a name stays
+        /// hidden.
+        /// </summary>
+        private void CheckFreieFelder()
+        {
+            var vPairs = new List<(DevExpress.Xpf.Docking.LayoutControlItem, string)>
+            {
+                (lcFeld1, AppSettings.DokumentFeld1), (lcFeld2, AppSettings.DokumentFeld2), (lcFeld3, AppSettings.DokumentFeld3),
+                (lcFeld4, AppSettings.DokumentFeld4), (lcFeld5, AppSettings.DokumentFeld5), (lcFeld6, AppSettings.DokumentFeld6),
+                (lcFeld7, AppSettings.DokumentFeld7), (lcFeld8, AppSettings.DokumentFeld8), (lcZahl1, AppSettings.DokumentZahl1),
+                (lcZahl2, AppSettings.DokumentZahl2), (lcZahl3, AppSettings.DokumentZahl3), (lcZahl4, AppSettings.DokumentZahl4),
+                (lcZahl5, AppSettings.DokumentZahl5), (lcDate1, AppSettings.DokumentDatum1), (lcDate2, AppSettings.DokumentDatum2),
+                (lcDate3, AppSettings.DokumentDatum3), (lcKundeFeld1, AppSettings.KundeFeld1), (lcKundeFeld2, AppSettings.KundeFeld2),
+                (lcKundeFeld3, AppSettings.KundeFeld3), (lcKundeFeld4, AppSettings.KundeFeld4), (lcKundeFeld5, AppSettings.KundeFeld5),
+                (lcKundeFeld6, AppSettings.KundeFeld6), (lcKundeFeld7, AppSettings.KundeFeld7), (lcKundeFeld8, AppSettings.KundeFeld8),
+                (lcKundeZahl1, AppSettings.KundeZahl1), (lcKundeZahl2, AppSettings.KundeZahl2), (lcKundeZahl3, AppSettings.KundeZahl3),
+                (lcKundeZahl4, AppSettings.KundeZahl4), (lcKundeZahl5, AppSettings.KundeZahl5), (lcPosFeld1, AppSettings.ProduktFeld1),
+                (lcPosFeld2, AppSettings.ProduktFeld2), (lcPosFeld3, AppSettings.ProduktFeld3), (lcPosFeld4, AppSettings.ProduktFeld4),
+                (lcPosFeld5, AppSettings.ProduktFeld5), (lcPosFeld6, AppSettings.ProduktFeld6), (lcPosFeld7, AppSettings.ProduktFeld7),
+                (lcPosFeld8, AppSettings.ProduktFeld8), (lcPosZahl1, AppSettings.ProduktZahl1), (lcPosZahl2, AppSettings.ProduktZahl2),
+                (lcPosZahl3, AppSettings.ProduktZahl3), (lcPosZahl4, AppSettings.ProduktZahl4), (lcPosZahl5, AppSettings.ProduktZahl5),
+                (lcDatum1, AppSettings.ProduktDatum1), (lcDatum2, AppSettings.ProduktDatum2), (lcDatum3, AppSettings.ProduktDatum3)
+            };
+            foreach (var (vItem, vName) in vPairs)
+            {
+                Helpers.CheckVisibility(vItem, vName);
+            }
+        }
+
+        #endregion
+
+        #region Data binding
+
+        /// <summary>
+        /// Reloads the given caches (documents, positions and payments when none are given) and
+        /// lists this screen's documents through the search and date filter. The current document
+        /// becomes resetRowHandle, else with keepAnchor the one shown before, else the first.
+        /// </summary>
+        public async Task DataBinAsync(bool keepAnchor = false, Guid? resetRowHandle = null, bool pRefreshReport = true,
+            params AppData.CacheToRefresh[] pCaches)
+        {
+            if (_view == null)
+            {
+                return;
+            }
+
+            var vAnchorId = resetRowHandle ?? (keepAnchor ? GetCurrentItem()?.ID : null);
+            await AppData.RefreshAsync(pCaches.Length > 0
+                ? pCaches
+                : new[] { AppData.CacheToRefresh.Position, AppData.CacheToRefresh.Buchung, AppData.CacheToRefresh.Dokument });
+
+            _stopCapturingSelection = true;
+            _solmeRelList.Load(Helpers.SearchInDokument(tbSearch.Text, AppData.DokumentList.Where(BelongsToControl).ToList(),
+                tbDatumVon.EditValue.ToDateTime(), tbDatumBis.EditValue.ToDateTime(), AppData.PositionList.GetAll().ToList(), IsRecycleBinActive));
+            _view.MoveCurrentTo(_solmeRelList.FirstOrDefault(pX => pX.ID == vAnchorId) ?? _solmeRelList.FirstOrDefault());
+            _stopCapturingSelection = false;
+            MapDokToControls(GetCurrentItem());
+
+            umsatzStatusUc.CalculateAndDisplaySummen(_solmeRelList);
+            if (pRefreshReport)
+            {
+                RefreshReport();
+            }
+        }
+
+        private void DataBindKunde()
+        {
+            _kundenList.Load(Helpers.SearchInKunde(tbKundeSearch.Text, AppData.KundeList, _sortKundenAbsteigend));
+            SetSelectedKunde(GetCurrentItem()?.KundeID);
+        }
+
+        /// <summary>
+        /// Lists the products through the search; for a supplier only the products it supplies.
+        /// pRodukt stays selected.
+        /// </summary>
+        private void DataBindProdukt(Produkt pRodukt, Guid? pKundeId = null)
+        {
+            var vKunde = AppData.KundeList.Get(pKundeId);
+            IEnumerable<Produkt> vSource = vKunde != null && vKunde.IstLieferant ? KundeDal.LoadKundeProdukt(vKunde) : AppData.ProduktList;
+            _produkteListe.Load(Helpers.SearchInProdukte(tbProduktSearch.Text, vSource, _sortProdukteAbsteigend, false));
+            SetProdukt(pRodukt?.ID);
+        }
+
+        private void SetSelectedKunde(Guid? pId)
+        {
+            KundeListBox.SelectedItem = _kundenList.FirstOrDefault(pX => pX.ID == pId);
+            if (KundeListBox.SelectedItem != null)
+            {
+                KundeListBox.ScrollIntoView(KundeListBox.SelectedItem);
+            }
+        }
+
+        private Produkt SetProdukt(Guid? pId)
+        {
+            var vProdukt = _produkteListe.FirstOrDefault(pX => pX.ID == pId);
+            ProduktListBox.SelectedItem = vProdukt;
+            if (vProdukt != null)
+            {
+                ProduktListBox.ScrollIntoView(vProdukt);
+            }
+
+            return vProdukt;
+        }
+
+        private Dokument GetCurrentItem() => _view?.CurrentItem as Dokument;
+
+        private Kunde GetCurrentKunde() => KundeListBox.SelectedItem as Kunde;
+
+        /// <summary>
+        /// The grid's selection, or the current document when no row is selected.
+        /// </summary>
+        private List<Dokument> GetSelectedItems()
+        {
+            var vSelected = mainDataGrid.SelectedItems.OfType<Dokument>().ToList();
+            if (vSelected.Count == 0 && GetCurrentItem() != null)
+            {
+                vSelected.Add(GetCurrentItem());
+            }
+
+            return vSelected;
+        }
+
+        private void ViewCurrentChanging(object pSender, System.ComponentModel.CurrentChangingEventArgs pE)
+        {
+            var vDok = GetCurrentItem();
+            if (vDok == null || !_isDirty)
+            {
+                return;
+            }
+
+            _isDirty = false;
+            if (Helpers.GetQuestionSaveResult(false) == MessageBoxResult.Yes)
+            {
+                // The controls still show the document that is left: its values are taken now,
+                // before the view moves on, and stored afterwards.
+                MapDok(vDok, true, true, true);
+                var vPos = positionenLb.SelectedItem as Position;
+                if (vPos != null)
+                {
+                    MapPostionFromControls(vPos);
+                }
+
+                StoreAsync(vDok, vPos);
+            }
+        }
+
+        private async void StoreAsync(Dokument pDok, Position pPos)
+        {
+            try
+            {
+                if (pPos != null)
+                {
+                    await SavePositionAsync(pPos, pDok.DokumentTyp);
+                }
+
+                pDok.CalcAll();
+                await DokumentDal.UpdateAsync(pDok);
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+            }
+        }
+
+        private void ViewCurrentChanged(object pSender, EventArgs pE)
+        {
+            if (_stopCapturingSelection)
+            {
+                return;
+            }
+
+            MapDokToControls(GetCurrentItem());
+            RefreshReport();
+        }
+
+        #endregion
+
+        #region Save
+
+        /// <summary>
+        /// Saves a position through PositionDal (stock follows the document kind) and keeps this
+        /// instance in the position cache, so the list shows and selects it.
+        /// </summary>
+        private async Task<Position> SavePositionAsync(Position pPosition, DokumentTyp? pDokumentTyp = null)
+        {
+            pPosition.RenewPreise();
+            await PositionDal.UpdateAsync(pPosition, pDokumentTyp ?? GetCurrentItem()?.DokumentTyp ?? _currentDokumentTyp);
+            AppData.PositionList.ReNewItems(new[] { pPosition });
+            return pPosition;
+        }
+
+        private async Task SavePosition()
+        {
+            if (positionenLb.SelectedItem is Position vPosition)
+            {
+                MapPostionFromControls(vPosition);
+                await SavePositionAsync(vPosition);
+            }
+        }
+
+        private async Task SaveDokument(Dokument pDok)
+        {
+            MapDok(pDok, true, true, true);
+            pDok.CalcAll();
+            await DokumentDal.UpdateAsync(pDok);
+        }
+
+        /// <summary>
+        /// Offers to save a changed document (with Cancel when pShowCancel). False only when the
+        /// user cancels; No drops the changes and shows the stored values again.
+        /// </summary>
+        private async Task<bool> AskSaveIfDirty(bool pShowCancel, bool pSaveLayout)
+        {
+            if (pSaveLayout)
+            {
+                SaveLayout();
+            }
+
+            if (!_isDirty || GetCurrentItem() == null)
+            {
+                _isDirty = false;
+                return true;
+            }
+
+            switch (Helpers.GetQuestionSaveResult(pShowCancel))
+            {
+                case MessageBoxResult.Yes:
+                    await Save();
+                    return true;
+                case MessageBoxResult.No:
+                    _isDirty = false;
+                    MapDokToControls(GetCurrentItem());
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        private string CreateDeleteQuestionString(Dokument[] pSelectedItems)
+        {
+            var vText = SelroLor.Resources.Localization.Resources.AreYouSure + Environment.NewLine + Environment.NewLine;
+            // Past 10 names only the first 9, an ellipsis, the last name and the total are listed.
+            var vNames = pSelectedItems.Length > 10
+                ? pSelectedItems.Take(9).Select(pX => pX.Name).Concat(new[] { "...", pSelectedItems.Last().Name + "\n", SelroLor.Resources.Localization.Resources.Total + ": " + pSelectedItems.Length })
+                : pSelectedItems.Select(pX => pX.Name);
+            return vText + string.Join("\n", vNames) + Environment.NewLine + Environment.NewLine + SelroLor.Resources.Localization.Resources.ToDelete;
+        }
+
+        #endregion
+
+        #region Panels and layout
+
+        /// <summary>
+        /// Tabs: 0 home, 1 list, 2 editor, 3 reports; steps: 0 customer, 1 positions, 2 texts, 3
+        /// comment.
+        /// </summary>
+        private void SetPanel(int pPanel, int? pStep = null)
+        {
+            panelsDocumentGroup.SelectedTabIndex = pPanel;
+            if (pStep != null)
+            {
+                dgSteps.SelectedTabIndex = pStep.Value;
+            }
+        }
+
+        internal void SaveLayout()
+        {
+            try
+            {
+                if (UserSettings.SaveLayout && _isInit)
+                {
+                    DokumentDockLayoutManager.SaveLayoutToXml(DokumentPageSettingsK.GetSettingsPath());
+                    mainDataGrid.SaveLayoutToXml(DokumentGridSettingsK.GetSettingsPath());
+                    dlKundeManager.SaveLayoutToXml(KundeStep1SettingsK.GetSettingsPath());
+                    dlProduktManager.SaveLayoutToXml(ProduktStep2SettingsK.GetSettingsPath());
+                    dlTexteManager.SaveLayoutToXml(TexteStep3SettingsK.GetSettingsPath());
+                    dlKommentar.SaveLayoutToXml(KommentarStep4SettingsK.GetSettingsPath());
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+            }
+        }
+
+        private void RestoreLayout()
+        {
+            try
+            {
+                if (!UserSettings.RestoreLayout)
+                {
+                    return;
+                }
+
+                // Each file is checked on its own, so a missing one skips only its part.
+                foreach (var (vFile, vRestore) in new (string, Action<string>)[]
+                         {
+                             (DokumentPageSettingsK, DokumentDockLayoutManager.RestoreLayoutFromXml),
+                             (DokumentGridSettingsK, mainDataGrid.RestoreLayoutFromXml),
+                             (KundeStep1SettingsK, dlKundeManager.RestoreLayoutFromXml),
+                             (ProduktStep2SettingsK, dlProduktManager.RestoreLayoutFromXml),
+                             (TexteStep3SettingsK, dlTexteManager.RestoreLayoutFromXml),
+                             (KommentarStep4SettingsK, dlKommentar.RestoreLayoutFromXml)
+                         })
+                {
+                    if (File.Exists(vFile.GetSettingsPath()))
+                    {
+                        vRestore(vFile.GetSettingsPath());
+                    }
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+            }
+        }
+
+        private async void PanelsDocumentGroupSelectedItemChanged(object pSender, DevExpress.Xpf.Docking.Base.SelectedItemChangedEventArgs pE)
+        {
+            if (!_isInit)
+            {
+                return;
+            }
+
+            try
+            {
+                await AskSaveIfDirty(false, false);
+                switch (panelsDocumentGroup.SelectedTabIndex)
+                {
+                    case 0:
+                        if (IsRecycleBinActive)
+                        {
+                            BtnCloseRecycleBinClick(null, null);
+                            SetPanel(1);
+                        }
+                        else
+                        {
+                            SaveLayout();
+                            RaiseEvent(new ShowEventsArgs { ControlType = ControlType.StartControl, RoutedEvent = LoadControl });
+                        }
+
+                        break;
+                    case 3:
+                        FillReportListBox();
+                        ShowVorschauReport();
+                        break;
+                    default:
+                        RefreshReport();
+                        break;
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+            }
+        }
+
+        private void DgStepsSelectedItemChanged(object pSender, DevExpress.Xpf.Docking.Base.SelectedItemChangedEventArgs pE)
+        {
+            if (!_isInit)
+            {
+                return;
+            }
+
+            // The position step shows the products as the search leaves them.
+            if (dgSteps.SelectedTabIndex == 1)
+            {
+                DataBindProdukt(ProduktListBox.SelectedItem as Produkt);
+            }
+        }
+
+        #endregion
+
+        #region List, search and filters
+
+        private async void TbSearchEditValueChanged(object pSender, EditValueChangedEventArgs pE)
+        {
+            if (!_isInit || !(pSender is UIElement vElement) || !vElement.IsKeyboardFocusWithin)
+            {
+                return;
+            }
+
+            try
+            {
+                Mouse.OverrideCursor = Cursors.Wait;
+                if (ReferenceEquals(pSender, tbSearch))
+                {
+                    await DataBinAsync(true, null, true, AppData.CacheToRefresh.Dokument);
+                }
+                else
+                {
+                    FillReportListBox();
+                    ShowVorschauReport();
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+            }
+            finally
+            {
+                SetMouseNull();
+            }
+        }
+
+        private async void DatumFilterSelectedIndexChanged(object pSender, RoutedEventArgs pE)
+        {
+            if (!_isInit || !cbDatumFilter.IsKeyboardFocusWithin)
+            {
+                return;
+            }
+
+            UserSettings.DatumFilterIndex = cbDatumFilter.SelectedIndex;
+            Helpers.ComputeDateValues(cbDatumFilter, tbDatumVon, tbDatumBis, TbDatumSearchEditValueChanged);
+            await DataBinAsync(true, null, true, AppData.CacheToRefresh.Dokument);
+        }
+
+        private async void TbDatumSearchEditValueChanged(object pSender, EditValueChangedEventArgs pE)
+        {
+            if (_isInit)
+            {
+                await DataBinAsync(true, null, true, AppData.CacheToRefresh.Dokument);
+            }
+        }
+
+        private async void BtnSerachClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                if (ReferenceEquals(pSender, BtnAlle))
+                {
+                    ResetSearchFilters();
+                    await DataBinAsync(true);
+                }
+                else
+                {
+                    FillReportListBox();
+                    ShowVorschauReport();
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        private void ResetSearchFilters()
+        {
+            tbSearch.EditValue = null;
+            cbDatumFilter.SelectedIndex = 0;
+            Helpers.ComputeDateValues(cbDatumFilter, tbDatumVon, tbDatumBis, TbDatumSearchEditValueChanged);
+            mainDataGrid.FilterString = string.Empty;
+            mainDataGrid.ClearSorting();
+        }
+
+        private void MainDataGridMouseDoubleClick(object pSender, MouseButtonEventArgs pE)
+        {
+            if (GetCurrentItem() != null)
+            {
+                SetPanel(2);
+            }
+        }
+
+        private void MainDataGrid_OnSelectionChanged(object pSender, RoutedEventArgs pE)
+        {
+            if (_stopCapturingSelection)
+            {
+                return;
+            }
+
+            _selectedKeyFieldValues.Clear();
+            _selectedKeyFieldValues.AddRange(mainDataGrid.SelectedItems.OfType<Dokument>().Select(pX => (object)pX.ID));
+        }
+
+        /// <summary>
+        /// Due documents show red, cancelled ones grey, paid ones green.
+        /// </summary>
+        private void mainDataGridTableView_CustomRowAppearance(object pSender, CustomRowAppearanceEventArgs pE)
+        {
+            switch ((pE.Row as Dokument)?.Status)
+            {
+                case (int)DokumentStatus.Fällig:
+                case (int)DokumentStatus.GesperrtFällig:
+                    pE.Foreground = Brushes.Red;
+                    break;
+                case (int)DokumentStatus.Storniert:
+                case (int)DokumentStatus.GesperrtStorniert:
+                    pE.Foreground = Brushes.Gray;
+                    break;
+                case (int)DokumentStatus.Bezahlt:
+                case (int)DokumentStatus.GesperrtBezahlt:
+                    pE.Foreground = Brushes.Green;
+                    break;
+            }
+        }
+
+        #endregion
+
+        #region Recycle bin
+
+        private async void BtnRecycleBinClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                dpHome.Caption = SelroLor.Resources.Localization.Resources.GoBack;
+                BtnDefaultPanel.Visibility = Visibility.Collapsed;
+                BtnRecyclePanel.Visibility = Visibility.Visible;
+                _showRecycleBin = true;
+                await DataBinAsync(false);
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        private async void BtnCloseRecycleBinClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                dpHome.Caption = SelroLor.Resources.Localization.Resources.Hauptmenü;
+                BtnDefaultPanel.Visibility = Visibility.Visible;
+                BtnRecyclePanel.Visibility = Visibility.Collapsed;
+                _showRecycleBin = false;
+                await DataBinAsync(false);
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+            }
+        }
+
+        private async void BtnRestoreClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vSelected = GetSelectedItems();
+                if (vSelected.Count == 0 || MessageBox.ShowQuestion(DokumentUserControlResource.WirklichWiederherstellen,
+                        DokumentUserControlResource.DokumentEWiederherstellen) != MessageBoxResult.Yes)
+                {
+                    return;
+                }
+
+                Mouse.OverrideCursor = Cursors.Wait;
+                await DokumentDal.RestoreAsync(vSelected);
+                await DataBinAsync(false);
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+            finally
+            {
+                SetMouseNull();
+            }
+        }
+
+        private async void BtnDeletePhysicallyClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vSelected = GetSelectedItems().ToArray();
+                if (vSelected.Length == 0 || MessageBox.ShowQuestion(CreateDeleteQuestionString(vSelected),
+                        DokumentUserControlResource.DeleteDokuments) != MessageBoxResult.Yes)
+                {
+                    return;
+                }
+
+                Mouse.OverrideCursor = Cursors.Wait;
+                await DokumentDal.DeletePhysicalAsync(vSelected);
+                await DataBinAsync(false);
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+            finally
+            {
+                SetMouseNull();
+            }
+        }
+
+        #endregion
+
+        #region Status, copy and the document windows
+
+        private async void BtnAlsBezahltClick(object pSender, RoutedEventArgs pE) => await SetStatusAsync(DokumentStatus.Bezahlt);
+
+        private async void BtnAlsUnbezahltClick(object pSender, RoutedEventArgs pE) => await SetStatusAsync(DokumentStatus.Offen);
+
+        private async void BtnAlsStorniertClick(object pSender, RoutedEventArgs pE)
+        {
+            if (MessageBox.ShowQuestion(DokumentUserControlResource.WantToStornieren, DokumentUserControlResource.Storno) == MessageBoxResult.Yes)
+            {
+                await SetStatusAsync(DokumentStatus.Storniert);
+            }
+        }
+
+        private async Task SetStatusAsync(DokumentStatus pStatus)
+        {
+            try
+            {
+                var vSelected = GetSelectedItems().ToArray();
+                if (vSelected.Length == 0)
+                {
+                    return;
+                }
+
+                Mouse.OverrideCursor = Cursors.Wait;
+                await AskSaveIfDirty(false, false);
+                await Task.Run(() => DokumentDal.SetDokumentStatus(pStatus, vSelected));
+                await DataBinAsync(true);
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+            finally
+            {
+                SetMouseNull();
+            }
+        }
+
+        /// <summary>
+        /// Writes a cancellation document of the same kind for each selected document: the same
+        /// customer, texts and positions with negative quantities (which books the stock back),
+        /// and marks the original cancelled.
+        /// </summary>
+        private async void BtnStornoAsNewClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vSelected = GetSelectedItems().ToArray();
+                if (vSelected.Length == 0 || MessageBox.ShowQuestion(DokumentUserControlResource.WantToStornieren,
+                        DokumentUserControlResource.CreateStornoDokuments) != MessageBoxResult.Yes)
+                {
+                    return;
+                }
+
+                Mouse.OverrideCursor = Cursors.Wait;
+                Guid? vLastId = null;
+                foreach (var vSource in vSelected)
+                {
+                    var vStorno = await DokumentDal.CreateAsync(vSource.DokumentTyp);
+                    await Task.Run(() => DokumentDal.CopyDokPlain(vSource, vStorno, vSource.DokumentTyp, true, true, false, false, true,
+                        pNeedStockHandling: UserSettings.ChangeStock, pDokumentIsStorno: true));
+                    vStorno.Betreff = $"{DokumentUserControlResource.Storno} {vSource.Name}";
+                    vStorno.Calc();
+                    await DokumentDal.UpdateAsync(vStorno);
+                    vSource.SetStatus(DokumentStatus.Storniert);
+                    await DokumentDal.UpdateAsync(vSource);
+                    vLastId = vStorno.ID;
+                }
+
+                await DataBinAsync(false, vLastId, true, AppData.CacheToRefresh.Position, AppData.CacheToRefresh.Dokument, AppData.CacheToRefresh.Einstellung);
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+            finally
+            {
+                SetMouseNull();
+            }
+        }
+
+        /// <summary>
+        /// Copies the current document into a new one of the given kind (customer, fields,
+        /// discounts and positions; payments only into an invoice) and opens it.
+        /// </summary>
+        private async void OnKopierenCommandExecute(DokumentTyp pDokumentTyp)
+        {
+            try
+            {
+                var vSource = GetCurrentItem();
+                if (vSource == null || !await AskSaveIfDirty(true, false))
+                {
+                    return;
+                }
+
+                Mouse.OverrideCursor = Cursors.Wait;
+                var vTarget = await DokumentDal.CreateAsync(pDokumentTyp);
+                var vCopyZahlungen = pDokumentTyp == DokumentTyp.Rechnung || pDokumentTyp == DokumentTyp.Rechnung2
+                                     || pDokumentTyp == DokumentTyp.Rechnung3 || pDokumentTyp == DokumentTyp.Rechnung4;
+                await Task.Run(() => DokumentDal.CopyDokPlain(vSource, vTarget, pDokumentTyp, true, false, false, vCopyZahlungen, true));
+                vTarget.Calc();
+                await DokumentDal.UpdateAsync(vTarget);
+                await AppData.RefreshAsync(AppData.CacheToRefresh.Position, AppData.CacheToRefresh.Buchung, AppData.CacheToRefresh.Dokument,
+                    AppData.CacheToRefresh.Einstellung);
+                RaiseEvent(new ShowEventsArgs
+                {
+                    ControlType = Helpers.GetUserControlName(pDokumentTyp),
+                    Action = ControlAction.ActionOpen,
+                    OpenId = vTarget.ID,
+                    RoutedEvent = LoadControl
+                });
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+            finally
+            {
+                SetMouseNull();
+            }
+        }
+
+        private async void BtnZahlungClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vDok = GetCurrentItem();
+                if (vDok == null || !await AskSaveIfDirty(true, false))
+                {
+                    return;
+                }
+
+                var vWindow = new ZahlungWindow { Owner = Window.GetWindow(this) };
+                vWindow.DataBind(vDok);
+                vWindow.ShowDialog();
+                await DataBinAsync(true, vDok.ID);
+                if (vWindow.UseDruck)
+                {
+                    MiDruckenClick(pSender, pE);
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        private async void BtnMahnungClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vDok = GetCurrentItem();
+                if (vDok == null || !await AskSaveIfDirty(true, false))
+                {
+                    return;
+                }
+
+                var vWindow = new MahnungWindow { Owner = Window.GetWindow(this) };
+                vWindow.DataBind(vDok);
+                if (vWindow.ShowDialog() != true)
+                {
+                    return;
+                }
+
+                await AppData.RefreshAsync(AppData.CacheToRefresh.Position, AppData.CacheToRefresh.Dokument, AppData.CacheToRefresh.Einstellung);
+                if (vWindow.GotoMahnungen)
+                {
+                    RaiseEvent(new ShowEventsArgs
+                    {
+                        ControlType = ControlType.MahnungenControl,
+                        Action = ControlAction.ActionOpen,
+                        OpenId = vWindow.MahnungId,
+                        RoutedEvent = LoadControl
+                    });
+                }
+                else
+                {
+                    await DataBinAsync(true, vDok.ID);
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        private async void BtnSchlussRechnungClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vSelected = GetSelectedItems();
+                if (vSelected.Count == 0 || !await AskSaveIfDirty(true, false))
+                {
+                    return;
+                }
+
+                var vWindow = new SchlussrechnungWindow { Owner = Window.GetWindow(this) };
+                vWindow.InsertDokumentsForSchlussrechnung(vSelected);
+                if (vWindow.ShowDialog() == true)
+                {
+                    await DataBinAsync(true, null, true, AppData.CacheToRefresh.Position, AppData.CacheToRefresh.Dokument, AppData.CacheToRefresh.Einstellung);
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        private async void BtnRabatteClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vDok = GetCurrentItem();
+                if (vDok == null)
+                {
+                    return;
+                }
+
+                await Save();
+                var vWindow = new RabattWindow { Owner = Window.GetWindow(this) };
+                vWindow.Init(vDok);
+                if (vWindow.ShowDialog() == true)
+                {
+                    await DataBinAsync(true, vDok.ID);
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        /// <summary>
+        /// Writes the current document once for each customer chosen: a new document of the same
+        /// kind with its texts, subject and positions, addressed to that customer.
+        /// </summary>
+        private async void BtnSerienBriefClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vSource = GetCurrentItem();
+                if (vSource == null || !await AskSaveIfDirty(true, false))
+                {
+                    return;
+                }
+
+                var vWindow = new KundeSelectWindow { Owner = Window.GetWindow(this) };
+                if (vWindow.ShowDialog() != true || vWindow.SelectedKunden.Count == 0)
+                {
+                    return;
+                }
+
+                Mouse.OverrideCursor = Cursors.Wait;
+                foreach (var vKunde in vWindow.SelectedKunden)
+                {
+                    var vTarget = await DokumentDal.CreateAsync(vSource.DokumentTyp);
+                    await Task.Run(() => DokumentDal.CopyDokPlain(vSource, vTarget, vSource.DokumentTyp, false, true, true, false, true));
+                    DokumentDal.InsertKundeValuesToDokument(vKunde, vTarget);
+                    vTarget.Calc();
+                    await DokumentDal.UpdateAsync(vTarget);
+                }
+
+                await DataBinAsync(true, null, true, AppData.CacheToRefresh.Position, AppData.CacheToRefresh.Dokument, AppData.CacheToRefresh.Einstellung);
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+            finally
+            {
+                SetMouseNull();
+            }
+        }
+
+        private async void BtnGobLockClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vSelected = GetSelectedItems();
+                if (vSelected.Count == 0 || MessageBox.ShowQuestion(DokumentUserControlResource.AreYouSure, "GoB") != MessageBoxResult.Yes)
+                {
+                    return;
+                }
+
+                vSelected.ForEach(pX => pX.SetGesperrt());
+                await DokumentDal.UpdateAsync(vSelected);
+                await DataBinAsync(true);
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        /// <summary>
+        /// Books the open amount (or the part entered) as a cash payment through the register's
+        /// payment kinds and marks the document paid when nothing is left open.
+        /// </summary>
+        private async void BtnRegistrierkasseClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vDok = GetCurrentItem();
+                if (vDok == null || !await AskSaveIfDirty(true, false))
+                {
+                    return;
+                }
+
+                var vWindow = new RegKasseZahlungWindow { Owner = Window.GetWindow(this) };
+                vWindow.Init(vDok.OffenerBetrag ?? 0);
+                if (vWindow.ShowDialog() != true)
+                {
+                    return;
+                }
+
+                var vBuchung = BuchungDal.CreateDefault(BuchungTyp.Zahlung);
+                vBuchung.Nummer = vDok.GetZahlungen().Count + 1;
+                vBuchung.Konto = vWindow.Zahlungsmittel;
+                vBuchung.GKonto = vDok.Name;
+                vBuchung.Beleg = vDok.Name;
+                vBuchung.Text = DokumentUserControlResource.BareingangRegistrierkasse;
+                vBuchung.Netto = vWindow.Betrag;
+                vBuchung.Ust = 0m;
+                vBuchung.Dokument_ID = vDok.ID;
+                await BuchungDal.UpdateAsync(vBuchung);
+                AppSettings.RegKassenLastSelectedBezahlart = vWindow.Zahlungsmittel;
+                AppSettings.Save();
+
+                await AppData.RefreshAsync(AppData.CacheToRefresh.Buchung);
+                vDok.CalcZahlungen();
+                DokumentDal.MakeWriteHistorie(vDok, DokumentUserControlResource.BareingangRegistrierkasse);
+                await DokumentDal.UpdateAsync(vDok);
+                await DataBinAsync(true, vDok.ID);
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        private async void HlFreieFelderClick(object pSender, RoutedEventArgs pE)
+        {
+            if (await AskSaveIfDirty(true, true))
+            {
+                RaiseEvent(new ShowEventsArgs
+                {
+                    ControlType = ControlType.SettingsControl,
+                    Action = ControlAction.SettingsFreieFelder,
+                    RoutedEvent = LoadControl
+                });
+            }
+        }
+
+        #endregion
+
+        #region Output: preview, print, PDF, mail, ZUGFeRD, DATEV, CSV
+
+        /// <summary>
+        /// The document's template filled with its print data, as the preview shows it.
+        /// </summary>
+        private static XtraReport CreateReport(Dokument pDokument)
+        {
+            var vReport = ReportHelper.ReadReport(pDokument.DokumentTyp);
+            pDokument.CalcAll();
+            vReport.DataSource = new ReportDokumentDataSource { pDokument.GenerateReportDokument() };
+            ReportHelper.SetReportData(pDokument, vReport);
+            return vReport;
+        }
+
+        private void InitReportCb()
+        {
+            try
+            {
+                cbReportName.ItemsSource = ReportHelper.GetDokumentReports(ReportDokumentPreFixK + "*.repx");
+                if (cbReportName.SelectedIndex < 0)
+                {
+                    cbReportName.SelectedIndex = 0;
+                }
+            }
+            catch (IOException vEx)
+            {
+                Common.HandleException(vEx);
+            }
+        }
+
+        /// <summary>
+        /// The reports tab lists the selected documents, or this screen's (all kinds with "all")
+        /// through its own search and dates.
+        /// </summary>
+        private void FillReportListBox()
+        {
+            IEnumerable<Dokument> vSource = ceOnlySelected.IsChecked == true
+                ? GetSelectedItems()
+                : ceAlleAnzeigen.IsChecked == true ? AppData.DokumentList : AppData.DokumentList.Where(BelongsToControl);
+            reportDokumentListBox.ItemsSource = Helpers.SearchInDokument(tbSearch2.Text, vSource.ToList(), deDatumVon.EditValue.ToDateTime(),
+                deDatumBis.EditValue.ToDateTime()).ToList();
+        }
+
+        private void ShowVorschauReport()
+        {
+            var vDokumente = reportDokumentListBox.ItemsSource?.Cast<Dokument>().ToList();
+            if (string.IsNullOrWhiteSpace(cbReportName.Text) || vDokumente == null)
+            {
+                reportVorschau.documentPreviewControl.DocumentSource = null;
+                return;
+            }
+
+            var vReport = ReportHelper.ReadReport(CurrentVorschauReportName.GetVorlagenPath(), CurrentVorschauReportName);
+            if (vReport == null)
+            {
+                return;
+            }
+
+            var vData = new ReportDokumentDataSource();
+            foreach (var vDokument in vDokumente)
+            {
+                vDokument.CalcAll();
+                vData.Add(vDokument.GenerateReportDokument());
+            }
+
+            vReport.DataSource = vData;
+            ReportHelper.SetParameters(vReport, deDatumVon.EditValue.ToDateTime(), deDatumBis.EditValue.ToDateTime());
+            reportVorschau.CreateReport(vReport);
+        }
+
+        private void cbReportName_SelectedIndexChanged(object pSender, RoutedEventArgs pE)
+        {
+            if (_isInit && panelsDocumentGroup.SelectedTabIndex == 3)
+            {
+                ShowVorschauReport();
+            }
+        }
+
+        private void ceOnlySelected_Checked(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                if (_isInit)
+                {
+                    FillReportListBox();
+                    ShowVorschauReport();
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        private void MiExportPdfClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                if (GetCurrentItem() != null && !RefreshReportControl(detailsVorschau))
+                {
+                    detailsVorschau.PrintPdf();
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        private void MiDruckenClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vDok = GetCurrentItem();
+                if (vDok != null && !RefreshReportControl(detailsVorschau))
+                {
+                    DevExpress.Xpf.Printing.PrintHelper.Print(_currentReport);
+                    DokumentDal.WriteHistorie(vDok, Constants.DruckK);
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        private void MiDruckenGridClick(object pSender, RoutedEventArgs pE)
+        {
+            _printableControlLink = new PrintableControlLink(mainDataGrid) { Landscape = true };
+            _printableControlLink.ShowPrintPreviewDialog(Window.GetWindow(this));
+        }
+
+        private void NotifyPrintClick(object pSender, RoutedEventArgs pE) => WriteHistorie(Constants.DruckK);
+
+        private void NotifyPdfClick(object pSender, RoutedEventArgs pE) => WriteHistorie(Constants.PdfK);
+
+        private void WriteHistorie(string pText)
+        {
+            var vDok = GetCurrentItem();
+            if (vDok != null)
+            {
+                DokumentDal.WriteHistorie(vDok, pText);
+            }
+        }
+
+        private async void SendMailClick(object pSender, SendMailRoutedEventArgs pE)
+        {
+            var vDok = ReferenceEquals(pSender, detailsVorschau) ? GetCurrentItem() : null;
+            await SendMailAsync(((DokumentVorschauToolBar)pSender).GetReport(), vDok, pE.Text);
+        }
+
+        private async void BtnSendMailAlleClick(object pSender, RoutedEventArgs pE)
+        {
+            foreach (var vDok in GetSelectedItems())
+            {
+                await SendMailAsync(CreateReport(vDok), vDok, " ");
+            }
+        }
+
+        /// <summary>
+        /// Writes the report as PDF to the work folder and hands it to the mail program, addressed
+        /// to the document's customer; the document's history notes the mail.
+        /// </summary>
+        private async Task SendMailAsync(XtraReport pReport, Dokument pDokument, string pText)
+        {
+            try
+            {
+                if (pReport == null)
+                {
+                    return;
+                }
+
+                Mouse.OverrideCursor = Cursors.Wait;
+                var vFileName = (pReport.Name + ".pdf").GetWorkPath();
+                pReport.ExportToPdf(vFileName);
+                var vMessage = new MapiMailMessage(pDokument?.Betreff ?? pReport.Name);
+                var vAdresse = pDokument?.KundeMem?.Email;
+                if (AppSettings.MailPersoenlicheAnrede && pDokument != null)
+                {
+                    vMessage.Body = pDokument.GenerateReportDokument().Kunde.PersönlicheAnrede + "\n\n";
+                }
+
+                vMessage.Body += pText;
+                vMessage.Recipients.Add(string.IsNullOrEmpty(vAdresse) ? " " : vAdresse);
+                vMessage.Files.Add(vFileName);
+                await vMessage.ShowDialog();
+                if (pDokument != null)
+                {
+                    DokumentDal.WriteHistorie(pDokument, Constants.EmailK);
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+            }
+            finally
+            {
+                SetMouseNull();
+            }
+        }
+
+        private void EditVorlageClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                ReportHelper.LoadReportDesigner(_currentDokumentTyp);
+                _currentReport = ReportHelper.ReadReport(_currentDokumentTyp);
+                detailsVorschau.InitReport(_currentReport);
+                RefreshReport();
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+            }
+        }
+
+        /// <summary>
+        /// One document: a ZUGFeRD PDF or XML under a chosen name; several: one PDF each in a
+        /// chosen folder.
+        /// </summary>
+        private void MiZugferdClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vSelected = GetSelectedItems();
+                if (vSelected.Count == 1)
+                {
+                    var vDok = vSelected[0];
+                    _zugferdFileDialog.FileName = vDok.Name.MakePathName();
+                    if (_zugferdFileDialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                    {
+                        return;
+                    }
+
+                    if (_zugferdFileDialog.FilterIndex == 2)
+                    {
+                        ZugferdHelper.WriteZugferdXml(vDok, _zugferdFileDialog.FileName);
+                    }
+                    else
+                    {
+                        ZugferdHelper.WriteZugferdPdf(vDok, _zugferdFileDialog.FileName, CreateReport(vDok), true);
+                    }
+                }
+                else if (vSelected.Count > 1 && _zugferdFolderBrowserDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    foreach (var vDok in vSelected)
+                    {
+                        ZugferdHelper.WriteZugferdPdf(vDok, Path.Combine(_zugferdFolderBrowserDialog.SelectedPath, vDok.Name.MakePathName() + ".pdf"),
+                            CreateReport(vDok));
+                    }
+
+                    MessageBox.ShowInformation(SelroLor.Resources.Localization.Resources.ExportSuccessful);
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        private void MiExportDatevClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vDialog = new Microsoft.Win32.SaveFileDialog
+                {
+                    Title = SelroLor.Resources.Localization.Resources.PleaseSelectTheExportPath,
+                    Filter = "CSV|*.csv|" + SelroLor.Resources.Localization.Resources.AlleDateien + "|*.*",
+                    FileName = DokumentUserControlResource.Rechnungsausgangsbuch + ".csv"
+                };
+                if (vDialog.ShowDialog() == true)
+                {
+                    DatevRechnungsausgangsbuch.WriteToFile(vDialog.FileName, _solmeRelList.ToList());
+                    MessageBox.ShowInformation(SelroLor.Resources.Localization.Resources.ExportSuccessful);
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        /// <summary>
+        /// Each line of the chosen file (semicolon separated) becomes a paid invoice with one
+        /// position.
+        /// </summary>
+        private async void MiImportRechnungCsv_OnClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vDialog = new Microsoft.Win32.OpenFileDialog
+                {
+                    Title = DokumentUserControlResource.BitteWählenSieEineDatei,
+                    Filter = "CSV|*.csv|" + SelroLor.Resources.Localization.Resources.AlleDateien + "|*.*"
+                };
+                if (vDialog.ShowDialog() != true)
+                {
+                    return;
+                }
+
+                Mouse.OverrideCursor = Cursors.Wait;
+                var vData = DelimitedTextReader.ReadFile(vDialog.FileName, ";");
+                await Task.Run(() => DokumentDal.ImportDataFormDataTable(vData));
+                await DataBinAsync(false, null, true, AppData.CacheToRefresh.All);
+                MessageBox.ShowInformation(SelroLor.Resources.Localization.Resources.RechnungenImportiert);
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+            finally
+            {
+                SetMouseNull();
+            }
+        }
+
+        #endregion
+
+        #region Customer
+
+        private async void BtnKundeZuordnungRemoveClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vDokument = GetCurrentItem();
+                if (vDokument?.KundeID == null)
+                {
+                    return;
+                }
+
+                vDokument.KundeID = null;
+                await Save();
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        private void TbKundeSearchEditValueChanged(object pSender, EditValueChangedEventArgs pE)
+        {
+            if (_isInit)
+            {
+                DataBindKunde();
+            }
+        }
+
+        private void BtnSortKundenHinaufClick(object pSender, RoutedEventArgs pE)
+        {
+            _sortKundenAbsteigend = false;
+            DataBindKunde();
+        }
+
+        private void BtnSortKundenHinunterClick(object pSender, RoutedEventArgs pE)
+        {
+            _sortKundenAbsteigend = true;
+            DataBindKunde();
+        }
+
+        /// <summary>
+        /// Without VAT every position of the document is set to 0 % and the document recalculated.
+        /// </summary>
+        private async void CheckKeineUStChecked(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vDok = GetCurrentItem();
+                if (vDok == null || !tbKeineUSt.IsKeyboardFocusWithin || tbKeineUSt.IsChecked != true)
+                {
+                    return;
+                }
+
+                await DokumentDal.RemoveUStFromPosition(vDok);
+                positionenLb.ItemsSource = vDok.PositionList;
+                ClearPositionControls();
+                RefreshReport();
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        #endregion
+
+        #region Position editor
+
+        private void MarkAsDirtyEditValueChanged(object pSender, EditValueChangedEventArgs pE)
+        {
+            // Only the user's own edits count; values set from code leave the document clean.
+            if (pSender is UIElement vElement && vElement.IsKeyboardFocusWithin)
+            {
+                _isDirty = true;
+            }
+        }
+
+        /// <summary>
+        /// The first edit of a position keeps its values for undo before the editor changes.
+        /// </summary>
+        private void MarkAsDirtyEditValueChanging(object pSender, EditValueChangingEventArgs pE)
+        {
+            if (pSender is UIElement vElement && vElement.IsKeyboardFocusWithin && !_isDirty)
+            {
+                // The position still holds the values shown before this edit.
+                if (positionenLb.SelectedItem is Position vPosition)
+                {
+                    _positionCommandManager.Queue(vPosition);
+                }
+
+                _isDirty = true;
+            }
+        }
+
+        private void QueuePositionUnDo()
+        {
+            if (positionenLb.SelectedItem is Position vPosition)
+            {
+                MapPostionFromControls(vPosition);
+                _positionCommandManager.Queue(vPosition);
+            }
+        }
+
+        private void BtnPositionUnDo(object pSender, RoutedEventArgs pE) => ApplyUnDoReDo(true);
+
+        private void BtnPositionReDo(object pSender, RoutedEventArgs pE) => ApplyUnDoReDo(false);
+
+        private void ApplyUnDoReDo(bool pUndo)
+        {
+            if (positionenLb.SelectedItem is Position vSelected)
+            {
+                MapPostionFromControls(vSelected);
+            }
+
+            var vPositions = GetCurrentItem()?.PositionList;
+            var vPosition = pUndo ? _positionCommandManager.Undo(vPositions) : _positionCommandManager.Redo(vPositions);
+            if (vPosition == null)
+            {
+                return;
+            }
+
+            vPosition.RenewPreise();
+            positionenLb.Items.Refresh();
+            SetPosition(vPosition);
+            _isDirty = true;
+            RefreshReport();
+        }
+
+        /// <summary>
+        /// Takes the editor's values into the selected position and shows its new total in the
+        /// list and the preview.
+        /// </summary>
+        private void RenewPositionDisplayText()
+        {
+            if (!(positionenLb.SelectedItem is Position vPosition))
+            {
+                return;
+            }
+
+            MapPostionFromControls(vPosition);
+            vPosition.RenewPreise();
+            tbGesamtpreis.Text = Common.GetGesamtPreisText(_currentDokumentTyp, vPosition.GesamtPreis);
+            positionenLb.Items.Refresh();
+            RefreshReport();
+        }
+
+        private void ClearPositionControls()
+        {
+            _tmpPositionProduktId = null;
+            PositionEinkaufspreis = null;
+            lgKalkulation.Visibility = Visibility.Collapsed;
+            foreach (var vEdit in new BaseEdit[]
+                     {
+                         tbPositionName, tbAufmasz, tbMenge, tbPreis, tbRabatt, tbEinheit, tbHauptgruppe, tbAufschlag, rtfProdukt,
+                         cbFeldPos1, cbFeldPos2, cbFeldPos3, cbFeldPos4, cbFeldPos5, cbFeldPos6, cbFeldPos7, cbFeldPos8,
+                         tbZahlPos1, tbZahlPos2, tbZahlPos3, tbZahlPos4, tbZahlPos5, tbPosDatum1, tbPosDatum2, tbPosDatum3
+                     })
+            {
+                vEdit.EditValue = null;
+            }
+
+            cbUst.SelectedIndex = AppSettings.StandardUstIndex;
+            ckAlternativ.IsChecked = false;
+            tbGesamtpreis.Text = tbEinkaufspreis.Text = tbDeckungsbeitrag.Text = tbDeckungsbeitragInfo.Text = string.Empty;
+        }
+
+        /// <summary>
+        /// Shows a product in the position editor: name, unit, group, text, VAT, price and free
+        /// fields; the quantity stays (1 when empty).
+        /// </summary>
+        private void MapProdukt(Produkt pProdukt)
+        {
+            _tmpPositionProduktId = pProdukt.ID;
+            ProduktMask = (pProdukt.Einkaufspreis, pProdukt.Nettopreis);
+            PositionEinkaufspreis = pProdukt.Einkaufspreis;
+            tbPositionName.EditValue = pProdukt.Name;
+            tbEinheit.EditValue = pProdukt.Einheit;
+            tbHauptgruppe.EditValue = pProdukt.Kategorie;
+            rtfProdukt.EditValue = pProdukt.Beschreibung;
+            if (tbMenge.EditValue == null)
+            {
+                tbMenge.EditValue = 1m;
+            }
+
+            cbUst.SelectedIndex = AppSettings.UstListe.FindIndex(pX => pX.Prozent == (pProdukt.Ust ?? AppSettings.StandardUst));
+            tbPreis.EditValue = pProdukt.Preis;
+            cbFeldPos1.EditValue = pProdukt.Feld1;
+            cbFeldPos2.EditValue = pProdukt.Feld2;
+            cbFeldPos3.EditValue = pProdukt.Feld3;
+            cbFeldPos4.EditValue = pProdukt.Feld4;
+            cbFeldPos5.EditValue = pProdukt.Feld5;
+            cbFeldPos6.EditValue = pProdukt.Feld6;
+            cbFeldPos7.EditValue = pProdukt.Feld7;
+            cbFeldPos8.EditValue = pProdukt.Feld8;
+            tbZahlPos1.EditValue = pProdukt.Zahl1;
+            tbZahlPos2.EditValue = pProdukt.Zahl2;
+            tbZahlPos3.EditValue = pProdukt.Zahl3;
+            tbZahlPos4.EditValue = pProdukt.Zahl4;
+            tbZahlPos5.EditValue = pProdukt.Zahl5;
+            tbPosDatum1.EditValue = pProdukt.Datum1;
+            tbPosDatum2.EditValue = pProdukt.Datum2;
+            tbPosDatum3.EditValue = pProdukt.Datum3;
+            if (positionenLb.SelectedItem is Position vPosition)
+            {
+                CalculateDeckungsbeitrag(vPosition, pProdukt);
+            }
+        }
+
+        private void MapProdukt2Position(Produkt pProdukt) => MapProdukt(pProdukt);
+
+        /// <summary>
+        /// Gives a position the product's values; the editor shows them (with the tier price for
+        /// its quantity) when it is the selected one.
+        /// </summary>
+        private void MapProduktToPosition(Produkt pProdukt, Position pPosition)
+        {
+            pPosition.ProduktID = pProdukt.ID;
+            pPosition.Name = pProdukt.Name;
+            pPosition.Einheit = pProdukt.Einheit;
+            pPosition.Kategorie = pProdukt.Kategorie;
+            pPosition.Beschreibung = pProdukt.Beschreibung;
+            pPosition.RtfText = pProdukt.RtfText;
+            pPosition.Ustprozent = pProdukt.Ust ?? AppSettings.StandardUst;
+            pPosition.Einkaufspreis = pProdukt.Einkaufspreis;
+            pPosition.Menge = pPosition.Menge ?? 1;
+            pPosition.IstPreisBrutto = AppSettings.PreiseSindBrutto;
+            pPosition.Netto = pProdukt.Nettopreis;
+            pPosition.Brutto = pProdukt.Bruttopreis;
+            pPosition.Feld1 = pProdukt.Feld1;
+            pPosition.Feld2 = pProdukt.Feld2;
+            pPosition.Feld3 = pProdukt.Feld3;
+            pPosition.Feld4 = pProdukt.Feld4;
+            pPosition.Feld5 = pProdukt.Feld5;
+            pPosition.Feld6 = pProdukt.Feld6;
+            pPosition.Feld7 = pProdukt.Feld7;
+            pPosition.Feld8 = pProdukt.Feld8;
+            pPosition.Zahl1 = pProdukt.Zahl1;
+            pPosition.Zahl2 = pProdukt.Zahl2;
+            pPosition.Zahl3 = pProdukt.Zahl3;
+            pPosition.Zahl4 = pProdukt.Zahl4;
+            pPosition.Zahl5 = pProdukt.Zahl5;
+            pPosition.Datum1 = pProdukt.Datum1;
+            pPosition.Datum2 = pProdukt.Datum2;
+            pPosition.Datum3 = pProdukt.Datum3;
+            pPosition.RenewPreise();
+            if (ReferenceEquals(positionenLb.SelectedItem, pPosition))
+            {
+                MapPositionToControls(pPosition, false, true);
+            }
+        }
+
+        private void DecodeMasken(Position pPosition) => MapPostionFromControls(pPosition);
+
+        /// <summary>
+        /// The position that is left keeps what the editor shows (and is stored when it was
+        /// changed) before the next one is shown.
+        /// </summary>
+        private async void PositionenLbSelectionChanged(object pSender, SelectionChangedEventArgs pE)
+        {
+            try
+            {
+                var vOld = pE.RemovedItems.OfType<Position>().FirstOrDefault();
+                var vOldDirty = _isDirty && vOld != null && vOld.Status != (int)PositionStatus.Deleted;
+                if (vOldDirty)
+                {
+                    MapPostionFromControls(vOld);
+                }
+
+                if (positionenLb.SelectedItem is Position vPosition)
+                {
+                    MapPositionToControls(vPosition);
+                }
+                else
+                {
+                    ClearPositionControls();
+                }
+
+                if (vOldDirty)
+                {
+                    await SavePositionAsync(vOld);
+                    positionenLb.Items.Refresh();
+                    RefreshReport();
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+            }
+        }
+
+        private void TbMengeEditValueChanged(object pSender, EditValueChangedEventArgs pE)
+        {
+            if (!tbMenge.IsKeyboardFocusWithin)
+            {
+                return;
+            }
+
+            // A product with tier prices takes the price of the new quantity.
+            var vProdukt = _produkteListe.FirstOrDefault(pX => pX.ID == _tmpPositionProduktId);
+            if (!string.IsNullOrWhiteSpace(vProdukt?.Staffelpreise))
+            {
+                var vPreis = StaffelpreiseWindow.GetStaffelpreis(vProdukt.Staffelpreise, tbMenge.EditValue.ToDecimal());
+                if (vPreis != null)
+                {
+                    tbPreis.EditValue = vPreis;
+                }
+            }
+
+            RenewPositionDisplayText();
+        }
+
+        private void TbPreisEditValueChanged(object pSender, EditValueChangedEventArgs pE) => RenewIfEdited(pSender);
+
+        private void TbUstEditValueChanged(object pSender, EditValueChangedEventArgs pE) => RenewIfEdited(pSender);
+
+        private void TbRabattEditValueChanged(object pSender, EditValueChangedEventArgs pE) => RenewIfEdited(pSender);
+
+        private void TbAufmass_OnEditValueChanged(object pSender, EditValueChangedEventArgs pE) => RenewIfEdited(pSender);
+
+        private void RenewIfEdited(object pSender)
+        {
+            if (pSender is UIElement vElement && vElement.IsKeyboardFocusWithin)
+            {
+                RenewPositionDisplayText();
+            }
+        }
+
+        /// <summary>
+        /// A surcharge on the purchase price gives the sales price (net, or gross at the
+        /// position's rate when prices are gross).
+        /// </summary>
+        private void TbAufschlagEditValueChanged(object pSender, EditValueChangedEventArgs pE)
+        {
+            if (!tbAufschlag.IsKeyboardFocusWithin || PositionEinkaufspreis == null)
+            {
+                return;
+            }
+
+            QueuePositionUnDo();
+            var vNetto = PositionEinkaufspreis * (1 + (tbAufschlag.EditValue.ToDecimal() ?? 0));
+            tbPreis.EditValue = AppSettings.PreiseSindBrutto ? vNetto * (1 + ((cbUst.SelectedItem as Ust)?.Prozent ?? AppSettings.StandardUst)) : vNetto;
+            _isDirty = true;
+            RenewPositionDisplayText();
+        }
+
+        private void ckAlternativ_Click(object pSender, RoutedEventArgs pE)
+        {
+            QueuePositionUnDo();
+            _isDirty = true;
+            RenewPositionDisplayText();
+        }
+
+        private async void BtnPositionHinaufClick(object pSender, RoutedEventArgs pE) => await MovePositionAsync(-1);
+
+        private async void BtnPositionHinunterClick(object pSender, RoutedEventArgs pE) => await MovePositionAsync(1);
+
+        /// <summary>
+        /// Swaps the selected position with its neighbour in the document's order.
+        /// </summary>
+        private async Task MovePositionAsync(int pStep)
+        {
+            try
+            {
+                var vDok = GetCurrentItem();
+                if (vDok == null || !(positionenLb.SelectedItem is Position vPosition))
+                {
+                    return;
+                }
+
+                if (_isDirty)
+                {
+                    await SavePosition();
+                }
+
+                var vList = vDok.PositionList;
+                var vIndex = vList.FindIndex(pX => pX.ID == vPosition.ID);
+                var vOther = vIndex + pStep;
+                if (vIndex < 0 || vOther < 0 || vOther >= vList.Count)
+                {
+                    return;
+                }
+
+                (vList[vIndex].Index, vList[vOther].Index) = (vList[vOther].Index, vList[vIndex].Index);
+                await PositionDal.UpdateBulkAsync(new[] { vList[vIndex], vList[vOther] });
+                vDok.CalcAll();
+                positionenLb.ItemsSource = vDok.PositionList;
+                SetPosition(vPosition);
+                RefreshReport();
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        /// <summary>
+        /// The position's formatted text, edited in its own window.
+        /// </summary>
+        private async void BtnOpenDetailsClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                if (positionenLb.SelectedItem is Position vPosition
+                    && new RTFDetailWindow(vPosition) { Owner = Window.GetWindow(this) }.ShowDialog() == true)
+                {
+                    await SavePositionAsync(vPosition);
+                    RefreshReport();
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        private void BtnPositionSaveClick(object sender, RoutedEventArgs e)
+        {
+            if (positionenLb.SelectedItem != null && positionenLb.SelectedItem is Position)
+                BtnSaveClick(sender, e);
         }
 
         private void BtnRechtschreibungBeschreibungClick(object sender, RoutedEventArgs e)
@@ -1137,15 +1910,219 @@ namespace SelroLor.UserControls
             PositionDelete();
         }
 
-        private void BtnProduktNewClick(object sender, ItemClickEventArgs e)
+        /// <summary>
+        /// Marks the selected position deleted (its stock goes back) and renumbers the rest.
+        /// </summary>
+        private async void PositionDelete()
+        {
+            try
+            {
+                var vDok = GetCurrentItem();
+                if (vDok == null || !(positionenLb.SelectedItem is Position vPosition))
+                {
+                    return;
+                }
+
+                QueuePositionUnDo();
+                await Task.Run(() => PositionDal.Delete(new List<Position> { vPosition }, vDok));
+                _isDirty = false;
+                vDok.CalcAll();
+                await DokumentDal.UpdateAsync(vDok);
+                positionenLb.ItemsSource = vDok.PositionList;
+                RefreshReport();
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        #endregion
+
+        #region Products
+
+        private void TbProduktSearchEditValueChanged(object pSender, EditValueChangedEventArgs pE)
+        {
+            if (_isInit)
+            {
+                DataBindProdukt(ProduktListBox.SelectedItem as Produkt);
+            }
+        }
+
+        private void BtnClearSearch_OnClick(object pSender, RoutedEventArgs pE)
+        {
+            tbProduktSearch.EditValue = null;
+            DataBindProdukt(ProduktListBox.SelectedItem as Produkt);
+        }
+
+        private void BtnSortHinaufClick(object sender, RoutedEventArgs e)
+        {
+            _sortProdukteAbsteigend = false;
+            DataBindProdukt(ProduktListBox.SelectedItem as Produkt);
+        }
+
+        private void BtnSortHinunterClick(object sender, RoutedEventArgs e)
+        {
+            _sortProdukteAbsteigend = true;
+            DataBindProdukt(ProduktListBox.SelectedItem as Produkt);
+        }
+
+        private void BtnProduktZuordnungAddClick(object pSender, RoutedEventArgs pE)
+        {
+            if (ProduktListBox.SelectedItem is Produkt vProdukt && positionenLb.SelectedItem != null)
+            {
+                QueuePositionUnDo();
+                MapProdukt(vProdukt);
+                RenewPositionDisplayText();
+                _isDirty = true;
+            }
+        }
+
+        private async void BtnProduktZuordnungRemoveClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                var vDok = GetCurrentItem();
+                if (vDok == null || !(positionenLb.SelectedItem is Position vPosition))
+                {
+                    return;
+                }
+
+                QueuePositionUnDo();
+                await PositionDal.RemoveProduktFromPosition(vPosition, vDok);
+                SetPosition(vPosition);
+                RefreshReport();
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        private async void BtnProduktEditClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                if (!(ProduktListBox.SelectedItem is Produkt vProdukt))
+                {
+                    return;
+                }
+
+                var vForm = new ProduktEditWindow { Owner = Window.GetWindow(this) };
+                vForm.SetDataContext(vProdukt);
+                vForm.ShowDialog();
+                if (vForm.IsSaved)
+                {
+                    await AppData.RefreshAsync(AppData.CacheToRefresh.Produkt);
+                    DataBindProdukt(vProdukt);
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        private void BtnProduktNewClick(object sender, RoutedEventArgs e)
         {
             AddNewProdukt();
         }
 
-        private void BtnPositionDazuClick(object sender, RoutedEventArgs e)
+        /// <summary>
+        /// Makes a new product from the position in the editor and links the position to it.
+        /// </summary>
+        private async void AddNewProdukt()
         {
-            AddProduktToPosition();
+            try
+            {
+                var vProdukt = ProduktDal.CreateDefault();
+                vProdukt.Name = string.IsNullOrWhiteSpace(tbPositionName.Text) ? vProdukt.Name : tbPositionName.Text;
+                vProdukt.Einheit = tbEinheit.Text;
+                vProdukt.Kategorie = tbHauptgruppe.Text;
+                vProdukt.Beschreibung = rtfProdukt.Text;
+                vProdukt.Ust = (cbUst.SelectedItem as Ust)?.Prozent ?? AppSettings.StandardUst;
+                vProdukt.Nettopreis = AppSettings.PreiseSindBrutto
+                    ? Helpers.Divide(tbPreis.EditValue.ToDecimal(), 1 + vProdukt.Ust, 1)
+                    : tbPreis.EditValue.ToDecimal();
+                vProdukt.Einkaufspreis = PositionEinkaufspreis;
+
+                var vForm = new ProduktEditWindow { Owner = Window.GetWindow(this) };
+                vForm.SetDataContext(vProdukt);
+                vForm.ShowDialog();
+                if (!vForm.IsSaved)
+                {
+                    // The product number taken for the new product is given back.
+                    AppSettings.Produktnummer--;
+                    return;
+                }
+
+                await AppData.RefreshAsync(AppData.CacheToRefresh.Produkt);
+                DataBindProdukt(vProdukt);
+                if (positionenLb.SelectedItem != null)
+                {
+                    _tmpPositionProduktId = vProdukt.ID;
+                    _isDirty = true;
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
         }
+
+        private async void BtnProduktOpenClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                if (!(ProduktListBox.SelectedItem is Produkt vProdukt) || !await AskSaveIfDirty(true, true))
+                {
+                    return;
+                }
+
+                RaiseEvent(new ShowEventsArgs
+                {
+                    ControlType = ControlType.ProduktControl,
+                    Action = ControlAction.ActionOpen,
+                    OpenId = vProdukt.ID,
+                    CallingControl = _controlType,
+                    CallingId = GetCurrentItem()?.ID,
+                    RoutedEvent = LoadControl
+                });
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+            }
+        }
+
+        #endregion
+
+        #region Texts
+
+        private void CbKopftext_OnSelectionChanged(object pSender, SelectionChangedEventArgs pE) => TakeText(cbKopftext, rtfKopftext);
+
+        private void CbHaupttext_OnSelectionChanged(object pSender, SelectionChangedEventArgs pE) => TakeText(cbHaupttext, rtfHaupttext);
+
+        private void CbExtratext_OnSelectionChanged(object pSender, SelectionChangedEventArgs pE) => TakeText(cbExtratext, rtfExtratext);
+
+        private void CbSchlusstext_OnSelectionChanged(object pSender, SelectionChangedEventArgs pE) => TakeText(cbSchlusstext, rtfSchlusstext);
+
+        /// <summary>
+        /// A text block chosen from the list replaces the document's text of that kind.
+        /// </summary>
+        private void TakeText(ComboBox pComboBox, RtfTextControl pRtfTextControl)
+        {
+            if (pComboBox.SelectedItem is DokText vText && pComboBox.IsKeyboardFocusWithin)
+            {
+                pRtfTextControl.SetRtfText(vText.Text);
+                _isDirty = true;
+            }
+        }
+
         #endregion
     }
 }

@@ -50,6 +50,15 @@ namespace SelroLor.UserControls
             KopierenCommand = new DelegateCommand<DokumentTyp>(OnKopierenCommandExecute);
 
             InitializeComponent();
+            // The copy menu opens as a popup outside the control's tree, where no binding reaches
+            // the control, so its items (and the order button) get the command here; each carries
+            // its target kind in CommandParameter.
+            foreach (var vItem in new System.Windows.Controls.MenuItem[] { miAngebot, miRechnung, miRechnung2, miRechnung3, miRechnung4, miAuftrag,
+                         miLieferschein, miGutschrift, miBrief, miWareneingang, miOffenerAuftrag })
+            {
+                vItem.Command = KopierenCommand;
+            }
+            btnBestellung.Command = KopierenCommand;
             // The list boxes bind to these fields directly, so the lists must be filled in place
             // and never replaced, or the boxes keep showing the old instances.
             KundeListBox.DataContext = _kundenList;
