@@ -646,7 +646,7 @@ namespace SelroLor.UserControls
                     {
                         // Opens the file with the application registered in the shell for its
                         // extension.
-                        System.Diagnostics.Process.Start(vSaveFileDialog.FileName);
+                        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(vSaveFileDialog.FileName) { UseShellExecute = true });
                     }
                 }
             }
@@ -939,6 +939,11 @@ namespace SelroLor.UserControls
 
                     RefreshDocmentPreview();
                 }
+                //Listendruck
+                else if (vDocumentGroup.SelectedTabIndex == 4)
+                {
+                    FillKundeListBox();
+                }
             }
         }
 
@@ -1130,9 +1135,8 @@ namespace SelroLor.UserControls
             try
             {
                 Mouse.OverrideCursor = Cursors.Wait;
-                // Both search boxes share this handler but only the details box text is read, so
-                // typing in the grid box only refreshes the view with the details text.
-                _searchString = tbSearchDetails.Text;
+                // Both search boxes share this handler; the box typed in gives the search text.
+                _searchString = ((DevExpress.Xpf.Editors.TextEdit)sender).Text;
                 RefreshView();
             }
             finally
@@ -1176,6 +1180,29 @@ namespace SelroLor.UserControls
             {
                 Mouse.OverrideCursor = null;
             }
+        }
+
+        /// <summary>
+        /// A month of the customer's figures was clicked: the document screen of the chosen type
+        /// opens with this customer's documents of that period and status.
+        /// </summary>
+        private async void MonatsStatistikOpenDokuments(object pSender, RoutedEventArgs pE)
+        {
+            var vKunde = GetCurrentItem();
+            if (vKunde == null || !await CanLeaveOrClose())
+            {
+                return;
+            }
+            RaiseEvent(new ShowEventsArgs
+            {
+                ControlType = MonatsStatistikUc.SelectedControlType,
+                Action = ControlAction.ActionKundeId,
+                OpenId = vKunde.ID,
+                SelectedStartDate = MonatsStatistikUc.SelectedStartDate,
+                SelectedEndDate = MonatsStatistikUc.SelectedEndDate,
+                DokumentStatus = MonatsStatistikUc.SelectedDokumentStatus,
+                RoutedEvent = LoadControl
+            });
         }
 
         private void RefreshDocmentPreview()
@@ -1610,6 +1637,16 @@ namespace SelroLor.UserControls
             {
                 Common.HandleException(vEx);
                 Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        /// <summary>The list print's "open" shows the customer in the details tab.</summary>
+        private void KundeListBoxOpenKunde(object pSender, RoutedEventArgs pE)
+        {
+            if (kundeListBox.SelectedItem is Kunde vKunde)
+            {
+                SetCurrentItem(vKunde.ID);
+                ShowTabDetails();
             }
         }
 
