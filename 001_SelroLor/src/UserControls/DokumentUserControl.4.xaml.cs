@@ -44,6 +44,13 @@ namespace SelroLor.UserControls
         private bool _sortKundenAbsteigend = true;
         private bool _sortProdukteAbsteigend;
 
+        /// <summary>
+        /// Set by Init from the monthly figures: only this customer's (ActionKundeId) or this
+        /// status's documents are listed, until the list is reset.
+        /// </summary>
+        private Guid? _kundeFilter;
+        private int? _statusFilter;
+
         public bool IsRecycleBinActive => _showRecycleBin;
 
         /// <summary>
@@ -103,10 +110,18 @@ namespace SelroLor.UserControls
             DataBindProdukt(null);
             _isInit = true;
 
+            // The monthly figures open the screen on one period, status and customer; the menu on
+            // the user's date filter.
+            _kundeFilter = pE.Action == ControlAction.ActionKundeId ? pE.OpenId : null;
+            _statusFilter = pE.DokumentStatus > 0 ? pE.DokumentStatus : null;
             if (pE.SelectedStartDate != null)
             {
                 tbDatumVon.EditValue = pE.SelectedStartDate;
                 tbDatumBis.EditValue = pE.SelectedEndDate;
+            }
+            else
+            {
+                Helpers.ComputeDateValues(cbDatumFilter, tbDatumVon, tbDatumBis, TbDatumSearchEditValueChanged);
             }
 
             switch (pE.Action)
@@ -167,6 +182,14 @@ namespace SelroLor.UserControls
             _controlType == ControlType.MahnungenControl
                 ? Helpers.GetUserControlName(pDokument.Typ) == ControlType.MahnungenControl
                 : pDokument.Typ == (int)_currentDokumentTyp;
+
+        /// <summary>
+        /// A status filter takes the locked variant of the status too (Offen 1 and 11).
+        /// </summary>
+        private bool MatchesFilters(Dokument pDokument) =>
+            BelongsToControl(pDokument)
+            && (_kundeFilter == null || pDokument.KundeID == _kundeFilter)
+            && (_statusFilter == null || pDokument.Status == _statusFilter || pDokument.Status == _statusFilter + 10);
 
         private async Task CreateWithKundeAsync(Kunde pKunde)
         {
@@ -245,7 +268,7 @@ namespace SelroLor.UserControls
                 : new[] { AppData.CacheToRefresh.Position, AppData.CacheToRefresh.Buchung, AppData.CacheToRefresh.Dokument });
 
             _stopCapturingSelection = true;
-            _solmeRelList.Load(Helpers.SearchInDokument(tbSearch.Text, AppData.DokumentList.Where(BelongsToControl).ToList(),
+            _solmeRelList.Load(Helpers.SearchInDokument(tbSearch.Text, AppData.DokumentList.Where(MatchesFilters).ToList(),
                 tbDatumVon.EditValue.ToDateTime(), tbDatumBis.EditValue.ToDateTime(), AppData.PositionList.GetAll().ToList(), IsRecycleBinActive));
             _view.MoveCurrentTo(_solmeRelList.FirstOrDefault(pX => pX.ID == vAnchorId) ?? _solmeRelList.FirstOrDefault());
             _stopCapturingSelection = false;
@@ -642,6 +665,8 @@ namespace SelroLor.UserControls
 
         private void ResetSearchFilters()
         {
+            _kundeFilter = null;
+            _statusFilter = null;
             tbSearch.EditValue = null;
             cbDatumFilter.SelectedIndex = 0;
             Helpers.ComputeDateValues(cbDatumFilter, tbDatumVon, tbDatumBis, TbDatumSearchEditValueChanged);
@@ -1283,38 +1308,38 @@ namespace SelroLor.UserControls
             _printableControlLink.ShowPrintPreviewDialog(Window.GetWindow(this));
         }
 
-        private void NotifyPrintClick(object pSender, RoutedEventArgs pE) => WriteHistorie(Constants.DruckK);
-
-        private void NotifyPdfClick(object pSender, RoutedEventArgs pE) => WriteHistorie(Constants.PdfK);
-
-        private void WriteHistorie(string pText)
+        /// <summary>
+        /// The preview's print marks the document printed (its PDF and mail write their own marks).
+        /// </summary>
+        private void NotifyPrintClick(object pSender, RoutedEventArgs pE)
         {
             var vDok = GetCurrentItem();
             if (vDok != null)
             {
-                DokumentDal.WriteHistorie(vDok, pText);
+                DokumentDal.WriteHistorie(vDok, Constants.DruckK);
             }
         }
 
         private async void SendMailClick(object pSender, SendMailRoutedEventArgs pE)
         {
             var vDok = ReferenceEquals(pSender, detailsVorschau) ? GetCurrentItem() : null;
-            await SendMailAsync(((DokumentVorschauToolBar)pSender).GetReport(), vDok, pE.Text);
+            await SendMailAsync(((DokumentVorschauToolBar)pSender).GetReport(), vDok, pE.Text, false);
         }
 
         private async void BtnSendMailAlleClick(object pSender, RoutedEventArgs pE)
         {
             foreach (var vDok in GetSelectedItems())
             {
-                await SendMailAsync(CreateReport(vDok), vDok, " ");
+                await SendMailAsync(CreateReport(vDok), vDok, " ", true);
             }
         }
 
         /// <summary>
         /// Writes the report as PDF to the work folder and hands it to the mail program, addressed
-        /// to the document's customer; the document's history notes the mail.
+        /// to the document's customer; pWriteHistorie notes the mail in the document's history (the
+        /// preview tool bar notes its own).
         /// </summary>
-        private async Task SendMailAsync(XtraReport pReport, Dokument pDokument, string pText)
+        private async Task SendMailAsync(XtraReport pReport, Dokument pDokument, string pText, bool pWriteHistorie)
         {
             try
             {
@@ -1337,7 +1362,7 @@ namespace SelroLor.UserControls
                 vMessage.Recipients.Add(string.IsNullOrEmpty(vAdresse) ? " " : vAdresse);
                 vMessage.Files.Add(vFileName);
                 await vMessage.ShowDialog();
-                if (pDokument != null)
+                if (pDokument != null && pWriteHistorie)
                 {
                     DokumentDal.WriteHistorie(pDokument, Constants.EmailK);
                 }
