@@ -1948,7 +1948,6 @@ namespace SelroLor.UserControls
                     return;
                 }
 
-                QueuePositionUnDo();
                 await Task.Run(() => PositionDal.Delete(new List<Position> { vPosition }, vDok));
                 _isDirty = false;
                 vDok.CalcAll();
