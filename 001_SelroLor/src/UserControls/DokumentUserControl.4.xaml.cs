@@ -1142,7 +1142,7 @@ namespace SelroLor.UserControls
                 vBuchung.Ust = 0m;
                 vBuchung.Dokument_ID = vDok.ID;
                 await BuchungDal.UpdateAsync(vBuchung);
-                AppSettings.RegKassenLastSelectedBezahlart = vWindow.Zahlungsmittel;
+                // The booking number taken by CreateDefault is kept.
                 AppSettings.Save();
 
                 await AppData.RefreshAsync(AppData.CacheToRefresh.Buchung);
