@@ -201,12 +201,14 @@ namespace SelroLor
                         break;
 
                     case ControlType.SettingsControl:
-                        if (SettingsUserControl == null)
+                        var vFirstSettings = SettingsUserControl == null;
+                        if (vFirstSettings)
                         {
                             SettingsUserControl = new SettingsUserControl();
                             SettingsUserControl.ShowControl += HandleEvents;
                         }
-                        SettingsUserControl.Init(pE);
+                        // The home tab's handler is attached once, with the control.
+                        SettingsUserControl.Init(pE, vFirstSettings, true);
                         mainContentControl.Content = SettingsUserControl;
                         break;
 

@@ -334,7 +334,7 @@ namespace SelroLor.ElRechnung
         {
             try
             {
-                System.Diagnostics.Process.Start("https://www.vendor.example/elektronische-rechnung/erb-bund");
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://www.vendor.example/elektronische-rechnung/erb-bund") { UseShellExecute = true });
             }
             catch (Exception ex)
             {

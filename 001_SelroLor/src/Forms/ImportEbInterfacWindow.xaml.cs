@@ -340,7 +340,7 @@ namespace SelroLor.Forms
         {
             try
             {
-                Process.Start("https://www.vendor.example/elektronische-rechnung/erb-bund");
+                Process.Start(new ProcessStartInfo("https://www.vendor.example/elektronische-rechnung/erb-bund") { UseShellExecute = true });
             }
             catch (Exception exception)
             {

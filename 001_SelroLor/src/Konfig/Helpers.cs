@@ -1098,8 +1098,8 @@ namespace SelroLor.Konfig
                     }
 
                     // Each part is URL-escaped before it goes into the query string.
-                    Process.Start("http://ec.europa.eu/taxation_customs/vies/viesquer.do?ms=" + Uri.EscapeDataString(vCountryCode) + "&iso=" +
-                                  Uri.EscapeDataString(vCountryCode) + "&vat=" + Uri.EscapeDataString(vUid));
+                    Process.Start(new ProcessStartInfo("http://ec.europa.eu/taxation_customs/vies/viesquer.do?ms=" + Uri.EscapeDataString(vCountryCode) + "&iso=" +
+                                  Uri.EscapeDataString(vCountryCode) + "&vat=" + Uri.EscapeDataString(vUid)) { UseShellExecute = true });
                 }
             }
             catch (Exception ex)

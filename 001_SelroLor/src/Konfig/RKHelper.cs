@@ -183,7 +183,7 @@ namespace SelroLor.Konfig
         #region Static PropertyChanged Benachrichtigung
 
         // PropertyChanged bei Änderungen 
-        public static event System.ComponentModel.PropertyChangedEventHandler StaticPropertyChanged;
+        public static event System.EventHandler<System.ComponentModel.PropertyChangedEventArgs> StaticPropertyChanged;
 
         private static void NotifyStaticPropertyChanged([CallerMemberName] string name = null)
         {
@@ -439,7 +439,7 @@ namespace SelroLor.Konfig
                     "keine Sicherheitseinrichtung", MessageBoxButton.OK);
                     // A new instance is started before this one exits, so the card reader software
                     // is loaded fresh.
-                    System.Diagnostics.Process.Start(System.Reflection.Assembly.GetExecutingAssembly().Location);
+                    System.Diagnostics.Process.Start(System.Environment.ProcessPath);
                     System.Environment.Exit(0);
                 }
                 else

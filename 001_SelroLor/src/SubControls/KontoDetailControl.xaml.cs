@@ -53,7 +53,7 @@ namespace SelroLor.SubControls
                 // then.
                 if (!string.IsNullOrEmpty(lMessage) &&
                     Windows.MessageBox.ShowQuestion(lMessage) == MessageBoxResult.Yes)
-                    Process.Start(lDlg.FileName);
+                    Process.Start(new ProcessStartInfo(lDlg.FileName) { UseShellExecute = true });
             }
             catch (Exception ex)
             {

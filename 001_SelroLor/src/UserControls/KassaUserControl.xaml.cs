@@ -1644,7 +1644,7 @@ namespace SelroLor.UserControls
                     vStream.Close();
 
                     // Opens the saved file with the program associated with its extension.
-                    Process.Start(vFileDialog.FileName);
+                    Process.Start(new ProcessStartInfo(vFileDialog.FileName) { UseShellExecute = true });
 
                 }
 
@@ -2234,7 +2234,7 @@ namespace SelroLor.UserControls
                     var vFileFaktura = _saveFileDialog.FileName;
                     // Encoding.Default is the system's ANSI code page, not UTF-8.
                     File.WriteAllText(vFileFaktura, vExportString, Encoding.Default);
-                    Process.Start(Path.GetDirectoryName(vFileFaktura).ToNullString());
+                    Process.Start(new ProcessStartInfo(Path.GetDirectoryName(vFileFaktura).ToNullString()) { UseShellExecute = true });
 
                 }
             }

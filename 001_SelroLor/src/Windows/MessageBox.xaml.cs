@@ -43,7 +43,7 @@ namespace SelroLor.Windows
 
             // An owner is set only when the application's main window is a MainWindow and is
             // active. In every other case pOwner is ignored and the dialog opens unowned.
-            if (Application.Current.MainWindow?.GetType().FullName == "SelroLor.MainWindow" && Application.Current.MainWindow.IsActive)
+            if (Application.Current.MainWindow is MainWindow && Application.Current.MainWindow.IsActive)
             {
                 this.Owner = pOwner ?? Application.Current.MainWindow;
             }
