@@ -20,14 +20,14 @@ namespace SelroLor.AmazonAPI
       private static readonly string AccessKey = UserSettings.AmazonAccessKey;
       private static readonly string SecretKey = UserSettings.AmazonSecretKey;
 
-      private static readonly string ServiceUrl = "https://mws-eu.amazonservices.com";
+      private static readonly string ServiceUrl = UserSettings.AmazonServiceUrl;
 
-      private static string _appVersion = Konfig.Helpers.GetVersion().ToString();
-      private static string _appName = "SolmeRel CyriVel 2";
+      internal static string _appVersion = Konfig.Helpers.GetVersion().ToString();
+      internal static string _appName = "SolmeRel CyriVel 2";
 
 
       /// <summary>
-      /// Every request goes to the fixed EU endpoint in ServiceUrl with the credentials that were
+      /// Every request goes to the service URL of the user settings with the credentials, both
       /// cached on first use.
       /// </summary>
       private static MWSFinancesService.MWSFinancesServiceClient CreateFinanceService()

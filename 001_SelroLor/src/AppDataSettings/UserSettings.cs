@@ -574,6 +574,17 @@ namespace SelroLor.AppDataSettings
             }
         }
 
+        /// <summary>The marketplace web service's address (the orders and finances clients).</summary>
+        public static string AmazonServiceUrl
+        {
+            get { return SimpleCache.Get("https://mws-eu.amazonservices.com", "AmazonServiceUrl"); }
+            set
+            {
+                SimpleCache.AddOrUpdate("AmazonServiceUrl", value);
+                NotifyStaticPropertyChanged("AmazonServiceUrl");
+            }
+        }
+
         public static DateTime AmazonDateFrom
         {
             // The default is computed on each read: 30 days before today's date, at midnight local

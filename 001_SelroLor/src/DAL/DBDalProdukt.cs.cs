@@ -452,7 +452,8 @@ namespace SelroLor.DAL
 
 		        try
 		        {
-			        vBulkCopy.WriteToServer(pTable);
+			        if (DbHelpers.RunSqlCompact) vBulkCopy.WriteToServer(pTable);
+			        else DalHelpers.WriteToSqlServer(pTable, vBulkCopy.DestinationTableName, vBulkCopy.NotifyAfter, pHandler);
 		        }
 		        catch (Exception e)
 		        {

@@ -1,4 +1,9 @@
 using System;
+using System.Data;
+using System.Data.Entity.Core.EntityClient;
+using System.Data.SqlClient;
+using ErikEJ.SqlCe;
+using SelroLor.Konfig;
 
 namespace SelroLor.DAL
 {
@@ -34,6 +39,25 @@ namespace SelroLor.DAL
             // Text without placeholders has the number appended directly; a null number appends
             // nothing.
             return pText + pNummer;
+        }
+
+        /// <summary>
+        /// The bulk copy of a table's rows on SQL Server, as SqlCeBulkCopy does it on a Compact
+        /// database: each column into the one of its name, the handler told every pNotifyAfter rows.
+        /// </summary>
+        internal static void WriteToSqlServer(DataTable pTable, string pTableName, int pNotifyAfter, EventHandler<SqlCeRowsCopiedEventArgs> pHandler)
+        {
+            using (var vBulk = new SqlBulkCopy(new EntityConnectionStringBuilder(DbHelpers.GetConnectionString()).ProviderConnectionString))
+            {
+                vBulk.DestinationTableName = pTableName;
+                vBulk.NotifyAfter = pNotifyAfter;
+                foreach (DataColumn vColumn in pTable.Columns)
+                {
+                    vBulk.ColumnMappings.Add(vColumn.ColumnName, vColumn.ColumnName);
+                }
+                vBulk.SqlRowsCopied += (pSender, pE) => pHandler?.Invoke(pSender, new SqlCeRowsCopiedEventArgs(pE.RowsCopied));
+                vBulk.WriteToServer(pTable);
+            }
         }
     }
 }

@@ -854,7 +854,7 @@ namespace SelroLor.DAL
         }
 
         /// <summary>
-        /// In die Datenbank Kunden mit ErikEJ.SqlCe40.SqlCeBulkCopy effizient einfügen
+        /// In die Datenbank Kunden mit ErikEJ.SqlCe40.SqlCeBulkCopy effizient einfügen (SQL Server: SqlBulkCopy)
         /// </summary>
         /// <param name="pTable">DataTable mit den Kundenwerten</param>
         /// <param name="pWorker">BackgroundWorker Thread</param>
@@ -885,7 +885,8 @@ namespace SelroLor.DAL
 
                 try
                 {
-                    vBulk.WriteToServer(pTable);
+                    if (DbHelpers.RunSqlCompact) vBulk.WriteToServer(pTable);
+                    else DalHelpers.WriteToSqlServer(pTable, vBulk.DestinationTableName, vBulk.NotifyAfter, pHandler);
                     _bulkImportedRowCount = pTable.Rows.Count;
                 }
                 catch (Exception vEx)

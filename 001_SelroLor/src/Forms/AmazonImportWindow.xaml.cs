@@ -59,6 +59,9 @@ namespace SelroLor.Forms
 
                 DateTime vDateFrom = DateFrom.DateTime;
                 DateTime vDateTo = DateTo.DateTime;
+                // kept for the next time; the window saves the user settings when it closes
+                UserSettings.AmazonDateFrom = vDateFrom;
+                UserSettings.AmazonDateTo = vDateTo;
 
                 // Ranges longer than 180 days are refused here, before any request is made. A
                 // reversed range (To before From) gives a negative span and is not caught.
@@ -416,7 +419,7 @@ namespace SelroLor.Forms
                 }
                 else
                 {
-                    vOldFilter = new InOperator(nameof(Order.OrderStatus), new List<string> { pCurrentStatus });
+                    vOldFilter = new InOperator(colOrderStatus.FieldName, new List<string> { pCurrentStatus });
                 }
             }
             else if (vOldFilter != null)

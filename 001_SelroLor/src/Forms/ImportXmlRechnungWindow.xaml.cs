@@ -216,8 +216,8 @@ namespace SelroLor.Forms
                     var vKunde = AppData.KundeList.FirstOrDefault(pX => pX.Name == vKundeNummer) ?? CreateKunde(vKundeNummer, vOrderHeader);
 
                     var vDokname = $"XML-Import {SelroLor.Resources.Localization.Resources.Order} {vOrderHeader?["OrderID"]?.InnerText}";
-                    // An earlier import is found by Feld3, but a new document never sets Feld3
-                    // here, so that lookup depends on code outside this file.
+                    // An earlier import of the order is found by Feld3, which a new document
+                    // gets below.
                     var vDokument = AppData.DokumentList.FirstOrDefault(pX => pX.Feld3 == vDokname);
                     // When an existing document is found, its header is kept and the new lines are
                     // added to it, so a repeated import adds the lines again.
@@ -225,6 +225,7 @@ namespace SelroLor.Forms
                     {
                         vDokument = DokumentDal.Create(DokumentTyp.Rechnung);
                         vDokument.KundeID = vKunde.ID;
+                        vDokument.Feld3 = vDokname;
                         vDokument.Datum = DateTime.Now.Date;
                         vDokument.Anrede = vKunde.Anrede;
                         vDokument.Firma = vKunde.Firma;

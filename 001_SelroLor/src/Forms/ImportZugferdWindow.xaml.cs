@@ -10,7 +10,7 @@ namespace SelroLor.Forms
         public ImportZugferdWindow(Dokument pCurrentDok)
         {
             // DataContext is set before InitializeComponent so the header text, Typ and
-            // ZahlungDatum bindings resolve against the document as soon as the XAML loads.
+            // Zahldatum bindings and the positions grid resolve against the document as soon as the XAML loads.
             DataContext = pCurrentDok;
             InitializeComponent();
             InitTypeComboboxSource();

@@ -10,8 +10,8 @@ using SelroLor.Import.Localization;
 namespace SelroLor.Import
 {
     /// <summary>
-    /// First page of the import wizard: the source (CSV with its delimiter, an Excel sheet, or a
-    /// Datanorm file for products) and the file. Next goes on to the preview of the data, or for
+    /// First page of the import wizard: the source (CSV with its delimiter, an Excel sheet, or
+    /// Datanorm files for products) and the file. Next goes on to the preview of the data, or for
     /// Datanorm straight to its import page.
     /// </summary>
     public partial class StartPage : Page
@@ -36,7 +36,7 @@ namespace SelroLor.Import
                 return;
             }
 
-            lblDelimiter.Visibility = Source == WizardImportSource.Datanorm ? Visibility.Collapsed : Visibility.Visible;
+            lblDelimiter.Visibility = Source == WizardImportSource.Csv ? Visibility.Visible : Visibility.Collapsed;
             tbDelimiter.Visibility = Source == WizardImportSource.Csv ? Visibility.Visible : Visibility.Collapsed;
             cbExcelTab.Visibility = Source == WizardImportSource.Excel ? Visibility.Visible : Visibility.Collapsed;
             LoadExcelTabs();
@@ -82,7 +82,8 @@ namespace SelroLor.Import
             }
 
             _parameters.ImportSource = Source;
-            _parameters.FilePath = tbFilePath.Text;
+            // Datanorm comes as several files (DATANORM.*, *.WRG) that the page reads from their folder.
+            _parameters.FilePath = Source == WizardImportSource.Datanorm ? Path.GetDirectoryName(tbFilePath.Text) : tbFilePath.Text;
             _parameters.Delimiter = tbDelimiter.Text;
             _parameters.ExcelTabName = cbExcelTab.SelectedItem as string;
 

@@ -8,7 +8,8 @@ namespace SelroLor.Import.Providers
     /// <summary>
     /// Reads a delimited text file (CSV) into a table: the first line holds the column names,
     /// every further line a row. A field may be enclosed in double quotes, then it may hold the
-    /// delimiter, and "" stands for a quote.
+    /// delimiter and line breaks, and "" stands for a quote. Line breaks that Helpers.CsvExporter
+    /// wrote as ##r## and ##n## are line breaks again.
     /// </summary>
     public static class DelimitedTextReader
     {
@@ -16,13 +17,13 @@ namespace SelroLor.Import.Providers
         {
             var vDelimiter = string.IsNullOrEmpty(pDelimiter) ? ";" : pDelimiter;
             var vTable = new DataTable();
-            var vLines = File.ReadAllLines(pPath, Encoding.UTF8);
-            if (vLines.Length == 0)
+            var vRecords = Split(File.ReadAllText(pPath, Encoding.UTF8), vDelimiter);
+            if (vRecords.Count == 0)
             {
                 return vTable;
             }
 
-            foreach (var vName in Split(vLines[0], vDelimiter))
+            foreach (var vName in vRecords[0])
             {
                 var vColumn = vName;
                 // equal or empty header names get a number, as a table needs distinct names
@@ -33,14 +34,14 @@ namespace SelroLor.Import.Providers
                 vTable.Columns.Add(vColumn);
             }
 
-            for (var vLine = 1; vLine < vLines.Length; vLine++)
+            for (var vLine = 1; vLine < vRecords.Count; vLine++)
             {
-                if (string.IsNullOrWhiteSpace(vLines[vLine]))
+                var vFields = vRecords[vLine];
+                if (vFields.Count == 1 && vFields[0].Length == 0)
                 {
                     continue;
                 }
 
-                var vFields = Split(vLines[vLine], vDelimiter);
                 var vRow = vTable.NewRow();
                 for (var vI = 0; vI < vFields.Count && vI < vTable.Columns.Count; vI++)
                 {
@@ -52,17 +53,19 @@ namespace SelroLor.Import.Providers
             return vTable;
         }
 
-        private static List<string> Split(string pLine, string pDelimiter)
+        /// <summary>The records of the text, each with its fields; a line break in quotes stays in its field.</summary>
+        private static List<List<string>> Split(string pText, string pDelimiter)
         {
+            var vRecords = new List<List<string>>();
             var vFields = new List<string>();
             var vField = new StringBuilder();
             var vQuoted = false;
-            for (var vI = 0; vI < pLine.Length; vI++)
+            for (var vI = 0; vI < pText.Length; vI++)
             {
-                var vC = pLine[vI];
+                var vC = pText[vI];
                 if (vQuoted)
                 {
-                    if (vC == '"' && vI + 1 < pLine.Length && pLine[vI + 1] == '"') { vField.Append('"'); vI++; }
+                    if (vC == '"' && vI + 1 < pText.Length && pText[vI + 1] == '"') { vField.Append('"'); vI++; }
                     else if (vC == '"') vQuoted = false;
                     else vField.Append(vC);
                 }
@@ -70,11 +73,17 @@ namespace SelroLor.Import.Providers
                 {
                     vQuoted = true;
                 }
-                else if (string.CompareOrdinal(pLine, vI, pDelimiter, 0, pDelimiter.Length) == 0)
+                else if (string.CompareOrdinal(pText, vI, pDelimiter, 0, pDelimiter.Length) == 0)
                 {
-                    vFields.Add(vField.ToString().Trim());
-                    vField.Clear();
+                    vFields.Add(Decode(vField));
                     vI += pDelimiter.Length - 1;
+                }
+                else if (vC == '\r' || vC == '\n')
+                {
+                    if (vC == '\r' && vI + 1 < pText.Length && pText[vI + 1] == '\n') vI++;
+                    vFields.Add(Decode(vField));
+                    vRecords.Add(vFields);
+                    vFields = new List<string>();
                 }
                 else
                 {
@@ -82,8 +91,19 @@ namespace SelroLor.Import.Providers
                 }
             }
 
-            vFields.Add(vField.ToString().Trim());
-            return vFields;
+            if (vField.Length > 0 || vFields.Count > 0)
+            {
+                vFields.Add(Decode(vField));
+                vRecords.Add(vFields);
+            }
+            return vRecords;
+        }
+
+        private static string Decode(StringBuilder pField)
+        {
+            var vValue = pField.ToString().Trim().Replace("##r##", "\r").Replace("##n##", "\n");
+            pField.Clear();
+            return vValue;
         }
     }
 }

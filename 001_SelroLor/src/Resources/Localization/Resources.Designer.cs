@@ -49,6 +49,12 @@ namespace SelroLor.Resources.Localization {
             }
         }
         
+        public static string _0OrdersHaveBeenFetchedSuccessfully {
+            get {
+                return ResourceManager.GetString("_0OrdersHaveBeenFetchedSuccessfully", resourceCulture);
+            }
+        }
+        
         public static string _0TransactionsHasBeenFetchedSuccessfully {
             get {
                 return ResourceManager.GetString("_0TransactionsHasBeenFetchedSuccessfully", resourceCulture);
