@@ -1461,6 +1461,24 @@ namespace SelroLor.UserControls
         }
 
         /// <summary>
+        /// The marketplace's orders become invoices; the window leaves refreshing the caches to
+        /// its caller.
+        /// </summary>
+        private async void BtnAmazonImportClick(object pSender, RoutedEventArgs pE)
+        {
+            try
+            {
+                new AmazonImportWindow { Owner = Window.GetWindow(this) }.ShowDialog();
+                await DataBinAsync(false, null, true, AppData.CacheToRefresh.All);
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        /// <summary>
         /// Each line of the chosen file (semicolon separated) becomes a paid invoice with one
         /// position.
         /// </summary>
