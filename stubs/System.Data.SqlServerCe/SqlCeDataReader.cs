@@ -20,8 +20,8 @@ namespace System.Data.SqlServerCe
         public override bool HasRows => _inner.HasRows;
         public override bool IsClosed => _inner.IsClosed;
         public override int RecordsAffected => _inner.RecordsAffected;
-        public override object this[int pOrdinal] => _inner[pOrdinal];
-        public override object this[string pName] => _inner[pName];
+        public override object this[int pOrdinal] => GetValue(pOrdinal);
+        public override object this[string pName] => GetValue(GetOrdinal(pName));
 
         public override bool Read() => _inner.Read();
         public override bool NextResult() => _inner.NextResult();
@@ -34,7 +34,27 @@ namespace System.Data.SqlServerCe
         public override string GetDataTypeName(int pOrdinal) => _inner.GetDataTypeName(pOrdinal);
         public override Type GetFieldType(int pOrdinal) => _inner.GetFieldType(pOrdinal);
         public override bool IsDBNull(int pOrdinal) => _inner.IsDBNull(pOrdinal);
-        public override object GetValue(int pOrdinal) => _inner.GetValue(pOrdinal);
+
+        /// <summary>
+        /// Compact hands each value over as the CLR type of its column; SQLite stores GUIDs as
+        /// blobs and dates and decimals as text, so the column's declared type picks the reading
+        /// (SqlBulkCopy takes no blob or text for a uniqueidentifier).
+        /// </summary>
+        public override object GetValue(int pOrdinal)
+        {
+            if (_inner.IsDBNull(pOrdinal))
+                return DBNull.Value;
+            switch (_inner.GetDataTypeName(pOrdinal).ToLowerInvariant())
+            {
+                case "uniqueidentifier": return _inner.GetGuid(pOrdinal);
+                case "datetime": return _inner.GetDateTime(pOrdinal);
+                case "decimal": case "numeric": case "money": return _inner.GetDecimal(pOrdinal);
+                case "bit": return _inner.GetBoolean(pOrdinal);
+                case "int": return _inner.GetInt32(pOrdinal);
+                default: return _inner.GetValue(pOrdinal);
+            }
+        }
+
         public override int GetValues(object[] pValues) => _inner.GetValues(pValues);
         public override bool GetBoolean(int pOrdinal) => _inner.GetBoolean(pOrdinal);
         public override byte GetByte(int pOrdinal) => _inner.GetByte(pOrdinal);
