@@ -205,6 +205,8 @@ namespace SelroLor.Tests
             AppData.BuchungList.Load(new[] { vZahlung });
 
             vRechnung.CalcZahlungen();
+            // the register's cash payment counts as the invoice's payment
+            Assert.Equal(0m, vRechnung.OffenerBetrag);
             vRechnung.SetStatus((DokumentStatus)vBon.Status.Value);
 
             Assert.Equal(vBon.Brutto, vRechnung.Brutto);

@@ -1331,7 +1331,8 @@ namespace SelroLor.DAL {
                                                           pBuchung.Dokument_ID == ID &&
                                                           (pBuchung.Typ == (int) BuchungTyp.Zahlung ||
                                                            pBuchung.Typ == (int) BuchungTyp.Skonto ||
-                                                           pBuchung.Typ == (int) BuchungTyp.ZahlungGutschrift)).OrderBy(pX => pX.Nummer)
+                                                           pBuchung.Typ == (int) BuchungTyp.ZahlungGutschrift ||
+                                                           pBuchung.Typ == (int) BuchungTyp.Bareinnahme)).OrderBy(pX => pX.Nummer)
                                        .ToList();
         }
 

@@ -1725,7 +1725,8 @@ namespace SelroLor.UserControls
             vZahlung.Nummer = 1;
             vZahlung.Datum = vRechnung.Datum;
             vZahlung.Konto = AppSettings.RegKassenKontonummer;
-            vZahlung.GKonto = vRechnung.Name;
+            // The receipt's name, by which cancelling the receipt finds this payment again.
+            vZahlung.GKonto = pDok.Name;
             vZahlung.Text = Localization.KassaUserControlResource.Bareinnahme + ": " + pDok.Name + " - " + vRechnung.Name;
             vZahlung.Netto = vRechnung.Brutto; //Bei keiner Bezahlung ist die Rechnung Komplet UST
             vZahlung.Ust = 0;
