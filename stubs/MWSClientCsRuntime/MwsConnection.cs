@@ -169,7 +169,7 @@ namespace MWSClientCsRuntime
                 }
                 catch (XmlException) when (!vResponse.IsSuccessStatusCode)
                 {
-                    throw new MwsException((int)vResponse.StatusCode, vResponse.ReasonPhrase, null, null, vXml, _metadata);
+                    throw new MwsException((int)vResponse.StatusCode, vResponse.ReasonPhrase, null, null, _metadata);
                 }
 
                 if (!vResponse.IsSuccessStatusCode)
@@ -177,7 +177,7 @@ namespace MWSClientCsRuntime
                     XmlElement vError = vDocument.GetElementsByTagName("Error").OfType<XmlElement>().FirstOrDefault();
                     throw new MwsException((int)vResponse.StatusCode,
                                            ErrorPart(vError, "Message") ?? vResponse.ReasonPhrase,
-                                           ErrorPart(vError, "Code"), ErrorPart(vError, "Type"), vXml, _metadata);
+                                           ErrorPart(vError, "Code"), ErrorPart(vError, "Type"), _metadata);
                 }
 
                 return new MwsXmlReader(vDocument.DocumentElement);

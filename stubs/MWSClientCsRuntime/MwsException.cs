@@ -18,13 +18,12 @@ namespace MWSClientCsRuntime
 
     public class MwsException : Exception
     {
-        public MwsException(int pStatusCode, string pMessage, string pErrorCode, string pErrorType, string pXml, MwsResponseHeaderMetadata pMetadata)
+        public MwsException(int pStatusCode, string pMessage, string pErrorCode, string pErrorType, MwsResponseHeaderMetadata pMetadata)
             : base(pMessage)
         {
             StatusCode = pStatusCode;
             ErrorCode = pErrorCode;
             ErrorType = pErrorType;
-            XML = pXml;
             ResponseHeaderMetadata = pMetadata;
         }
 
@@ -37,7 +36,6 @@ namespace MWSClientCsRuntime
                 StatusCode = vMws.StatusCode;
                 ErrorCode = vMws.ErrorCode;
                 ErrorType = vMws.ErrorType;
-                XML = vMws.XML;
                 ResponseHeaderMetadata = vMws.ResponseHeaderMetadata;
             }
         }
@@ -45,7 +43,6 @@ namespace MWSClientCsRuntime
         public int StatusCode { get; }
         public string ErrorCode { get; }
         public string ErrorType { get; }
-        public string XML { get; }
         public MwsResponseHeaderMetadata ResponseHeaderMetadata { get; }
     }
 }

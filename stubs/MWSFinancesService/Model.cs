@@ -14,11 +14,6 @@ namespace MWSFinancesService.Model
         }
     }
 
-    public class ResponseMetadata : MwsObject
-    {
-        public string RequestId { get; set; }
-    }
-
     public class ListFinancialEventGroupsRequest : MwsObject
     {
         public string SellerId { get; set; }
@@ -61,7 +56,6 @@ namespace MWSFinancesService.Model
 
     public abstract class MwsResponse : MwsObject, IMWSResponse
     {
-        public ResponseMetadata ResponseMetadata { get; set; }
         public ResponseHeaderMetadata ResponseHeaderMetadata { get; set; }
     }
 
@@ -87,7 +81,6 @@ namespace MWSFinancesService.Model
 
     public class GetServiceStatusResponse : MwsResponse
     {
-        public GetServiceStatusResult GetServiceStatusResult { get; set; }
     }
 
     public class ListFinancialEventGroupsResult : MwsObject
@@ -110,14 +103,8 @@ namespace MWSFinancesService.Model
     {
     }
 
-    public class GetServiceStatusResult : MwsObject
-    {
-        public string Status { get; set; }
-    }
-
     public class FinancialEventGroup : MwsObject
     {
-        public string FinancialEventGroupId { get; set; }
     }
 
     public class FinancialEvents : MwsObject
@@ -144,7 +131,6 @@ namespace MWSFinancesService.Model
 
     public class Currency : MwsObject
     {
-        public string CurrencyCode { get; set; }
         public decimal CurrencyAmount { get; set; }
     }
 }

@@ -14,11 +14,6 @@ namespace MarketplaceWebServiceOrders.Model
         }
     }
 
-    public class ResponseMetadata : MwsObject
-    {
-        public string RequestId { get; set; }
-    }
-
     public class ListOrdersRequest : MwsObject
     {
         public string SellerId { get; set; }
@@ -27,10 +22,6 @@ namespace MarketplaceWebServiceOrders.Model
         public List<string> MarketplaceId { get; set; }
         public DateTime? CreatedAfter { get; set; }
         public DateTime? CreatedBefore { get; set; }
-        public DateTime? LastUpdatedAfter { get; set; }
-        public DateTime? LastUpdatedBefore { get; set; }
-        [MwsListMember("Status")]
-        public List<string> OrderStatus { get; set; }
         public int? MaxResultsPerPage { get; set; }
     }
 
@@ -43,10 +34,6 @@ namespace MarketplaceWebServiceOrders.Model
 
     public class GetOrderRequest : MwsObject
     {
-        public string SellerId { get; set; }
-        public string MWSAuthToken { get; set; }
-        [MwsListMember("Id")]
-        public List<string> AmazonOrderId { get; set; }
     }
 
     public class ListOrderItemsRequest : MwsObject
@@ -65,13 +52,10 @@ namespace MarketplaceWebServiceOrders.Model
 
     public class GetServiceStatusRequest : MwsObject
     {
-        public string SellerId { get; set; }
-        public string MWSAuthToken { get; set; }
     }
 
     public abstract class MwsResponse : MwsObject, IMWSResponse
     {
-        public ResponseMetadata ResponseMetadata { get; set; }
         public ResponseHeaderMetadata ResponseHeaderMetadata { get; set; }
     }
 
@@ -87,7 +71,6 @@ namespace MarketplaceWebServiceOrders.Model
 
     public class GetOrderResponse : MwsResponse
     {
-        public GetOrderResult GetOrderResult { get; set; }
     }
 
     public class ListOrderItemsResponse : MwsResponse
@@ -102,7 +85,6 @@ namespace MarketplaceWebServiceOrders.Model
 
     public class GetServiceStatusResponse : MwsResponse
     {
-        public GetServiceStatusResult GetServiceStatusResult { get; set; }
     }
 
     public class ListOrdersResult : MwsObject
@@ -115,25 +97,14 @@ namespace MarketplaceWebServiceOrders.Model
     {
     }
 
-    public class GetOrderResult : MwsObject
-    {
-        public List<Order> Orders { get; set; }
-    }
-
     public class ListOrderItemsResult : MwsObject
     {
         public string NextToken { get; set; }
-        public string AmazonOrderId { get; set; }
         public List<OrderItem> OrderItems { get; set; }
     }
 
     public class ListOrderItemsByNextTokenResult : ListOrderItemsResult
     {
-    }
-
-    public class GetServiceStatusResult : MwsObject
-    {
-        public string Status { get; set; }
     }
 
     public class Order : MwsObject
@@ -172,7 +143,6 @@ namespace MarketplaceWebServiceOrders.Model
 
     public class Money : MwsObject
     {
-        public string CurrencyCode { get; set; }
         public string Amount { get; set; }
     }
 }
