@@ -30,57 +30,34 @@ namespace MWSFinancesService
 
         public ListFinancialEventGroupsResponse ListFinancialEventGroups(ListFinancialEventGroupsRequest pRequest)
         {
-            return _connection.Call(new RequestType<ListFinancialEventGroupsResponse>("ListFinancialEventGroups"), pRequest);
+            return Call<ListFinancialEventGroupsResponse>("ListFinancialEventGroups", pRequest);
         }
 
         public ListFinancialEventGroupsByNextTokenResponse ListFinancialEventGroupsByNextToken(ListFinancialEventGroupsByNextTokenRequest pRequest)
         {
-            return _connection.Call(new RequestType<ListFinancialEventGroupsByNextTokenResponse>("ListFinancialEventGroupsByNextToken"), pRequest);
+            return Call<ListFinancialEventGroupsByNextTokenResponse>("ListFinancialEventGroupsByNextToken", pRequest);
         }
 
         public ListFinancialEventsResponse ListFinancialEvents(ListFinancialEventsRequest pRequest)
         {
-            return _connection.Call(new RequestType<ListFinancialEventsResponse>("ListFinancialEvents"), pRequest);
+            return Call<ListFinancialEventsResponse>("ListFinancialEvents", pRequest);
         }
 
         public ListFinancialEventsByNextTokenResponse ListFinancialEventsByNextToken(ListFinancialEventsByNextTokenRequest pRequest)
         {
-            return _connection.Call(new RequestType<ListFinancialEventsByNextTokenResponse>("ListFinancialEventsByNextToken"), pRequest);
+            return Call<ListFinancialEventsByNextTokenResponse>("ListFinancialEventsByNextToken", pRequest);
         }
 
         public GetServiceStatusResponse GetServiceStatus(GetServiceStatusRequest pRequest)
         {
-            return _connection.Call(new RequestType<GetServiceStatusResponse>("GetServiceStatus"), pRequest);
+            return Call<GetServiceStatusResponse>("GetServiceStatus", pRequest);
         }
 
-        private class RequestType<TResponse> : IMwsRequestType<TResponse> where TResponse : IMWSResponse
+        private TResponse Call<TResponse>(string pOperationName, IMwsObject pRequest) where TResponse : IMWSResponse
         {
-            public RequestType(string pOperationName)
-            {
-                OperationName = pOperationName;
-            }
-
-            public string OperationName { get; }
-
-            public Type ResponseClass
-            {
-                get { return typeof(TResponse); }
-            }
-
-            public string ServicePath
-            {
-                get { return "/Finances/2015-05-01"; }
-            }
-
-            public void SetResponseHeaderMetadata(IMwsObject pResponse, MwsResponseHeaderMetadata pMetadata)
-            {
-                ((IMWSResponse)pResponse).ResponseHeaderMetadata = new ResponseHeaderMetadata(pMetadata);
-            }
-
-            public MwsException WrapException(Exception pException)
-            {
-                return new MWSFinancesServiceException(pException);
-            }
+            return _connection.Call(new MwsRequestType<TResponse>("/Finances/2015-05-01", pOperationName,
+                                                                  (pResponse, pMetadata) => pResponse.ResponseHeaderMetadata = new ResponseHeaderMetadata(pMetadata),
+                                                                  pException => new MWSFinancesServiceException(pException)), pRequest);
         }
     }
 }

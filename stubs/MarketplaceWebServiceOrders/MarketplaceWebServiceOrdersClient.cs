@@ -30,62 +30,39 @@ namespace MarketplaceWebServiceOrders
 
         public ListOrdersResponse ListOrders(ListOrdersRequest pRequest)
         {
-            return _connection.Call(new RequestType<ListOrdersResponse>("ListOrders"), pRequest);
+            return Call<ListOrdersResponse>("ListOrders", pRequest);
         }
 
         public ListOrdersByNextTokenResponse ListOrdersByNextToken(ListOrdersByNextTokenRequest pRequest)
         {
-            return _connection.Call(new RequestType<ListOrdersByNextTokenResponse>("ListOrdersByNextToken"), pRequest);
+            return Call<ListOrdersByNextTokenResponse>("ListOrdersByNextToken", pRequest);
         }
 
         public GetOrderResponse GetOrder(GetOrderRequest pRequest)
         {
-            return _connection.Call(new RequestType<GetOrderResponse>("GetOrder"), pRequest);
+            return Call<GetOrderResponse>("GetOrder", pRequest);
         }
 
         public ListOrderItemsResponse ListOrderItems(ListOrderItemsRequest pRequest)
         {
-            return _connection.Call(new RequestType<ListOrderItemsResponse>("ListOrderItems"), pRequest);
+            return Call<ListOrderItemsResponse>("ListOrderItems", pRequest);
         }
 
         public ListOrderItemsByNextTokenResponse ListOrderItemsByNextToken(ListOrderItemsByNextTokenRequest pRequest)
         {
-            return _connection.Call(new RequestType<ListOrderItemsByNextTokenResponse>("ListOrderItemsByNextToken"), pRequest);
+            return Call<ListOrderItemsByNextTokenResponse>("ListOrderItemsByNextToken", pRequest);
         }
 
         public GetServiceStatusResponse GetServiceStatus(GetServiceStatusRequest pRequest)
         {
-            return _connection.Call(new RequestType<GetServiceStatusResponse>("GetServiceStatus"), pRequest);
+            return Call<GetServiceStatusResponse>("GetServiceStatus", pRequest);
         }
 
-        private class RequestType<TResponse> : IMwsRequestType<TResponse> where TResponse : IMWSResponse
+        private TResponse Call<TResponse>(string pOperationName, IMwsObject pRequest) where TResponse : IMWSResponse
         {
-            public RequestType(string pOperationName)
-            {
-                OperationName = pOperationName;
-            }
-
-            public string OperationName { get; }
-
-            public Type ResponseClass
-            {
-                get { return typeof(TResponse); }
-            }
-
-            public string ServicePath
-            {
-                get { return "/Orders/2013-09-01"; }
-            }
-
-            public void SetResponseHeaderMetadata(IMwsObject pResponse, MwsResponseHeaderMetadata pMetadata)
-            {
-                ((IMWSResponse)pResponse).ResponseHeaderMetadata = new ResponseHeaderMetadata(pMetadata);
-            }
-
-            public MwsException WrapException(Exception pException)
-            {
-                return new MarketplaceWebServiceOrdersException(pException);
-            }
+            return _connection.Call(new MwsRequestType<TResponse>("/Orders/2013-09-01", pOperationName,
+                                                                  (pResponse, pMetadata) => pResponse.ResponseHeaderMetadata = new ResponseHeaderMetadata(pMetadata),
+                                                                  pException => new MarketplaceWebServiceOrdersException(pException)), pRequest);
         }
     }
 }
