@@ -28,23 +28,18 @@ namespace ErikEJ.SqlCe
 
         /// <summary>
         /// Inserts every row in one transaction: each mapped source column into its destination
-        /// column (with no mappings, every column into the one of the same name). A failure rolls
-        /// the whole table back.
+        /// column. A failure rolls the whole table back.
         /// </summary>
         public void WriteToServer(DataTable pTable)
         {
-            List<SqlCeBulkCopyColumnMapping> vMappings = ColumnMappings.Count > 0
-                ? ColumnMappings
-                : pTable.Columns.Cast<DataColumn>().Select(pC => new SqlCeBulkCopyColumnMapping(pC.ColumnName, pC.ColumnName)).ToList();
-
             using (var vConnection = new SqlCeConnection(_connectionString))
             {
                 vConnection.Open();
                 using (SqlCeCommand vInsert = vConnection.CreateCommand())
                 {
                     vInsert.CommandText = "INSERT INTO " + Quote(DestinationTableName) +
-                                          " (" + string.Join(", ", vMappings.Select(pM => Quote(pM.DestinationColumn))) + ") VALUES (" +
-                                          string.Join(", ", vMappings.Select((pM, pI) => "@p" + pI)) + ")";
+                                          " (" + string.Join(", ", ColumnMappings.Select(pM => Quote(pM.DestinationColumn))) + ") VALUES (" +
+                                          string.Join(", ", ColumnMappings.Select((pM, pI) => "@p" + pI)) + ")";
                     new SqlCeCommand("BEGIN", vConnection).ExecuteNonQuery();
                     try
                     {
@@ -52,8 +47,8 @@ namespace ErikEJ.SqlCe
                         foreach (DataRow vRow in pTable.Rows)
                         {
                             vInsert.Parameters.Clear();
-                            for (int i = 0; i < vMappings.Count; i++)
-                                vInsert.Parameters.AddWithValue("@p" + i, vRow[vMappings[i].SourceColumn]);
+                            for (int i = 0; i < ColumnMappings.Count; i++)
+                                vInsert.Parameters.AddWithValue("@p" + i, vRow[ColumnMappings[i].SourceColumn]);
                             vInsert.ExecuteNonQuery();
 
                             vCopied++;

@@ -2,7 +2,6 @@
 // be reached from here, so every serial is refused. There is no stored licence, no activation, no
 // evaluation licence and no feature; nothing is saved.
 using System;
-using System.Collections.Generic;
 
 namespace LogicNP.CryptoLicensing
 {
@@ -40,14 +39,6 @@ namespace LogicNP.CryptoLicensing
 
     public class CryptoLicense : IDisposable
     {
-        private readonly Dictionary<LicenseStatus, Exception> _statusExceptions = new Dictionary<LicenseStatus, Exception>();
-
-        public CryptoLicense()
-        {
-            _statusExceptions[LicenseStatus.WebExceptionOccurred] =
-                new InvalidOperationException("Der Lizenzserver ist nicht erreichbar (Ersatzbibliothek ohne Lizenzdienst).");
-        }
-
         public string ValidationKey { get; set; }
         public string LicenseServiceURL { get; set; }
         public LicenseStorageMode StorageMode { get; set; }
@@ -91,7 +82,9 @@ namespace LogicNP.CryptoLicensing
 
         public Exception GetStatusException(LicenseStatus pStatus)
         {
-            return _statusExceptions.TryGetValue(pStatus, out Exception vException) ? vException : null;
+            return pStatus == Status
+                ? new InvalidOperationException("Der Lizenzserver ist nicht erreichbar (Ersatzbibliothek ohne Lizenzdienst).")
+                : null;
         }
 
         public int GetCurrentActivationCount()

@@ -22,7 +22,7 @@ namespace System.Data.SqlServerCe
 
         public SqlCeConnection(string pConnectionString)
         {
-            Inner = new SqliteConnection(ToSqlite(pConnectionString, SqliteOpenMode.ReadWrite));
+            Inner = new SqliteConnection(ToSqlite(pConnectionString));
         }
 
         public void Open()
@@ -55,7 +55,7 @@ namespace System.Data.SqlServerCe
         /// no counterpart of Max Database Size and the other Compact keywords. |DataDirectory| is
         /// expanded as the Compact provider does. No pooling, so that a closed file is free again.
         /// </summary>
-        internal static string ToSqlite(string pConnectionString, SqliteOpenMode pMode)
+        private static string ToSqlite(string pConnectionString)
         {
             string vPath = new SqlCeConnectionStringBuilder(pConnectionString).DataSource.Trim();
             const string DataDirectory = "|DataDirectory|";
@@ -65,7 +65,7 @@ namespace System.Data.SqlServerCe
                 vPath = Path.Combine(vDirectory, vPath.Substring(DataDirectory.Length).TrimStart('\\', '/'));
             }
 
-            return new SqliteConnectionStringBuilder { DataSource = vPath, Mode = pMode, Pooling = false }.ToString();
+            return new SqliteConnectionStringBuilder { DataSource = vPath, Mode = SqliteOpenMode.ReadWrite, Pooling = false }.ToString();
         }
     }
 }

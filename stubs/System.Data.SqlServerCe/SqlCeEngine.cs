@@ -1,7 +1,4 @@
 // Stand-in for System.Data.SqlServerCe.SqlCeEngine (SQL Server Compact 4.0), on SQLite.
-using System.IO;
-using Microsoft.Data.Sqlite;
-
 namespace System.Data.SqlServerCe
 {
     public class SqlCeEngine : IDisposable
@@ -14,30 +11,17 @@ namespace System.Data.SqlServerCe
         }
 
         /// <summary>
-        /// Compact rewrites a file of an older format as 4.0. SQLite has one file format, so the
-        /// source is only read to prove that it is a database (a file that is not fails here), and
-        /// a destination other than the source receives a copy of it.
+        /// Compact rewrites a file of an older format as 4.0; the program upgrades the file in
+        /// place. SQLite has one file format, so the file is only read to prove that it is a
+        /// database (a file that is not fails here).
         /// </summary>
         public void Upgrade(string pDestinationConnectionString)
         {
-            using (var vSource = new SqliteConnection(SqlCeConnection.ToSqlite(_connectionString, SqliteOpenMode.ReadWrite)))
+            using (var vConnection = new SqlCeConnection(_connectionString))
             {
-                vSource.Open();
-                using (SqliteCommand vCheck = vSource.CreateCommand())
-                {
-                    vCheck.CommandText = "PRAGMA schema_version";
-                    vCheck.ExecuteScalar();
-                }
-
-                string vTo = SqlCeConnection.ToSqlite(pDestinationConnectionString ?? _connectionString, SqliteOpenMode.ReadWriteCreate);
-                if (Path.GetFullPath(new SqliteConnectionStringBuilder(vTo).DataSource) == Path.GetFullPath(vSource.DataSource))
-                    return;
-
-                using (var vDestination = new SqliteConnection(vTo))
-                {
-                    vDestination.Open();
-                    vSource.BackupDatabase(vDestination);
-                }
+                vConnection.Open();
+                using (var vCheck = new SqlCeCommand("PRAGMA schema_version", vConnection))
+                    vCheck.ExecuteNonQuery();
             }
         }
 
