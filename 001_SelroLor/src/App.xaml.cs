@@ -46,7 +46,7 @@ namespace SelroLor
                 var vLicense = new CryptoLicense
                 {
                     ValidationKey = "<license-validation-key>",
-                    LicenseServiceURL = "http://eflic2.solmerel-it.example/service.asmx",
+                    LicenseServiceURL = ConstantsUrls.LicenseServiceUrlK,
                     StorageMode = LicenseStorageMode.UserFolder
                 };
                 UsageReporter.Init(vLicense);

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.Entity.Core.EntityClient;
 using System.Data.SqlClient;
 using ErikEJ.SqlCe;
 using SelroLor.Konfig;
@@ -47,7 +46,7 @@ namespace SelroLor.DAL
         /// </summary>
         internal static void WriteToSqlServer(DataTable pTable, string pTableName, int pNotifyAfter, EventHandler<SqlCeRowsCopiedEventArgs> pHandler)
         {
-            using (var vBulk = new SqlBulkCopy(new EntityConnectionStringBuilder(DbHelpers.GetConnectionString()).ProviderConnectionString))
+            using (var vBulk = new SqlBulkCopy(DbHelpers.GetEntityConnectionStringConnectionString()))
             {
                 vBulk.DestinationTableName = pTableName;
                 vBulk.NotifyAfter = pNotifyAfter;
