@@ -334,7 +334,7 @@ namespace SelroLor.ElRechnung
         {
             try
             {
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://www.vendor.example/elektronische-rechnung/erb-bund") { UseShellExecute = true });
+                Common.StartProcess("https://www.vendor.example/elektronische-rechnung/erb-bund");
             }
             catch (Exception ex)
             {

@@ -72,7 +72,7 @@ namespace SelroLor.Konfig.CustomSplashScreen
 
         private void WoaxitHyperlinkClick(object pSender, RoutedEventArgs pE)
         {
-            Process.Start(new ProcessStartInfo("https://www.vendor.example/") { UseShellExecute = true });
+            Common.StartProcess("https://www.vendor.example/");
         }
 
         private void SolmeRelSplashScreen_OnLoaded(object pSender, RoutedEventArgs pE)
