@@ -24,7 +24,6 @@ namespace SelroLor.Konfig
     AusgabeRegKasse = 16,
     AusgabeRegStorno = 17,
     Auslagen = 18,
-    SteuerUeberweisung = 19,
     // Types of the other edition's expenses screen that no member above holds; nothing books
     // them here, the statement and its report still sort them.
     Kassabuch = 20,
