@@ -1,7 +1,5 @@
 using System;
-using System.Data.Common;
 using System.Data.Entity;
-using System.Data.SqlClient;
 using System.Linq;
 using SelroLor.DAL;
 using Xunit;
@@ -14,14 +12,10 @@ namespace SelroLor.Tests
     /// </summary>
     public class DbDalModelTests
     {
-        private const string ConnectionString = "metadata=res://*/DAL.DbDal.csdl|res://*/DAL.DbDal.ssdl|res://*/DAL.DbDal.msl;provider=System.Data.SqlClient;"
-                                                + "provider connection string=\"data source=(LocalDB)\\MSSQLLocalDB;initial catalog=SelroLor;integrated security=True\"";
-
         [Fact]
         public void EveryEntitySetAndNavigationTranslatesToSql()
         {
-            DbProviderFactories.RegisterFactory("System.Data.SqlClient", SqlClientFactory.Instance);
-            using (var vDal = new DbDal(ConnectionString, true))
+            using (var vDal = TestHelpers.ModelOnly())
             {
                 // the query of the Read methods: rows changed since the last refresh
                 var vSince = new DateTime(2024, 1, 1);

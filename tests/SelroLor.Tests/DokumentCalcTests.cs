@@ -14,30 +14,18 @@ namespace SelroLor.Tests
     [Collection("AppData")]
     public class DokumentCalcTests
     {
-        private static Dokument Load(params Position[] pPositions)
-        {
-            var vDokument = new Dokument { ID = Guid.NewGuid(), Typ = (int)DokumentTyp.Rechnung, Status = (int)DokumentStatus.Offen };
-            foreach (var vPosition in pPositions)
-            {
-                vPosition.ID = Guid.NewGuid();
-                vPosition.DokumentID = vDokument.ID;
-            }
-            AppData.PositionList.Load(pPositions);
-            return vDokument;
-        }
-
         [Fact]
         public void NetPricesTwoRatesDiscountAndRappenRundung()
         {
             AppSettings.PreiseSindBrutto = false;
             AppSettings.RappenRundung = true;
-            var vDokument = Load(
+            var vDokument = TestHelpers.Invoice(
                 new Position { Index = 1, Name = "A", Netto = 10m, Menge = 3, Ustprozent = 0.2m, Rabattprozent = 0.1m },
                 new Position { Index = 2, Name = "B", Netto = 7.33m, Menge = 1, Ustprozent = 0.1m },
                 new Position { Index = 3, Name = "gelöscht", Netto = 50m, Menge = 1, Ustprozent = 0.2m, Status = (int)PositionStatus.Deleted });
             // 10 % off the document
             vDokument.ZuAbSchlagBetrag1 = -0.1m;
-            AppData.BuchungList.Load(new[] { new Buchung { ID = Guid.NewGuid(), Dokument_ID = vDokument.ID, Typ = (int)BuchungTyp.Zahlung, Netto = 20m, Ust = 0m, Nummer = 1 } });
+            AppData.BuchungList.Load(new[] { TestHelpers.Booking(vDokument, BuchungTyp.Zahlung, 20m, 1) });
 
             vDokument.CalcAll();
 
@@ -66,16 +54,16 @@ namespace SelroLor.Tests
         {
             AppSettings.PreiseSindBrutto = true;
             AppSettings.RappenRundung = false;
-            var vDokument = Load(
+            var vDokument = TestHelpers.Invoice(
                 new Position { Index = 1, Brutto = 11.90m, Menge = 2, Ustprozent = 0.19m, IstPreisBrutto = true },
                 new Position { Index = 2, Brutto = 10.70m, Menge = 1, Ustprozent = 0.07m, IstPreisBrutto = true, Rabattprozent = 0.5m },
                 new Position { Index = 3, Brutto = 99m, Menge = 1, Ustprozent = 0.19m, IstPreisBrutto = true, IstAlternativ = true });
             AppData.BuchungList.Load(new[]
             {
-                new Buchung { ID = Guid.NewGuid(), Dokument_ID = vDokument.ID, Typ = (int)BuchungTyp.Zahlung, Netto = 25m, Ust = 0m, Nummer = 1, Datum = new DateTime(2024, 3, 5) },
-                new Buchung { ID = Guid.NewGuid(), Dokument_ID = vDokument.ID, Typ = (int)BuchungTyp.Skonto, Netto = 4.15m, Ust = 0m, Nummer = 2, Datum = new DateTime(2024, 3, 6) },
+                TestHelpers.Booking(vDokument, BuchungTyp.Zahlung, 25m, 1, new DateTime(2024, 3, 5)),
+                TestHelpers.Booking(vDokument, BuchungTyp.Skonto, 4.15m, 2, new DateTime(2024, 3, 6)),
                 // a fee the bank kept is no payment of the invoice
-                new Buchung { ID = Guid.NewGuid(), Dokument_ID = vDokument.ID, Typ = (int)BuchungTyp.Gebühr, Netto = -5m, Ust = 0m, Nummer = 3 },
+                TestHelpers.Booking(vDokument, BuchungTyp.Gebühr, -5m, 3),
             });
 
             vDokument.CalcAll();

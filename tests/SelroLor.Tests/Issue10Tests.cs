@@ -56,13 +56,11 @@ namespace SelroLor.Tests
 
         private static Dokument Receipt(DokumentStatus pStatus, string pReferenz, params Position[] pPositions)
         {
-            var vDokument = new Dokument { ID = Guid.NewGuid(), Typ = (int)DokumentTyp.Registrierkasse, Status = (int)pStatus, Name = "Bon 7", Referenz = pReferenz };
-            foreach (var vPosition in pPositions)
-            {
-                vPosition.ID = Guid.NewGuid();
-                vPosition.DokumentID = vDokument.ID;
-            }
-            AppData.PositionList.Load(pPositions);
+            var vDokument = TestHelpers.Invoice(pPositions);
+            vDokument.Typ = (int)DokumentTyp.Registrierkasse;
+            vDokument.Status = (int)pStatus;
+            vDokument.Name = "Bon 7";
+            vDokument.Referenz = pReferenz;
             AppSettings.PreiseSindBrutto = true;
             AppSettings.RappenRundung = false;
             vDokument.Calc(false);

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -164,7 +163,7 @@ namespace SelroLor.Tests
         [Fact]
         public async Task SubmissionPostsTheInvoiceToTheEndpointOfTheSettingsAndReturnsTheAnswer()
         {
-            var vPort = FreePort();
+            var vPort = TestHelpers.FreePort();
             AppSettings.MandanERBWebserviceEndpoint = $"http://127.0.0.1:{vPort}/erb/";
             AppSettings.MandantERBUsername = "einbringer";
             AppSettings.MandantERBPassword = "geheim";
@@ -174,12 +173,12 @@ namespace SelroLor.Tests
                 vListener.Prefixes.Add(AppSettings.MandanERBWebserviceEndpoint);
                 vListener.Start();
 
-                var vServer = Answer(vListener, 200, "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><r><success>Rechnung 4711 übernommen</success></r></s:Body></s:Envelope>");
+                var vServer = TestHelpers.Serve(vListener, (200, "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><r><success>Rechnung 4711 übernommen</success></r></s:Body></s:Envelope>"));
                 var vAnswer = await Task.Run(() => EbInterfaceV40Helper.UploadEbInterface(EbInterfaceXml));
-                var vRequest = await vServer;
+                var vRequest = (await vServer)[0];
 
                 Assert.Equal("Rechnung 4711 übernommen", vAnswer);
-                Assert.Equal("uploadInvoice", vRequest.SoapAction);
+                Assert.Equal("uploadInvoice", vRequest.Headers["SOAPAction"]);
                 var vSent = XDocument.Parse(vRequest.Body).Descendants().ToDictionary(pX => pX.Name.LocalName, pX => pX);
                 Assert.Equal("einbringer", vSent["Username"].Value);
                 Assert.Equal("geheim", vSent["Password"].Value);
@@ -187,35 +186,11 @@ namespace SelroLor.Tests
                 Assert.Equal(EbInterfaceXml, Encoding.UTF8.GetString(Convert.FromBase64String(vSent["invoice"].Value)));
 
                 // a refused login: the window tells wrong credentials by the 500 in the message
-                vServer = Answer(vListener, 500, "");
+                vServer = TestHelpers.Serve(vListener, (500, ""));
                 var vError = await Assert.ThrowsAsync<HttpRequestException>(() => Task.Run(() => EbInterfaceV40Helper.UploadEbInterface(EbInterfaceXml)));
                 await vServer;
                 Assert.Contains("500", vError.Message);
             }
-        }
-
-        private static int FreePort()
-        {
-            var vProbe = new TcpListener(IPAddress.Loopback, 0);
-            vProbe.Start();
-            var vPort = ((IPEndPoint)vProbe.LocalEndpoint).Port;
-            vProbe.Stop();
-            return vPort;
-        }
-
-        /// <summary>Answers one request with the status and body; gives what was sent.</summary>
-        private static async Task<(string SoapAction, string Body)> Answer(HttpListener pListener, int pStatus, string pBody)
-        {
-            var vContext = await pListener.GetContextAsync().WaitAsync(TimeSpan.FromSeconds(30));
-            string vSent;
-            using (var vReader = new StreamReader(vContext.Request.InputStream, Encoding.UTF8))
-                vSent = await vReader.ReadToEndAsync();
-            var vBytes = Encoding.UTF8.GetBytes(pBody);
-            vContext.Response.StatusCode = pStatus;
-            vContext.Response.ContentType = "text/xml; charset=utf-8";
-            await vContext.Response.OutputStream.WriteAsync(vBytes, 0, vBytes.Length);
-            vContext.Response.Close();
-            return (vContext.Request.Headers["SOAPAction"], vSent);
         }
     }
 }

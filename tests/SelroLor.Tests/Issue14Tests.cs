@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading.Tasks;
 using System.Web;
 using GemBox.Spreadsheet;
@@ -177,11 +174,11 @@ namespace SelroLor.Tests
             AppSettings.PreiseSindBrutto = false;
             AppSettings.RappenRundung = false;
             AppSettings.MandantName = "Muster GmbH";
-            var vDokument = new Dokument { ID = Guid.NewGuid(), Typ = (int)DokumentTyp.Rechnung, Name = "RE-2024-9", Datum = new DateTime(2024, 6, 3), Firma = "Kunde AG", Uid = "ATU99999999" };
-            var vPosition = new Position { ID = Guid.NewGuid(), DokumentID = vDokument.ID, Index = 1, Name = "Montage", Netto = 100m, Menge = 2, Ustprozent = 0.2m };
-            vDokument.Position.Add(vPosition);
-            AppData.PositionList.Load(new[] { vPosition });
-            AppData.BuchungList.Load(new Buchung[0]);
+            var vDokument = TestHelpers.Invoice(new Position { Name = "Montage", Netto = 100m, Menge = 2, Ustprozent = 0.2m });
+            vDokument.Name = "RE-2024-9";
+            vDokument.Datum = new DateTime(2024, 6, 3);
+            vDokument.Firma = "Kunde AG";
+            vDokument.Uid = "ATU99999999";
             var vFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
 
             ZugferdHelper.WriteZugferdXml(vDokument, vFile);
@@ -217,11 +214,7 @@ namespace SelroLor.Tests
         [Fact]
         public async Task OrdersAndTheirItemsAreReadPageByPageUntilTheServiceThrottles()
         {
-            var vProbe = new TcpListener(IPAddress.Loopback, 0);
-            vProbe.Start();
-            var vPort = ((IPEndPoint)vProbe.LocalEndpoint).Port;
-            vProbe.Stop();
-            UserSettings.AmazonServiceUrl = $"http://127.0.0.1:{vPort}";
+            UserSettings.AmazonServiceUrl = $"http://127.0.0.1:{TestHelpers.FreePort()}";
             UserSettings.AmazonSellerID = "S-1";
             UserSettings.AmazonMarketplaceID = "M-1";
             UserSettings.AmazonAccessKey = "AK";
@@ -231,7 +224,7 @@ namespace SelroLor.Tests
             {
                 vListener.Prefixes.Add(UserSettings.AmazonServiceUrl + "/");
                 vListener.Start();
-                var vServer = Serve(vListener,
+                var vServer = TestHelpers.Serve(vListener,
                     (200, $"<ListOrdersResponse xmlns=\"{Ns}\"><ListOrdersResult><NextToken>T1</NextToken><Orders>{Order("302-1", "Shipped", "Anna Berg", "29.90")}</Orders></ListOrdersResult></ListOrdersResponse>"),
                     (200, $"<ListOrdersByNextTokenResponse xmlns=\"{Ns}\"><ListOrdersByNextTokenResult><Orders>{Order("302-2", "Pending", "Karl Bauer", "5.00")}</Orders></ListOrdersByNextTokenResult></ListOrdersByNextTokenResponse>"),
                     (200, $"<ListOrderItemsResponse xmlns=\"{Ns}\"><ListOrderItemsResult><AmazonOrderId>302-1</AmazonOrderId><OrderItems><OrderItem><ASIN>B0001</ASIN><Title>Buch</Title>" +
@@ -244,7 +237,7 @@ namespace SelroLor.Tests
                 var vItems = await Task.Run(() => AmazonMarketplaceApi.GetOrderItems("302-1", ref vThrottled, null, ref vCounter).ToList());
                 Assert.False(vThrottled);
                 var vThrottledItems = await Task.Run(() => AmazonMarketplaceApi.GetOrderItems("302-2", ref vThrottled, null, ref vCounter));
-                var vSent = await vServer;
+                var vSent = (await vServer).Select(pX => HttpUtility.ParseQueryString(pX.Body)).ToList();
 
                 Assert.Equal(new[] { "302-1", "302-2" }, vOrders.Select(pX => pX.AmazonOrderId));
                 Assert.Equal(new[] { "Shipped", "Pending" }, vOrders.Select(pX => pX.OrderStatus));
@@ -264,26 +257,6 @@ namespace SelroLor.Tests
                 // the invoice keeps the order as XML
                 Assert.Contains("302-1", Common.Serialize(new OrderAndTransaction { Order = vOrders[0] }));
             }
-        }
-
-        /// <summary>Answers the requests in turn; gives the parameters each one sent.</summary>
-        private static async Task<List<NameValueCollection>> Serve(HttpListener pListener, params (int Status, string Body)[] pAnswers)
-        {
-            var vSent = new List<NameValueCollection>();
-            foreach (var vAnswer in pAnswers)
-            {
-                var vContext = await pListener.GetContextAsync().WaitAsync(TimeSpan.FromSeconds(30));
-                using (var vReader = new StreamReader(vContext.Request.InputStream, Encoding.UTF8))
-                {
-                    vSent.Add(HttpUtility.ParseQueryString(await vReader.ReadToEndAsync()));
-                }
-                var vBytes = Encoding.UTF8.GetBytes(vAnswer.Body);
-                vContext.Response.StatusCode = vAnswer.Status;
-                vContext.Response.ContentType = "text/xml";
-                await vContext.Response.OutputStream.WriteAsync(vBytes);
-                vContext.Response.Close();
-            }
-            return vSent;
         }
     }
 }

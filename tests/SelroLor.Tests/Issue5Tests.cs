@@ -1,6 +1,4 @@
 using System;
-using System.Data.Common;
-using System.Data.SqlClient;
 using System.Linq;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
@@ -16,14 +14,6 @@ namespace SelroLor.Tests
     [Collection("AppData")]
     public class Issue5Tests
     {
-        /// <summary>The shipped model without a server: saving fails, Create still hands the customer back.</summary>
-        internal static DbDal ModelOnly()
-        {
-            DbProviderFactories.RegisterFactory("System.Data.SqlClient", SqlClientFactory.Instance);
-            return new DbDal("metadata=res://*/DAL.DbDal.csdl|res://*/DAL.DbDal.ssdl|res://*/DAL.DbDal.msl;provider=System.Data.SqlClient;"
-                             + "provider connection string=\"data source=(LocalDB)\\MSSQLLocalDB;initial catalog=SelroLor;integrated security=True\"", true);
-        }
-
         [Fact]
         public void CreateNumbersTheNewCustomerFromTheSettings()
         {
@@ -31,7 +21,7 @@ namespace SelroLor.Tests
             AppSettings.Kundetext = "Kunde {0}";
 
             Kunde vKunde;
-            using (var vDal = ModelOnly())
+            using (var vDal = TestHelpers.ModelOnly())
             {
                 vKunde = KundeDal.Create(vDal);
             }

@@ -26,7 +26,7 @@ namespace SelroLor.Tests
             AppSettings.MinimalbestandDefault = 2m;
 
             Produkt vProdukt;
-            using (var vDal = Issue5Tests.ModelOnly())
+            using (var vDal = TestHelpers.ModelOnly())
             {
                 vProdukt = ProduktDal.Create(vDal);
             }

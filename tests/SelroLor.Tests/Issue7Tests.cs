@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Data.Common;
 using System.Data.Entity;
-using System.Data.SqlClient;
 using System.Linq;
 using System.Linq.Expressions;
 using SelroLor.AppDataSettings;
@@ -201,9 +199,6 @@ namespace SelroLor.Tests
             Assert.Equal(12m, vProdukt.Bestand);
         }
 
-        private const string ConnectionString = "metadata=res://*/DAL.DbDal.csdl|res://*/DAL.DbDal.ssdl|res://*/DAL.DbDal.msl;provider=System.Data.SqlClient;"
-                                                + "provider connection string=\"data source=(LocalDB)\\MSSQLLocalDB;initial catalog=SelroLor\"";
-
         /// <summary>
         /// The context MakeLager books through, with its products and stored positions in memory.
         /// </summary>
@@ -212,16 +207,10 @@ namespace SelroLor.Tests
             private readonly DbSet<Produkt> _produkte;
             private readonly DbSet<Position> _positionen;
 
-            public StockDal(Produkt pProdukt, params Position[] pStored) : base(Register(), true)
+            public StockDal(Produkt pProdukt, params Position[] pStored) : base(TestHelpers.ConnectionString, true)
             {
                 _produkte = new ListSet<Produkt>(pProdukt);
                 _positionen = new ListSet<Position>(pStored);
-            }
-
-            private static string Register()
-            {
-                DbProviderFactories.RegisterFactory("System.Data.SqlClient", SqlClientFactory.Instance);
-                return ConnectionString;
             }
 
             public override DbSet<Produkt> Produkte { get => _produkte; set { } }

@@ -19,33 +19,13 @@ namespace SelroLor.Tests
     [Collection("AppData")]
     public class Issue8Tests
     {
-        private static Dokument Invoice(params Position[] pPositions)
-        {
-            var vDokument = new Dokument { ID = Guid.NewGuid(), Typ = (int)DokumentTyp.Rechnung, Status = (int)DokumentStatus.Offen };
-            var vIndex = 1;
-            foreach (var vPosition in pPositions)
-            {
-                vPosition.ID = Guid.NewGuid();
-                vPosition.DokumentID = vDokument.ID;
-                vPosition.Index = vIndex++;
-                vDokument.Position.Add(vPosition);
-            }
-            AppData.PositionList.Load(pPositions);
-            AppData.BuchungList.Load(new Buchung[0]);
-            return vDokument;
-        }
-
-        /// <summary>A booking as ZahlungWindow writes it (amount in Netto, no VAT).</summary>
-        private static Buchung Booking(Dokument pDokument, BuchungTyp pTyp, decimal pBetrag, int pNummer, DateTime pDatum) =>
-            new Buchung { ID = Guid.NewGuid(), Dokument_ID = pDokument.ID, Typ = (int)pTyp, Netto = pBetrag, Ust = 0m, Nummer = pNummer, Datum = pDatum };
-
         [Fact]
         public void ZugferdPdfCarriesTheInvoiceAndReadsBack()
         {
             AppSettings.PreiseSindBrutto = false;
             AppSettings.RappenRundung = false;
             AppSettings.MandantName = "Muster GmbH";
-            var vDokument = Invoice(
+            var vDokument = TestHelpers.Invoice(
                 new Position { Name = "Montage", Netto = 100m, Menge = 2, Ustprozent = 0.2m, Rabattprozent = 0.1m },
                 new Position { Name = "Buch", Netto = 50m, Menge = 1, Ustprozent = 0.1m });
             vDokument.Name = "RE-2024-7";
@@ -86,11 +66,11 @@ namespace SelroLor.Tests
         {
             AppSettings.PreiseSindBrutto = false;
             AppSettings.RappenRundung = false;
-            var vDokument = Invoice(new Position { Netto = 100m, Menge = 1, Ustprozent = 0.2m });
+            var vDokument = TestHelpers.Invoice(new Position { Netto = 100m, Menge = 1, Ustprozent = 0.2m });
             vDokument.Mahnstatus = (int)MahnStatus.ErsteMahnung;
             vDokument.Calc();
 
-            AppData.BuchungList.Load(new[] { Booking(vDokument, BuchungTyp.Zahlung, 115m, 1, new DateTime(2024, 4, 2)) });
+            AppData.BuchungList.Load(new[] { TestHelpers.Booking(vDokument, BuchungTyp.Zahlung, 115m, 1, new DateTime(2024, 4, 2)) });
             vDokument.CalcZahlungen();
             Assert.Equal(5m, vDokument.OffenerBetrag);
             Assert.Equal((int)DokumentStatus.Offen, vDokument.Status);
@@ -98,9 +78,9 @@ namespace SelroLor.Tests
             // the rest as cash discount; a fee kept by the bank is no payment
             AppData.BuchungList.Load(new[]
             {
-                Booking(vDokument, BuchungTyp.Zahlung, 115m, 1, new DateTime(2024, 4, 2)),
-                Booking(vDokument, BuchungTyp.Skonto, 5m, 2, new DateTime(2024, 4, 3)),
-                Booking(vDokument, BuchungTyp.Gebühr, -2m, 3, new DateTime(2024, 4, 3)),
+                TestHelpers.Booking(vDokument, BuchungTyp.Zahlung, 115m, 1, new DateTime(2024, 4, 2)),
+                TestHelpers.Booking(vDokument, BuchungTyp.Skonto, 5m, 2, new DateTime(2024, 4, 3)),
+                TestHelpers.Booking(vDokument, BuchungTyp.Gebühr, -2m, 3, new DateTime(2024, 4, 3)),
             });
             vDokument.CalcZahlungen();
 
@@ -115,10 +95,10 @@ namespace SelroLor.Tests
         {
             AppSettings.PreiseSindBrutto = false;
             AppSettings.RappenRundung = false;
-            var vGutschrift = Invoice(new Position { Netto = 50m, Menge = 1, Ustprozent = 0.2m });
+            var vGutschrift = TestHelpers.Invoice(new Position { Netto = 50m, Menge = 1, Ustprozent = 0.2m });
             vGutschrift.Typ = (int)DokumentTyp.Gutschrift;
             vGutschrift.Calc();
-            AppData.BuchungList.Load(new[] { Booking(vGutschrift, BuchungTyp.ZahlungGutschrift, 60m, 1, new DateTime(2024, 5, 6)) });
+            AppData.BuchungList.Load(new[] { TestHelpers.Booking(vGutschrift, BuchungTyp.ZahlungGutschrift, 60m, 1, new DateTime(2024, 5, 6)) });
 
             vGutschrift.CalcZahlungen();
 
@@ -130,7 +110,7 @@ namespace SelroLor.Tests
         {
             AppSettings.PreiseSindBrutto = false;
             AppSettings.RappenRundung = false;
-            var vRechnung = Invoice(new Position { Netto = 1000m, Menge = 1, Ustprozent = 0.2m });
+            var vRechnung = TestHelpers.Invoice(new Position { Netto = 1000m, Menge = 1, Ustprozent = 0.2m });
             vRechnung.Nextmahnung = DateTime.Now.Date.AddDays(-30);
             vRechnung.Calc();
             vRechnung.CalcZahlungen();
@@ -141,7 +121,7 @@ namespace SelroLor.Tests
             Assert.Equal(6m, vZinsen);
 
             // the notice: open amount, fee and interest as gross lines without VAT
-            var vMahnung = Invoice(
+            var vMahnung = TestHelpers.Invoice(
                 new Position { Brutto = vRechnung.OffeneSumme, Ustprozent = 0, IstPreisBrutto = true },
                 new Position { Brutto = 5m, Ustprozent = 0, IstPreisBrutto = true },
                 new Position { Brutto = vZinsen, Ustprozent = 0, IstPreisBrutto = true });
@@ -156,7 +136,7 @@ namespace SelroLor.Tests
         {
             AppSettings.PreiseSindBrutto = false;
             AppSettings.RappenRundung = false;
-            var vTeilrechnung = Invoice(
+            var vTeilrechnung = TestHelpers.Invoice(
                 new Position { Netto = 100m, Menge = 1, Ustprozent = 0.2m },
                 new Position { Netto = 50m, Menge = 1, Ustprozent = 0.1m });
             vTeilrechnung.CalcUStItemList(false);
@@ -165,7 +145,7 @@ namespace SelroLor.Tests
                 Brutto = -pX.Brutto, Netto = -pX.Netto, Ustprozent = pX.Prozent, IstPreisBrutto = AppSettings.PreiseSindBrutto
             }).ToArray();
 
-            var vSchluss = Invoice(new[] { new Position { Brutto = 1200m, Ustprozent = 0.2m, IstPreisBrutto = true } }.Concat(vAbzuege).ToArray());
+            var vSchluss = TestHelpers.Invoice(new[] { new Position { Brutto = 1200m, Ustprozent = 0.2m, IstPreisBrutto = true } }.Concat(vAbzuege).ToArray());
             vSchluss.Calc();
             vSchluss.CalcUStItemList(false);
 
@@ -180,7 +160,7 @@ namespace SelroLor.Tests
         {
             AppSettings.PreiseSindBrutto = true;
             AppSettings.RappenRundung = false;
-            var vDokument = Invoice(new Position { Brutto = 240m, Menge = 1, Ustprozent = 0.2m, IstPreisBrutto = true });
+            var vDokument = TestHelpers.Invoice(new Position { Brutto = 240m, Menge = 1, Ustprozent = 0.2m, IstPreisBrutto = true });
             // -10 %, -12.00, -5 %, +6.00 (the fixed slots are gross)
             vDokument.ZuAbSchlagBetrag1 = -0.1m;
             vDokument.ZuAbSchlagBetrag2 = -12m;
@@ -205,7 +185,7 @@ namespace SelroLor.Tests
             CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             var vKunde = new Kunde { ID = Guid.NewGuid(), Nummer = 4711 };
             AppData.KundeList.Load(new[] { vKunde });
-            var vDokument = Invoice(new Position { Netto = 100m, Menge = 1, Ustprozent = 0.19m });
+            var vDokument = TestHelpers.Invoice(new Position { Netto = 100m, Menge = 1, Ustprozent = 0.19m });
             vDokument.Nummer = 12;
             vDokument.Name = "RE-12";
             vDokument.Datum = new DateTime(2024, 6, 3);

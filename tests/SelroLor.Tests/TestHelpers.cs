@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Data.Common;
+using System.Data.SqlClient;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using SelroLor.AppDataSettings;
+using SelroLor.DAL;
+using SelroLor.Konfig;
+
+namespace SelroLor.Tests
+{
+    /// <summary>
+    /// What several test files share: the shipped model without a server, an invoice in the
+    /// caches, a payment booking, and a listener on this machine that answers in turn.
+    /// </summary>
+    internal static class TestHelpers
+    {
+        /// <summary>
+        /// The shipped model (DAL.DbDal.csdl/.ssdl/.msl in the program) for SQL Server, with the
+        /// provider registered as App does it; no connection is opened.
+        /// </summary>
+        internal static string ConnectionString
+        {
+            get
+            {
+                DbProviderFactories.RegisterFactory("System.Data.SqlClient", SqlClientFactory.Instance);
+                return "metadata=res://*/DAL.DbDal.csdl|res://*/DAL.DbDal.ssdl|res://*/DAL.DbDal.msl;provider=System.Data.SqlClient;"
+                       + "provider connection string=\"data source=(LocalDB)\\MSSQLLocalDB;initial catalog=SelroLor;integrated security=True\"";
+            }
+        }
+
+        /// <summary>The shipped model without a server: saving fails, Create still hands the record back.</summary>
+        internal static DbDal ModelOnly() => new DbDal(ConnectionString, true);
+
+        /// <summary>An open invoice of the positions, numbered in order, in the document and in AppData; no payments.</summary>
+        internal static Dokument Invoice(params Position[] pPositions)
+        {
+            var vDokument = new Dokument { ID = Guid.NewGuid(), Typ = (int)DokumentTyp.Rechnung, Status = (int)DokumentStatus.Offen };
+            var vIndex = 1;
+            foreach (var vPosition in pPositions)
+            {
+                vPosition.ID = Guid.NewGuid();
+                vPosition.DokumentID = vDokument.ID;
+                vPosition.Index = vIndex++;
+                vDokument.Position.Add(vPosition);
+            }
+            AppData.PositionList.Load(pPositions);
+            AppData.BuchungList.Load(new Buchung[0]);
+            return vDokument;
+        }
+
+        /// <summary>A booking as ZahlungWindow writes it (amount in Netto, no VAT).</summary>
+        internal static Buchung Booking(Dokument pDokument, BuchungTyp pTyp, decimal pBetrag, int pNummer, DateTime? pDatum = null) =>
+            new Buchung { ID = Guid.NewGuid(), Dokument_ID = pDokument.ID, Typ = (int)pTyp, Netto = pBetrag, Ust = 0m, Nummer = pNummer, Datum = pDatum };
+
+        internal static int FreePort()
+        {
+            var vProbe = new TcpListener(IPAddress.Loopback, 0);
+            vProbe.Start();
+            var vPort = ((IPEndPoint)vProbe.LocalEndpoint).Port;
+            vProbe.Stop();
+            return vPort;
+        }
+
+        /// <summary>Answers the requests in turn with the status and body; gives the headers and body each one sent.</summary>
+        internal static async Task<List<(NameValueCollection Headers, string Body)>> Serve(HttpListener pListener, params (int Status, string Body)[] pAnswers)
+        {
+            var vSent = new List<(NameValueCollection Headers, string Body)>();
+            foreach (var vAnswer in pAnswers)
+            {
+                var vContext = await pListener.GetContextAsync().WaitAsync(TimeSpan.FromSeconds(30));
+                using (var vReader = new StreamReader(vContext.Request.InputStream, Encoding.UTF8))
+                {
+                    vSent.Add((vContext.Request.Headers, await vReader.ReadToEndAsync()));
+                }
+                var vBytes = Encoding.UTF8.GetBytes(vAnswer.Body);
+                vContext.Response.StatusCode = vAnswer.Status;
+                vContext.Response.ContentType = "text/xml; charset=utf-8";
+                await vContext.Response.OutputStream.WriteAsync(vBytes);
+                vContext.Response.Close();
+            }
+            return vSent;
+        }
+    }
+}
