@@ -9,7 +9,8 @@ namespace SelroLor.Tests
 {
     /// <summary>
     /// Document totals as the program computes them: Dokument.CalcAll over the cached positions
-    /// and payments (AppData), with the price mode and 5-cent rounding from AppSettings.
+    /// and payments (AppData, the bookings as ZahlungWindow writes them), with the price mode and
+    /// 5-cent rounding from AppSettings.
     /// </summary>
     [Collection("AppData")]
     public class DokumentCalcTests
@@ -65,6 +66,7 @@ namespace SelroLor.Tests
                 // a fee the bank kept is no payment of the invoice
                 TestHelpers.Booking(vDokument, BuchungTyp.Gebühr, -5m, 3),
             });
+            vDokument.Mahnstatus = (int)MahnStatus.ErsteMahnung;
 
             vDokument.CalcAll();
 
@@ -75,6 +77,8 @@ namespace SelroLor.Tests
             Assert.Equal(0m, vDokument.OffenerBetrag);
             Assert.Equal((int)DokumentStatus.Bezahlt, vDokument.Status);
             Assert.Equal(new DateTime(2024, 3, 6), vDokument.Zahldatum);
+            // paid: no more dunning
+            Assert.Null(vDokument.Mahnstatus);
         }
     }
 }

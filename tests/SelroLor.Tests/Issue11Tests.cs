@@ -9,20 +9,18 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using CyriVel.ElRechnung;
-using DevExpress.XtraReports.UI;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
 using SelroLor.ElRechnung;
 using SelroLor.Konfig;
-using SelroLor.Zugferd;
 using Xunit;
 
 namespace SelroLor.Tests
 {
     /// <summary>
     /// Expenses and e-invoices: the accounts tab's debit/credit lines, the revenue account a VAT
-    /// line is classified to, the e-invoice files the receipt import reads (ebInterface XML, a
-    /// ZUGFeRD PDF) and the submission to the e-invoice web service. The screen and its windows
+    /// line is classified to, the ebInterface XML the receipt import reads (its ZUGFeRD PDFs:
+    /// Issue8Tests) and the submission to the e-invoice web service. The screen and its windows
     /// are WPF and are not run here.
     /// </summary>
     [Collection("AppData")]
@@ -138,26 +136,6 @@ namespace SelroLor.Tests
             Assert.Equal(vInvoice.Details.ItemList[0].ListLineItem.Select(pX => pX.LineItemAmount), vRead.Details.ItemList[0].ListLineItem.Select(pX => pX.LineItemAmount));
             Assert.Equal("Stk.", vRead.Details.ItemList[0].ListLineItem[0].Quantity.Unit);
             Assert.Equal(vInvoice.TotalGrossAmount, vRead.TotalGrossAmount);
-        }
-
-        [Fact]
-        public void ZugferdPdfGivesTheImportRowItsNumberDateGrossAndVat()
-        {
-            AppSettings.PreiseSindBrutto = false;
-            var vDokument = new Dokument { ID = Guid.NewGuid(), Typ = (int)DokumentTyp.Rechnung, Status = (int)DokumentStatus.Offen, Name = "R-2024-5", Datum = new DateTime(2024, 6, 1), Betreff = "Wartung" };
-            AppData.PositionList.Load(new[] { new Position { ID = Guid.NewGuid(), DokumentID = vDokument.ID, Index = 1, Name = "Wartung", Netto = 100m, Menge = 1, Ustprozent = 0.2m } });
-            AppData.DokumentList.Load(new[] { vDokument });
-            vDokument.CalcAll();
-            var vFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
-            ZugferdHelper.WriteZugferdPdf(vDokument, vFile, new XtraReport());
-
-            var vRead = ZugferdHelper.ReadZugferdFromPdf(vFile);
-
-            Assert.Equal("R-2024-5", vRead.Name);
-            Assert.Equal(new DateTime(2024, 6, 1), vRead.Datum);
-            Assert.Equal(120m, vRead.Betrag);
-            Assert.Equal(20m, vRead.GesamtUst);
-            File.Delete(vFile);
         }
 
         [Fact]

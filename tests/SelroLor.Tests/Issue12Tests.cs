@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
@@ -13,8 +12,8 @@ namespace SelroLor.Tests
 {
     /// <summary>
     /// Reports and statistics (#12): the report data sources built from the cached documents,
-    /// positions and customers as the reports screen builds them, the figures the monthly
-    /// statistics show, and the template zip the import reads.
+    /// positions and customers as the reports screen builds them, and the figures the monthly
+    /// statistics show.
     /// </summary>
     [Collection("AppData")]
     public class Issue12Tests
@@ -127,28 +126,6 @@ namespace SelroLor.Tests
             Assert.Equal(Enumerable.Range(1, 12), vMonate.Keys.OrderBy(pX => pX));
             Assert.Equal((1, 50m, 60m), vMonate[5]);
             Assert.Equal(780m, vMonate.Values.Sum(pX => pX.Netto));
-        }
-
-        [Fact]
-        public void TemplateZipHoldsTheTemplatesOfTheFolder()
-        {
-            var vDir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "i12-" + Guid.NewGuid().ToString("N"), "Vorlagen"));
-            var vZip = Path.Combine(vDir.Parent.FullName, "Vorlagen.zip");
-            try
-            {
-                File.WriteAllText(Path.Combine(vDir.FullName, "Report-Umsatz.repx"), "<XtraReport Name=\"ReportUmsatz\" />");
-                File.WriteAllText(Path.Combine(vDir.FullName, "notiz.txt"), "kein Template");
-
-                ZipHelper.AddVorlagenToZip(vZip, vDir);
-                var vContent = ZipHelper.ExtractZip(vZip);
-
-                Assert.Equal("<XtraReport Name=\"ReportUmsatz\" />", Assert.Single(vContent, pX => pX.Key.EndsWith(".repx")).Value);
-                Assert.DoesNotContain("notiz.txt", vContent.Keys);
-            }
-            finally
-            {
-                Directory.Delete(vDir.Parent.FullName, true);
-            }
         }
     }
 }

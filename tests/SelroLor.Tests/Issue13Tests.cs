@@ -45,6 +45,10 @@ namespace SelroLor.Tests
             var vZip = Path.Combine(vFolder, "Sicherung.zip");
 
             ZipHelper.AddVorlagenToZip(vZip, vVorlagen);
+            var vContent = ZipHelper.ExtractZip(vZip);
+            Assert.Equal("<Report>Rechnung</Report>", Assert.Single(vContent, pX => pX.Key.EndsWith("Rechnung.repx")).Value);
+            Assert.DoesNotContain("notiz.txt", vContent.Keys);
+
             var vRestore = Path.Combine(vFolder, "restore");
             Assert.Equal("", ZipHelper.ExtractZip(vZip, vRestore));
 

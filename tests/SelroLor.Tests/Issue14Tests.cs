@@ -128,29 +128,54 @@ namespace SelroLor.Tests
         }
 
         [Fact]
-        public void DatanormFilesGiveNewChangedAndDeletedArticlesWithTheirEanAndText()
+        public void DatanormFilesGiveTheHeaderNewChangedAndDeletedArticlesWithTheirEanTextAndGroups()
         {
             var vFolder = Directory.CreateTempSubdirectory("datanorm").FullName;
             try
             {
-                DataNorm(vFolder, "DATANORM.001", ("4711", DataNormVerarbeitung.Neuanlage, 250m), ("4712", DataNormVerarbeitung.Änderung, 3.5m));
-                DataNorm(vFolder, "DATANORM.002", ("4713", DataNormVerarbeitung.Löschung, 1m));
+                var vHeader = new DataNormHeader { Datum = new DateTime(2024, 3, 5), InformationsText1 = "Großhandel", Währung = "EUR" };
+                var vArticle = new DataNormHauptSatz1
+                {
+                    Verarbeitung = DataNormVerarbeitung.Neuanlage, ArtikelNummer = "4711", Kurztextzeile1 = "Schraube Ø 4", Kurztextzeile2 = "verzinkt",
+                    Preiskennzeichen = PreisKennzeichen.Netto, Preiseinheit = DataNormMengenEinheit.Per100, Mengeneinheit = "Stk", Preis = 12.34m,
+                    Rabattgruppe = "R1", Hauptwarengruppe = "HW"
+                };
+                DataNormExporter.ExportDataNorm(Path.Combine(vFolder, "DATANORM.001"), vHeader,
+                    new[] { vArticle, Article("4712", DataNormVerarbeitung.Änderung), Article("4713", DataNormVerarbeitung.Löschung) });
+                // a line of an unknown record type and a main record with a bad processing mark are skipped
                 File.AppendAllText(Path.Combine(vFolder, "DATANORM.001"),
-                                   "\r\nB;N;4711;SCHRAUBE;;;;;;4006381333931;;WG1\r\nD;N;4711;1;2;;zweite Zeile\r\nD;N;4711;1;1;;erste Zeile", DataNormParser.encoding);
+                                   "\r\nB;N;4711;SCHRAUBE;;;;;;4006381333931;;WG1\r\nD;N;4711;1;2;;zweite Zeile\r\nD;N;4711;1;1;;erste Zeile\r\nX;unbekannt\r\nA;Q;1;0;kaputt",
+                                   DataNormParser.encoding);
+                File.WriteAllText(Path.Combine(vFolder, "LIEF.WRG"), "S;N;HW;;WG1;Schrauben\r\n");
 
-                // as the Datanorm page reads the folder the start page gives it
+                // as the Datanorm page reads the folder the start page gives it: every DATANORM.* and *.WRG file
                 var vSätze = DataNormParser.ParseFiles(vFolder).ToList();
-                var vHaupt = vSätze.OfType<DataNormHauptSatz1>().ToList();
 
+                var vParsedHeader = Assert.Single(vSätze.OfType<DataNormHeader>());
+                Assert.Equal(new DateTime(2024, 3, 5), vParsedHeader.Datum);
+                Assert.Equal("Großhandel", vParsedHeader.InformationsText1.Trim());
+                Assert.Equal(4, vParsedHeader.Version);
+                Assert.Equal("EUR", vParsedHeader.Währung);
+
+                var vHaupt = vSätze.OfType<DataNormHauptSatz1>().ToList();
+                Assert.Equal(3, vHaupt.Count);
                 var vNeu = Assert.Single(vHaupt, pX => pX.Verarbeitung == DataNormVerarbeitung.Neuanlage);
-                Assert.Equal(250m, vNeu.Preis);
+                Assert.Equal("4711", vNeu.ArtikelNummer);
+                Assert.Equal("Schraube Ø 4", vNeu.Kurztextzeile1);
+                Assert.Equal(PreisKennzeichen.Netto, vNeu.Preiskennzeichen);
                 Assert.Equal(DataNormMengenEinheit.Per100, vNeu.Preiseinheit);
+                Assert.Equal(12.34m, vNeu.Preis);
+                Assert.Equal("HW", vNeu.Hauptwarengruppe);
                 Assert.Equal("4712", Assert.Single(vHaupt, pX => pX.Verarbeitung == DataNormVerarbeitung.Änderung).ArtikelNummer);
                 Assert.Equal("4713", Assert.Single(vHaupt, pX => pX.Verarbeitung == DataNormVerarbeitung.Löschung).ArtikelNummer);
                 var vSatz2 = Assert.Single(vSätze.OfType<DataNormHauptSatz2>());
                 Assert.Equal(("4711", "4006381333931", "WG1"), (vSatz2.ArtikelNummer, vSatz2.EAN, vSatz2.Warengruppe));
                 Assert.Equal(new[] { "erste Zeile", "zweite Zeile" },
                              vSätze.OfType<DataNormDimensionsSatz>().Where(pX => pX.ArtikelNummer == "4711").OrderBy(pX => pX.Zeilennummer).Select(pX => pX.Textzeile));
+
+                var vGruppe = Assert.Single(vSätze.OfType<DataNormWarengruppeSatz>());
+                Assert.Equal("WG1", vGruppe.Warengruppe);
+                Assert.Equal("Schrauben", vGruppe.Bezeichnung);
             }
             finally
             {
@@ -158,15 +183,11 @@ namespace SelroLor.Tests
             }
         }
 
-        private static void DataNorm(string pFolder, string pName, params (string Nummer, DataNormVerarbeitung Verarbeitung, decimal Preis)[] pArtikel)
+        private static DataNormHauptSatz1 Article(string pNummer, DataNormVerarbeitung pVerarbeitung) => new DataNormHauptSatz1
         {
-            DataNormExporter.ExportDataNorm(Path.Combine(pFolder, pName), new DataNormHeader { Datum = new DateTime(2024, 5, 2), Währung = "EUR" },
-                pArtikel.Select(pX => new DataNormHauptSatz1
-                {
-                    Verarbeitung = pX.Verarbeitung, ArtikelNummer = pX.Nummer, Kurztextzeile1 = "Artikel " + pX.Nummer, Preiskennzeichen = PreisKennzeichen.Netto,
-                    Preiseinheit = DataNormMengenEinheit.Per100, Mengeneinheit = "Stk", Preis = pX.Preis, Hauptwarengruppe = "HW"
-                }));
-        }
+            Verarbeitung = pVerarbeitung, ArtikelNummer = pNummer, Kurztextzeile1 = "Artikel " + pNummer, Preiskennzeichen = PreisKennzeichen.Netto,
+            Preiseinheit = DataNormMengenEinheit.Per100, Mengeneinheit = "Stk", Preis = 1m, Hauptwarengruppe = "HW"
+        };
 
         [Fact]
         public async Task ZugferdXmlIsReadIntoADocumentForTheCustomerWithItsVatId()

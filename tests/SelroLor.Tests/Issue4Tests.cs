@@ -12,8 +12,9 @@ namespace SelroLor.Tests
 {
     /// <summary>
     /// The program's start and shell under its windows: where the start leads, the edition without
-    /// a licence, the ini file's language, font size and theme, the update check's reading of the
-    /// download page, and the log file. Shares the ini file with UserSettingsTests.
+    /// a licence, the update check's reading of the download page, and the log file (the ini
+    /// file's language, font size and theme: UserSettingsTests). Shares the user settings with
+    /// UserSettingsTests.
     /// </summary>
     [Collection("UserSettings ini")]
     public class Issue4Tests
@@ -42,35 +43,6 @@ namespace SelroLor.Tests
             Assert.True(VersionSettings.HasKasse);
             Assert.True(VersionSettings.HasRechnungsKreis);
             Assert.False(VersionSettings.HasAmazon);
-        }
-
-        [Fact]
-        public void LanguageFontSizeAndThemeAreReadBackFromTheIniFile()
-        {
-            var vFile = Path.Combine(AppContext.BaseDirectory, "SelroLorUserSettings.ini");
-            try
-            {
-                UserSettings.CurrentTheme = "MetropolisDark";
-                UserSettings.FontSize = FontSize.Big.ToString();
-                Common.SaveCultureToIni("en-GB");
-
-                UserSettings.CurrentTheme = "DeepBlue";
-                UserSettings.FontSize = "small";
-                UserSettings.CurrentLanguage = "hu-HU";
-                UserSettings.Load();
-
-                Assert.Equal("MetropolisDark", UserSettings.CurrentTheme);
-                Assert.Equal("Big", UserSettings.FontSize);
-                Assert.Equal("en-GB", UserSettings.CurrentLanguage);
-
-                // a size stored in lower case still names its dictionary Themes/Small.xaml
-                UserSettings.FontSize = "small";
-                Assert.Equal("Small", UserSettings.FontSize);
-            }
-            finally
-            {
-                File.Delete(vFile);
-            }
         }
 
         private static string _downloadPage;

@@ -59,35 +59,9 @@ namespace SelroLor.Tests
             Assert.Equal(230m, vRead.Netto);
             Assert.Equal(41m, vRead.Ust);
             Assert.Equal(271m, vRead.Brutto);
-        }
-
-        [Fact]
-        public void PaymentThenCashDiscountMakeTheInvoicePaid()
-        {
-            AppSettings.PreiseSindBrutto = false;
-            AppSettings.RappenRundung = false;
-            var vDokument = TestHelpers.Invoice(new Position { Netto = 100m, Menge = 1, Ustprozent = 0.2m });
-            vDokument.Mahnstatus = (int)MahnStatus.ErsteMahnung;
-            vDokument.Calc();
-
-            AppData.BuchungList.Load(new[] { TestHelpers.Booking(vDokument, BuchungTyp.Zahlung, 115m, 1, new DateTime(2024, 4, 2)) });
-            vDokument.CalcZahlungen();
-            Assert.Equal(5m, vDokument.OffenerBetrag);
-            Assert.Equal((int)DokumentStatus.Offen, vDokument.Status);
-
-            // the rest as cash discount; a fee kept by the bank is no payment
-            AppData.BuchungList.Load(new[]
-            {
-                TestHelpers.Booking(vDokument, BuchungTyp.Zahlung, 115m, 1, new DateTime(2024, 4, 2)),
-                TestHelpers.Booking(vDokument, BuchungTyp.Skonto, 5m, 2, new DateTime(2024, 4, 3)),
-                TestHelpers.Booking(vDokument, BuchungTyp.Gebühr, -2m, 3, new DateTime(2024, 4, 3)),
-            });
-            vDokument.CalcZahlungen();
-
-            Assert.Equal(0m, vDokument.OffenerBetrag);
-            Assert.Equal((int)DokumentStatus.Bezahlt, vDokument.Status);
-            Assert.Equal(new DateTime(2024, 4, 3), vDokument.Zahldatum);
-            Assert.Null(vDokument.Mahnstatus);
+            // what the receipt import (#11) shows of such a PDF
+            Assert.Equal(271m, vRead.Betrag);
+            Assert.Equal(41m, vRead.GesamtUst);
         }
 
         [Fact]
