@@ -90,10 +90,7 @@ namespace SelroLor.Tests
         [Fact]
         public void EbInterfaceFileGivesTheReceiptAndOneVatGroupPerBooking()
         {
-            var vFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            File.WriteAllText(vFile, EbInterfaceXml);
-
-            var vInvoice = EbInterfaceV40Helper.MakeEbInterface_Invoice(File.ReadAllText(vFile));
+            var vInvoice = EbInterfaceV40Helper.MakeEbInterface_Invoice(EbInterfaceXml);
 
             Assert.Equal("RE-77", vInvoice.InvoiceNumber);
             Assert.Equal(new DateTime(2024, 5, 3), vInvoice.InvoiceDate);
@@ -108,7 +105,6 @@ namespace SelroLor.Tests
 
             // a file that is no ebInterface gives no invoice: the import books it as a plain row
             Assert.Null(EbInterfaceV40Helper.MakeEbInterface_Invoice("<Rechnung/>"));
-            File.Delete(vFile);
         }
 
         [Fact]
