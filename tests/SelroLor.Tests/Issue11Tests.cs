@@ -4,26 +4,23 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 using CyriVel.ElRechnung;
-using DevExpress.XtraReports.UI;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
 using SelroLor.ElRechnung;
 using SelroLor.Konfig;
-using SelroLor.Zugferd;
 using Xunit;
 
 namespace SelroLor.Tests
 {
     /// <summary>
     /// Expenses and e-invoices: the accounts tab's debit/credit lines, the revenue account a VAT
-    /// line is classified to, the e-invoice files the receipt import reads (ebInterface XML, a
-    /// ZUGFeRD PDF) and the submission to the e-invoice web service. The screen and its windows
+    /// line is classified to, the ebInterface XML the receipt import reads (its ZUGFeRD PDFs:
+    /// Issue8Tests) and the submission to the e-invoice web service. The screen and its windows
     /// are WPF and are not run here.
     /// </summary>
     [Collection("AppData")]
@@ -93,10 +90,7 @@ namespace SelroLor.Tests
         [Fact]
         public void EbInterfaceFileGivesTheReceiptAndOneVatGroupPerBooking()
         {
-            var vFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
-            File.WriteAllText(vFile, EbInterfaceXml);
-
-            var vInvoice = EbInterfaceV40Helper.MakeEbInterface_Invoice(File.ReadAllText(vFile));
+            var vInvoice = EbInterfaceV40Helper.MakeEbInterface_Invoice(EbInterfaceXml);
 
             Assert.Equal("RE-77", vInvoice.InvoiceNumber);
             Assert.Equal(new DateTime(2024, 5, 3), vInvoice.InvoiceDate);
@@ -111,7 +105,6 @@ namespace SelroLor.Tests
 
             // a file that is no ebInterface gives no invoice: the import books it as a plain row
             Assert.Null(EbInterfaceV40Helper.MakeEbInterface_Invoice("<Rechnung/>"));
-            File.Delete(vFile);
         }
 
         [Fact]
@@ -142,29 +135,9 @@ namespace SelroLor.Tests
         }
 
         [Fact]
-        public void ZugferdPdfGivesTheImportRowItsNumberDateGrossAndVat()
-        {
-            AppSettings.PreiseSindBrutto = false;
-            var vDokument = new Dokument { ID = Guid.NewGuid(), Typ = (int)DokumentTyp.Rechnung, Status = (int)DokumentStatus.Offen, Name = "R-2024-5", Datum = new DateTime(2024, 6, 1), Betreff = "Wartung" };
-            AppData.PositionList.Load(new[] { new Position { ID = Guid.NewGuid(), DokumentID = vDokument.ID, Index = 1, Name = "Wartung", Netto = 100m, Menge = 1, Ustprozent = 0.2m } });
-            AppData.DokumentList.Load(new[] { vDokument });
-            vDokument.CalcAll();
-            var vFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
-            ZugferdHelper.WriteZugferdPdf(vDokument, vFile, new XtraReport());
-
-            var vRead = ZugferdHelper.ReadZugferdFromPdf(vFile);
-
-            Assert.Equal("R-2024-5", vRead.Name);
-            Assert.Equal(new DateTime(2024, 6, 1), vRead.Datum);
-            Assert.Equal(120m, vRead.Betrag);
-            Assert.Equal(20m, vRead.GesamtUst);
-            File.Delete(vFile);
-        }
-
-        [Fact]
         public async Task SubmissionPostsTheInvoiceToTheEndpointOfTheSettingsAndReturnsTheAnswer()
         {
-            var vPort = FreePort();
+            var vPort = TestHelpers.FreePort();
             AppSettings.MandanERBWebserviceEndpoint = $"http://127.0.0.1:{vPort}/erb/";
             AppSettings.MandantERBUsername = "einbringer";
             AppSettings.MandantERBPassword = "geheim";
@@ -174,12 +147,12 @@ namespace SelroLor.Tests
                 vListener.Prefixes.Add(AppSettings.MandanERBWebserviceEndpoint);
                 vListener.Start();
 
-                var vServer = Answer(vListener, 200, "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><r><success>Rechnung 4711 übernommen</success></r></s:Body></s:Envelope>");
+                var vServer = TestHelpers.Serve(vListener, (200, "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><r><success>Rechnung 4711 übernommen</success></r></s:Body></s:Envelope>"));
                 var vAnswer = await Task.Run(() => EbInterfaceV40Helper.UploadEbInterface(EbInterfaceXml));
-                var vRequest = await vServer;
+                var vRequest = (await vServer)[0];
 
                 Assert.Equal("Rechnung 4711 übernommen", vAnswer);
-                Assert.Equal("uploadInvoice", vRequest.SoapAction);
+                Assert.Equal("uploadInvoice", vRequest.Headers["SOAPAction"]);
                 var vSent = XDocument.Parse(vRequest.Body).Descendants().ToDictionary(pX => pX.Name.LocalName, pX => pX);
                 Assert.Equal("einbringer", vSent["Username"].Value);
                 Assert.Equal("geheim", vSent["Password"].Value);
@@ -187,35 +160,11 @@ namespace SelroLor.Tests
                 Assert.Equal(EbInterfaceXml, Encoding.UTF8.GetString(Convert.FromBase64String(vSent["invoice"].Value)));
 
                 // a refused login: the window tells wrong credentials by the 500 in the message
-                vServer = Answer(vListener, 500, "");
+                vServer = TestHelpers.Serve(vListener, (500, ""));
                 var vError = await Assert.ThrowsAsync<HttpRequestException>(() => Task.Run(() => EbInterfaceV40Helper.UploadEbInterface(EbInterfaceXml)));
                 await vServer;
                 Assert.Contains("500", vError.Message);
             }
-        }
-
-        private static int FreePort()
-        {
-            var vProbe = new TcpListener(IPAddress.Loopback, 0);
-            vProbe.Start();
-            var vPort = ((IPEndPoint)vProbe.LocalEndpoint).Port;
-            vProbe.Stop();
-            return vPort;
-        }
-
-        /// <summary>Answers one request with the status and body; gives what was sent.</summary>
-        private static async Task<(string SoapAction, string Body)> Answer(HttpListener pListener, int pStatus, string pBody)
-        {
-            var vContext = await pListener.GetContextAsync().WaitAsync(TimeSpan.FromSeconds(30));
-            string vSent;
-            using (var vReader = new StreamReader(vContext.Request.InputStream, Encoding.UTF8))
-                vSent = await vReader.ReadToEndAsync();
-            var vBytes = Encoding.UTF8.GetBytes(pBody);
-            vContext.Response.StatusCode = pStatus;
-            vContext.Response.ContentType = "text/xml; charset=utf-8";
-            await vContext.Response.OutputStream.WriteAsync(vBytes, 0, vBytes.Length);
-            vContext.Response.Close();
-            return (vContext.Request.Headers["SOAPAction"], vSent);
         }
     }
 }

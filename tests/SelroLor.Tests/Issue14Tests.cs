@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Collections.Specialized;
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading.Tasks;
 using System.Web;
 using GemBox.Spreadsheet;
@@ -131,29 +128,54 @@ namespace SelroLor.Tests
         }
 
         [Fact]
-        public void DatanormFilesGiveNewChangedAndDeletedArticlesWithTheirEanAndText()
+        public void DatanormFilesGiveTheHeaderNewChangedAndDeletedArticlesWithTheirEanTextAndGroups()
         {
             var vFolder = Directory.CreateTempSubdirectory("datanorm").FullName;
             try
             {
-                DataNorm(vFolder, "DATANORM.001", ("4711", DataNormVerarbeitung.Neuanlage, 250m), ("4712", DataNormVerarbeitung.Änderung, 3.5m));
-                DataNorm(vFolder, "DATANORM.002", ("4713", DataNormVerarbeitung.Löschung, 1m));
+                var vHeader = new DataNormHeader { Datum = new DateTime(2024, 3, 5), InformationsText1 = "Großhandel", Währung = "EUR" };
+                var vArticle = new DataNormHauptSatz1
+                {
+                    Verarbeitung = DataNormVerarbeitung.Neuanlage, ArtikelNummer = "4711", Kurztextzeile1 = "Schraube Ø 4", Kurztextzeile2 = "verzinkt",
+                    Preiskennzeichen = PreisKennzeichen.Netto, Preiseinheit = DataNormMengenEinheit.Per100, Mengeneinheit = "Stk", Preis = 12.34m,
+                    Rabattgruppe = "R1", Hauptwarengruppe = "HW"
+                };
+                DataNormExporter.ExportDataNorm(Path.Combine(vFolder, "DATANORM.001"), vHeader,
+                    new[] { vArticle, Article("4712", DataNormVerarbeitung.Änderung), Article("4713", DataNormVerarbeitung.Löschung) });
+                // a line of an unknown record type and a main record with a bad processing mark are skipped
                 File.AppendAllText(Path.Combine(vFolder, "DATANORM.001"),
-                                   "\r\nB;N;4711;SCHRAUBE;;;;;;4006381333931;;WG1\r\nD;N;4711;1;2;;zweite Zeile\r\nD;N;4711;1;1;;erste Zeile", DataNormParser.encoding);
+                                   "\r\nB;N;4711;SCHRAUBE;;;;;;4006381333931;;WG1\r\nD;N;4711;1;2;;zweite Zeile\r\nD;N;4711;1;1;;erste Zeile\r\nX;unbekannt\r\nA;Q;1;0;kaputt",
+                                   DataNormParser.encoding);
+                File.WriteAllText(Path.Combine(vFolder, "LIEF.WRG"), "S;N;HW;;WG1;Schrauben\r\n");
 
-                // as the Datanorm page reads the folder the start page gives it
+                // as the Datanorm page reads the folder the start page gives it: every DATANORM.* and *.WRG file
                 var vSätze = DataNormParser.ParseFiles(vFolder).ToList();
-                var vHaupt = vSätze.OfType<DataNormHauptSatz1>().ToList();
 
+                var vParsedHeader = Assert.Single(vSätze.OfType<DataNormHeader>());
+                Assert.Equal(new DateTime(2024, 3, 5), vParsedHeader.Datum);
+                Assert.Equal("Großhandel", vParsedHeader.InformationsText1.Trim());
+                Assert.Equal(4, vParsedHeader.Version);
+                Assert.Equal("EUR", vParsedHeader.Währung);
+
+                var vHaupt = vSätze.OfType<DataNormHauptSatz1>().ToList();
+                Assert.Equal(3, vHaupt.Count);
                 var vNeu = Assert.Single(vHaupt, pX => pX.Verarbeitung == DataNormVerarbeitung.Neuanlage);
-                Assert.Equal(250m, vNeu.Preis);
+                Assert.Equal("4711", vNeu.ArtikelNummer);
+                Assert.Equal("Schraube Ø 4", vNeu.Kurztextzeile1);
+                Assert.Equal(PreisKennzeichen.Netto, vNeu.Preiskennzeichen);
                 Assert.Equal(DataNormMengenEinheit.Per100, vNeu.Preiseinheit);
+                Assert.Equal(12.34m, vNeu.Preis);
+                Assert.Equal("HW", vNeu.Hauptwarengruppe);
                 Assert.Equal("4712", Assert.Single(vHaupt, pX => pX.Verarbeitung == DataNormVerarbeitung.Änderung).ArtikelNummer);
                 Assert.Equal("4713", Assert.Single(vHaupt, pX => pX.Verarbeitung == DataNormVerarbeitung.Löschung).ArtikelNummer);
                 var vSatz2 = Assert.Single(vSätze.OfType<DataNormHauptSatz2>());
                 Assert.Equal(("4711", "4006381333931", "WG1"), (vSatz2.ArtikelNummer, vSatz2.EAN, vSatz2.Warengruppe));
                 Assert.Equal(new[] { "erste Zeile", "zweite Zeile" },
                              vSätze.OfType<DataNormDimensionsSatz>().Where(pX => pX.ArtikelNummer == "4711").OrderBy(pX => pX.Zeilennummer).Select(pX => pX.Textzeile));
+
+                var vGruppe = Assert.Single(vSätze.OfType<DataNormWarengruppeSatz>());
+                Assert.Equal("WG1", vGruppe.Warengruppe);
+                Assert.Equal("Schrauben", vGruppe.Bezeichnung);
             }
             finally
             {
@@ -161,15 +183,11 @@ namespace SelroLor.Tests
             }
         }
 
-        private static void DataNorm(string pFolder, string pName, params (string Nummer, DataNormVerarbeitung Verarbeitung, decimal Preis)[] pArtikel)
+        private static DataNormHauptSatz1 Article(string pNummer, DataNormVerarbeitung pVerarbeitung) => new DataNormHauptSatz1
         {
-            DataNormExporter.ExportDataNorm(Path.Combine(pFolder, pName), new DataNormHeader { Datum = new DateTime(2024, 5, 2), Währung = "EUR" },
-                pArtikel.Select(pX => new DataNormHauptSatz1
-                {
-                    Verarbeitung = pX.Verarbeitung, ArtikelNummer = pX.Nummer, Kurztextzeile1 = "Artikel " + pX.Nummer, Preiskennzeichen = PreisKennzeichen.Netto,
-                    Preiseinheit = DataNormMengenEinheit.Per100, Mengeneinheit = "Stk", Preis = pX.Preis, Hauptwarengruppe = "HW"
-                }));
-        }
+            Verarbeitung = pVerarbeitung, ArtikelNummer = pNummer, Kurztextzeile1 = "Artikel " + pNummer, Preiskennzeichen = PreisKennzeichen.Netto,
+            Preiseinheit = DataNormMengenEinheit.Per100, Mengeneinheit = "Stk", Preis = 1m, Hauptwarengruppe = "HW"
+        };
 
         [Fact]
         public async Task ZugferdXmlIsReadIntoADocumentForTheCustomerWithItsVatId()
@@ -177,11 +195,11 @@ namespace SelroLor.Tests
             AppSettings.PreiseSindBrutto = false;
             AppSettings.RappenRundung = false;
             AppSettings.MandantName = "Muster GmbH";
-            var vDokument = new Dokument { ID = Guid.NewGuid(), Typ = (int)DokumentTyp.Rechnung, Name = "RE-2024-9", Datum = new DateTime(2024, 6, 3), Firma = "Kunde AG", Uid = "ATU99999999" };
-            var vPosition = new Position { ID = Guid.NewGuid(), DokumentID = vDokument.ID, Index = 1, Name = "Montage", Netto = 100m, Menge = 2, Ustprozent = 0.2m };
-            vDokument.Position.Add(vPosition);
-            AppData.PositionList.Load(new[] { vPosition });
-            AppData.BuchungList.Load(new Buchung[0]);
+            var vDokument = TestHelpers.Invoice(new Position { Name = "Montage", Netto = 100m, Menge = 2, Ustprozent = 0.2m });
+            vDokument.Name = "RE-2024-9";
+            vDokument.Datum = new DateTime(2024, 6, 3);
+            vDokument.Firma = "Kunde AG";
+            vDokument.Uid = "ATU99999999";
             var vFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
 
             ZugferdHelper.WriteZugferdXml(vDokument, vFile);
@@ -217,11 +235,7 @@ namespace SelroLor.Tests
         [Fact]
         public async Task OrdersAndTheirItemsAreReadPageByPageUntilTheServiceThrottles()
         {
-            var vProbe = new TcpListener(IPAddress.Loopback, 0);
-            vProbe.Start();
-            var vPort = ((IPEndPoint)vProbe.LocalEndpoint).Port;
-            vProbe.Stop();
-            UserSettings.AmazonServiceUrl = $"http://127.0.0.1:{vPort}";
+            UserSettings.AmazonServiceUrl = $"http://127.0.0.1:{TestHelpers.FreePort()}";
             UserSettings.AmazonSellerID = "S-1";
             UserSettings.AmazonMarketplaceID = "M-1";
             UserSettings.AmazonAccessKey = "AK";
@@ -231,7 +245,7 @@ namespace SelroLor.Tests
             {
                 vListener.Prefixes.Add(UserSettings.AmazonServiceUrl + "/");
                 vListener.Start();
-                var vServer = Serve(vListener,
+                var vServer = TestHelpers.Serve(vListener,
                     (200, $"<ListOrdersResponse xmlns=\"{Ns}\"><ListOrdersResult><NextToken>T1</NextToken><Orders>{Order("302-1", "Shipped", "Anna Berg", "29.90")}</Orders></ListOrdersResult></ListOrdersResponse>"),
                     (200, $"<ListOrdersByNextTokenResponse xmlns=\"{Ns}\"><ListOrdersByNextTokenResult><Orders>{Order("302-2", "Pending", "Karl Bauer", "5.00")}</Orders></ListOrdersByNextTokenResult></ListOrdersByNextTokenResponse>"),
                     (200, $"<ListOrderItemsResponse xmlns=\"{Ns}\"><ListOrderItemsResult><AmazonOrderId>302-1</AmazonOrderId><OrderItems><OrderItem><ASIN>B0001</ASIN><Title>Buch</Title>" +
@@ -244,7 +258,7 @@ namespace SelroLor.Tests
                 var vItems = await Task.Run(() => AmazonMarketplaceApi.GetOrderItems("302-1", ref vThrottled, null, ref vCounter).ToList());
                 Assert.False(vThrottled);
                 var vThrottledItems = await Task.Run(() => AmazonMarketplaceApi.GetOrderItems("302-2", ref vThrottled, null, ref vCounter));
-                var vSent = await vServer;
+                var vSent = (await vServer).Select(pX => HttpUtility.ParseQueryString(pX.Body)).ToList();
 
                 Assert.Equal(new[] { "302-1", "302-2" }, vOrders.Select(pX => pX.AmazonOrderId));
                 Assert.Equal(new[] { "Shipped", "Pending" }, vOrders.Select(pX => pX.OrderStatus));
@@ -264,26 +278,6 @@ namespace SelroLor.Tests
                 // the invoice keeps the order as XML
                 Assert.Contains("302-1", Common.Serialize(new OrderAndTransaction { Order = vOrders[0] }));
             }
-        }
-
-        /// <summary>Answers the requests in turn; gives the parameters each one sent.</summary>
-        private static async Task<List<NameValueCollection>> Serve(HttpListener pListener, params (int Status, string Body)[] pAnswers)
-        {
-            var vSent = new List<NameValueCollection>();
-            foreach (var vAnswer in pAnswers)
-            {
-                var vContext = await pListener.GetContextAsync().WaitAsync(TimeSpan.FromSeconds(30));
-                using (var vReader = new StreamReader(vContext.Request.InputStream, Encoding.UTF8))
-                {
-                    vSent.Add(HttpUtility.ParseQueryString(await vReader.ReadToEndAsync()));
-                }
-                var vBytes = Encoding.UTF8.GetBytes(vAnswer.Body);
-                vContext.Response.StatusCode = vAnswer.Status;
-                vContext.Response.ContentType = "text/xml";
-                await vContext.Response.OutputStream.WriteAsync(vBytes);
-                vContext.Response.Close();
-            }
-            return vSent;
         }
     }
 }
