@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using SelroLor.Konfig;
@@ -27,24 +26,6 @@ namespace SelroLor.SubControls
         public ProduktListBox()
         {
             InitializeComponent();
-        }
-
-        /// <summary>Sorts the products shown by number, lowest first.</summary>
-        public void SortHinauf()
-        {
-            SortByNummer(ListSortDirection.Ascending);
-        }
-
-        /// <summary>Sorts the products shown by number, highest first.</summary>
-        public void SortHinunter()
-        {
-            SortByNummer(ListSortDirection.Descending);
-        }
-
-        private void SortByNummer(ListSortDirection pDirection)
-        {
-            Items.SortDescriptions.Clear();
-            Items.SortDescriptions.Add(new SortDescription(nameof(DAL.Produkt.Nummer), pDirection));
         }
 
         /// <summary>
