@@ -155,35 +155,22 @@ namespace SelroLor.UserControls
 
         private void BtnClearVorlagenVerzeichnisPfadClick(object pSender, RoutedEventArgs pE)
         {
-            try
-            {
-                Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
-
-                // An empty template path stands for the standard folder beside the program, as
-                // BtnSelectVorlagenVerzeichnisPfadClick stores it.
-                AppSettings.VorlagenVerzeichnisPfad = string.Empty;
-                AppSettings.Save();
-
-                // refresh the UI
-                Init(null, false);
-            }
-            catch (Exception ex)
-            {
-                Common.HandleException(ex, true);
-                Common.ShowExceptionMessageBox(ex);
-            }
-            finally
-            {
-                Mouse.OverrideCursor = null;
-            }
+            // An empty template path stands for the standard folder beside the program, as
+            // BtnSelectVorlagenVerzeichnisPfadClick stores it.
+            SavePfadAndRefresh(() => AppSettings.VorlagenVerzeichnisPfad = string.Empty);
         }
 
         private void BtnClearBelegeVerzeichnisPfadClick(object pSender, RoutedEventArgs pE)
         {
+            SavePfadAndRefresh(() => AppSettings.BelegeVerzeichnis = string.Empty);
+        }
+
+        private void SavePfadAndRefresh(Action pSetPfad)
+        {
             try
             {
                 Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
-                AppSettings.BelegeVerzeichnis = string.Empty;
+                pSetPfad();
                 AppSettings.Save();
 
                 // refresh the UI
@@ -475,48 +462,29 @@ namespace SelroLor.UserControls
 
         private async void BtnGoToRegistrierkasseClick(object pSender, RoutedEventArgs pE)
         {
+            await SaveAndShowControl(ControlType.KassaControl);
+        }
+
+        private async void BtnGoToEaClick(object pSender, RoutedEventArgs pE)
+        {
+            await SaveAndShowControl(ControlType.AusgabenControl);
+        }
+
+        private async Task SaveAndShowControl(ControlType pControlType)
+        {
             // The previous cursor is saved and put back, rather than cleared, because Save and the
             // control switch can run while another wait cursor is active.
             var vCursor = Mouse.OverrideCursor;
             try
             {
                 Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
-                // Pending settings are saved before switching to the cash register control, so it
+                // Pending settings are saved before switching to the other control, so it
                 // starts with the current values.
                 await Save(true);
 
                 ShowEventsArgs vArgs = new ShowEventsArgs
                 {
-                    ControlType = ControlType.KassaControl,
-                    RoutedEvent = LoadControl,
-                    CallingControl = ControlType.SettingsControl,
-                    Action = ControlAction.ActionAlle
-                };
-                RaiseEvent(vArgs);
-            }
-            catch (Exception ex)
-            {
-                Common.HandleException(ex, true);
-                Common.ShowExceptionMessageBox(ex);
-            }
-            finally
-            {
-                Mouse.OverrideCursor = vCursor;
-            }
-        }
-
-        private async void BtnGoToEaClick(object pSender, RoutedEventArgs pE)
-        {
-            var vCursor = Mouse.OverrideCursor;
-            try
-            {
-                Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait;
-                // Pending settings (the charts of accounts) are saved before the expenses open.
-                await Save(true);
-
-                ShowEventsArgs vArgs = new ShowEventsArgs
-                {
-                    ControlType = ControlType.AusgabenControl,
+                    ControlType = pControlType,
                     RoutedEvent = LoadControl,
                     CallingControl = ControlType.SettingsControl,
                     Action = ControlAction.ActionAlle
