@@ -15,11 +15,11 @@ namespace SelroLor.Import
     public partial class KundenImportPage : Page
     {
         private BackgroundWorker _worker;
-        private readonly DataTable _data;
-        private readonly List<ImportFieldsMappingItem> _mappingList;
-        private readonly bool? _clearOld;
-        private readonly bool _ignoreErrors;
-        private readonly bool? _updateOld;
+        protected readonly DataTable _data;
+        protected readonly List<ImportFieldsMappingItem> _mappingList;
+        protected readonly bool? _clearOld;
+        protected readonly bool _ignoreErrors;
+        protected readonly bool? _updateOld;
 
         public KundenImportPage(DataTable pData, List<ImportFieldsMappingItem> pMappingList, bool? pClearOld, bool pIgnoreErrors, bool? pUpdateOld)
         {
@@ -32,7 +32,7 @@ namespace SelroLor.Import
             this._updateOld = pUpdateOld;
         }
 
-        private async void nextButton_Click(object sender, RoutedEventArgs e)
+        protected virtual async void nextButton_Click(object sender, RoutedEventArgs e)
         {
             await AppDataSettings.AppData.RefreshAsync(AppDataSettings.AppData.CacheToRefresh.Kunde);
             Window.GetWindow(this)?.Close();
@@ -121,7 +121,7 @@ namespace SelroLor.Import
             }
         }
 
-        private void WorkerDoWork(object sender, DoWorkEventArgs e)
+        protected virtual void WorkerDoWork(object sender, DoWorkEventArgs e)
         {
             try
             {
