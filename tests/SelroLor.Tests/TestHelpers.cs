@@ -11,6 +11,10 @@ using System.Threading.Tasks;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
 using SelroLor.Konfig;
+using Xunit;
+
+// The program keeps its caches and settings in static members, which most tests fill: run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace SelroLor.Tests
 {
