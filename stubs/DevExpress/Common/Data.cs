@@ -18,18 +18,6 @@ namespace DevExpress.Data
     }
 }
 
-namespace DevExpress.Data.Linq
-{
-    // Named only by a using in the program.
-    internal static class NamespacePlaceholder { }
-}
-
-namespace DevExpress.Data.Linq.Helpers
-{
-    // Named only by a using in the program.
-    internal static class NamespacePlaceholder { }
-}
-
 namespace DevExpress.Data.Filtering
 {
     /// <summary>A filter condition evaluated against one row.</summary>

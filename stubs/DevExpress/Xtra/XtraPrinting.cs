@@ -104,11 +104,3 @@ namespace DevExpress.XtraPrinting
         public XlsxDocumentOptions DocumentOptions { get; } = new XlsxDocumentOptions();
     }
 }
-
-namespace DevExpress.XtraPrinting.Native
-{
-    /// <summary>Named by a using alias only; nothing is called on it.</summary>
-    public static class ClipboardTS
-    {
-    }
-}

@@ -1,7 +1,7 @@
 // Stand-in for DevExpress: DevExpress.Xpf.Bars, the program's menus and tool bars. Bar items are
 // WPF menu items (a BarSubItem holds items as a submenu) and raise ItemClick when clicked; the
 // main menu is a WPF Menu, tool bars and bars are WPF ToolBars, a PopupMenu is a context menu. A
-// BarManager shows its bars above (or beside) its child control and points the items' commands
+// BarManager shows its bars above its child control and points the items' commands
 // at that control.
 using System;
 using System.Collections.ObjectModel;
@@ -31,17 +31,13 @@ namespace DevExpress.Xpf.Bars
 
     public enum BarContainerType
     {
-        Left,
-        Top,
-        Right,
-        Bottom
+        Top
     }
 
     public enum GlyphSize
     {
         Default,
-        Small,
-        Large
+        Small
     }
 
     public abstract class BarItem : MenuItem
@@ -185,57 +181,35 @@ namespace DevExpress.Xpf.Bars
     {
     }
 
-    /// <summary>Where a bar is docked.</summary>
-    public class BarDockInfo : DependencyObject
+    /// <summary>Where a bar is docked (the bar manager shows its bars above its child).</summary>
+    public class BarDockInfo
     {
-        public static readonly DependencyProperty ContainerTypeProperty = DependencyProperty.Register(
-            "ContainerType", typeof(BarContainerType), typeof(BarDockInfo), new PropertyMetadata(BarContainerType.Top));
-
-        public BarContainerType ContainerType
-        {
-            get => (BarContainerType)GetValue(ContainerTypeProperty);
-            set => SetValue(ContainerTypeProperty, value);
-        }
+        public BarContainerType ContainerType { get; set; }
     }
 
     /// <summary>A tool bar of a BarManager.</summary>
     public class Bar : ToolBar
     {
-        public static readonly DependencyProperty CaptionProperty = DependencyProperty.Register(
-            "Caption", typeof(string), typeof(Bar));
-
-        public static readonly DependencyProperty DockInfoProperty = DependencyProperty.Register(
-            "DockInfo", typeof(BarDockInfo), typeof(Bar));
-
-        public string Caption
-        {
-            get => (string)GetValue(CaptionProperty);
-            set => SetValue(CaptionProperty, value);
-        }
-
-        public BarDockInfo DockInfo
-        {
-            get => (BarDockInfo)GetValue(DockInfoProperty);
-            set => SetValue(DockInfoProperty, value);
-        }
+        public string Caption { get; set; }
+        public BarDockInfo DockInfo { get; set; }
     }
 
-    /// <summary>Shows its bars docked around its child; the bars' commands act on the child.</summary>
+    /// <summary>Shows its bars above its child; the bars' commands act on the child.</summary>
     [ContentProperty("Child")]
     public class BarManager : ContentControl
     {
         public static readonly DependencyProperty ChildProperty = DependencyProperty.Register(
             "Child", typeof(UIElement), typeof(BarManager), new PropertyMetadata(null, (d, e) => ((BarManager)d).Arrange()));
 
-        public static readonly DependencyProperty ToolbarGlyphSizeProperty = DependencyProperty.Register(
-            "ToolbarGlyphSize", typeof(GlyphSize), typeof(BarManager), new PropertyMetadata(GlyphSize.Default));
-
         private readonly DockPanel _panel = new DockPanel();
+        private readonly ToolBarTray _tray = new ToolBarTray();
 
         public BarManager()
         {
             Bars = new ObservableCollection<Bar>();
             Bars.CollectionChanged += (s, e) => Arrange();
+            DockPanel.SetDock(_tray, Dock.Top);
+            _panel.Children.Add(_tray);
             Content = _panel;
         }
 
@@ -247,23 +221,13 @@ namespace DevExpress.Xpf.Bars
             set => SetValue(ChildProperty, value);
         }
 
-        public GlyphSize ToolbarGlyphSize
-        {
-            get => (GlyphSize)GetValue(ToolbarGlyphSizeProperty);
-            set => SetValue(ToolbarGlyphSizeProperty, value);
-        }
+        public GlyphSize ToolbarGlyphSize { get; set; }
 
         private void Arrange()
         {
-            foreach (var tray in _panel.Children.OfType<ToolBarTray>()) tray.ToolBars.Clear();
-            _panel.Children.Clear();
-            foreach (var side in Bars.GroupBy(b => b.DockInfo?.ContainerType ?? BarContainerType.Top))
-            {
-                var tray = new ToolBarTray { Orientation = side.Key == BarContainerType.Left || side.Key == BarContainerType.Right ? Orientation.Vertical : Orientation.Horizontal };
-                foreach (var bar in side) tray.ToolBars.Add(bar);
-                DockPanel.SetDock(tray, (Dock)side.Key);
-                _panel.Children.Add(tray);
-            }
+            _tray.ToolBars.Clear();
+            foreach (var bar in Bars) _tray.ToolBars.Add(bar);
+            if (_panel.Children.Count > 1) _panel.Children.RemoveAt(1);
             if (Child != null) _panel.Children.Add(Child);
             var target = Child is RichEdit.RichEditControl rich ? rich.CommandTarget : Child as IInputElement;
             foreach (var item in Bars.SelectMany(b => b.Items.OfType<MenuItem>()))

@@ -67,14 +67,12 @@ namespace DevExpress.Xpf.Charts
 
     public class CustomDrawSeriesPointEventArgs : EventArgs
     {
-        internal CustomDrawSeriesPointEventArgs(Series series, SeriesPoint point, string labelText)
+        internal CustomDrawSeriesPointEventArgs(SeriesPoint point, string labelText)
         {
-            Series = series;
             SeriesPoint = point;
             LabelText = labelText;
         }
 
-        public Series Series { get; }
         public SeriesPoint SeriesPoint { get; }
 
         /// <summary>The label drawn at the point; a handler may change it.</summary>
@@ -96,9 +94,6 @@ namespace DevExpress.Xpf.Charts
 
         public static readonly DependencyProperty DisplayNameProperty = DependencyProperty.Register(
             "DisplayName", typeof(string), typeof(Series), new PropertyMetadata(null, Redraw));
-
-        public static readonly DependencyProperty BrushProperty = DependencyProperty.Register(
-            "Brush", typeof(Brush), typeof(Series), new PropertyMetadata(null, Redraw));
 
         internal ChartControl Chart { get; set; }
 
@@ -124,12 +119,6 @@ namespace DevExpress.Xpf.Charts
         {
             get => (string)GetValue(DisplayNameProperty);
             set => SetValue(DisplayNameProperty, value);
-        }
-
-        public Brush Brush
-        {
-            get => (Brush)GetValue(BrushProperty);
-            set => SetValue(BrushProperty, value);
         }
 
         internal List<SeriesPoint> GetPoints()
@@ -203,7 +192,7 @@ namespace DevExpress.Xpf.Charts
         {
             base.OnRender(dc);
             dc.DrawRectangle(Background ?? Brushes.White, null, new Rect(RenderSize));
-            var data = Series.Select((s, i) => (Series: s, Points: s.GetPoints(), Brush: s.Brush ?? Palette[i % Palette.Length])).ToList();
+            var data = Series.Select((s, i) => (Series: s, Points: s.GetPoints(), Brush: Palette[i % Palette.Length])).ToList();
             var arguments = data.SelectMany(d => d.Points.Select(p => p.Argument)).Distinct().ToList();
             if (arguments.Count == 0) return;
             var typeface = new Typeface(FontFamily, FontStyle, FontWeight, FontStretch);
@@ -253,7 +242,7 @@ namespace DevExpress.Xpf.Charts
                         dc.DrawEllipse(d.Brush, null, at, 3, 3);
                         previous = at;
                     }
-                    var e = new CustomDrawSeriesPointEventArgs(d.Series, point, point.Value.ToString("n2", CultureInfo.CurrentCulture));
+                    var e = new CustomDrawSeriesPointEventArgs(point, point.Value.ToString("n2", CultureInfo.CurrentCulture));
                     CustomDrawSeriesPoint?.Invoke(this, e);
                     if (string.IsNullOrEmpty(e.LabelText)) continue;
                     var text = Text(e.LabelText, Brushes.Black);

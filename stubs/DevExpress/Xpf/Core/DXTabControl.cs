@@ -7,28 +7,24 @@ namespace DevExpress.Xpf.Core
 {
     public class TabControlSelectionChangingEventArgs : RoutedEventArgs
     {
-        public TabControlSelectionChangingEventArgs(RoutedEvent routedEvent, object source, int oldSelectedIndex, int newSelectedIndex)
+        public TabControlSelectionChangingEventArgs(RoutedEvent routedEvent, object source, int newSelectedIndex)
             : base(routedEvent, source)
         {
-            OldSelectedIndex = oldSelectedIndex;
             NewSelectedIndex = newSelectedIndex;
         }
 
-        public int OldSelectedIndex { get; }
         public int NewSelectedIndex { get; }
         public bool Cancel { get; set; }
     }
 
     public class TabControlSelectionChangedEventArgs : RoutedEventArgs
     {
-        public TabControlSelectionChangedEventArgs(RoutedEvent routedEvent, object source, int oldSelectedIndex, int newSelectedIndex)
+        public TabControlSelectionChangedEventArgs(RoutedEvent routedEvent, object source, int newSelectedIndex)
             : base(routedEvent, source)
         {
-            OldSelectedIndex = oldSelectedIndex;
             NewSelectedIndex = newSelectedIndex;
         }
 
-        public int OldSelectedIndex { get; }
         public int NewSelectedIndex { get; }
     }
 
@@ -64,7 +60,7 @@ namespace DevExpress.Xpf.Core
         {
             base.OnSelectionChanged(e);
             if (_reverting || SelectedIndex == _lastIndex) return;
-            var changing = new TabControlSelectionChangingEventArgs(SelectionChangingEvent, this, _lastIndex, SelectedIndex);
+            var changing = new TabControlSelectionChangingEventArgs(SelectionChangingEvent, this, SelectedIndex);
             RaiseEvent(changing);
             if (changing.Cancel)
             {
@@ -73,9 +69,8 @@ namespace DevExpress.Xpf.Core
                 _reverting = false;
                 return;
             }
-            int old = _lastIndex;
             _lastIndex = SelectedIndex;
-            RaiseEvent(new TabControlSelectionChangedEventArgs(SelectionChangedEvent, this, old, _lastIndex));
+            RaiseEvent(new TabControlSelectionChangedEventArgs(SelectionChangedEvent, this, _lastIndex));
         }
     }
 

@@ -39,7 +39,6 @@ namespace DevExpress.Xpf.Docking
     public enum GroupBorderStyle
     {
         NoBorder,
-        Group,
         GroupBox,
         Tabbed
     }
@@ -318,7 +317,7 @@ namespace DevExpress.Xpf.Docking
                 }
                 _grid.Children.Add(item);
             }
-            Content = GroupBorderStyle == GroupBorderStyle.GroupBox || GroupBorderStyle == GroupBorderStyle.Group
+            Content = GroupBorderStyle == GroupBorderStyle.GroupBox
                 ? new GroupBox { Header = Caption, Content = _grid }
                 : (object)_grid;
         }

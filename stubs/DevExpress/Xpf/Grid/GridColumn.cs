@@ -57,7 +57,6 @@ namespace DevExpress.Xpf.Grid
     public enum ShowFilterPanelMode
     {
         Default,
-        ShowAlways,
         Never
     }
 

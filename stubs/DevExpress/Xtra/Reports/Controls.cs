@@ -28,14 +28,13 @@ namespace DevExpress.XtraReports.UI
     /// </summary>
     public class ExpressionBinding
     {
+        /// <summary>The event is always printing ("BeforePrint").</summary>
         public ExpressionBinding(string eventName, string propertyName, string expression)
         {
-            EventName = eventName;
             PropertyName = propertyName;
             Expression = expression;
         }
 
-        public string EventName { get; set; }
         public string PropertyName { get; set; }
         public string Expression { get; set; }
 
@@ -105,7 +104,6 @@ namespace DevExpress.XtraReports.UI
         /// <summary>The control's own font; null takes the parent's.</summary>
         public Font Font { get; set; }
         public Color BackColor { get; set; }
-        public Color ForeColor { get; set; }
         public PaddingInfo Padding { get; set; }
         public TextAlignment TextAlignment { get; set; }
         public bool KeepTogether { get; set; }

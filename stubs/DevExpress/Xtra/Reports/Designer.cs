@@ -19,7 +19,7 @@ namespace DevExpress.XtraReports.UserDesigner
         FieldList
     }
 
-    /// <summary>A designer service that gives report types; registered with the designer only.</summary>
+    /// <summary>A designer service that gives report types; handed to the designer only.</summary>
     public class ReportTypeService
     {
     }
@@ -27,16 +27,15 @@ namespace DevExpress.XtraReports.UserDesigner
     public class XRDesignMdiController
     {
         private readonly XRDesignForm _form;
-        private readonly Dictionary<Type, object> _services = new Dictionary<Type, object>();
 
         internal XRDesignMdiController(XRDesignForm pForm)
         {
             _form = pForm;
         }
 
+        /// <summary>The plain designer asks for no services.</summary>
         public void AddService(Type serviceType, object serviceInstance)
         {
-            _services[serviceType] = serviceInstance;
         }
 
         public void OpenReport(XtraReport report)
@@ -66,16 +65,17 @@ namespace DevExpress.XtraReports.UserDesigner
         }
     }
 
+    /// <summary>The designer's panels; the field list is its only one.</summary>
     public class XRDesignDockManager
     {
-        private readonly Dictionary<DesignDockPanelType, DesignDockPanel> _panels;
+        private readonly DesignDockPanel _fieldList;
 
-        internal XRDesignDockManager(Dictionary<DesignDockPanelType, DesignDockPanel> pPanels)
+        internal XRDesignDockManager(DesignDockPanel pFieldList)
         {
-            _panels = pPanels;
+            _fieldList = pFieldList;
         }
 
-        public DesignDockPanel this[DesignDockPanelType panelType] => _panels[panelType];
+        public DesignDockPanel this[DesignDockPanelType panelType] => _fieldList;
     }
 
     public class XRDesignForm : Form
@@ -92,10 +92,7 @@ namespace DevExpress.XtraReports.UserDesigner
             StartPosition = FormStartPosition.CenterScreen;
             DesignMdiController = new XRDesignMdiController(this);
             ActiveDesignPanel = new XRDesignPanel();
-            DesignDockManager = new XRDesignDockManager(new Dictionary<DesignDockPanelType, DesignDockPanel>
-            {
-                { DesignDockPanelType.FieldList, new DesignDockPanel(_fields) }
-            });
+            DesignDockManager = new XRDesignDockManager(new DesignDockPanel(_fields));
 
             var vSplit = new SplitContainer { Dock = DockStyle.Fill };
             Load += (pS, pE) => vSplit.SplitterDistance = 350;

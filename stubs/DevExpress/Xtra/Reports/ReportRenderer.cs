@@ -399,7 +399,7 @@ namespace DevExpress.XtraReports.UI
             // Values of the expression bindings; "?" leaves a property as it is.
             var vVisible = pControl.Visible;
             var vFont = ToSpec(pControl.EffectiveFont);
-            var vFore = pControl.ForeColor.IsEmpty ? Color.Black : pControl.ForeColor;
+            var vFore = Color.Black;
             var vBack = pControl.BackColor;
             object vBoundText = null;
             var vHasTextBinding = false;
