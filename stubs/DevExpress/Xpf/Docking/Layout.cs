@@ -64,15 +64,6 @@ namespace DevExpress.Xpf.Docking
                 if ((bool)e.NewValue) item.Group?.Activate(item);
             }));
 
-        public static readonly DependencyProperty AllowCloseProperty = DependencyProperty.Register(
-            "AllowClose", typeof(bool), typeof(BaseLayoutItem), new PropertyMetadata(true));
-
-        public static readonly DependencyProperty AllowFloatProperty = DependencyProperty.Register(
-            "AllowFloat", typeof(bool), typeof(BaseLayoutItem), new PropertyMetadata(true));
-
-        public static readonly DependencyProperty AllowHideProperty = DependencyProperty.Register(
-            "AllowHide", typeof(bool), typeof(BaseLayoutItem), new PropertyMetadata(true));
-
         /// <summary>The group that holds this item.</summary>
         internal LayoutGroup Group { get; set; }
 
@@ -109,24 +100,11 @@ namespace DevExpress.Xpf.Docking
             set => SetValue(IsActiveProperty, value);
         }
 
-        /// <summary>Whether the user may close the panel (kept; the stand-in has no close buttons).</summary>
-        public bool AllowClose
-        {
-            get => (bool)GetValue(AllowCloseProperty);
-            set => SetValue(AllowCloseProperty, value);
-        }
-
-        public bool AllowFloat
-        {
-            get => (bool)GetValue(AllowFloatProperty);
-            set => SetValue(AllowFloatProperty, value);
-        }
-
-        public bool AllowHide
-        {
-            get => (bool)GetValue(AllowHideProperty);
-            set => SetValue(AllowHideProperty, value);
-        }
+        // Whether the user may close, float or hide the item: kept as set; the stand-in has no
+        // user docking.
+        public bool AllowClose { get; set; }
+        public bool AllowFloat { get; set; }
+        public bool AllowHide { get; set; }
 
         /// <summary>The size the item takes when none is set: a control item its own, the others a share.</summary>
         internal GridLength GetLength(Orientation orientation)

@@ -25,9 +25,6 @@ namespace DevExpress.Xpf.Editors
         public static readonly DependencyProperty MaskTypeProperty = DependencyProperty.Register(
             "MaskType", typeof(MaskType), typeof(TextEdit), new PropertyMetadata(MaskType.None, (d, e) => ((TextEdit)d).Reformat()));
 
-        public static readonly DependencyProperty MaskUseAsDisplayFormatProperty = DependencyProperty.Register(
-            "MaskUseAsDisplayFormat", typeof(bool), typeof(TextEdit), new PropertyMetadata(false));
-
         public static readonly DependencyProperty NullTextProperty = DependencyProperty.Register(
             "NullText", typeof(string), typeof(TextEdit), new PropertyMetadata(null));
 
@@ -66,11 +63,8 @@ namespace DevExpress.Xpf.Editors
             set => SetValue(MaskTypeProperty, value);
         }
 
-        public bool MaskUseAsDisplayFormat
-        {
-            get => (bool)GetValue(MaskUseAsDisplayFormatProperty);
-            set => SetValue(MaskUseAsDisplayFormatProperty, value);
-        }
+        /// <summary>Kept as set: the box always shows a numeric value in the mask's format.</summary>
+        public bool MaskUseAsDisplayFormat { get; set; }
 
         public string NullText
         {

@@ -74,9 +74,6 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty WidthProperty = DependencyProperty.Register(
             "Width", typeof(DataGridLength), typeof(GridColumn), new FrameworkPropertyMetadata(DataGridLength.Auto, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
-        public static readonly DependencyProperty AllowColumnFilteringProperty = DependencyProperty.Register(
-            "AllowColumnFiltering", typeof(bool), typeof(GridColumn), new PropertyMetadata(true));
-
         public static readonly DependencyProperty CellTemplateProperty = DependencyProperty.Register(
             "CellTemplate", typeof(DataTemplate), typeof(GridColumn), new PropertyMetadata(null, Rebuild));
 
@@ -110,11 +107,7 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>Whether the user may filter by this column (kept; the stand-in has no filter UI).</summary>
-        public bool AllowColumnFiltering
-        {
-            get => (bool)GetValue(AllowColumnFilteringProperty);
-            set => SetValue(AllowColumnFilteringProperty, value);
-        }
+        public bool AllowColumnFiltering { get; set; }
 
         /// <summary>Template of a cell; its DataContext has Row (the row's object) and Value.</summary>
         public DataTemplate CellTemplate

@@ -132,64 +132,51 @@ namespace DevExpress.Xpf.Grid
     public class TableView : DataViewBase
     {
         public static readonly DependencyProperty AllowEditingProperty = Register("AllowEditing", true, owner: typeof(TableView));
-        public static readonly DependencyProperty AllowFixedColumnMenuProperty = Register("AllowFixedColumnMenu", true, owner: typeof(TableView));
         public static readonly DependencyProperty AllowPerPixelScrollingProperty = Register("AllowPerPixelScrolling", false, owner: typeof(TableView));
         public static readonly DependencyProperty AutoWidthProperty = Register("AutoWidth", false, true, typeof(TableView));
-        public static readonly DependencyProperty EditorShowModeProperty = Register("EditorShowMode", EditorShowMode.Default, owner: typeof(TableView));
-        public static readonly DependencyProperty FixedLineWidthProperty = Register("FixedLineWidth", 1.0, owner: typeof(TableView));
         public static readonly DependencyProperty NavigationStyleProperty = Register("NavigationStyle", GridViewNavigationStyle.Cell, owner: typeof(TableView));
         public static readonly DependencyProperty NewItemRowPositionProperty = Register("NewItemRowPosition", NewItemRowPosition.None, owner: typeof(TableView));
-        public static readonly DependencyProperty RowAnimationKindProperty = Register("RowAnimationKind", RowAnimationKind.Default, owner: typeof(TableView));
         public static readonly DependencyProperty RowMinHeightProperty = Register("RowMinHeight", 0.0, owner: typeof(TableView));
-        public static readonly DependencyProperty SearchColumnsProperty = Register<string>("SearchColumns", null, owner: typeof(TableView));
-        public static readonly DependencyProperty SearchPanelNullTextProperty = Register<string>("SearchPanelNullText", null, owner: typeof(TableView));
-        public static readonly DependencyProperty ShowColumnCommandsProperty = Register("ShowColumnCommands", true, owner: typeof(TableView));
-        public static readonly DependencyProperty ShowDataNavigatorProperty = Register("ShowDataNavigator", false, owner: typeof(TableView));
-        public static readonly DependencyProperty ShowExportNotAppliedMessageProperty = Register("ShowExportNotAppliedMessage", true, owner: typeof(TableView));
-        public static readonly DependencyProperty ShowFilterPanelModeProperty = Register("ShowFilterPanelMode", ShowFilterPanelMode.Default, owner: typeof(TableView));
-        public static readonly DependencyProperty ShowGroupPanelProperty = Register("ShowGroupPanel", true, owner: typeof(TableView));
         public static readonly DependencyProperty ShowHorizontalLinesProperty = Register("ShowHorizontalLines", true, owner: typeof(TableView));
         public static readonly DependencyProperty ShowIndicatorProperty = Register("ShowIndicator", true, owner: typeof(TableView));
-        public static readonly DependencyProperty ShowIndicatorHeaderProperty = Register("ShowIndicatorHeader", true, owner: typeof(TableView));
-        public static readonly DependencyProperty ShowSearchPanelCloseButtonProperty = Register("ShowSearchPanelCloseButton", true, owner: typeof(TableView));
-        public static readonly DependencyProperty ShowSearchPanelFindButtonProperty = Register("ShowSearchPanelFindButton", false, owner: typeof(TableView));
-        public static readonly DependencyProperty ShowSearchPanelMRUButtonProperty = Register("ShowSearchPanelMRUButton", false, owner: typeof(TableView));
         public static readonly DependencyProperty ShowTotalSummaryProperty = Register("ShowTotalSummary", false, owner: typeof(TableView));
-        public static readonly DependencyProperty ShowUpdateRowButtonsProperty = Register("ShowUpdateRowButtons", false, owner: typeof(TableView));
         public static readonly DependencyProperty ShowVerticalLinesProperty = Register("ShowVerticalLines", true, owner: typeof(TableView));
 
         public static readonly RoutedEvent CustomRowAppearanceEvent = EventManager.RegisterRoutedEvent(
             "CustomRowAppearance", RoutingStrategy.Direct, typeof(CustomRowAppearanceEventHandler), typeof(TableView));
 
         public bool AllowEditing { get => (bool)GetValue(AllowEditingProperty); set => SetValue(AllowEditingProperty, value); }
-        public bool AllowFixedColumnMenu { get => (bool)GetValue(AllowFixedColumnMenuProperty); set => SetValue(AllowFixedColumnMenuProperty, value); }
         public bool AllowPerPixelScrolling { get => (bool)GetValue(AllowPerPixelScrollingProperty); set => SetValue(AllowPerPixelScrollingProperty, value); }
         /// <summary>Columns without a width of their own share the grid's width.</summary>
         public bool AutoWidth { get => (bool)GetValue(AutoWidthProperty); set => SetValue(AutoWidthProperty, value); }
-        public EditorShowMode EditorShowMode { get => (EditorShowMode)GetValue(EditorShowModeProperty); set => SetValue(EditorShowModeProperty, value); }
-        public double FixedLineWidth { get => (double)GetValue(FixedLineWidthProperty); set => SetValue(FixedLineWidthProperty, value); }
         public GridViewNavigationStyle NavigationStyle { get => (GridViewNavigationStyle)GetValue(NavigationStyleProperty); set => SetValue(NavigationStyleProperty, value); }
         public NewItemRowPosition NewItemRowPosition { get => (NewItemRowPosition)GetValue(NewItemRowPositionProperty); set => SetValue(NewItemRowPositionProperty, value); }
-        public RowAnimationKind RowAnimationKind { get => (RowAnimationKind)GetValue(RowAnimationKindProperty); set => SetValue(RowAnimationKindProperty, value); }
         public double RowMinHeight { get => (double)GetValue(RowMinHeightProperty); set => SetValue(RowMinHeightProperty, value); }
-        public string SearchColumns { get => (string)GetValue(SearchColumnsProperty); set => SetValue(SearchColumnsProperty, value); }
-        public string SearchPanelNullText { get => (string)GetValue(SearchPanelNullTextProperty); set => SetValue(SearchPanelNullTextProperty, value); }
-        public bool ShowColumnCommands { get => (bool)GetValue(ShowColumnCommandsProperty); set => SetValue(ShowColumnCommandsProperty, value); }
-        public bool ShowDataNavigator { get => (bool)GetValue(ShowDataNavigatorProperty); set => SetValue(ShowDataNavigatorProperty, value); }
-        public bool ShowExportNotAppliedMessage { get => (bool)GetValue(ShowExportNotAppliedMessageProperty); set => SetValue(ShowExportNotAppliedMessageProperty, value); }
-        public ShowFilterPanelMode ShowFilterPanelMode { get => (ShowFilterPanelMode)GetValue(ShowFilterPanelModeProperty); set => SetValue(ShowFilterPanelModeProperty, value); }
-        public bool ShowGroupPanel { get => (bool)GetValue(ShowGroupPanelProperty); set => SetValue(ShowGroupPanelProperty, value); }
         public bool ShowHorizontalLines { get => (bool)GetValue(ShowHorizontalLinesProperty); set => SetValue(ShowHorizontalLinesProperty, value); }
         /// <summary>Shows the row headers at the left.</summary>
         public bool ShowIndicator { get => (bool)GetValue(ShowIndicatorProperty); set => SetValue(ShowIndicatorProperty, value); }
-        public bool ShowIndicatorHeader { get => (bool)GetValue(ShowIndicatorHeaderProperty); set => SetValue(ShowIndicatorHeaderProperty, value); }
-        public bool ShowSearchPanelCloseButton { get => (bool)GetValue(ShowSearchPanelCloseButtonProperty); set => SetValue(ShowSearchPanelCloseButtonProperty, value); }
-        public bool ShowSearchPanelFindButton { get => (bool)GetValue(ShowSearchPanelFindButtonProperty); set => SetValue(ShowSearchPanelFindButtonProperty, value); }
-        public bool ShowSearchPanelMRUButton { get => (bool)GetValue(ShowSearchPanelMRUButtonProperty); set => SetValue(ShowSearchPanelMRUButtonProperty, value); }
         /// <summary>Shows the TotalSummary items in a footer line.</summary>
         public bool ShowTotalSummary { get => (bool)GetValue(ShowTotalSummaryProperty); set => SetValue(ShowTotalSummaryProperty, value); }
-        public bool ShowUpdateRowButtons { get => (bool)GetValue(ShowUpdateRowButtonsProperty); set => SetValue(ShowUpdateRowButtonsProperty, value); }
         public bool ShowVerticalLines { get => (bool)GetValue(ShowVerticalLinesProperty); set => SetValue(ShowVerticalLinesProperty, value); }
+
+        // Settings of the suite's own grid features (search panel, group panel, ...) that the
+        // stand-in has not: kept as set, not applied.
+        public bool AllowFixedColumnMenu { get; set; }
+        public EditorShowMode EditorShowMode { get; set; }
+        public double FixedLineWidth { get; set; }
+        public RowAnimationKind RowAnimationKind { get; set; }
+        public string SearchColumns { get; set; }
+        public string SearchPanelNullText { get; set; }
+        public bool ShowColumnCommands { get; set; }
+        public bool ShowDataNavigator { get; set; }
+        public bool ShowExportNotAppliedMessage { get; set; }
+        public ShowFilterPanelMode ShowFilterPanelMode { get; set; }
+        public bool ShowGroupPanel { get; set; }
+        public bool ShowIndicatorHeader { get; set; }
+        public bool ShowSearchPanelCloseButton { get; set; }
+        public bool ShowSearchPanelFindButton { get; set; }
+        public bool ShowSearchPanelMRUButton { get; set; }
+        public bool ShowUpdateRowButtons { get; set; }
 
         /// <summary>Raised for each row shown; a handler may colour it.</summary>
         public event CustomRowAppearanceEventHandler CustomRowAppearance
