@@ -126,8 +126,8 @@ namespace DevExpress.Xpf.Charts
             var source = (DataSource ?? Chart?.DataSource) as IEnumerable;
             if (source == null || string.IsNullOrEmpty(ValueDataMember)) return new List<SeriesPoint>();
             return source.Cast<object>().Select(row => new SeriesPoint(
-                string.IsNullOrEmpty(ArgumentDataMember) ? row : CriteriaOperator.GetValue(row, ArgumentDataMember),
-                Convert.ToDouble(CriteriaOperator.GetValue(row, ValueDataMember) ?? 0.0, CultureInfo.CurrentCulture))).ToList();
+                string.IsNullOrEmpty(ArgumentDataMember) ? row : RowScope.GetValue(row, ArgumentDataMember),
+                Convert.ToDouble(RowScope.GetValue(row, ValueDataMember) ?? 0.0, CultureInfo.CurrentCulture))).ToList();
         }
 
         private static void Redraw(DependencyObject d, DependencyPropertyChangedEventArgs e) => ((Series)d).Chart?.InvalidateVisual();

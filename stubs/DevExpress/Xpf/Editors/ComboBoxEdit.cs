@@ -224,7 +224,7 @@ namespace DevExpress.Xpf.Editors
                     var values = value as IEnumerable;
                     var wanted = value is string || values == null ? new List<object>() : values.Cast<object>().ToList();
                     foreach (var item in _checkedItems ?? new List<CheckedItem>())
-                        item.SetChecked(wanted.Any(w => CriteriaOperator.Compare(w, item.Value) == 0));
+                        item.SetChecked(wanted.Any(w => CriteriaEvaluator.AreEqual(w, item.Value)));
                     UpdateCheckedSelection();
                     return;
                 }
@@ -248,7 +248,7 @@ namespace DevExpress.Xpf.Editors
         {
             if (item is ComboBoxEditItem editItem) return editItem.Content;
             if (string.IsNullOrEmpty(ValueMember) || item == null) return item;
-            return CriteriaOperator.GetValue(item, ValueMember);
+            return RowScope.GetValue(item, ValueMember);
         }
 
         private void OnComboSelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -281,7 +281,7 @@ namespace DevExpress.Xpf.Editors
             if (!IncrementalFiltering) return;
             _combo.Items.Filter = string.IsNullOrEmpty(text) ? null : (Predicate<object>)(item =>
             {
-                var shown = string.IsNullOrEmpty(DisplayMember) || item == null ? item : CriteriaOperator.GetValue(item, DisplayMember);
+                var shown = string.IsNullOrEmpty(DisplayMember) || item == null ? item : RowScope.GetValue(item, DisplayMember);
                 return Convert.ToString(shown)?.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0;
             });
             if (!string.IsNullOrEmpty(text)) _combo.IsDropDownOpen = true;
@@ -317,7 +317,7 @@ namespace DevExpress.Xpf.Editors
                 _owner = owner;
                 Item = item;
                 Value = owner.ValueOf(item);
-                var shown = string.IsNullOrEmpty(owner.DisplayMember) || item == null ? item : CriteriaOperator.GetValue(item, owner.DisplayMember);
+                var shown = string.IsNullOrEmpty(owner.DisplayMember) || item == null ? item : RowScope.GetValue(item, owner.DisplayMember);
                 Display = Convert.ToString(shown);
             }
 

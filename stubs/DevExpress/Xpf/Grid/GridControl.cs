@@ -172,7 +172,7 @@ namespace DevExpress.Xpf.Grid
         public object GetCellValue(int rowHandle, string fieldName)
         {
             var row = GetRow(rowHandle);
-            return row == null || fieldName == null ? null : CriteriaOperator.GetValue(row, fieldName);
+            return row == null || fieldName == null ? null : RowScope.GetValue(row, fieldName);
         }
 
         /// <summary>The handle of the first row whose field equals the value, else int.MinValue.</summary>
@@ -483,7 +483,7 @@ namespace DevExpress.Xpf.Grid
                 object value;
                 if (item.SummaryType == SummaryItemType.Count) value = rows.Count;
                 else if (item.SummaryType == SummaryItemType.Sum)
-                    value = rows.Select(r => CriteriaOperator.GetValue(r, item.FieldName))
+                    value = rows.Select(r => RowScope.GetValue(r, item.FieldName))
                         .Where(v => v != null).Sum(v => Convert.ToDecimal(v, CultureInfo.CurrentCulture));
                 else return string.Empty;
                 var caption = Columns[item.FieldName]?.Caption ?? item.FieldName;
@@ -515,7 +515,7 @@ namespace DevExpress.Xpf.Grid
             public CellDataConverter(GridColumn column) { _column = column; }
 
             public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-                new GridCellData(value, value == null || _column.FieldName == null ? null : CriteriaOperator.GetValue(value, _column.FieldName));
+                new GridCellData(value, value == null || _column.FieldName == null ? null : RowScope.GetValue(value, _column.FieldName));
 
             public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
                 throw new NotSupportedException();

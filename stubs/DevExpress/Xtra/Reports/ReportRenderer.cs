@@ -14,6 +14,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using DevExpress.Data.Filtering;
 using DevExpress.XtraPrinting;
 
 namespace DevExpress.XtraReports.UI
@@ -68,6 +69,7 @@ namespace DevExpress.XtraReports.UI
     {
         private const float Epsilon = 0.01F;
         private static readonly Regex MailMergeField = new Regex(@"\[([^\[\]!]+)(?:!([^\[\]]*))?\]");
+        private static readonly IComparer<object> ValueComparer = Comparer<object>.Create(CriteriaEvaluator.Compare);
 
         private readonly XtraReport _report;
         private readonly float _pointsPerUnit;
@@ -148,24 +150,11 @@ namespace DevExpress.XtraReports.UI
             {
                 var vName = vField.FieldName;
                 Func<object, object> vKey = pRow => Scope(pRow, null, pParent).GetField(vName);
-                vSorted = vSorted == null ? pRows.OrderBy(vKey, ValueComparer.Instance) : vSorted.ThenBy(vKey, ValueComparer.Instance);
+                vSorted = vSorted == null ? pRows.OrderBy(vKey, ValueComparer) : vSorted.ThenBy(vKey, ValueComparer);
             }
             return vSorted?.ToList() ?? pRows;
         }
 
-        private sealed class ValueComparer : IComparer<object>
-        {
-            public static readonly ValueComparer Instance = new ValueComparer();
-
-            public int Compare(object pX, object pY)
-            {
-                if (pX == null || pY == null)
-                    return pX == null ? (pY == null ? 0 : -1) : 1;
-                if (pX is IComparable vComparable && pX.GetType() == pY.GetType())
-                    return vComparable.CompareTo(pY);
-                return string.Compare(Convert.ToString(pX, CultureInfo.InvariantCulture), Convert.ToString(pY, CultureInfo.InvariantCulture), StringComparison.Ordinal);
-            }
-        }
 
         #endregion
 
@@ -250,9 +239,9 @@ namespace DevExpress.XtraReports.UI
             var vVisible = pControl.Visible;
             foreach (var vBinding in pControl.ExpressionBindings.Where(pX => pX.PropertyName == "Visible"))
             {
-                var vValue = ReportExpression.Evaluate(vBinding.Expression, pScope);
-                if (vValue != ReportExpression.Unset)
-                    vVisible = ReportExpression.IsTrue(vValue);
+                var vValue = CriteriaEvaluator.Evaluate(vBinding.Expression, pScope);
+                if (vValue != CriteriaEvaluator.Unset)
+                    vVisible = CriteriaEvaluator.IsTrue(vValue);
             }
             return vVisible;
         }
@@ -405,8 +394,8 @@ namespace DevExpress.XtraReports.UI
             var vHasTextBinding = false;
             foreach (var vBinding in pControl.ExpressionBindings)
             {
-                var vValue = ReportExpression.Evaluate(vBinding.Expression, pScope);
-                if (vValue == ReportExpression.Unset)
+                var vValue = CriteriaEvaluator.Evaluate(vBinding.Expression, pScope);
+                if (vValue == CriteriaEvaluator.Unset)
                     continue;
                 switch (vBinding.PropertyName)
                 {
@@ -415,14 +404,14 @@ namespace DevExpress.XtraReports.UI
                         vBoundText = vValue;
                         vHasTextBinding = true;
                         break;
-                    case "Visible": vVisible = ReportExpression.IsTrue(vValue); break;
+                    case "Visible": vVisible = CriteriaEvaluator.IsTrue(vValue); break;
                     case "ForeColor": vFore = ToColor(vValue, vFore); break;
                     case "BackColor": vBack = ToColor(vValue, vBack); break;
                     case "Font.Name": vFont.Family = Convert.ToString(vValue, CultureInfo.InvariantCulture); break;
                     case "Font.Size": vFont.Size = Convert.ToSingle(vValue, CultureInfo.InvariantCulture); break;
-                    case "Font.Bold": vFont.Bold = ReportExpression.IsTrue(vValue); break;
-                    case "Font.Italic": vFont.Italic = ReportExpression.IsTrue(vValue); break;
-                    case "Font.Underline": vFont.Underline = ReportExpression.IsTrue(vValue); break;
+                    case "Font.Bold": vFont.Bold = CriteriaEvaluator.IsTrue(vValue); break;
+                    case "Font.Italic": vFont.Italic = CriteriaEvaluator.IsTrue(vValue); break;
+                    case "Font.Underline": vFont.Underline = CriteriaEvaluator.IsTrue(vValue); break;
                 }
             }
 

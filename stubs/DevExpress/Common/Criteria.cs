@@ -1,9 +1,9 @@
-// Stand-in for DevExpress's report renderer: evaluates the expressions of a report's expression
-// bindings over a data row. It knows what the program's reports write: fields ([Name],
-// [Dokument.Datum], [Parameters.Kopfzeile]), literals ('text', 9.75, True, ?), comparison, logic
-// and arithmetic operators, Iif, IsNullOrEmpty and the group aggregates sumSum/sumCount/sumAvg/
-// sumMin/sumMax. A field is looked up on the current row first, then on the rows of the reports
-// around it.
+// Stand-in for DevExpress: the criteria language, evaluated over a data row, for the expressions
+// of a report's expression bindings and the grid's filter strings. It knows what the program
+// writes: fields ([Name], [Dokument.Datum], [Parameters.Kopfzeile]), literals ('text', 9.75, True,
+// #2024-03-02#, ?), comparison, logic and arithmetic operators, Iif, IsNullOrEmpty and the group
+// aggregates sumSum/sumCount/sumAvg/sumMin/sumMax. A field is looked up on the current row first,
+// then on the rows of the reports around it.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -11,9 +11,9 @@ using System.Globalization;
 using System.Linq;
 using DevExpress.XtraReports.Parameters;
 
-namespace DevExpress.XtraReports.UI
+namespace DevExpress.Data.Filtering
 {
-    /// <summary>The data row a band prints, the rows its aggregates run over, and the outer row.</summary>
+    /// <summary>The data row a band prints (or a grid filters), the rows its aggregates run over, and the outer row.</summary>
     internal sealed class RowScope
     {
         public RowScope(object pRow, IList<object> pRows, RowScope pParent, ParameterCollection pParameters)
@@ -39,6 +39,12 @@ namespace DevExpress.XtraReports.UI
                     return vValue;
             }
             return null;
+        }
+
+        /// <summary>The value at a dotted property path of a row; null where the path leads nowhere.</summary>
+        internal static object GetValue(object pRow, string pPath)
+        {
+            return TryGetPath(pRow, pPath, out var vValue) ? vValue : null;
         }
 
         /// <summary>Follows a dotted property path; false when the row has no property of the first name.</summary>
@@ -67,27 +73,30 @@ namespace DevExpress.XtraReports.UI
         }
     }
 
-    internal static class ReportExpression
+    internal static class CriteriaEvaluator
     {
-        /// <summary>The value of "?": the binding leaves the property as it is.</summary>
+        /// <summary>The value of "?": a binding leaves the property as it is; compared, it is null.</summary>
         public static readonly object Unset = new object();
 
         private static readonly Dictionary<string, Node> Cache = new Dictionary<string, Node>();
 
         public static object Evaluate(string pExpression, RowScope pScope)
         {
-            if (string.IsNullOrWhiteSpace(pExpression))
-                return null;
-            Node vNode;
+            return string.IsNullOrWhiteSpace(pExpression) ? null : Parse(pExpression)(pScope);
+        }
+
+        /// <summary>The parsed expression (parsed once per text); a FormatException where it is not valid.</summary>
+        public static Node Parse(string pExpression)
+        {
             lock (Cache)
             {
-                if (!Cache.TryGetValue(pExpression, out vNode))
+                if (!Cache.TryGetValue(pExpression, out var vNode))
                 {
                     vNode = new Parser(pExpression).ParseAll();
                     Cache[pExpression] = vNode;
                 }
+                return vNode;
             }
-            return vNode(pScope);
         }
 
         public static bool IsTrue(object pValue)
@@ -107,8 +116,11 @@ namespace DevExpress.XtraReports.UI
                    || pValue is long || pValue is ulong || pValue is float || pValue is double || pValue is decimal;
         }
 
-        private static int Compare(object pLeft, object pRight)
+        /// <summary>Orders two values: numbers by value, values of one type by their own order, else as text; null first.</summary>
+        public static int Compare(object pLeft, object pRight)
         {
+            if (pLeft == null || pRight == null)
+                return pLeft == null ? (pRight == null ? 0 : -1) : 1;
             if (IsNumber(pLeft) && IsNumber(pRight))
                 return Convert.ToDecimal(pLeft, CultureInfo.InvariantCulture).CompareTo(Convert.ToDecimal(pRight, CultureInfo.InvariantCulture));
             if (pLeft is IComparable vComparable && pLeft.GetType() == pRight.GetType())
@@ -116,8 +128,12 @@ namespace DevExpress.XtraReports.UI
             return string.Compare(Convert.ToString(pLeft, CultureInfo.InvariantCulture), Convert.ToString(pRight, CultureInfo.InvariantCulture), StringComparison.Ordinal);
         }
 
-        private static bool AreEqual(object pLeft, object pRight)
+        public static bool AreEqual(object pLeft, object pRight)
         {
+            if (pLeft == Unset)
+                pLeft = null;
+            if (pRight == Unset)
+                pRight = null;
             if (pLeft == null || pRight == null)
                 return pLeft == null && pRight == null;
             if (pLeft is Enum || pRight is Enum)
@@ -190,7 +206,7 @@ namespace DevExpress.XtraReports.UI
             }
         }
 
-        private delegate object Node(RowScope pScope);
+        internal delegate object Node(RowScope pScope);
 
         private sealed class Parser
         {
@@ -238,6 +254,17 @@ namespace DevExpress.XtraReports.UI
             {
                 if (!Accept(pToken))
                     throw Error("'" + pToken + "' expected");
+            }
+
+            /// <summary>The text from after the current character up to the closing one.</summary>
+            private string ReadUntil(char pClose)
+            {
+                var vEnd = _text.IndexOf(pClose, _pos + 1);
+                if (vEnd < 0)
+                    throw Error("'" + pClose + "' expected");
+                var vText = _text.Substring(_pos + 1, vEnd - _pos - 1);
+                _pos = vEnd + 1;
+                return vText;
             }
 
             private Node ParseOr()
@@ -357,12 +384,13 @@ namespace DevExpress.XtraReports.UI
                     return pS => Unset;
                 if (vChar == '[')
                 {
-                    var vEnd = _text.IndexOf(']', _pos);
-                    if (vEnd < 0)
-                        throw Error("']' expected");
-                    var vPath = _text.Substring(_pos + 1, vEnd - _pos - 1).Trim();
-                    _pos = vEnd + 1;
+                    var vPath = ReadUntil(']').Trim();
                     return pS => pS.GetField(vPath);
+                }
+                if (vChar == '#')
+                {
+                    var vDate = DateTime.Parse(ReadUntil('#'), CultureInfo.InvariantCulture);
+                    return pS => vDate;
                 }
                 if (vChar == '\'')
                 {
