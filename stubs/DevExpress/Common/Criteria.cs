@@ -3,7 +3,8 @@
 // writes: fields ([Name], [Dokument.Datum], [Parameters.Kopfzeile]), literals ('text', 9.75, True,
 // #2024-03-02#, ?), comparison, logic and arithmetic operators, Iif, IsNullOrEmpty and the group
 // aggregates sumSum/sumCount/sumAvg/sumMin/sumMax. A field is looked up on the current row first,
-// then on the rows of the reports around it.
+// then on the rows of the reports around it. Values are formatted here too, for the reports, the
+// grid and its exports alike.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -96,6 +97,25 @@ namespace DevExpress.Data.Filtering
                     Cache[pExpression] = vNode;
                 }
                 return vNode;
+            }
+        }
+
+        /// <summary>The value in a .NET format, plain ("n2") or composite ("{0:c2}"); without one as it is.</summary>
+        public static string Format(object pValue, string pFormat)
+        {
+            if (pValue == null)
+                return string.Empty;
+            if (string.IsNullOrEmpty(pFormat))
+                return Convert.ToString(pValue, CultureInfo.CurrentCulture);
+            try
+            {
+                if (pFormat.Contains("{0"))
+                    return string.Format(CultureInfo.CurrentCulture, pFormat, pValue);
+                return pValue is IFormattable vFormattable ? vFormattable.ToString(pFormat, CultureInfo.CurrentCulture) : pValue.ToString();
+            }
+            catch (FormatException)
+            {
+                return Convert.ToString(pValue, CultureInfo.CurrentCulture);
             }
         }
 

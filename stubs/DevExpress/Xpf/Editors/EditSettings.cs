@@ -1,8 +1,8 @@
 // Stand-in for DevExpress: DevExpress.Xpf.Editors.Settings, the editor settings a grid column (or a
 // bar item) uses to show its values: display format, mask and alignment.
 using System;
-using System.Globalization;
 using System.Windows;
+using DevExpress.Data.Filtering;
 
 namespace DevExpress.Xpf.Editors.Settings
 {
@@ -28,22 +28,7 @@ namespace DevExpress.Xpf.Editors.Settings
         }
 
         /// <summary>The value as this setting shows it.</summary>
-        public virtual string Format(object value) => FormatValue(value, DisplayFormat);
-
-        internal static string FormatValue(object value, string format)
-        {
-            if (value == null) return string.Empty;
-            if (string.IsNullOrEmpty(format)) return Convert.ToString(value, CultureInfo.CurrentCulture);
-            try
-            {
-                if (format.Contains("{0")) return string.Format(CultureInfo.CurrentCulture, format, value);
-                return value is IFormattable f ? f.ToString(format, CultureInfo.CurrentCulture) : value.ToString();
-            }
-            catch (FormatException)
-            {
-                return Convert.ToString(value, CultureInfo.CurrentCulture);
-            }
-        }
+        public virtual string Format(object value) => CriteriaEvaluator.Format(value, DisplayFormat);
     }
 
     public class TextEditSettings : BaseEditSettings
@@ -77,7 +62,7 @@ namespace DevExpress.Xpf.Editors.Settings
 
         public override string Format(object value) =>
             string.IsNullOrEmpty(DisplayFormat) && MaskUseAsDisplayFormat && MaskType == MaskType.Numeric
-                ? FormatValue(value, Mask)
+                ? CriteriaEvaluator.Format(value, Mask)
                 : base.Format(value);
     }
 

@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Editors.Settings;
 
 namespace DevExpress.Xpf.Grid
@@ -127,7 +128,7 @@ namespace DevExpress.Xpf.Grid
 
         /// <summary>The cell value as the column shows it.</summary>
         internal string FormatValue(object value) =>
-            EditSettings != null ? EditSettings.Format(value) : BaseEditSettings.FormatValue(value, null);
+            EditSettings != null ? EditSettings.Format(value) : CriteriaEvaluator.Format(value, null);
 
         private static void Rebuild(DependencyObject d, DependencyPropertyChangedEventArgs e) => ((GridColumn)d).Owner?.RebuildColumns();
     }

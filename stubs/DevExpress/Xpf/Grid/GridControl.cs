@@ -487,7 +487,7 @@ namespace DevExpress.Xpf.Grid
                         .Where(v => v != null).Sum(v => Convert.ToDecimal(v, CultureInfo.CurrentCulture));
                 else return string.Empty;
                 var caption = Columns[item.FieldName]?.Caption ?? item.FieldName;
-                return caption + ": " + BaseEditSettings.FormatValue(value, item.DisplayFormat);
+                return caption + ": " + CriteriaEvaluator.Format(value, item.DisplayFormat);
             }));
         }
 

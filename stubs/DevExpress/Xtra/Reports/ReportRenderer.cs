@@ -431,7 +431,7 @@ namespace DevExpress.XtraReports.UI
                         return vEntry;
                     }
                     var vText = vHasTextBinding
-                        ? Format(vBoundText, vLabel.TextFormatString)
+                        ? CriteriaEvaluator.Format(vBoundText, vLabel.TextFormatString)
                         : MailMerge(vLabel.Text, vLabel.TextFormatString, pScope);
                     if (!vLabel.Multiline)
                         vText = vText.Replace("\r\n", " ").Replace('\n', ' ');
@@ -498,22 +498,6 @@ namespace DevExpress.XtraReports.UI
             return pValue == null || pValue is string vString && vString.Length == 0;
         }
 
-        private static string Format(object pValue, string pFormat)
-        {
-            if (pValue == null)
-                return string.Empty;
-            if (string.IsNullOrEmpty(pFormat))
-                return Convert.ToString(pValue, CultureInfo.CurrentCulture);
-            try
-            {
-                return string.Format(CultureInfo.CurrentCulture, pFormat, pValue);
-            }
-            catch (FormatException)
-            {
-                return Convert.ToString(pValue, CultureInfo.CurrentCulture);
-            }
-        }
-
         /// <summary>Replaces [Field] and [Field!format] in a label's own text by the row's values.</summary>
         private static string MailMerge(string pText, string pFormat, RowScope pScope)
         {
@@ -524,9 +508,9 @@ namespace DevExpress.XtraReports.UI
             {
                 var vValue = pScope.GetField(pMatch.Groups[1].Value.Trim());
                 if (pMatch.Groups[2].Success)
-                    return Format(vValue, "{0:" + pMatch.Groups[2].Value + "}");
+                    return CriteriaEvaluator.Format(vValue, pMatch.Groups[2].Value);
                 // A label's format string applies to its one field.
-                return Format(vValue, vFieldCount == 1 && pText == pMatch.Value ? pFormat : null);
+                return CriteriaEvaluator.Format(vValue, vFieldCount == 1 && pText == pMatch.Value ? pFormat : null);
             });
         }
 
