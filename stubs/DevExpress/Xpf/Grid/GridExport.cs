@@ -1,8 +1,9 @@
 // Stand-in for DevExpress: the grid view's exports. They write what the grid shows (its visible
-// columns and its filtered, sorted rows) to a real file: a PDF table (PDFsharp), an .xls or an
-// .xlsx workbook (NPOI).
+// columns and its filtered, sorted rows) to a real file: a PDF of the table laid out on pages as a
+// report's are (the print preview shows the same pages), an .xls or an .xlsx workbook (NPOI).
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using DevExpress.XtraPrinting;
@@ -11,8 +12,6 @@ using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.SS.Util;
 using NPOI.XSSF.UserModel;
-using PdfSharp.Drawing;
-using PdfSharp.Pdf;
 
 namespace DevExpress.Xpf.Grid
 {
@@ -20,8 +19,16 @@ namespace DevExpress.Xpf.Grid
     {
         public void ExportToPdf(string filePath, PdfExportOptions options)
         {
+            options = options ?? new PdfExportOptions();
+            var info = options.DocumentOptions;
+            PdfReportWriter.Write(CreatePages(), options, info.Title, info.Subject, info.Application, filePath);
+        }
+
+        /// <summary>The visible columns and rows as a table on pages.</summary>
+        internal List<RenderedPage> CreatePages()
+        {
             var (headers, values, texts) = GetExportData();
-            GridExportWriter.WritePdf(filePath, headers, texts, options ?? new PdfExportOptions());
+            return GridExportWriter.TablePages(headers, texts);
         }
 
         /// <summary>Writes an .xls workbook; with TextExportMode.Text the cells hold the shown text, else the values.</summary>
@@ -55,69 +62,77 @@ namespace DevExpress.Xpf.Grid
         }
     }
 
-    /// <summary>Writes a table of headers and rows to PDF or to a workbook.</summary>
+    /// <summary>Lays a table of headers and rows out on pages, or writes it to a workbook.</summary>
     internal static class GridExportWriter
     {
-        private const double Margin = 36, FontSize = 8, Padding = 2;
+        private const float Margin = 36, Padding = 2;
+        private static readonly FontSpec CellFont = new FontSpec { Family = "Arial", Size = 8 };
+        private static readonly FontSpec HeaderFont = new FontSpec { Family = "Arial", Size = 8, Bold = true };
 
-        public static void WritePdf(string path, string[] headers, List<string[]> rows, PdfExportOptions options)
+        /// <summary>A4 pages (landscape beyond six columns), the header row at the top of each, every cell clipped to its column.</summary>
+        public static List<RenderedPage> TablePages(string[] headers, List<string[]> rows)
         {
-            InstalledFontResolver.Install();
-            var font = new XFont("Arial", FontSize, XFontStyleEx.Regular);
-            var bold = new XFont("Arial", FontSize, XFontStyleEx.Bold);
-            using (var document = new PdfDocument())
-            {
-                document.Info.Title = options.DocumentOptions.Title ?? string.Empty;
-                document.Info.Subject = options.DocumentOptions.Subject ?? string.Empty;
-                document.Info.Creator = options.DocumentOptions.Application ?? string.Empty;
-                bool landscape = headers.Length > 6;
-                double pageWidth = XUnit.FromMillimeter(landscape ? 297 : 210).Point, pageHeight = XUnit.FromMillimeter(landscape ? 210 : 297).Point;
-                // Each column gets a share of the width after its longest text (capped, so one long text does not crowd out the rest).
-                var weights = headers.Select((h, i) => (double)Math.Min(40, Math.Max(4,
-                    Math.Max(h?.Length ?? 0, rows.Select(r => r[i]?.Length ?? 0).DefaultIfEmpty(0).Max())))).ToArray();
-                double total = Math.Max(1, weights.Sum());
-                var widths = weights.Select(w => w / total * (pageWidth - 2 * Margin)).ToArray();
-                double rowHeight = font.GetHeight() + 2 * Padding;
+            bool landscape = headers.Length > 6;
+            float pageWidth = (landscape ? 297 : 210) * 72 / 25.4F, pageHeight = (landscape ? 210 : 297) * 72 / 25.4F;
+            // Each column gets a share of the width after its longest text (capped, so one long text does not crowd out the rest).
+            var weights = headers.Select((h, i) => (float)Math.Min(40, Math.Max(4,
+                Math.Max(h?.Length ?? 0, rows.Select(r => r[i]?.Length ?? 0).DefaultIfEmpty(0).Max())))).ToArray();
+            float total = Math.Max(1, weights.Sum());
+            var widths = weights.Select(w => w / total * (pageWidth - 2 * Margin)).ToArray();
+            float rowHeight = TextMeasurer.LineHeight(CellFont) + 2 * Padding;
+            var pages = new List<RenderedPage>();
+            RenderedPage page = null;
+            float y = 0;
 
-                XGraphics graphics = null;
-                double y = 0;
-                void NewPage()
-                {
-                    graphics?.Dispose();
-                    var page = document.AddPage();
-                    page.Width = XUnit.FromPoint(pageWidth);
-                    page.Height = XUnit.FromPoint(pageHeight);
-                    graphics = XGraphics.FromPdfPage(page);
-                    y = Margin;
-                    DrawRow(graphics, headers, widths, y, rowHeight, bold, XBrushes.LightGray);
-                    y += rowHeight;
-                }
-                NewPage();
-                foreach (var row in rows)
-                {
-                    if (y + rowHeight > pageHeight - Margin) NewPage();
-                    DrawRow(graphics, row, widths, y, rowHeight, font, null);
-                    y += rowHeight;
-                }
-                graphics.Dispose();
-                document.Save(path);
-            }
-        }
-
-        private static void DrawRow(XGraphics graphics, string[] cells, double[] widths, double y, double height, XFont font, XBrush background)
-        {
-            double x = Margin;
-            for (int i = 0; i < widths.Length; i++)
+            void AddLine(float x1, float y1, float x2, float y2) =>
+                page.Items.Add(new LineItem { Bounds = RectangleF.FromLTRB(x1, y1, x2, y2), Width = 0.5F, Color = Color.Gray });
+            void AddRow(string[] cells, FontSpec font, Color background)
             {
-                var rect = new XRect(x, y, widths[i], height);
-                if (background != null) graphics.DrawRectangle(background, rect);
-                graphics.DrawRectangle(new XPen(XColors.Gray, 0.5), rect);
-                var state = graphics.Save();
-                graphics.IntersectClip(rect);
-                graphics.DrawString(cells[i] ?? string.Empty, font, XBrushes.Black, new XRect(x + Padding, y + Padding, widths[i] - 2 * Padding, height - 2 * Padding), XStringFormats.TopLeft);
-                graphics.Restore(state);
-                x += widths[i];
+                float x = Margin;
+                for (int i = 0; i < widths.Length; i++)
+                {
+                    page.Items.Add(new TextItem
+                    {
+                        Bounds = new RectangleF(x, y, widths[i], rowHeight),
+                        TextBounds = new RectangleF(x + Padding, y + Padding, widths[i] - 2 * Padding, rowHeight - 2 * Padding),
+                        Lines = new List<string> { cells[i] ?? string.Empty },
+                        Font = font,
+                        LineHeight = TextMeasurer.LineHeight(font),
+                        ForeColor = Color.Black,
+                        BackColor = background
+                    });
+                    x += widths[i];
+                }
+                AddLine(Margin, y, pageWidth - Margin, y);
+                y += rowHeight;
             }
+            void ClosePage()
+            {
+                AddLine(Margin, y, pageWidth - Margin, y);
+                float x = Margin;
+                foreach (var width in widths.Prepend(0))
+                {
+                    x += width;
+                    AddLine(x, Margin, x, y);
+                }
+            }
+            void NewPage()
+            {
+                if (page != null) ClosePage();
+                page = new RenderedPage { Width = pageWidth, Height = pageHeight };
+                pages.Add(page);
+                y = Margin;
+                AddRow(headers, HeaderFont, Color.LightGray);
+            }
+
+            NewPage();
+            foreach (var row in rows)
+            {
+                if (y + rowHeight > pageHeight - Margin) NewPage();
+                AddRow(row, CellFont, Color.Empty);
+            }
+            ClosePage();
+            return pages;
         }
 
         public static void WriteWorkbook(IWorkbook workbook, string path, string sheetName, string[] headers, List<object[]> values, List<string[]> texts, bool asText, bool showGridLines)

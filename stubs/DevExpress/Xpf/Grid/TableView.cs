@@ -1,14 +1,14 @@
 // Stand-in for DevExpress: DevExpress.Xpf.Grid.DataViewBase and TableView, the settings of how a
 // GridControl shows its rows (editing, column widths, grid lines, row indicator, check-box
 // selector column, total summary, row colours through CustomRowAppearance), and the grid's print
-// preview: a window with the visible columns and rows as a table, with a button that prints it.
+// preview: the pages of its PDF export in a window that can print them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
 using System.Windows.Media;
+using DevExpress.Xpf.Printing;
 
 namespace DevExpress.Xpf.Grid
 {
@@ -49,64 +49,9 @@ namespace DevExpress.Xpf.Grid
             Grid?.Columns.Where(c => !c.Visible).ToList() ?? new List<GridColumn>();
 
         /// <summary>Shows the grid's visible rows as a table in a window that can print them.</summary>
-        public void ShowPrintPreview(Window owner) => ShowPrintPreview(owner, false);
-
-        internal void ShowPrintPreview(Window owner, bool landscape)
+        public void ShowPrintPreview(Window owner)
         {
-            if (Grid == null) return;
-            var document = CreateDocument(landscape);
-            var reader = new FlowDocumentReader { Document = document, ViewingMode = FlowDocumentReaderViewingMode.Page };
-            var print = new Button { Content = "Drucken", Margin = new Thickness(4), HorizontalAlignment = HorizontalAlignment.Left, Padding = new Thickness(12, 2, 12, 2) };
-            var window = new Window { Title = "Druckvorschau", Owner = owner, Width = 900, Height = 700, WindowStartupLocation = WindowStartupLocation.CenterOwner };
-            print.Click += (s, e) =>
-            {
-                var dialog = new PrintDialog();
-                if (dialog.ShowDialog() != true) return;
-                var printed = CreateDocument(landscape);
-                printed.PageWidth = dialog.PrintableAreaWidth;
-                printed.PageHeight = dialog.PrintableAreaHeight;
-                printed.ColumnWidth = double.PositiveInfinity;
-                dialog.PrintDocument(((IDocumentPaginatorSource)printed).DocumentPaginator, window.Title);
-            };
-            DockPanel.SetDock(print, Dock.Top);
-            window.Content = new DockPanel { Children = { print, reader } };
-            window.ShowDialog();
-        }
-
-        /// <summary>The visible columns and rows as a printable table.</summary>
-        internal FlowDocument CreateDocument(bool landscape)
-        {
-            var (columns, rows) = Grid.GetDisplayTable();
-            var table = new Table { CellSpacing = 0, BorderBrush = Brushes.Gray, BorderThickness = new Thickness(0.5) };
-            foreach (var _ in columns) table.Columns.Add(new TableColumn());
-            var header = new TableRowGroup();
-            header.Rows.Add(CreateRow(columns.Select(c => c.Caption), FontWeights.Bold));
-            var body = new TableRowGroup();
-            foreach (var row in rows) body.Rows.Add(CreateRow(row.Select((v, i) => columns[i].FormatValue(v)), FontWeights.Normal));
-            table.RowGroups.Add(header);
-            table.RowGroups.Add(body);
-            return new FlowDocument(table)
-            {
-                FontSize = 10,
-                FontFamily = new FontFamily("Segoe UI"),
-                PagePadding = new Thickness(40),
-                PageWidth = landscape ? 1123 : 794,
-                PageHeight = landscape ? 794 : 1123,
-                ColumnWidth = double.PositiveInfinity
-            };
-        }
-
-        private static TableRow CreateRow(IEnumerable<string> cells, FontWeight weight)
-        {
-            var row = new TableRow();
-            foreach (var text in cells)
-                row.Cells.Add(new TableCell(new Paragraph(new Run(text)) { Margin = new Thickness(2) })
-                {
-                    FontWeight = weight,
-                    BorderBrush = Brushes.LightGray,
-                    BorderThickness = new Thickness(0.5)
-                });
-            return row;
+            if (Grid != null) ReportPages.ShowPreview(owner, ReportPages.ToFixedDocument(CreatePages()));
         }
 
         /// <summary>Applies the view's settings to the grid's DataGrid.</summary>

@@ -265,8 +265,7 @@ namespace DevExpress.XtraReports.UserDesigner
             if (_report == null)
                 return;
             _report.CreateDocument();
-            var vPreview = new Xpf.Printing.DocumentPreviewControl { DocumentSource = _report };
-            new System.Windows.Window { Title = Text, Width = 900, Height = 700, Content = vPreview }.ShowDialog();
+            Xpf.Printing.ReportPages.ShowPreview(null, Xpf.Printing.ReportPages.ToFixedDocument(_report.Pages));
         }
     }
 }

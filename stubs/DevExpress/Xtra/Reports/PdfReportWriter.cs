@@ -1,9 +1,10 @@
-// Stand-in for DevExpress's report renderer: writes a report's laid-out pages as a PDF with
-// PDFsharp. The export options give the document information, the files to embed (each with its
+// Stand-in for DevExpress's report renderer: writes a report's laid-out pages (or a grid's table,
+// laid out the same way) as a PDF with PDFsharp. The export options give the document information, the files to embed (each with its
 // description and MIME type, linked from the catalog's /AF as PDF/A-3 does) and, for PDF/A-3b or
 // extra metadata, an XMP metadata stream with the PDF/A identification and the given fragment
 // (added as an incremental update, since PDFsharp writes its own metadata when it saves).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -22,13 +23,20 @@ namespace DevExpress.XtraReports.UI
         {
             var vInfo = pOptions.DocumentOptions;
             var vReportInfo = pReport.ExportOptions.Pdf.DocumentOptions;
+            Write(pReport.Pages, pOptions, vInfo.Title ?? vReportInfo.Title ?? pReport.DisplayName,
+                vInfo.Subject ?? vReportInfo.Subject, vInfo.Application ?? vReportInfo.Application, pPath);
+        }
+
+        /// <summary>Writes laid-out pages (a report's, or a grid's table) with the given document information.</summary>
+        internal static void Write(IEnumerable<RenderedPage> pPages, PdfExportOptions pOptions, string pTitle, string pSubject, string pCreator, string pPath)
+        {
             using (var vDocument = new PdfDocument())
             {
-                vDocument.Info.Title = vInfo.Title ?? vReportInfo.Title ?? pReport.DisplayName ?? string.Empty;
-                vDocument.Info.Subject = vInfo.Subject ?? vReportInfo.Subject ?? string.Empty;
-                vDocument.Info.Creator = vInfo.Application ?? vReportInfo.Application ?? string.Empty;
+                vDocument.Info.Title = pTitle ?? string.Empty;
+                vDocument.Info.Subject = pSubject ?? string.Empty;
+                vDocument.Info.Creator = pCreator ?? string.Empty;
 
-                foreach (var vPage in pReport.Pages)
+                foreach (var vPage in pPages)
                 {
                     var vPdfPage = vDocument.AddPage();
                     vPdfPage.Width = XUnit.FromPoint(vPage.Width);
@@ -176,7 +184,7 @@ namespace DevExpress.XtraReports.UI
                         pGraphics.Restore(vState);
                         break;
                     case LineItem vLineItem:
-                        pGraphics.DrawLine(new XPen(ToXColor(vLineItem.Color), vLineItem.Width), vBounds.Left, vBounds.Top, vBounds.Right, vBounds.Top);
+                        pGraphics.DrawLine(new XPen(ToXColor(vLineItem.Color), vLineItem.Width), vBounds.Left, vBounds.Top, vBounds.Right, vBounds.Bottom);
                         break;
                     case ImageItem vImageItem:
                         using (var vImage = XImage.FromStream(new MemoryStream(vImageItem.Png)))

@@ -46,6 +46,7 @@ namespace DevExpress.XtraReports.UI
         public RectangleF TextBounds;
     }
 
+    /// <summary>A line from the top left to the bottom right corner of its bounds (a report's lines have no height).</summary>
     internal sealed class LineItem : PageItem
     {
         public float Width;

@@ -149,16 +149,7 @@ namespace DevExpress.Xpf.Printing
 
         public void ShowPrintPreviewDialog(Window owner)
         {
-            var vWindow = new Window
-            {
-                Owner = owner,
-                Title = "Druckvorschau",
-                Width = 900,
-                Height = 700,
-                WindowStartupLocation = WindowStartupLocation.CenterOwner,
-                Content = new DocumentViewer { Document = CreateDocument() }
-            };
-            vWindow.ShowDialog();
+            ReportPages.ShowPreview(owner, CreateDocument());
         }
 
         /// <summary>Paper size in inches.</summary>

@@ -53,7 +53,7 @@ namespace DevExpress.Xpf.Printing
             switch (pItem)
             {
                 case LineItem vLine:
-                    return new Line { X1 = 0, Y1 = 0, X2 = vWidth, Y2 = 0, Stroke = ToBrush(vLine.Color), StrokeThickness = vLine.Width * Dip };
+                    return new Line { X1 = 0, Y1 = 0, X2 = vWidth, Y2 = vHeight, Stroke = ToBrush(vLine.Color), StrokeThickness = vLine.Width * Dip };
                 case ImageItem vImage:
                     var vBitmap = new BitmapImage();
                     vBitmap.BeginInit();
@@ -101,6 +101,20 @@ namespace DevExpress.Xpf.Printing
                     return vCanvas;
             }
             return new Canvas();
+        }
+
+        /// <summary>Shows pages in a preview window; its viewer prints them.</summary>
+        public static void ShowPreview(Window pOwner, FixedDocument pDocument)
+        {
+            new Window
+            {
+                Owner = pOwner,
+                Title = "Druckvorschau",
+                Width = 900,
+                Height = 700,
+                WindowStartupLocation = WindowStartupLocation.CenterOwner,
+                Content = new DocumentViewer { Document = pDocument }
+            }.ShowDialog();
         }
 
         /// <summary>Prints the report's pages (laid out first if there are none), with or without the print dialog.</summary>
