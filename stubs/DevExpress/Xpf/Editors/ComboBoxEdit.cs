@@ -251,6 +251,10 @@ namespace DevExpress.Xpf.Editors
             return RowScope.GetValue(item, ValueMember);
         }
 
+        /// <summary>The item's text in the list (its DisplayMember value).</summary>
+        private string DisplayOf(object item) =>
+            Convert.ToString(string.IsNullOrEmpty(DisplayMember) || item == null ? item : RowScope.GetValue(item, DisplayMember));
+
         private void OnComboSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             e.Handled = true;
@@ -279,11 +283,8 @@ namespace DevExpress.Xpf.Editors
         private void FilterItems(string text)
         {
             if (!IncrementalFiltering) return;
-            _combo.Items.Filter = string.IsNullOrEmpty(text) ? null : (Predicate<object>)(item =>
-            {
-                var shown = string.IsNullOrEmpty(DisplayMember) || item == null ? item : RowScope.GetValue(item, DisplayMember);
-                return Convert.ToString(shown)?.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0;
-            });
+            _combo.Items.Filter = string.IsNullOrEmpty(text) ? null
+                : (Predicate<object>)(item => DisplayOf(item)?.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0);
             if (!string.IsNullOrEmpty(text)) _combo.IsDropDownOpen = true;
         }
 
@@ -317,8 +318,7 @@ namespace DevExpress.Xpf.Editors
                 _owner = owner;
                 Item = item;
                 Value = owner.ValueOf(item);
-                var shown = string.IsNullOrEmpty(owner.DisplayMember) || item == null ? item : RowScope.GetValue(item, owner.DisplayMember);
-                Display = Convert.ToString(shown);
+                Display = owner.DisplayOf(item);
             }
 
             public object Item { get; }
