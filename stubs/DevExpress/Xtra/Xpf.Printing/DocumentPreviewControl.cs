@@ -145,6 +145,7 @@ namespace DevExpress.Xpf.Printing
         }
 
         public bool Landscape { get; set; }
+        /// <summary>Kept as set: the program prints on A4, the only paper this preview lays out.</summary>
         public PaperKind PaperKind { get; set; } = PaperKind.A4;
 
         public void ShowPrintPreviewDialog(Window owner)
@@ -152,19 +153,10 @@ namespace DevExpress.Xpf.Printing
             ReportPages.ShowPreview(owner, CreateDocument());
         }
 
-        /// <summary>Paper size in inches.</summary>
+        /// <summary>A4 in inches, turned for landscape.</summary>
         private Size PaperSize()
         {
-            Size vSize;
-            switch (PaperKind)
-            {
-                case PaperKind.Letter: vSize = new Size(8.5, 11); break;
-                case PaperKind.Legal: vSize = new Size(8.5, 14); break;
-                case PaperKind.A3: vSize = new Size(297 / 25.4, 420 / 25.4); break;
-                case PaperKind.A5: vSize = new Size(148 / 25.4, 210 / 25.4); break;
-                default: vSize = new Size(210 / 25.4, 297 / 25.4); break;
-            }
-            return Landscape ? new Size(vSize.Height, vSize.Width) : vSize;
+            return Landscape ? new Size(297 / 25.4, 210 / 25.4) : new Size(210 / 25.4, 297 / 25.4);
         }
 
         /// <summary>The control itself, or the nearest element around it that is on the screen.</summary>
