@@ -110,7 +110,7 @@ namespace DevExpress.Xpf.Grid
         /// <summary>Whether the user may filter by this column (kept; the stand-in has no filter UI).</summary>
         public bool AllowColumnFiltering { get; set; }
 
-        /// <summary>Template of a cell; its DataContext has Row (the row's object) and Value.</summary>
+        /// <summary>Template of a cell; its DataContext has Row, the row's object.</summary>
         public DataTemplate CellTemplate
         {
             get => (DataTemplate)GetValue(CellTemplateProperty);
@@ -182,13 +182,11 @@ namespace DevExpress.Xpf.Grid
     /// <summary>The DataContext of a cell made from a column's CellTemplate.</summary>
     public class GridCellData
     {
-        internal GridCellData(object row, object value)
+        internal GridCellData(object row)
         {
             Row = row;
-            Value = value;
         }
 
         public object Row { get; }
-        public object Value { get; }
     }
 }

@@ -389,7 +389,7 @@ namespace DevExpress.Xpf.Grid
             if (column.CellTemplate != null)
             {
                 var presenter = new FrameworkElementFactory(typeof(ContentPresenter));
-                presenter.SetBinding(ContentPresenter.ContentProperty, new Binding { Converter = new CellDataConverter(column) });
+                presenter.SetBinding(ContentPresenter.ContentProperty, new Binding { Converter = CellDataConverter.Instance });
                 presenter.SetValue(ContentPresenter.ContentTemplateProperty, column.CellTemplate);
                 result = new DataGridTemplateColumn { CellTemplate = new DataTemplate { VisualTree = presenter } };
             }
@@ -410,7 +410,7 @@ namespace DevExpress.Xpf.Grid
                 result = text;
             }
             result.SortMemberPath = column.FieldName;
-            BindingOperations.SetBinding(result, DataGridColumn.HeaderProperty, new Binding("Caption") { Source = new HeaderSource(column) });
+            BindingOperations.SetBinding(result, DataGridColumn.HeaderProperty, new Binding("Header") { Source = column, TargetNullValue = column.FieldName });
             BindingOperations.SetBinding(result, DataGridColumn.VisibilityProperty, new Binding("Visible") { Source = column, Converter = new BooleanToVisibilityConverter() });
             if (view is TableView table && table.AutoWidth && column.ReadLocalValue(GridColumn.WidthProperty) == DependencyProperty.UnsetValue)
                 result.Width = new DataGridLength(1, DataGridLengthUnitType.Star);
@@ -491,31 +491,11 @@ namespace DevExpress.Xpf.Grid
             }));
         }
 
-        /// <summary>Gives a header binding a source that follows Header and FieldName.</summary>
-        private sealed class HeaderSource : INotifyPropertyChanged
-        {
-            private readonly GridColumn _column;
-
-            public HeaderSource(GridColumn column)
-            {
-                _column = column;
-                DependencyPropertyDescriptor.FromProperty(GridColumn.HeaderProperty, typeof(GridColumn))
-                    .AddValueChanged(column, (s, e) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Caption))));
-            }
-
-            public object Caption => _column.Header ?? _column.FieldName;
-
-            public event PropertyChangedEventHandler PropertyChanged;
-        }
-
         private sealed class CellDataConverter : IValueConverter
         {
-            private readonly GridColumn _column;
+            public static readonly CellDataConverter Instance = new CellDataConverter();
 
-            public CellDataConverter(GridColumn column) { _column = column; }
-
-            public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-                new GridCellData(value, value == null || _column.FieldName == null ? null : RowScope.GetValue(value, _column.FieldName));
+            public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => new GridCellData(value);
 
             public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
                 throw new NotSupportedException();
