@@ -224,7 +224,7 @@ namespace DevExpress.Xpf.Editors
                     var values = value as IEnumerable;
                     var wanted = value is string || values == null ? new List<object>() : values.Cast<object>().ToList();
                     foreach (var item in _checkedItems ?? new List<CheckedItem>())
-                        item.SetChecked(wanted.Any(w => CriteriaOperator.Compare(w, item.Value) == 0));
+                        item.SetChecked(wanted.Any(w => CriteriaEvaluator.AreEqual(w, item.Value)));
                     UpdateCheckedSelection();
                     return;
                 }
@@ -248,8 +248,12 @@ namespace DevExpress.Xpf.Editors
         {
             if (item is ComboBoxEditItem editItem) return editItem.Content;
             if (string.IsNullOrEmpty(ValueMember) || item == null) return item;
-            return CriteriaOperator.GetValue(item, ValueMember);
+            return RowScope.GetValue(item, ValueMember);
         }
+
+        /// <summary>The item's text in the list (its DisplayMember value).</summary>
+        private string DisplayOf(object item) =>
+            Convert.ToString(string.IsNullOrEmpty(DisplayMember) || item == null ? item : RowScope.GetValue(item, DisplayMember));
 
         private void OnComboSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
@@ -279,11 +283,8 @@ namespace DevExpress.Xpf.Editors
         private void FilterItems(string text)
         {
             if (!IncrementalFiltering) return;
-            _combo.Items.Filter = string.IsNullOrEmpty(text) ? null : (Predicate<object>)(item =>
-            {
-                var shown = string.IsNullOrEmpty(DisplayMember) || item == null ? item : CriteriaOperator.GetValue(item, DisplayMember);
-                return Convert.ToString(shown)?.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0;
-            });
+            _combo.Items.Filter = string.IsNullOrEmpty(text) ? null
+                : (Predicate<object>)(item => DisplayOf(item)?.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) >= 0);
             if (!string.IsNullOrEmpty(text)) _combo.IsDropDownOpen = true;
         }
 
@@ -317,8 +318,7 @@ namespace DevExpress.Xpf.Editors
                 _owner = owner;
                 Item = item;
                 Value = owner.ValueOf(item);
-                var shown = string.IsNullOrEmpty(owner.DisplayMember) || item == null ? item : CriteriaOperator.GetValue(item, owner.DisplayMember);
-                Display = Convert.ToString(shown);
+                Display = owner.DisplayOf(item);
             }
 
             public object Item { get; }

@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using DevExpress.Data.Filtering;
 using DevExpress.Xpf.Editors.Settings;
 
 namespace DevExpress.Xpf.Grid
@@ -57,7 +58,6 @@ namespace DevExpress.Xpf.Grid
     public enum ShowFilterPanelMode
     {
         Default,
-        ShowAlways,
         Never
     }
 
@@ -74,9 +74,6 @@ namespace DevExpress.Xpf.Grid
 
         public static readonly DependencyProperty WidthProperty = DependencyProperty.Register(
             "Width", typeof(DataGridLength), typeof(GridColumn), new FrameworkPropertyMetadata(DataGridLength.Auto, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
-
-        public static readonly DependencyProperty AllowColumnFilteringProperty = DependencyProperty.Register(
-            "AllowColumnFiltering", typeof(bool), typeof(GridColumn), new PropertyMetadata(true));
 
         public static readonly DependencyProperty CellTemplateProperty = DependencyProperty.Register(
             "CellTemplate", typeof(DataTemplate), typeof(GridColumn), new PropertyMetadata(null, Rebuild));
@@ -111,13 +108,9 @@ namespace DevExpress.Xpf.Grid
         }
 
         /// <summary>Whether the user may filter by this column (kept; the stand-in has no filter UI).</summary>
-        public bool AllowColumnFiltering
-        {
-            get => (bool)GetValue(AllowColumnFilteringProperty);
-            set => SetValue(AllowColumnFilteringProperty, value);
-        }
+        public bool AllowColumnFiltering { get; set; }
 
-        /// <summary>Template of a cell; its DataContext has Row (the row's object) and Value.</summary>
+        /// <summary>Template of a cell; its DataContext has Row, the row's object.</summary>
         public DataTemplate CellTemplate
         {
             get => (DataTemplate)GetValue(CellTemplateProperty);
@@ -135,7 +128,7 @@ namespace DevExpress.Xpf.Grid
 
         /// <summary>The cell value as the column shows it.</summary>
         internal string FormatValue(object value) =>
-            EditSettings != null ? EditSettings.Format(value) : BaseEditSettings.FormatValue(value, null);
+            EditSettings != null ? EditSettings.Format(value) : CriteriaEvaluator.Format(value, null);
 
         private static void Rebuild(DependencyObject d, DependencyPropertyChangedEventArgs e) => ((GridColumn)d).Owner?.RebuildColumns();
     }
@@ -189,13 +182,11 @@ namespace DevExpress.Xpf.Grid
     /// <summary>The DataContext of a cell made from a column's CellTemplate.</summary>
     public class GridCellData
     {
-        internal GridCellData(object row, object value)
+        internal GridCellData(object row)
         {
             Row = row;
-            Value = value;
         }
 
         public object Row { get; }
-        public object Value { get; }
     }
 }

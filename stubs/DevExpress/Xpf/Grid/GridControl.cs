@@ -172,7 +172,7 @@ namespace DevExpress.Xpf.Grid
         public object GetCellValue(int rowHandle, string fieldName)
         {
             var row = GetRow(rowHandle);
-            return row == null || fieldName == null ? null : CriteriaOperator.GetValue(row, fieldName);
+            return row == null || fieldName == null ? null : RowScope.GetValue(row, fieldName);
         }
 
         /// <summary>The handle of the first row whose field equals the value, else int.MinValue.</summary>
@@ -389,7 +389,7 @@ namespace DevExpress.Xpf.Grid
             if (column.CellTemplate != null)
             {
                 var presenter = new FrameworkElementFactory(typeof(ContentPresenter));
-                presenter.SetBinding(ContentPresenter.ContentProperty, new Binding { Converter = new CellDataConverter(column) });
+                presenter.SetBinding(ContentPresenter.ContentProperty, new Binding { Converter = CellDataConverter.Instance });
                 presenter.SetValue(ContentPresenter.ContentTemplateProperty, column.CellTemplate);
                 result = new DataGridTemplateColumn { CellTemplate = new DataTemplate { VisualTree = presenter } };
             }
@@ -410,7 +410,7 @@ namespace DevExpress.Xpf.Grid
                 result = text;
             }
             result.SortMemberPath = column.FieldName;
-            BindingOperations.SetBinding(result, DataGridColumn.HeaderProperty, new Binding("Caption") { Source = new HeaderSource(column) });
+            BindingOperations.SetBinding(result, DataGridColumn.HeaderProperty, new Binding("Header") { Source = column, TargetNullValue = column.FieldName });
             BindingOperations.SetBinding(result, DataGridColumn.VisibilityProperty, new Binding("Visible") { Source = column, Converter = new BooleanToVisibilityConverter() });
             if (view is TableView table && table.AutoWidth && column.ReadLocalValue(GridColumn.WidthProperty) == DependencyProperty.UnsetValue)
                 result.Width = new DataGridLength(1, DataGridLengthUnitType.Star);
@@ -483,39 +483,19 @@ namespace DevExpress.Xpf.Grid
                 object value;
                 if (item.SummaryType == SummaryItemType.Count) value = rows.Count;
                 else if (item.SummaryType == SummaryItemType.Sum)
-                    value = rows.Select(r => CriteriaOperator.GetValue(r, item.FieldName))
+                    value = rows.Select(r => RowScope.GetValue(r, item.FieldName))
                         .Where(v => v != null).Sum(v => Convert.ToDecimal(v, CultureInfo.CurrentCulture));
                 else return string.Empty;
                 var caption = Columns[item.FieldName]?.Caption ?? item.FieldName;
-                return caption + ": " + BaseEditSettings.FormatValue(value, item.DisplayFormat);
+                return caption + ": " + CriteriaEvaluator.Format(value, item.DisplayFormat);
             }));
-        }
-
-        /// <summary>Gives a header binding a source that follows Header and FieldName.</summary>
-        private sealed class HeaderSource : INotifyPropertyChanged
-        {
-            private readonly GridColumn _column;
-
-            public HeaderSource(GridColumn column)
-            {
-                _column = column;
-                DependencyPropertyDescriptor.FromProperty(GridColumn.HeaderProperty, typeof(GridColumn))
-                    .AddValueChanged(column, (s, e) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Caption))));
-            }
-
-            public object Caption => _column.Header ?? _column.FieldName;
-
-            public event PropertyChangedEventHandler PropertyChanged;
         }
 
         private sealed class CellDataConverter : IValueConverter
         {
-            private readonly GridColumn _column;
+            public static readonly CellDataConverter Instance = new CellDataConverter();
 
-            public CellDataConverter(GridColumn column) { _column = column; }
-
-            public object Convert(object value, Type targetType, object parameter, CultureInfo culture) =>
-                new GridCellData(value, value == null || _column.FieldName == null ? null : CriteriaOperator.GetValue(value, _column.FieldName));
+            public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => new GridCellData(value);
 
             public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) =>
                 throw new NotSupportedException();

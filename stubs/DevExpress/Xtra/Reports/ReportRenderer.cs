@@ -14,6 +14,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using DevExpress.Data.Filtering;
 using DevExpress.XtraPrinting;
 
 namespace DevExpress.XtraReports.UI
@@ -45,6 +46,7 @@ namespace DevExpress.XtraReports.UI
         public RectangleF TextBounds;
     }
 
+    /// <summary>A line from the top left to the bottom right corner of its bounds (a report's lines have no height).</summary>
     internal sealed class LineItem : PageItem
     {
         public float Width;
@@ -68,6 +70,7 @@ namespace DevExpress.XtraReports.UI
     {
         private const float Epsilon = 0.01F;
         private static readonly Regex MailMergeField = new Regex(@"\[([^\[\]!]+)(?:!([^\[\]]*))?\]");
+        private static readonly IComparer<object> ValueComparer = Comparer<object>.Create(CriteriaEvaluator.Compare);
 
         private readonly XtraReport _report;
         private readonly float _pointsPerUnit;
@@ -148,24 +151,11 @@ namespace DevExpress.XtraReports.UI
             {
                 var vName = vField.FieldName;
                 Func<object, object> vKey = pRow => Scope(pRow, null, pParent).GetField(vName);
-                vSorted = vSorted == null ? pRows.OrderBy(vKey, ValueComparer.Instance) : vSorted.ThenBy(vKey, ValueComparer.Instance);
+                vSorted = vSorted == null ? pRows.OrderBy(vKey, ValueComparer) : vSorted.ThenBy(vKey, ValueComparer);
             }
             return vSorted?.ToList() ?? pRows;
         }
 
-        private sealed class ValueComparer : IComparer<object>
-        {
-            public static readonly ValueComparer Instance = new ValueComparer();
-
-            public int Compare(object pX, object pY)
-            {
-                if (pX == null || pY == null)
-                    return pX == null ? (pY == null ? 0 : -1) : 1;
-                if (pX is IComparable vComparable && pX.GetType() == pY.GetType())
-                    return vComparable.CompareTo(pY);
-                return string.Compare(Convert.ToString(pX, CultureInfo.InvariantCulture), Convert.ToString(pY, CultureInfo.InvariantCulture), StringComparison.Ordinal);
-            }
-        }
 
         #endregion
 
@@ -250,9 +240,9 @@ namespace DevExpress.XtraReports.UI
             var vVisible = pControl.Visible;
             foreach (var vBinding in pControl.ExpressionBindings.Where(pX => pX.PropertyName == "Visible"))
             {
-                var vValue = ReportExpression.Evaluate(vBinding.Expression, pScope);
-                if (vValue != ReportExpression.Unset)
-                    vVisible = ReportExpression.IsTrue(vValue);
+                var vValue = CriteriaEvaluator.Evaluate(vBinding.Expression, pScope);
+                if (vValue != CriteriaEvaluator.Unset)
+                    vVisible = CriteriaEvaluator.IsTrue(vValue);
             }
             return vVisible;
         }
@@ -399,14 +389,14 @@ namespace DevExpress.XtraReports.UI
             // Values of the expression bindings; "?" leaves a property as it is.
             var vVisible = pControl.Visible;
             var vFont = ToSpec(pControl.EffectiveFont);
-            var vFore = pControl.ForeColor.IsEmpty ? Color.Black : pControl.ForeColor;
+            var vFore = Color.Black;
             var vBack = pControl.BackColor;
             object vBoundText = null;
             var vHasTextBinding = false;
             foreach (var vBinding in pControl.ExpressionBindings)
             {
-                var vValue = ReportExpression.Evaluate(vBinding.Expression, pScope);
-                if (vValue == ReportExpression.Unset)
+                var vValue = CriteriaEvaluator.Evaluate(vBinding.Expression, pScope);
+                if (vValue == CriteriaEvaluator.Unset)
                     continue;
                 switch (vBinding.PropertyName)
                 {
@@ -415,14 +405,14 @@ namespace DevExpress.XtraReports.UI
                         vBoundText = vValue;
                         vHasTextBinding = true;
                         break;
-                    case "Visible": vVisible = ReportExpression.IsTrue(vValue); break;
+                    case "Visible": vVisible = CriteriaEvaluator.IsTrue(vValue); break;
                     case "ForeColor": vFore = ToColor(vValue, vFore); break;
                     case "BackColor": vBack = ToColor(vValue, vBack); break;
                     case "Font.Name": vFont.Family = Convert.ToString(vValue, CultureInfo.InvariantCulture); break;
                     case "Font.Size": vFont.Size = Convert.ToSingle(vValue, CultureInfo.InvariantCulture); break;
-                    case "Font.Bold": vFont.Bold = ReportExpression.IsTrue(vValue); break;
-                    case "Font.Italic": vFont.Italic = ReportExpression.IsTrue(vValue); break;
-                    case "Font.Underline": vFont.Underline = ReportExpression.IsTrue(vValue); break;
+                    case "Font.Bold": vFont.Bold = CriteriaEvaluator.IsTrue(vValue); break;
+                    case "Font.Italic": vFont.Italic = CriteriaEvaluator.IsTrue(vValue); break;
+                    case "Font.Underline": vFont.Underline = CriteriaEvaluator.IsTrue(vValue); break;
                 }
             }
 
@@ -442,7 +432,7 @@ namespace DevExpress.XtraReports.UI
                         return vEntry;
                     }
                     var vText = vHasTextBinding
-                        ? Format(vBoundText, vLabel.TextFormatString)
+                        ? CriteriaEvaluator.Format(vBoundText, vLabel.TextFormatString)
                         : MailMerge(vLabel.Text, vLabel.TextFormatString, pScope);
                     if (!vLabel.Multiline)
                         vText = vText.Replace("\r\n", " ").Replace('\n', ' ');
@@ -509,22 +499,6 @@ namespace DevExpress.XtraReports.UI
             return pValue == null || pValue is string vString && vString.Length == 0;
         }
 
-        private static string Format(object pValue, string pFormat)
-        {
-            if (pValue == null)
-                return string.Empty;
-            if (string.IsNullOrEmpty(pFormat))
-                return Convert.ToString(pValue, CultureInfo.CurrentCulture);
-            try
-            {
-                return string.Format(CultureInfo.CurrentCulture, pFormat, pValue);
-            }
-            catch (FormatException)
-            {
-                return Convert.ToString(pValue, CultureInfo.CurrentCulture);
-            }
-        }
-
         /// <summary>Replaces [Field] and [Field!format] in a label's own text by the row's values.</summary>
         private static string MailMerge(string pText, string pFormat, RowScope pScope)
         {
@@ -535,9 +509,9 @@ namespace DevExpress.XtraReports.UI
             {
                 var vValue = pScope.GetField(pMatch.Groups[1].Value.Trim());
                 if (pMatch.Groups[2].Success)
-                    return Format(vValue, "{0:" + pMatch.Groups[2].Value + "}");
+                    return CriteriaEvaluator.Format(vValue, pMatch.Groups[2].Value);
                 // A label's format string applies to its one field.
-                return Format(vValue, vFieldCount == 1 && pText == pMatch.Value ? pFormat : null);
+                return CriteriaEvaluator.Format(vValue, vFieldCount == 1 && pText == pMatch.Value ? pFormat : null);
             });
         }
 
