@@ -30,7 +30,7 @@ namespace SelroLor.Tests
     /// the CSV and Excel reading, the field mapping, Datanorm files, a ZUGFeRD invoice.
     /// </summary>
     [Collection("AppData")]
-    public class Issue14Tests
+    public class ImportTests
     {
         /// <summary>The mapping page's automatic mapping: each field to the column of its display name.</summary>
         private static List<ImportFieldsMappingItem> Mapping(Type pType, System.Resources.ResourceManager pResource, DataTable pData)
@@ -223,7 +223,7 @@ namespace SelroLor.Tests
     /// of the user settings points at; shares the user settings with their ini tests.
     /// </summary>
     [Collection("UserSettings ini")]
-    public class Issue14MarketplaceTests
+    public class MarketplaceImportTests
     {
         private const string Ns = "https://mws.amazonservices.com/Orders/2013-09-01";
 

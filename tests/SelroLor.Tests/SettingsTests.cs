@@ -19,7 +19,7 @@ namespace SelroLor.Tests
     /// emptying a Compact database (the SQLite stand-in), the connection switch in the program's
     /// config, and a setting stored under its key.
     /// </summary>
-    public class Issue13Tests
+    public class SettingsTests
     {
         private static string NewFolder() => Directory.CreateTempSubdirectory("i13").FullName;
 

@@ -20,12 +20,12 @@ namespace SelroLor.Tests
     /// the tests sign a line the way it does: header.payload, signed by the device through RKWrapper.
     /// </summary>
     [Collection("AppData")]
-    public class Issue10Tests : IDisposable
+    public class CashRegisterTests : IDisposable
     {
         private const string KassenId = "RKEF02S12345678ABCD";
         private static readonly byte[] AesKey = Enumerable.Range(1, 32).Select(pX => (byte)pX).ToArray();
 
-        public Issue10Tests()
+        public CashRegisterTests()
         {
             SignatureCreationDevice.Folder = Path.Combine(Path.GetTempPath(), "SelroLorRK-" + Guid.NewGuid());
             RKHelper.RegKassenId = KassenId;

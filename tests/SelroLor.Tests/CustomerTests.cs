@@ -12,7 +12,7 @@ namespace SelroLor.Tests
     /// recycle bin's filter (Helpers.SearchInKunde).
     /// </summary>
     [Collection("AppData")]
-    public class Issue5Tests
+    public class CustomerTests
     {
         [Fact]
         public void CreateNumbersTheNewCustomerFromTheSettings()

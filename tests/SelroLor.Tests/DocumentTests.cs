@@ -18,7 +18,7 @@ namespace SelroLor.Tests
     /// stock each kind books. The screen itself is WPF; the database is not reached.
     /// </summary>
     [Collection("AppData")]
-    public class Issue7Tests
+    public class DocumentTests
     {
         [Fact]
         public void NewDocumentOfAKindTakesItsNumberNameAndStandardTexts()

@@ -16,14 +16,14 @@ namespace SelroLor.Tests
     /// statistics show.
     /// </summary>
     [Collection("AppData")]
-    public class Issue12Tests
+    public class ReportTests
     {
         private readonly Kunde _kunde = new Kunde { ID = Guid.NewGuid(), Nummer = 7, Firma = "Muster GmbH" };
         private readonly Produkt _produkt = new Produkt { ID = Guid.NewGuid(), Nummer = 11, Name = "Schraube" };
         private readonly Dokument _rechnung;
         private readonly Dokument _angebot;
 
-        public Issue12Tests()
+        public ReportTests()
         {
             AppSettings.PreiseSindBrutto = false;
             AppSettings.RappenRundung = false;

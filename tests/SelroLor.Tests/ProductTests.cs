@@ -13,7 +13,7 @@ namespace SelroLor.Tests
     /// the stock-threshold filter (Helpers.SearchInProdukt) and the delete-all script.
     /// </summary>
     [Collection("AppData")]
-    public class Issue6Tests
+    public class ProductTests
     {
         [Fact]
         public void CreateNumbersTheNewProductAndSetsTheDefaults()

@@ -20,11 +20,11 @@ namespace SelroLor.Tests
     /// <summary>
     /// Expenses and e-invoices: the accounts tab's debit/credit lines, the revenue account a VAT
     /// line is classified to, the ebInterface XML the receipt import reads (its ZUGFeRD PDFs:
-    /// Issue8Tests) and the submission to the e-invoice web service. The screen and its windows
+    /// DocumentOutputTests) and the submission to the e-invoice web service. The screen and its windows
     /// are WPF and are not run here.
     /// </summary>
     [Collection("AppData")]
-    public class Issue11Tests
+    public class ExpenseTests
     {
         private const string EbInterfaceXml =
             "<?xml version=\"1.0\" encoding=\"utf-8\"?>" +

@@ -15,7 +15,7 @@ namespace SelroLor.Tests
     /// ExtractZip itself also updates the configured database, which needs SQL Server, so the
     /// package's database part is taken out here the way ExtractZip does it.
     /// </summary>
-    public class Issue4SampleDataTests
+    public class SampleDataTests
     {
         [Fact]
         public void SampleBackupHoldsACurrentDatabaseWithTheSampleCompany()

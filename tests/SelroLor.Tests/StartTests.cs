@@ -17,7 +17,7 @@ namespace SelroLor.Tests
     /// UserSettingsTests.
     /// </summary>
     [Collection("UserSettings ini")]
-    public class Issue4Tests
+    public class StartTests
     {
         [Fact]
         public void StartLeadsToTheLicenceOrSetupUnlessLicencedAndSetUp()
@@ -47,7 +47,7 @@ namespace SelroLor.Tests
 
         private static string _downloadPage;
 
-        static Issue4Tests()
+        static StartTests()
         {
             // The download page comes from the test, not from the server.
             WebRequest.RegisterPrefix("https://www.software-vendor.example/", new PageRequestCreator());

@@ -17,7 +17,7 @@ namespace SelroLor.Tests
     /// chain and the DATEV file, through the logic under the windows (the windows are WPF).
     /// </summary>
     [Collection("AppData")]
-    public class Issue8Tests
+    public class DocumentOutputTests
     {
         [Fact]
         public void ZugferdPdfCarriesTheInvoiceAndReadsBack()

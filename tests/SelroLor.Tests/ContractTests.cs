@@ -16,7 +16,7 @@ namespace SelroLor.Tests
     /// the database, which these machines lack.
     /// </summary>
     [Collection("AppData")]
-    public class Issue9Tests
+    public class ContractTests
     {
         private static VertragViewItem Vertrag(VertragAbbrechnungStatus pTyp, params VertragsPositionViewItem[] pPositionen)
         {
