@@ -201,14 +201,13 @@ namespace SelroLor
                         break;
 
                     case ControlType.SettingsControl:
-                        var vFirstSettings = SettingsUserControl == null;
-                        if (vFirstSettings)
+                        if (SettingsUserControl == null)
                         {
                             SettingsUserControl = new SettingsUserControl();
                             SettingsUserControl.ShowControl += HandleEvents;
                         }
-                        // The home tab's handler is attached once, with the control.
-                        SettingsUserControl.Init(pE, vFirstSettings, true);
+                        // The tab handler is attached on every visit: the home tab detaches it.
+                        SettingsUserControl.Init(pE, true, true);
                         mainContentControl.Content = SettingsUserControl;
                         break;
 

@@ -40,8 +40,12 @@ namespace SelroLor.UserControls
             SetDbVersionText();
 
             // Subscribing is left to the caller, which decides through this flag when the handler
-            // gets attached.
-            if (pSubscribeTopanelsDocumentGroupSelectedItemChanged) panelsDocumentGroup.SelectedItemChanged += PanelsDocumentGroupSelectedItemChanged;
+            // gets attached; it is detached first, so it is attached once.
+            if (pSubscribeTopanelsDocumentGroupSelectedItemChanged)
+            {
+                panelsDocumentGroup.SelectedItemChanged -= PanelsDocumentGroupSelectedItemChanged;
+                panelsDocumentGroup.SelectedItemChanged += PanelsDocumentGroupSelectedItemChanged;
+            }
 
             // The active tab is only changed when navigation is requested; otherwise the panel
             // keeps whatever tab it already shows.
