@@ -4,6 +4,7 @@ using System.Configuration;
 using System.Data.SqlServerCe;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Web;
 using Microsoft.Data.Sqlite;
 using SelroLor.AppDataSettings;
@@ -127,6 +128,24 @@ namespace SelroLor.Tests
                         Assert.Equal(0L, vReader.GetInt64(0));
                     }
                 }
+            }
+        }
+
+        [Fact]
+        public void CreateScriptDropsTheExistingTablesChildrenFirstBeforeCreatingThem()
+        {
+            var vSql = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Database", "ef2sqlcreate.sql"));
+            int Drop(string pTable) => vSql.IndexOf("DROP TABLE [dbo].[" + pTable + "]", StringComparison.Ordinal);
+            var vFirstCreate = vSql.IndexOf("CREATE TABLE", StringComparison.Ordinal);
+
+            foreach (Match vCreate in Regex.Matches(vSql, @"CREATE TABLE \[dbo\]\.\[(\w+)\]"))
+            {
+                Assert.InRange(Drop(vCreate.Groups[1].Value), 0, vFirstCreate);
+            }
+            // a parent dropped before a table that references it would fail the foreign key
+            foreach (Match vKey in Regex.Matches(vSql, @"ALTER TABLE \[dbo\]\.\[(\w+)\] .*REFERENCES \[dbo\]\.\[(\w+)\]"))
+            {
+                Assert.True(Drop(vKey.Groups[1].Value) < Drop(vKey.Groups[2].Value), vKey.Value);
             }
         }
 

@@ -1,4 +1,13 @@
--- Creates the tables of the DbDal model on SQL Server (one batch).
+-- Creates the tables of the DbDal model on SQL Server (one batch); existing ones are dropped first, children before parents.
+IF OBJECT_ID(N'[dbo].[ProduktKunde]', N'U') IS NOT NULL DROP TABLE [dbo].[ProduktKunde];
+IF OBJECT_ID(N'[dbo].[Wiederholungen]', N'U') IS NOT NULL DROP TABLE [dbo].[Wiederholungen];
+IF OBJECT_ID(N'[dbo].[Buchungen]', N'U') IS NOT NULL DROP TABLE [dbo].[Buchungen];
+IF OBJECT_ID(N'[dbo].[Positionen]', N'U') IS NOT NULL DROP TABLE [dbo].[Positionen];
+IF OBJECT_ID(N'[dbo].[Dokumente]', N'U') IS NOT NULL DROP TABLE [dbo].[Dokumente];
+IF OBJECT_ID(N'[dbo].[Produkte]', N'U') IS NOT NULL DROP TABLE [dbo].[Produkte];
+IF OBJECT_ID(N'[dbo].[Kunden]', N'U') IS NOT NULL DROP TABLE [dbo].[Kunden];
+IF OBJECT_ID(N'[dbo].[DokTexte]', N'U') IS NOT NULL DROP TABLE [dbo].[DokTexte];
+IF OBJECT_ID(N'[dbo].[Einstellungen]', N'U') IS NOT NULL DROP TABLE [dbo].[Einstellungen];
 CREATE TABLE [dbo].[Buchungen] (
     [ID] uniqueidentifier NOT NULL,
     [LastDateChanged] datetime NULL,
