@@ -10,8 +10,8 @@ using System.Threading;
 namespace SelroLor.Konfig.DatabaseMergers
 {
     /// <summary>
-    /// Copies an old-format compact database into an existing server database without clearing the
-    /// target first.
+    /// Copies an old-format compact database into an existing server database, which is emptied
+    /// first (the callers ask before overwriting it).
     /// </summary>
     public static class DatabaseMergerEF1CEToEF2SQL
     {
@@ -23,6 +23,7 @@ namespace SelroLor.Konfig.DatabaseMergers
             {
                 tSqlConnection = new SqlConnection(pSqlConnectionString);
                 tSqlConnection.Open();
+                DatabaseConverterCommon.DeleteAllTableContentSQL(tSqlConnection);
 
                 // Copy failures inside are reported and swallowed, so this wrapper only rethrows
                 // connection errors with both connection strings attached.
