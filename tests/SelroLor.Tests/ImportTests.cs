@@ -1,9 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Data;
+using System.Data.Common;
+using System.Data.Entity;
+using System.Data.Entity.Infrastructure.Interception;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Security;
 using System.Threading.Tasks;
 using System.Web;
 using GemBox.Spreadsheet;
@@ -52,6 +57,49 @@ namespace SelroLor.Tests
                 pRecord.SetPropertyWert(vItem.Name, pRow[vItem.Field], false);
             }
             return pRecord;
+        }
+
+        /// <summary>The records a context holds, with their states, when it opens its connection to save them.</summary>
+        private class SaveRecorder : DatabaseLogFormatter
+        {
+            internal readonly List<(object Entity, EntityState State)> Entries = new List<(object Entity, EntityState State)>();
+
+            public SaveRecorder() : base(pX => { })
+            {
+            }
+
+            public override void Opening(DbConnection pConnection, DbConnectionInterceptionContext pContext) =>
+                Entries.AddRange(pContext.DbContexts.SelectMany(pX => pX.ChangeTracker.Entries()).Select(pX => (pX.Entity, pX.State)));
+        }
+
+        [Fact]
+        public void RegisterPositionImportStoresANewReceiptWithItsPositions()
+        {
+            AppData.BuchungList.Load(new Buchung[0]);
+            var vConfig = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath;
+            File.WriteAllText(vConfig, "<?xml version=\"1.0\"?><configuration><connectionStrings><add name=\"DbDal\" connectionString=\"" +
+                                       SecurityElement.Escape(TestHelpers.ConnectionString) + "\" providerName=\"System.Data.EntityClient\" /></connectionStrings></configuration>");
+            var vRecorder = new SaveRecorder();
+            DbInterception.Add(vRecorder);
+            try
+            {
+                // no server here: the save fails after the context has taken the records
+                Assert.ThrowsAny<Exception>(() => PositionDal.CreatePositionsFromArray(new[] { "Brot;2;3", "Wein;1;12" }));
+            }
+            finally
+            {
+                DbInterception.Remove(vRecorder);
+                File.Delete(vConfig);
+            }
+
+            var vBon = Assert.Single(vRecorder.Entries, pX => pX.Entity is Dokument);
+            Assert.Equal(EntityState.Added, vBon.State);
+            Assert.Equal((int)DokumentTyp.Registrierkasse, ((Dokument)vBon.Entity).Typ);
+            Assert.Equal(18m, ((Dokument)vBon.Entity).Brutto);
+            var vPositionen = vRecorder.Entries.Where(pX => pX.Entity is Position).ToList();
+            Assert.Equal(new[] { "Brot", "Wein" }, vPositionen.Select(pX => ((Position)pX.Entity).Name));
+            Assert.All(vPositionen, pX => Assert.Equal(EntityState.Added, pX.State));
+            Assert.All(vPositionen, pX => Assert.Equal(((Dokument)vBon.Entity).ID, ((Position)pX.Entity).DokumentID));
         }
 
         [Fact]

@@ -256,9 +256,9 @@ namespace SelroLor.DAL
             using (var vDal = new DbDal("DbDal"))
             {
                 var vDoc = DokumentDal.CreateDefault(DokumentTyp.Registrierkasse);
-                // Attach marks the document as unchanged, so SaveChanges below only writes it if
-                // something later changes its state.
-                vDal.Dokumente.Attach(vDoc);
+                // CreateDefault does not save the receipt, so it is added and inserted with its
+                // positions.
+                vDal.Dokumente.Add(vDoc);
                 for (int i = 0; i < pLines.Length; i++)
                 {
                     var l = pLines[i].Split(';');

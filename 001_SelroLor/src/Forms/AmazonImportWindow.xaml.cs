@@ -217,6 +217,10 @@ namespace SelroLor.Forms
                 {
                     foreach (var orderAndTransaction in vSelectedOrdersAndTransactions)
                     {
+                        // The fee join can give several rows for one order: its items are fetched once.
+                        if (vAllOrderItemsByOrderId.ContainsKey(orderAndTransaction.Order.AmazonOrderId))
+                            continue;
+
                         var vOrderItems = AmazonMarketplaceApi.GetOrderItems(orderAndTransaction.Order.AmazonOrderId,
                                                                             ref vIsThrottleReached, vProgress,
                                                                             ref vCounterFinishedOrders);
@@ -228,9 +232,6 @@ namespace SelroLor.Forms
                             break;
                         }
 
-                        // Dictionary.Add throws on a duplicate key. This relies on each selected
-                        // row having a distinct order ID, but the fee join can produce several
-                        // rows for the same order.
                         vAllOrderItemsByOrderId.Add(orderAndTransaction.Order.AmazonOrderId,
                                                                       vOrderItems.ToList());
                     }

@@ -450,13 +450,13 @@ namespace SelroLor.Forms
                     break;
                 case VertragAbbrechnungStatus.IndividuellEnde:
                     rbIndividuell.IsChecked = true;
-                    cbInterval.SelectedItem = pVertrag.Interval;
+                    cbInterval.SelectedItem = pVertrag.Interval.ToString();
                     cbIntervalTyp.SelectedItem = pVertrag.IntervalTyp;
                     ckEndfaellig.IsChecked = true;
                     break;
                 case VertragAbbrechnungStatus.Individuell:
                     rbIndividuell.IsChecked = true;
-                    cbInterval.SelectedItem = pVertrag.Interval;
+                    cbInterval.SelectedItem = pVertrag.Interval.ToString();
                     cbIntervalTyp.SelectedItem = pVertrag.IntervalTyp;
                     ckEndfaellig.IsChecked = false;
                     break;

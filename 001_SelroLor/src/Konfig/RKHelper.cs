@@ -531,16 +531,16 @@ namespace SelroLor.Konfig
 
         internal static void WriteDokToDEP(SelroLor.DAL.Dokument dok)
         {
-            // The order of the arguments sets which amount field each rate fills: 20, 10, 13, 19,
-            // then 0 percent. Only the first item of each rate counts. Other rates are not
-            // recorded.
+            // The order of the arguments sets which amount field each rate fills, in the RKSV order:
+            // 20 (normal), 10, 13, 0, then 19 (special) percent. Only the first item of each rate
+            // counts. Other rates are not recorded.
             decimal k20 = CheckUst(dok, 0.2m);
             decimal k10 = CheckUst(dok, 0.1m);
             decimal k13 = CheckUst(dok, 0.13m);
             decimal k19 = CheckUst(dok, 0.19m);
             decimal k0 = CheckUst(dok, 0);
 
-            string depline = WriteBeleg(k20, k10, k13, k19, k0);
+            string depline = WriteBeleg(k20, k10, k13, k0, k19);
             if (depline == null)
                 return;
 

@@ -2472,6 +2472,21 @@ namespace SelroLor.UserControls
 
         private void BtnOpenKunde(object pSender, RoutedEventArgs pE)
         {
+            try
+            {
+                // Opens the current receipt's customer in the customer screen.
+                RaiseEvent(new ShowEventsArgs
+                {
+                    ControlType = ControlType.KundeControl,
+                    Action = ControlAction.ActionOpen,
+                    OpenId = GetCurrentDokument()?.KundeID,
+                    RoutedEvent = LoadControl
+                });
+            }
+            catch (Exception vExc)
+            {
+                Common.HandleException(vExc, true);
+            }
         }
 
 
