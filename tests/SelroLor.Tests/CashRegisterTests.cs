@@ -178,6 +178,28 @@ namespace SelroLor.Tests
         }
 
         [Fact]
+        public void CancellingReceiptOfAttachedPositionsSignsTheReceiptsAmountsNegated()
+        {
+            var vBon = Receipt(DokumentStatus.Bezahlt, null, TwoRates());
+            // as StornoDokument makes it: the copied positions attached, not yet cached, prices negated
+            var vStorno = new Dokument
+            {
+                ID = Guid.NewGuid(), Typ = (int)DokumentTyp.Registrierkasse, Status = (int)DokumentStatus.Storniert,
+                Referenz = KassaUserControlResource.StornoVon + vBon.Name
+            };
+            foreach (var vPosition in vBon.PositionList)
+                vStorno.Position.Add(new Position { ID = Guid.NewGuid(), DokumentID = vStorno.ID, Index = vPosition.Index, Menge = vPosition.Menge,
+                    Ustprozent = vPosition.Ustprozent, IstPreisBrutto = true, Brutto = -vPosition.Brutto, Netto = -vPosition.Netto });
+
+            vStorno.Calc(true);
+            vStorno.CalcUStItemList(true);
+
+            Assert.Equal(-12m, RKHelper.CheckUst(vStorno, 0.2m));
+            Assert.Equal(-RKHelper.CheckUst(vBon, 0.2m), RKHelper.CheckUst(vStorno, 0.2m));
+            Assert.Equal(-RKHelper.CheckUst(vBon, 0.1m), RKHelper.CheckUst(vStorno, 0.1m));
+        }
+
+        [Fact]
         public void WithdrawalIsAListedRegisterBookingThatLowersTheBalance()
         {
             var vBuchung = BuchungDal.CreateDefault(BuchungTyp.EntnahmeRegKasse);

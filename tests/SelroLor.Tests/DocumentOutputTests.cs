@@ -65,6 +65,25 @@ namespace SelroLor.Tests
         }
 
         [Fact]
+        public void ZugferdSumsOfAnInvoiceWhosePositionsSitOnlyInTheCache()
+        {
+            AppSettings.PreiseSindBrutto = false;
+            AppSettings.RappenRundung = false;
+            var vDokument = TestHelpers.Invoice(
+                new Position { Name = "Montage", Netto = 100m, Menge = 2, Ustprozent = 0.2m },
+                new Position { Name = "Buch", Netto = 50m, Menge = 1, Ustprozent = 0.1m });
+            // as the document list holds it: read without its positions
+            vDokument.Position.Clear();
+
+            var vSummen = ZugferdHelper.MakeZugferdInvoice(vDokument).SpecifiedSupplyChainTradeTransaction
+                .ApplicableSupplyChainTradeSettlement.SpecifiedTradeSettlementMonetarySummation;
+
+            Assert.Equal(250m, vSummen.TaxBasisTotalAmount[0].Value);
+            Assert.Equal(45m, vSummen.TaxTotalAmount[0].Value);
+            Assert.Equal(295m, vSummen.GrandTotalAmount[0].Value);
+        }
+
+        [Fact]
         public void CreditNotePaidOutWithItsOwnBookingType()
         {
             AppSettings.PreiseSindBrutto = false;

@@ -210,10 +210,11 @@ namespace SelroLor.AppDataSettings
             List<Dokument> vDbList = DokumentDal.Read(LastDateRefreshedDokument, pEntities);
 
             // Totals, payments and VAT lines are calculated before the documents reach the cache,
-            // so anything that reads DokumentList sees calculated values.
+            // so anything that reads DokumentList sees calculated values. The documents are read
+            // without their positions: the totals come from the position cache.
             foreach (Dokument vDokument in vDbList)
             {
-                vDokument.Calc();
+                vDokument.Calc(false);
                 vDokument.CalcZahlungen();
                 vDokument.CalcUStItemList();
             }

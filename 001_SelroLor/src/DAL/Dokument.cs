@@ -1464,14 +1464,15 @@ namespace SelroLor.DAL {
         }
 
         /// <summary>
-        /// Builds per-rate VAT and net for the print from all cached positions, adjusted by the
-        /// same four slots as in Calc. With gross prices VAT is taken out of the gross sum, so 120
-        /// at 0.2 gives 120 - 100 = 20 and net 100.
+        /// Builds per-rate VAT and net for the print from the positions, adjusted by the same four
+        /// slots as in Calc. Like Calc, pIsAttchedToDb reads the EF navigation collection and false
+        /// the cached positions. With gross prices VAT is taken out of the gross sum, so 120 at 0.2
+        /// gives 120 - 100 = 20 and net 100.
         /// </summary>
         public void CalcUStItemList(bool pIsAttchedToDb = false) {
             var uStItems = new List<UStItem>();
 
-            var mGruppiertePositionen = from pX in PositionList
+            var mGruppiertePositionen = from pX in (pIsAttchedToDb ? Position.Where(x => x.Status != (int)PositionStatus.Removed).ToList() : PositionList)
                                         group pX by pX.RenewPreise().Ustprozent
                                             into pG
                                             select pG;

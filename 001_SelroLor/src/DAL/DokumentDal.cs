@@ -900,9 +900,10 @@ namespace SelroLor.DAL
             vPosNew.Datum1 = pOs.Datum1;
             vPosNew.Datum2 = pOs.Datum2;
             vPosNew.Datum3 = pOs.Datum3;
-            // A cancellation copy negates the quantity, but only when stock handling is on. For
-            // example, 4 becomes −4, so booking the copy reverses the original stock movement.
-            if (pNeedStockHandling & pDokumentIsStorno)
+            // A cancellation copy negates the quantity whatever the stock setting. For example, 4
+            // becomes −4, so booking the copy (with stock handling) reverses the original stock
+            // movement.
+            if (pDokumentIsStorno)
             {
                 vPosNew.Menge = vStornoMultiplikator * vPosNew.Menge;
             }

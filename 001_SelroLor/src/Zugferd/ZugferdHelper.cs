@@ -357,9 +357,9 @@ namespace SelroLor.Zugferd
         {
             const int vPercentValueK = 100;
 
-            // Recalculates the document before anything is read from it, so the totals and
-            // positions written below reflect its current state.
-            pDok.Calc();
+            // Recalculates the document from its cached positions (as the positions below are
+            // read) before anything is read from it, so the totals reflect its current state.
+            pDok.Calc(false);
 
             var vZugFerd = new CrossIndustryDocumentType
             {
