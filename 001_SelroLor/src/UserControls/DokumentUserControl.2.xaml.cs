@@ -219,6 +219,29 @@ namespace SelroLor.UserControls
         /// </summary>
         private async Task OverwriteKunde(Kunde vCurrentKunde)
         {
+            MapKundeToHeader(vCurrentKunde);
+
+            var vDokument = GetCurrentItem();
+
+            if (vCurrentKunde != null
+                && vDokument != null
+                && !ReadOnly)
+            {
+                // Edits in the form are kept; the customer's address, terms and products follow.
+                MapDok(vDokument, true, true, true);
+                DokumentDal.InsertKundeValuesToDokument(vCurrentKunde, vDokument);
+                MapDokToControls(vDokument);
+                MapKundeToControl();
+                MapDok(vDokument, false, true, true);
+                await DokumentDal.UpdateAsync(vDokument);
+            }
+        }
+
+        /// <summary>
+        /// The header boxes show the customer; OverwriteKunde and MapDokToControls fill them.
+        /// </summary>
+        private void MapKundeToHeader(Kunde vCurrentKunde)
+        {
             HeaderTextEditBearbeiter.Text = vCurrentKunde?.Ansprechpartner;
             HeaderTextEditKunde.Text = vCurrentKunde?.AnredeNameTitel;
 
@@ -238,21 +261,6 @@ namespace SelroLor.UserControls
                                                      : $"z.Hd {vAnsprechpartner}";
 
             HeaderTextEditKundenwahl.Text = vCurrentKunde?.Typ;
-
-            var vDokument = GetCurrentItem();
-
-            if (vCurrentKunde != null
-                && vDokument != null
-                && !ReadOnly)
-            {
-                // Edits in the form are kept; the customer's address, terms and products follow.
-                MapDok(vDokument, true, true, true);
-                DokumentDal.InsertKundeValuesToDokument(vCurrentKunde, vDokument);
-                MapDokToControls(vDokument);
-                MapKundeToControl();
-                MapDok(vDokument, false, true, true);
-                await DokumentDal.UpdateAsync(vDokument);
-            }
         }
 
         private async void BtnKundeZuordnungAddClick(object pSender, RoutedEventArgs pE)
@@ -430,6 +438,9 @@ namespace SelroLor.UserControls
                 await DataBinAsync(true, vItem.ID, false, AppData.CacheToRefresh.Dokument, AppData.CacheToRefresh.Einstellung);
 
                 SetPanel(2, 0);
+                // The tab may not change (or raise no change before the control is shown), so the
+                // preview is refreshed here.
+                RefreshReport();
             }
             catch (Exception ex)
             {

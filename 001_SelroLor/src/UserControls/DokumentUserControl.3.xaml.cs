@@ -310,12 +310,20 @@ namespace SelroLor.UserControls
             #endregion
             #region Positionen
             ClearPositionControls();
+            // The list is swapped without storing the cleared editors into the position that is
+            // left; a position still selected in the new list is shown again, so no save writes
+            // empty editors into it.
+            positionenLb.SelectionChanged -= PositionenLbSelectionChanged;
             positionenLb.ItemsSource = pDok.PositionList;
+            positionenLb.SelectionChanged += PositionenLbSelectionChanged;
+            if (positionenLb.SelectedItem is Position vSelectedPosition)
+                MapPositionToControls(vSelectedPosition);
             #endregion
 
             // Selecting the stored customer also brings it into view. If the ID no longer
             // resolves, nothing is selected.
             KundeListBox.SelectedItem = AppDataSettings.AppData.KundeList.Get(pDok.KundeID);
+            MapKundeToHeader(AppDataSettings.AppData.KundeList.Get(pDok.KundeID));
             if (KundeListBox.SelectedItem != null)
                 KundeListBox.ScrollIntoView(KundeListBox.SelectedItem);
 

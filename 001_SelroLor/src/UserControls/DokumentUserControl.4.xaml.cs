@@ -40,6 +40,10 @@ namespace SelroLor.UserControls
             EventManager.RegisterRoutedEvent("LoadControl", RoutingStrategy.Bubble, typeof(ShowEventHandler), typeof(DokumentUserControl));
 
         private bool _isDirty;
+        /// <summary>
+        /// The position whose first edit queued the last undo step.
+        /// </summary>
+        private Position _unDoPosition;
         private bool _showRecycleBin;
         private bool _sortKundenAbsteigend = true;
         private bool _sortProdukteAbsteigend;
@@ -152,6 +156,9 @@ namespace SelroLor.UserControls
                     break;
             }
 
+            // The tab may not change (or raise no change before the control is shown), so the
+            // preview is refreshed once the panel is set.
+            RefreshReport();
             _isDirty = false;
         }
 
@@ -268,8 +275,15 @@ namespace SelroLor.UserControls
                 : new[] { AppData.CacheToRefresh.Position, AppData.CacheToRefresh.Buchung, AppData.CacheToRefresh.Dokument });
 
             _stopCapturingSelection = true;
-            _solmeRelList.Load(Helpers.SearchInDokument(tbSearch.Text, AppData.DokumentList.Where(MatchesFilters).ToList(),
+            void LoadList() => _solmeRelList.Load(Helpers.SearchInDokument(tbSearch.Text, AppData.DokumentList.Where(MatchesFilters).ToList(),
                 tbDatumVon.EditValue.ToDateTime(), tbDatumBis.EditValue.ToDateTime(), AppData.PositionList.GetAll().ToList(), IsRecycleBinActive));
+            LoadList();
+            // The asked document is shown even where the search or the date range leaves it out.
+            if (resetRowHandle != null && _solmeRelList.All(pX => pX.ID != resetRowHandle))
+            {
+                ResetSearchFilters();
+                LoadList();
+            }
             _view.MoveCurrentTo(_solmeRelList.FirstOrDefault(pX => pX.ID == vAnchorId) ?? _solmeRelList.FirstOrDefault());
             _stopCapturingSelection = false;
             MapDokToControls(GetCurrentItem());
@@ -1571,7 +1585,12 @@ namespace SelroLor.UserControls
                 }
 
                 await DokumentDal.RemoveUStFromPosition(vDok);
+                // The editors still show the old rates: the list is swapped and the selection
+                // cleared without storing them into the position that is left.
+                positionenLb.SelectionChanged -= PositionenLbSelectionChanged;
                 positionenLb.ItemsSource = vDok.PositionList;
+                positionenLb.SelectedItem = null;
+                positionenLb.SelectionChanged += PositionenLbSelectionChanged;
                 ClearPositionControls();
                 RefreshReport();
             }
@@ -1596,11 +1615,13 @@ namespace SelroLor.UserControls
         }
 
         /// <summary>
-        /// The first edit of a position keeps its values for undo before the editor changes.
+        /// The first edit of a position keeps its values for undo before the editor changes; each
+        /// edited position gets its own step, also while the document stays changed.
         /// </summary>
         private void MarkAsDirtyEditValueChanging(object pSender, EditValueChangingEventArgs pE)
         {
-            if (pSender is UIElement vElement && vElement.IsKeyboardFocusWithin && !_isDirty)
+            if (pSender is UIElement vElement && vElement.IsKeyboardFocusWithin
+                && (!_isDirty || !ReferenceEquals(_unDoPosition, positionenLb.SelectedItem)))
             {
                 // The position still holds the values shown before this edit.
                 if (positionenLb.SelectedItem is Position vPosition)
@@ -1608,6 +1629,7 @@ namespace SelroLor.UserControls
                     _positionCommandManager.Queue(vPosition);
                 }
 
+                _unDoPosition = positionenLb.SelectedItem as Position;
                 _isDirty = true;
             }
         }
@@ -1865,7 +1887,8 @@ namespace SelroLor.UserControls
 
         private void ckAlternativ_Click(object pSender, RoutedEventArgs pE)
         {
-            QueuePositionUnDo();
+            // The box has toggled already: the stored position holds the value before the click.
+            _positionCommandManager.Queue(positionenLb.SelectedItem as Position);
             _isDirty = true;
             RenewPositionDisplayText();
         }
@@ -2162,6 +2185,117 @@ namespace SelroLor.UserControls
             {
                 pRtfTextControl.SetRtfText(vText.Text);
                 _isDirty = true;
+            }
+        }
+
+        #endregion
+
+        #region Attachments
+
+        /// <summary>
+        /// The chosen file is copied into the attachments folder of the settings and added to the
+        /// document, which is saved.
+        /// </summary>
+        private async void AttachmentCtrlAddAttachmentClick(object pSender, EventArgs pE)
+        {
+            try
+            {
+                var vDok = GetCurrentItem();
+                var vDialog = new Microsoft.Win32.OpenFileDialog
+                {
+                    Title = DokumentUserControlResource.BitteWählenSieEineDatei,
+                    Filter = SelroLor.Resources.Localization.Resources.AlleDateien + "|*.*"
+                };
+                if (vDok == null || vDialog.ShowDialog() != true)
+                {
+                    return;
+                }
+
+                var vName = Path.GetFileName(vDialog.FileName);
+                var vTarget = Path.Combine(string.Empty.GetAttachmentsPath(), vName);
+                // A file chosen from the attachments folder itself stays where it is.
+                if (!string.Equals(Path.GetFullPath(vDialog.FileName), Path.GetFullPath(vTarget), StringComparison.OrdinalIgnoreCase))
+                {
+                    File.Copy(vDialog.FileName, vTarget, true);
+                }
+
+                var vAnhang = vDok.Anhang;
+                AttachmentControl.AddAttachment(ref vAnhang, new AttachmentControl.AnhangItem { Name = vName });
+                vDok.Anhang = vAnhang;
+                await Save();
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        /// <summary>
+        /// The open button sits in the attachment's row.
+        /// </summary>
+        private void AttachmentCtrlOpenAnhangClick(object pSender, EventArgs pE)
+        {
+            if ((pSender as FrameworkElement)?.DataContext is GridCellData vCell && vCell.Row is AttachmentControl.AnhangItem vItem)
+            {
+                Common.StartProcess(vItem.Name.GetAttachmentsPath());
+            }
+        }
+
+        /// <summary>
+        /// The file stays in the attachments folder; only the document no longer names it.
+        /// </summary>
+        private async void AttachmentCtrlDeleteAttachmentClick(object pSender, EventArgs pE)
+        {
+            try
+            {
+                var vDok = GetCurrentItem();
+                var vItem = AttachmentCtrl.GetCurrentAnhangItem();
+                if (vDok == null || vItem == null)
+                {
+                    return;
+                }
+
+                var vAnhang = vDok.Anhang;
+                AttachmentControl.RemoveAttachment(ref vAnhang, vItem);
+                vDok.Anhang = vAnhang;
+                await Save();
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
+            }
+        }
+
+        /// <summary>
+        /// The row holds its new e-mail mark already: its entry with the old mark is replaced. The
+        /// rows raise this when they are shown too; the list then stays as it is and nothing is
+        /// saved.
+        /// </summary>
+        private async void AttachmentCtrlCheckboxChangedClick(object pSender, AttachmentControl.ChangedAttachmentEventArgs pE)
+        {
+            try
+            {
+                var vDok = GetCurrentItem();
+                if (vDok?.Anhang == null || pE.AnhangItem == null)
+                {
+                    return;
+                }
+
+                var vAnhang = vDok.Anhang;
+                AttachmentControl.RemoveAttachment(ref vAnhang,
+                    new AttachmentControl.AnhangItem { Name = pE.AnhangItem.Name, AttachToEmail = !pE.AnhangItem.AttachToEmail });
+                AttachmentControl.AddAttachment(ref vAnhang, pE.AnhangItem);
+                if (vAnhang != vDok.Anhang)
+                {
+                    vDok.Anhang = vAnhang;
+                    await Save();
+                }
+            }
+            catch (Exception vEx)
+            {
+                Common.HandleException(vEx);
             }
         }
 
