@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
@@ -446,7 +447,8 @@ namespace SelroLor.UserControls
             Bind(tbRechnungnummer4, nameof(AppSettings.Rechnung4nummer));
             Bind(tbWaehrung4, nameof(AppSettings.Waehrung4));
             Bind(chkBlog, nameof(AppSettings.OpenBlog));
-            Bind(tbKultur, nameof(UserSettings.CurrentLanguage));
+            // One way: Save writes the culture only once it is a known tag.
+            Bind(tbKultur, nameof(UserSettings.CurrentLanguage), BindingMode.OneWay);
             Bind(rbCurrLeft, nameof(AppSettings.CurrSymbolLeft));
             Bind(rbCurrRight, nameof(AppSettings.CurrSymbolLeft), BindingMode.OneWay, new InverseBooleanConverter());
             Bind(tbWaehrung, nameof(AppSettings.Waehrung));
@@ -600,19 +602,23 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildBasisEinstellungenPanel()
         {
-            dpBasisEinstellungen = new DocumentPanel();
+            dpBasisEinstellungen = new DocumentPanel { Caption = SettingsUserControlResource._1BasisEinstellungen };
             var basis = AddDocumentPanel(dpBasisEinstellungen);
-            foreach (var vSetting in new[]
+            foreach (var (vSetting, vCaption) in new[]
                      {
-                         nameof(AppSettings.MandantName), nameof(AppSettings.MandantAnschrift), nameof(AppSettings.MandantPostfach), nameof(AppSettings.MandantPlz),
-                         nameof(AppSettings.MandantOrt), nameof(AppSettings.MandantLand), nameof(AppSettings.MandantTelefon), nameof(AppSettings.MandantEmail),
-                         nameof(AppSettings.MandantKontakt), nameof(AppSettings.MandantKuerzel), nameof(AppSettings.MandantUid), nameof(AppSettings.MandantSteuernummer),
-                         nameof(AppSettings.MandantKontoInhaber), nameof(AppSettings.MandantBankName), nameof(AppSettings.MandantIban), nameof(AppSettings.MandantBic)
+                         (nameof(AppSettings.MandantName), SettingsUserControlResource.Firma), (nameof(AppSettings.MandantAnschrift), null),
+                         (nameof(AppSettings.MandantPostfach), SettingsUserControlResource.PostfachAbteilung), (nameof(AppSettings.MandantPlz), SettingsUserControlResource.PLZ),
+                         (nameof(AppSettings.MandantOrt), SettingsUserControlResource.Ort), (nameof(AppSettings.MandantLand), SettingsUserControlResource.Land),
+                         (nameof(AppSettings.MandantTelefon), null), (nameof(AppSettings.MandantEmail), null),
+                         (nameof(AppSettings.MandantKontakt), SettingsUserControlResource.Kontakt), (nameof(AppSettings.MandantKuerzel), SettingsUserControlResource.Kürzel),
+                         (nameof(AppSettings.MandantUid), SettingsUserControlResource.UIDUmsatzsteueridentifikationsnummer), (nameof(AppSettings.MandantSteuernummer), SettingsUserControlResource.StNrSteuernummer),
+                         (nameof(AppSettings.MandantKontoInhaber), SettingsUserControlResource.Kontoinhaber), (nameof(AppSettings.MandantBankName), null),
+                         (nameof(AppSettings.MandantIban), null), (nameof(AppSettings.MandantBic), null)
                      })
             {
-                Bind(AddTextEdit(basis), vSetting);
+                Bind(AddTextEdit(basis, vCaption), vSetting);
             }
-            AddButton(basis, RegenerateKopfFubzAbsClick);
+            AddButton(basis, RegenerateKopfFubzAbsClick, SettingsUserControlResource.KopfzeileFußzeileUndAbsenderErstellen);
         }
 
         /// <summary>
@@ -620,14 +626,14 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildDokumentPanel()
         {
-            dpDokument = new DocumentPanel();
+            dpDokument = new DocumentPanel { Caption = SettingsUserControlResource._2LogoKopfUFusszeile };
             var dokument = AddDocumentPanel(dpDokument);
-            bildImage = AddElement(dokument, new System.Windows.Controls.Image());
-            AddButton(dokument, BtnAddBildClick);
-            AddButton(dokument, BtnDeleteBildClick);
-            tbKopfzeile = AddElement(dokument, new RtfTextControl());
-            tbAbsender = AddElement(dokument, new RtfTextControl());
-            tbFusszeile = AddElement(dokument, new RtfTextControl());
+            bildImage = AddElement(dokument, new System.Windows.Controls.Image(), SettingsUserControlResource.Logo);
+            AddButton(dokument, BtnAddBildClick, SettingsUserControlResource.Auswählen);
+            AddButton(dokument, BtnDeleteBildClick, SettingsUserControlResource.Entfernen);
+            tbKopfzeile = AddElement(dokument, new RtfTextControl(), SettingsUserControlResource.Kopfzeile);
+            tbAbsender = AddElement(dokument, new RtfTextControl(), SettingsUserControlResource.Absender);
+            tbFusszeile = AddElement(dokument, new RtfTextControl(), SettingsUserControlResource.Fußzeile);
             Bind(bildImage, nameof(AppSettings.Logo), BindingMode.OneWay);
             Bind(tbKopfzeile, nameof(AppSettings.Kopfzeile)).ContentChanged += RtfControlMarkDirty;
             Bind(tbAbsender, nameof(AppSettings.Absender)).ContentChanged += RtfControlMarkDirty;
@@ -640,7 +646,7 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildTextePanel()
         {
-            dpTexte = new DocumentPanel();
+            dpTexte = new DocumentPanel { Caption = SettingsUserControlResource._3Texte };
             var texte = new LayoutGroup { Orientation = System.Windows.Controls.Orientation.Vertical };
             dpTexte.Content = texte;
             panelsDocumentGroup.Items.Add(dpTexte);
@@ -673,7 +679,7 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildNummernPanel()
         {
-            dpNummern = new DocumentPanel();
+            dpNummern = new DocumentPanel { Caption = SettingsUserControlResource._4NummernNameBetreff };
             var nummern = AddDocumentPanel(dpNummern);
             var nummernGrid = CreateGrid(3);
             nummern.Children.Add(nummernGrid);
@@ -735,13 +741,13 @@ namespace SelroLor.UserControls
             tbBetreffOffenerAuftrag = AddGridTextEdit(nummernGrid, 12, 1);
             tbOffenerAuftragnummer = AddGridTextEdit(nummernGrid, 12, 2);
 
-            chkBlog = AddCheckEdit(nummern);
-            tbKultur = AddTextEdit(nummern);
+            chkBlog = AddCheckEdit(nummern, SettingsUserControlResource.BlogÖffnen);
+            tbKultur = AddTextEdit(nummern, SettingsUserControlResource.Kultur);
             // Both currency-position buttons mark dirty only on a user click. If they share no
             // GroupName, WPF groups them by their common parent panel.
-            rbCurrLeft = AddRadioButton(nummern, RadioButtonMarkDirty);
-            rbCurrRight = AddRadioButton(nummern, RadioButtonMarkDirty);
-            tbWaehrung = AddTextEdit(nummern);
+            rbCurrLeft = AddRadioButton(nummern, RadioButtonMarkDirty, SettingsUserControlResource.Links);
+            rbCurrRight = AddRadioButton(nummern, RadioButtonMarkDirty, SettingsUserControlResource.Rechts);
+            tbWaehrung = AddTextEdit(nummern, SettingsUserControlResource.Währung);
         }
 
         /// <summary>
@@ -750,21 +756,26 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildUStPanel()
         {
-            dpUSt = new DocumentPanel();
+            dpUSt = new DocumentPanel { Caption = SettingsUserControlResource._5UmsatzsteuerUStMwSt };
             var ust = AddDocumentPanel(dpUSt);
             Bind(AddRadioButton(ust, RadioButtonMarkDirty), nameof(AppSettings.PreiseSindBrutto));
             Bind(AddRadioButton(ust, RadioButtonMarkDirty), nameof(AppSettings.PreiseSindBrutto), BindingMode.OneWay, new InverseBooleanConverter());
-            chkVerrechneUst = AddCheckEdit(ust);
-            foreach (var vSetting in new[]
+            chkVerrechneUst = AddCheckEdit(ust, SettingsUserControlResource.VerrechneUSt);
+            foreach (var (vSetting, vCaption) in new[]
                      {
-                         nameof(AppSettings.Ust1), nameof(AppSettings.Ust2), nameof(AppSettings.Ust3), nameof(AppSettings.Ust4), nameof(AppSettings.Ust5),
-                         nameof(AppSettings.Ust6), nameof(AppSettings.Ust7), nameof(AppSettings.Ust8), nameof(AppSettings.Ust9), nameof(AppSettings.Ust10),
-                         nameof(AppSettings.Ust11), nameof(AppSettings.Ust12), nameof(AppSettings.Ust13), nameof(AppSettings.StandardUst),
-                         nameof(AppSettings.UStBefreiungText), nameof(AppSettings.UStBefreiungText1), nameof(AppSettings.UStBefreiungText2),
-                         nameof(AppSettings.UStBefreiungText3), nameof(AppSettings.UStBefreiungText4), nameof(AppSettings.UStBefreiungText5)
+                         (nameof(AppSettings.Ust1), SettingsUserControlResource.USt1), (nameof(AppSettings.Ust2), SettingsUserControlResource.USt2),
+                         (nameof(AppSettings.Ust3), SettingsUserControlResource.USt3), (nameof(AppSettings.Ust4), SettingsUserControlResource.USt4),
+                         (nameof(AppSettings.Ust5), SettingsUserControlResource.USt5), (nameof(AppSettings.Ust6), SettingsUserControlResource.USt6),
+                         (nameof(AppSettings.Ust7), SettingsUserControlResource.USt7), (nameof(AppSettings.Ust8), SettingsUserControlResource.USt8),
+                         (nameof(AppSettings.Ust9), SettingsUserControlResource.USt9), (nameof(AppSettings.Ust10), SettingsUserControlResource.USt10),
+                         (nameof(AppSettings.Ust11), SettingsUserControlResource.USt11), (nameof(AppSettings.Ust12), SettingsUserControlResource.USt12),
+                         (nameof(AppSettings.Ust13), SettingsUserControlResource.USt13), (nameof(AppSettings.StandardUst), SettingsUserControlResource.StandardUSt),
+                         (nameof(AppSettings.UStBefreiungText), SettingsUserControlResource.UStBefreiungsText), (nameof(AppSettings.UStBefreiungText1), SettingsUserControlResource.UStBefreiungsText1),
+                         (nameof(AppSettings.UStBefreiungText2), SettingsUserControlResource.UStBefreiungsText2), (nameof(AppSettings.UStBefreiungText3), SettingsUserControlResource.UStBefreiungsText3),
+                         (nameof(AppSettings.UStBefreiungText4), SettingsUserControlResource.UStBefreiungsText4), (nameof(AppSettings.UStBefreiungText5), SettingsUserControlResource.UStBefreiungsText5)
                      })
             {
-                Bind(AddTextEdit(ust), vSetting);
+                Bind(AddTextEdit(ust, vCaption), vSetting);
             }
         }
 
@@ -773,62 +784,62 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildReportDesignerPanel()
         {
-            dpReportDesigner = new DocumentPanel();
+            dpReportDesigner = new DocumentPanel { Caption = SettingsUserControlResource._6Vorlagen };
             var vorlagen = AddDocumentPanel(dpReportDesigner);
 
             tbAngebotVorlagenPfad = AddTextEdit(vorlagen);
-            AddButton(vorlagen, AngebotVorlageClick);
-            AddButton(vorlagen, AngebotEditClick);
-            AddButton(vorlagen, AngebotImportClick);
+            AddButton(vorlagen, AngebotVorlageClick, SettingsUserControlResource.Auswählen);
+            AddButton(vorlagen, AngebotEditClick, SettingsUserControlResource.DieGewählteVorlageBearbeiten);
+            AddButton(vorlagen, AngebotImportClick, SettingsUserControlResource.DieVorlageImportieren);
 
             tbRechnungVorlagenPfad = AddTextEdit(vorlagen);
-            AddButton(vorlagen, RechnungVorlageClick);
-            AddButton(vorlagen, RechnungEditClick);
-            AddButton(vorlagen, RechnungImportClick);
+            AddButton(vorlagen, RechnungVorlageClick, SettingsUserControlResource.Auswählen);
+            AddButton(vorlagen, RechnungEditClick, SettingsUserControlResource.DieGewählteVorlageBearbeiten);
+            AddButton(vorlagen, RechnungImportClick, SettingsUserControlResource.DieVorlageImportieren);
 
             tbAuftragVorlagenPfad = AddTextEdit(vorlagen);
-            AddButton(vorlagen, AuftragVorlageClick);
-            AddButton(vorlagen, AuftragEditClick);
-            AddButton(vorlagen, AuftragImportClick);
+            AddButton(vorlagen, AuftragVorlageClick, SettingsUserControlResource.Auswählen);
+            AddButton(vorlagen, AuftragEditClick, SettingsUserControlResource.DieGewählteVorlageBearbeiten);
+            AddButton(vorlagen, AuftragImportClick, SettingsUserControlResource.DieVorlageImportieren);
 
             tbLieferscheinVorlagenPfad = AddTextEdit(vorlagen);
-            AddButton(vorlagen, LieferscheinVorlageClick);
-            AddButton(vorlagen, LieferscheinEditClick);
-            AddButton(vorlagen, LieferscheinImportClick);
+            AddButton(vorlagen, LieferscheinVorlageClick, SettingsUserControlResource.Auswählen);
+            AddButton(vorlagen, LieferscheinEditClick, SettingsUserControlResource.DieGewählteVorlageBearbeiten);
+            AddButton(vorlagen, LieferscheinImportClick, SettingsUserControlResource.DieVorlageImportieren);
 
             tbGutschriftVorlagenPfad = AddTextEdit(vorlagen);
-            AddButton(vorlagen, GutschriftVorlageClick);
-            AddButton(vorlagen, GutschriftEditClick);
-            AddButton(vorlagen, GutschriftImportClick);
+            AddButton(vorlagen, GutschriftVorlageClick, SettingsUserControlResource.Auswählen);
+            AddButton(vorlagen, GutschriftEditClick, SettingsUserControlResource.DieGewählteVorlageBearbeiten);
+            AddButton(vorlagen, GutschriftImportClick, SettingsUserControlResource.DieVorlageImportieren);
 
             tbBestellungVorlagenPfad = AddTextEdit(vorlagen);
-            AddButton(vorlagen, BestellungVorlageClick);
-            AddButton(vorlagen, BestellungEditClick);
-            AddButton(vorlagen, BestellungImportClick);
+            AddButton(vorlagen, BestellungVorlageClick, SettingsUserControlResource.Auswählen);
+            AddButton(vorlagen, BestellungEditClick, SettingsUserControlResource.DieGewählteVorlageBearbeiten);
+            AddButton(vorlagen, BestellungImportClick, SettingsUserControlResource.DieVorlageImportieren);
 
             tbBriefVorlagenPfad = AddTextEdit(vorlagen);
-            AddButton(vorlagen, BriefVorlageClick);
-            AddButton(vorlagen, BriefEditClick);
-            AddButton(vorlagen, BriefImportClick);
+            AddButton(vorlagen, BriefVorlageClick, SettingsUserControlResource.Auswählen);
+            AddButton(vorlagen, BriefEditClick, SettingsUserControlResource.DieGewählteVorlageBearbeiten);
+            AddButton(vorlagen, BriefImportClick, SettingsUserControlResource.DieVorlageImportieren);
 
             tbWareneingangVorlagenPfad = AddTextEdit(vorlagen);
-            AddButton(vorlagen, WareneingangVorlageClick);
-            AddButton(vorlagen, WareneingangEditClick);
-            AddButton(vorlagen, WareneingangImportClick);
+            AddButton(vorlagen, WareneingangVorlageClick, SettingsUserControlResource.Auswählen);
+            AddButton(vorlagen, WareneingangEditClick, SettingsUserControlResource.DieGewählteVorlageBearbeiten);
+            AddButton(vorlagen, WareneingangImportClick, SettingsUserControlResource.DieVorlageImportieren);
 
             tbOffenerAuftragVorlagenPfad = AddTextEdit(vorlagen);
-            AddButton(vorlagen, OffenerAuftragVorlageClick);
-            AddButton(vorlagen, OffenerAuftragEditClick);
-            AddButton(vorlagen, OffenerAuftragImportClick);
+            AddButton(vorlagen, OffenerAuftragVorlageClick, SettingsUserControlResource.Auswählen);
+            AddButton(vorlagen, OffenerAuftragEditClick, SettingsUserControlResource.DieGewählteVorlageBearbeiten);
+            AddButton(vorlagen, OffenerAuftragImportClick, SettingsUserControlResource.DieVorlageImportieren);
 
             // The clear and select handlers used here are also used by the Pfad panel, so both
             // panels' buttons run the same code.
-            tbVorlagenVerzeichnisPfad = AddTextEdit(vorlagen);
-            AddButton(vorlagen, BtnClearVorlagenVerzeichnisPfadClick);
-            AddButton(vorlagen, BtnSelectVorlagenVerzeichnisPfadClick);
+            tbVorlagenVerzeichnisPfad = AddTextEdit(vorlagen, SettingsUserControlResource.VorlagenPfadZumVerzeichnis);
+            AddButton(vorlagen, BtnClearVorlagenVerzeichnisPfadClick, SettingsUserControlResource.Entfernen);
+            AddButton(vorlagen, BtnSelectVorlagenVerzeichnisPfadClick, SettingsUserControlResource.Auswählen);
             btnRestorVorlagen = AddButton(vorlagen, BtnRestoreVorlagenClick);
             btnSaveVorlagen = AddButton(vorlagen, BtnSaveVorlageClick);
-            ckUseMandantNameInSaveFileName = AddCheckEdit(vorlagen);
+            ckUseMandantNameInSaveFileName = AddCheckEdit(vorlagen, SettingsUserControlResource.MandantennamenInSicherungAufnehmen);
         }
 
         /// <summary>
@@ -837,7 +848,7 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildPfadPanel()
         {
-            dpPfad = new DocumentPanel();
+            dpPfad = new DocumentPanel { Caption = SettingsUserControlResource._7PfadUndDatenbank };
             var pfadGroup = new LayoutGroup { Orientation = System.Windows.Controls.Orientation.Vertical };
             dpPfad.Content = pfadGroup;
             panelsDocumentGroup.Items.Add(dpPfad);
@@ -845,23 +856,23 @@ namespace SelroLor.UserControls
             var pfad = new StackPanel();
             pfadGroup.Items.Add(CreateLayoutItem(pfad));
             // Unnamed path edit; it marks dirty but has no field.
-            Bind(AddTextEdit(pfad), nameof(AppSettings.SqlCePath));
+            Bind(AddTextEdit(pfad, SettingsUserControlResource.PfadZurDatenbankNurSelroLor), nameof(AppSettings.SqlCePath));
             Btn = AddButton(pfad, BtnRestoreDefaultDatenbankPfad);
-            AddButton(pfad, BtnSelectSqlCeConnectionClick);
-            AddButton(pfad, BtnUseCeConnString);
+            AddButton(pfad, BtnSelectSqlCeConnectionClick, SettingsUserControlResource.Auswählen);
+            AddButton(pfad, BtnUseCeConnString, SettingsUserControlResource.Verwenden);
             // markDirty is false, so changes to this field never flag unsaved settings.
-            tbDatenbankVersion = AddTextEdit(pfad, false);
-            tbAttachmentsVerzeichnis = AddTextEdit(pfad);
-            AttachmentsClearBtn = AddButton(pfad, BtnClearAttachmentsVerzeichnisPfadClick);
-            AddButton(pfad, BtnSelectAttachmentsVerzeichnisPfadClick);
+            tbDatenbankVersion = AddTextEdit(pfad, SettingsUserControlResource.VersionDerDatenbank, false);
+            tbAttachmentsVerzeichnis = AddTextEdit(pfad, SettingsUserControlResource.AttachmentsPfadZumVerzeichnis);
+            AttachmentsClearBtn = AddButton(pfad, BtnClearAttachmentsVerzeichnisPfadClick, SettingsUserControlResource.Entfernen);
+            AddButton(pfad, BtnSelectAttachmentsVerzeichnisPfadClick, SettingsUserControlResource.Auswählen);
             // A second unnamed path edit whose buttons reuse the template-folder handlers from the
             // report-designer panel.
-            Bind(AddTextEdit(pfad), nameof(AppSettings.VorlagenVerzeichnisPfad));
-            AddButton(pfad, BtnClearVorlagenVerzeichnisPfadClick);
-            AddButton(pfad, BtnSelectVorlagenVerzeichnisPfadClick);
-            tbSicherungVerzeichnisPfad = AddTextEdit(pfad);
-            AddButton(pfad, BtnClearSicherungVerzeichnisPfadClick);
-            AddButton(pfad, BtnSelectSicherungVerzeichnisPfadClick);
+            Bind(AddTextEdit(pfad, SettingsUserControlResource.VorlagenPfadZumVerzeichnis), nameof(AppSettings.VorlagenVerzeichnisPfad));
+            AddButton(pfad, BtnClearVorlagenVerzeichnisPfadClick, SettingsUserControlResource.Entfernen);
+            AddButton(pfad, BtnSelectVorlagenVerzeichnisPfadClick, SettingsUserControlResource.Auswählen);
+            tbSicherungVerzeichnisPfad = AddTextEdit(pfad, SettingsUserControlResource.SicherungenPfadZumVerzeichnis);
+            AddButton(pfad, BtnClearSicherungVerzeichnisPfadClick, SettingsUserControlResource.Entfernen);
+            AddButton(pfad, BtnSelectSicherungVerzeichnisPfadClick, SettingsUserControlResource.Auswählen);
 
             // Network and server actions sit in their own group so they can be shown or hidden
             // apart from the local paths.
@@ -869,23 +880,23 @@ namespace SelroLor.UserControls
             pfadGroup.Items.Add(lgNetzwerk);
             var netzwerk = new StackPanel();
             lgNetzwerk.Items.Add(CreateLayoutItem(netzwerk));
-            AddButton(netzwerk, BtnSelectNetzwerkClick);
-            Bind(AddTextEdit(netzwerk), nameof(AppSettings.SqlLocalDbPath));
+            AddButton(netzwerk, BtnSelectNetzwerkClick, SettingsUserControlResource.NetzwerkEinrichten);
+            Bind(AddTextEdit(netzwerk, SettingsUserControlResource.LocalDBConnection), nameof(AppSettings.SqlLocalDbPath));
             AddButton(netzwerk, BtnCopySqlCeToLocalSql);
             AddButton(netzwerk, BtnCopyLocalSqlToSqlCe);
-            AddButton(netzwerk, BtnUseLocalDbConnString);
+            AddButton(netzwerk, BtnUseLocalDbConnString, SettingsUserControlResource.LocalDBVerwenden);
             // Four unnamed text edits that mark dirty on change but have no fields.
-            Bind(AddTextEdit(netzwerk), nameof(UserSettings.DatenbankSqlServerAddress));
-            Bind(AddTextEdit(netzwerk), nameof(UserSettings.DatenbankSqlServerDbName));
-            Bind(AddTextEdit(netzwerk), nameof(UserSettings.DatenbankSqlServerUserId));
-            Bind(AddTextEdit(netzwerk), nameof(UserSettings.DatenbankSqlServerPwd));
+            Bind(AddTextEdit(netzwerk, SettingsUserControlResource.ServerAddress), nameof(UserSettings.DatenbankSqlServerAddress));
+            Bind(AddTextEdit(netzwerk, SettingsUserControlResource.DatabaseName), nameof(UserSettings.DatenbankSqlServerDbName));
+            Bind(AddTextEdit(netzwerk, SettingsUserControlResource.UserID), nameof(UserSettings.DatenbankSqlServerUserId));
+            Bind(AddTextEdit(netzwerk, SettingsUserControlResource.Password), nameof(UserSettings.DatenbankSqlServerPwd));
             AddButton(netzwerk, ImportSqlServerCredentials);
             AddButton(netzwerk, ExportSqlServerCredentials);
             AddButton(netzwerk, BtnCopySqlCeToSqlServer);
             AddButton(netzwerk, BtnCopyEf1ToSqlServer);
             AddButton(netzwerk, BtnCopySqlServerToSqlCe);
-            AddButton(netzwerk, BtnUseSqlServer);
-            AddButton(netzwerk, BtnCreateSqlServerDb);
+            AddButton(netzwerk, BtnUseSqlServer, SettingsUserControlResource.SQLServerVerwenden);
+            AddButton(netzwerk, BtnCreateSqlServerDb, SettingsUserControlResource.DatenbankErzeugen);
             AddButton(netzwerk, BtnMergeSqlServer);
         }
 
@@ -895,12 +906,12 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildUpgradePanel()
         {
-            dpUpgrade = new DocumentPanel();
+            dpUpgrade = new DocumentPanel { Caption = SettingsUserControlResource._8LizenzUUpgrade };
             var upgrade = AddDocumentPanel(dpUpgrade);
             enterLicenceControl = AddElement(upgrade, new EnterLicenceControl());
             enterLicenceControl.LicenceValidated += EnterLicenceControl_OnLicenceValidated;
 
-            chkCyriVelStandard = AddCheckEdit(upgrade, false);
+            chkCyriVelStandard = AddCheckEdit(upgrade, null, false);
             // Five, four and six unnamed check edits follow Standard, Premium and Ultimate in that
             // order. Changing these counts changes which options sit under which edition.
             foreach (var vSetting in new[] { nameof(UserSettings.ShowAngebote), nameof(UserSettings.ShowProdukt), nameof(UserSettings.ShowRechnungen), nameof(UserSettings.ShowKunde), nameof(UserSettings.ShowUmsatz) })
@@ -908,13 +919,13 @@ namespace SelroLor.UserControls
                 Bind(AddCheckEdit(upgrade), vSetting);
             }
 
-            chkCyriVelPremium = AddCheckEdit(upgrade, false);
+            chkCyriVelPremium = AddCheckEdit(upgrade, null, false);
             foreach (var vSetting in new[] { nameof(UserSettings.ShowAuftrag), nameof(UserSettings.ShowLieferschein), nameof(UserSettings.ShowGutschrift), nameof(UserSettings.ShowBriefe) })
             {
                 Bind(AddCheckEdit(upgrade), vSetting);
             }
 
-            chkCyriVelUltimate = AddCheckEdit(upgrade, false);
+            chkCyriVelUltimate = AddCheckEdit(upgrade, null, false);
             foreach (var vSetting in new[]
                      {
                          nameof(UserSettings.ShowVertrage), nameof(UserSettings.ShowMahnung), nameof(UserSettings.ShowAusgaben),
@@ -924,11 +935,11 @@ namespace SelroLor.UserControls
                 Bind(AddCheckEdit(upgrade), vSetting);
             }
 
-            AddButton(upgrade, BtnDeleteDatabaseDataClick);
+            AddButton(upgrade, BtnDeleteDatabaseDataClick, SettingsUserControlResource.DeleteDatabaseData);
             AddCheckEdit(upgrade);
             // This check edit does not mark dirty. Its Checked handler fires only when it changes
             // to checked, not when it is unchecked.
-            chkGobSperre = AddCheckEdit(upgrade, false);
+            chkGobSperre = AddCheckEdit(upgrade, SettingsUserControlResource.GoBSperre, false);
             chkGobSperre.Checked += ShowGobLockChecked;
             AddCheckEdit(upgrade);
         }
@@ -939,59 +950,62 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildFreieFelderPanel()
         {
-            dpFreieFelder = new DocumentPanel();
+            dpFreieFelder = new DocumentPanel { Caption = SettingsUserControlResource._9FreieFelder };
             var felder = AddDocumentPanel(dpFreieFelder);
 
-            tbDokFeld1 = AddTextEdit(felder);
-            tbDokFeld2 = AddTextEdit(felder);
-            tbDokFeld3 = AddTextEdit(felder);
-            tbDokFeld4 = AddTextEdit(felder);
-            tbDokFeld5 = AddTextEdit(felder);
-            tbDokFeld6 = AddTextEdit(felder);
-            tbDokFeld7 = AddTextEdit(felder);
-            tbDokFeld8 = AddTextEdit(felder);
-            tbDokZahl1 = AddTextEdit(felder);
-            tbDokZahl2 = AddTextEdit(felder);
-            tbDokZahl3 = AddTextEdit(felder);
-            tbDokZahl4 = AddTextEdit(felder);
-            tbDokZahl5 = AddTextEdit(felder);
-            tbDokDatum1 = AddTextEdit(felder);
-            tbDokDatum2 = AddTextEdit(felder);
-            tbDokDatum3 = AddTextEdit(felder);
+            AddElement(felder, new Label { Content = SettingsUserControlResource.DokumentFelder });
+            tbDokFeld1 = AddTextEdit(felder, SettingsUserControlResource.Feld1);
+            tbDokFeld2 = AddTextEdit(felder, SettingsUserControlResource.Feld2);
+            tbDokFeld3 = AddTextEdit(felder, SettingsUserControlResource.Feld3);
+            tbDokFeld4 = AddTextEdit(felder, SettingsUserControlResource.Feld4);
+            tbDokFeld5 = AddTextEdit(felder, SettingsUserControlResource.Feld5);
+            tbDokFeld6 = AddTextEdit(felder, SettingsUserControlResource.Feld6);
+            tbDokFeld7 = AddTextEdit(felder, SettingsUserControlResource.Feld7);
+            tbDokFeld8 = AddTextEdit(felder, SettingsUserControlResource.Feld8);
+            tbDokZahl1 = AddTextEdit(felder, SettingsUserControlResource.Zahl1);
+            tbDokZahl2 = AddTextEdit(felder, SettingsUserControlResource.Zahl2);
+            tbDokZahl3 = AddTextEdit(felder, SettingsUserControlResource.Zahl3);
+            tbDokZahl4 = AddTextEdit(felder, SettingsUserControlResource.Zahl4);
+            tbDokZahl5 = AddTextEdit(felder, SettingsUserControlResource.Zahl5);
+            tbDokDatum1 = AddTextEdit(felder, SettingsUserControlResource.Datum1);
+            tbDokDatum2 = AddTextEdit(felder, SettingsUserControlResource.Datum2);
+            tbDokDatum3 = AddTextEdit(felder, SettingsUserControlResource.Datum3);
 
-            tbProduktFeld1 = AddTextEdit(felder);
-            tbProduktFeld2 = AddTextEdit(felder);
-            tbProduktFeld3 = AddTextEdit(felder);
-            tbProduktFeld4 = AddTextEdit(felder);
-            tbProduktFeld5 = AddTextEdit(felder);
-            tbProduktFeld6 = AddTextEdit(felder);
-            tbProduktFeld7 = AddTextEdit(felder);
-            tbProduktFeld8 = AddTextEdit(felder);
-            tbProduktZahl1 = AddTextEdit(felder);
-            tbProduktZahl2 = AddTextEdit(felder);
-            tbProduktZahl3 = AddTextEdit(felder);
-            tbProduktZahl4 = AddTextEdit(felder);
-            tbProduktZahl5 = AddTextEdit(felder);
-            tbProduktDatum1 = AddTextEdit(felder);
-            tbProduktDatum2 = AddTextEdit(felder);
-            tbProduktDatum3 = AddTextEdit(felder);
+            AddElement(felder, new Label { Content = SettingsUserControlResource.ProduktFelder });
+            tbProduktFeld1 = AddTextEdit(felder, SettingsUserControlResource.Feld1);
+            tbProduktFeld2 = AddTextEdit(felder, SettingsUserControlResource.Feld2);
+            tbProduktFeld3 = AddTextEdit(felder, SettingsUserControlResource.Feld3);
+            tbProduktFeld4 = AddTextEdit(felder, SettingsUserControlResource.Feld4);
+            tbProduktFeld5 = AddTextEdit(felder, SettingsUserControlResource.Feld5);
+            tbProduktFeld6 = AddTextEdit(felder, SettingsUserControlResource.Feld6);
+            tbProduktFeld7 = AddTextEdit(felder, SettingsUserControlResource.Feld7);
+            tbProduktFeld8 = AddTextEdit(felder, SettingsUserControlResource.Feld8);
+            tbProduktZahl1 = AddTextEdit(felder, SettingsUserControlResource.Zahl1);
+            tbProduktZahl2 = AddTextEdit(felder, SettingsUserControlResource.Zahl2);
+            tbProduktZahl3 = AddTextEdit(felder, SettingsUserControlResource.Zahl3);
+            tbProduktZahl4 = AddTextEdit(felder, SettingsUserControlResource.Zahl4);
+            tbProduktZahl5 = AddTextEdit(felder, SettingsUserControlResource.Zahl5);
+            tbProduktDatum1 = AddTextEdit(felder, SettingsUserControlResource.Datum1);
+            tbProduktDatum2 = AddTextEdit(felder, SettingsUserControlResource.Datum2);
+            tbProduktDatum3 = AddTextEdit(felder, SettingsUserControlResource.Datum3);
 
-            tbKundeFeld1 = AddTextEdit(felder);
-            tbKundeFeld2 = AddTextEdit(felder);
-            tbKundeFeld3 = AddTextEdit(felder);
-            tbKundeFeld4 = AddTextEdit(felder);
-            tbKundeFeld5 = AddTextEdit(felder);
-            tbKundeFeld6 = AddTextEdit(felder);
-            tbKundeFeld7 = AddTextEdit(felder);
-            tbKundeFeld8 = AddTextEdit(felder);
-            tbKundeZahl1 = AddTextEdit(felder);
-            tbKundeZahl2 = AddTextEdit(felder);
-            tbKundeZahl3 = AddTextEdit(felder);
-            tbKundeZahl4 = AddTextEdit(felder);
-            tbKundeZahl5 = AddTextEdit(felder);
-            tbKundeDatum1 = AddTextEdit(felder);
-            tbKundeDatum2 = AddTextEdit(felder);
-            tbKundeDatum3 = AddTextEdit(felder);
+            AddElement(felder, new Label { Content = SettingsUserControlResource.KundeFelder });
+            tbKundeFeld1 = AddTextEdit(felder, SettingsUserControlResource.Feld1);
+            tbKundeFeld2 = AddTextEdit(felder, SettingsUserControlResource.Feld2);
+            tbKundeFeld3 = AddTextEdit(felder, SettingsUserControlResource.Feld3);
+            tbKundeFeld4 = AddTextEdit(felder, SettingsUserControlResource.Feld4);
+            tbKundeFeld5 = AddTextEdit(felder, SettingsUserControlResource.Feld5);
+            tbKundeFeld6 = AddTextEdit(felder, SettingsUserControlResource.Feld6);
+            tbKundeFeld7 = AddTextEdit(felder, SettingsUserControlResource.Feld7);
+            tbKundeFeld8 = AddTextEdit(felder, SettingsUserControlResource.Feld8);
+            tbKundeZahl1 = AddTextEdit(felder, SettingsUserControlResource.Zahl1);
+            tbKundeZahl2 = AddTextEdit(felder, SettingsUserControlResource.Zahl2);
+            tbKundeZahl3 = AddTextEdit(felder, SettingsUserControlResource.Zahl3);
+            tbKundeZahl4 = AddTextEdit(felder, SettingsUserControlResource.Zahl4);
+            tbKundeZahl5 = AddTextEdit(felder, SettingsUserControlResource.Zahl5);
+            tbKundeDatum1 = AddTextEdit(felder, SettingsUserControlResource.Datum1);
+            tbKundeDatum2 = AddTextEdit(felder, SettingsUserControlResource.Datum2);
+            tbKundeDatum3 = AddTextEdit(felder, SettingsUserControlResource.Datum3);
         }
 
         /// <summary>
@@ -1000,47 +1014,47 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildListboxesPanel()
         {
-            dpListboxes = new DocumentPanel();
+            dpListboxes = new DocumentPanel { Caption = SettingsUserControlResource._10Konfiguration };
             var listen = AddDocumentPanel(dpListboxes);
 
             CbAnrede = AddCheckEdit(listen);
-            AddButton(listen, BtnFillTbClick);
+            AddButton(listen, BtnFillTbClick, SettingsUserControlResource.Abrufen);
             tEAndrede = AddTextEdit(listen);
 
             CbTitel = AddCheckEdit(listen);
-            AddButton(listen, BtnFillTbClick);
+            AddButton(listen, BtnFillTbClick, SettingsUserControlResource.Abrufen);
             TeTitel = AddTextEdit(listen);
 
-            CbZahlungsziel = AddCheckEdit(listen);
-            AddButton(listen, BtnFillTbClick);
+            CbZahlungsziel = AddCheckEdit(listen, SettingsUserControlResource.Zahlungsziel);
+            AddButton(listen, BtnFillTbClick, SettingsUserControlResource.Abrufen);
             TeZahlungsziel = AddTextEdit(listen);
 
-            CbPLZ = AddCheckEdit(listen);
-            AddButton(listen, BtnFillTbClick);
+            CbPLZ = AddCheckEdit(listen, SettingsUserControlResource.PLZ);
+            AddButton(listen, BtnFillTbClick, SettingsUserControlResource.Abrufen);
             TePLZ = AddTextEdit(listen);
 
-            CbOrt = AddCheckEdit(listen);
-            AddButton(listen, BtnFillTbClick);
+            CbOrt = AddCheckEdit(listen, SettingsUserControlResource.Ort);
+            AddButton(listen, BtnFillTbClick, SettingsUserControlResource.Abrufen);
             TeOrt = AddTextEdit(listen);
 
-            CbLand = AddCheckEdit(listen);
-            AddButton(listen, BtnFillTbClick);
+            CbLand = AddCheckEdit(listen, SettingsUserControlResource.Land);
+            AddButton(listen, BtnFillTbClick, SettingsUserControlResource.Abrufen);
             TeLand = AddTextEdit(listen);
 
-            CbGruppe = AddCheckEdit(listen);
-            AddButton(listen, BtnFillTbClick);
+            CbGruppe = AddCheckEdit(listen, SettingsUserControlResource.Gruppe);
+            AddButton(listen, BtnFillTbClick, SettingsUserControlResource.Abrufen);
             TeGruppe = AddTextEdit(listen);
 
-            CbKategorie = AddCheckEdit(listen);
-            AddButton(listen, BtnFillTbClick);
+            CbKategorie = AddCheckEdit(listen, SettingsUserControlResource.Kategorie);
+            AddButton(listen, BtnFillTbClick, SettingsUserControlResource.Abrufen);
             TeKategorie = AddTextEdit(listen);
 
-            CbEinheit = AddCheckEdit(listen);
-            AddButton(listen, BtnFillTbClick);
+            CbEinheit = AddCheckEdit(listen, SettingsUserControlResource.Einheit);
+            AddButton(listen, BtnFillTbClick, SettingsUserControlResource.Abrufen);
             TeEinheit = AddTextEdit(listen);
 
-            CbLieferbedingungen = AddCheckEdit(listen);
-            AddButton(listen, BtnFillTbClick);
+            CbLieferbedingungen = AddCheckEdit(listen, SettingsUserControlResource.Lieferbedingungen);
+            AddButton(listen, BtnFillTbClick, SettingsUserControlResource.Abrufen);
             TeLieferbedingungen = AddTextEdit(listen);
         }
 
@@ -1050,7 +1064,7 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildAllPanel()
         {
-            dpAll = new DocumentPanel();
+            dpAll = new DocumentPanel { Caption = SettingsUserControlResource._11Optionen };
             var allgemein = AddDocumentPanel(dpAll);
 
             for (int i = 0; i < 4; i++)
@@ -1064,8 +1078,8 @@ namespace SelroLor.UserControls
             AddTextEdit(allgemein);
             AddComboBoxEdit(allgemein);
             AddTextEdit(allgemein);
-            tbAgbsPath = AddTextEdit(allgemein);
-            AddButton(allgemein, SelectAgbClick);
+            tbAgbsPath = AddTextEdit(allgemein, SettingsUserControlResource.AGBsInEmailPfad);
+            AddButton(allgemein, SelectAgbClick, SettingsUserControlResource.Auswählen);
             AddCheckEdit(allgemein);
             AddTextEdit(allgemein);
             AddTextEdit(allgemein);
@@ -1073,22 +1087,22 @@ namespace SelroLor.UserControls
 
             // Plain WPF CheckBoxes: they mark dirty through Click, so only on user input, unlike
             // the DevExpress editors, which mark dirty on any EditValue change.
-            ckAngebot = AddCheckBox(allgemein);
-            ckRechnung = AddCheckBox(allgemein);
-            ckAuftrag = AddCheckBox(allgemein);
-            ckLieferschein = AddCheckBox(allgemein);
-            ckGutschrift = AddCheckBox(allgemein);
-            ckBestellungen = AddCheckBox(allgemein);
-            ckWareneingang = AddCheckBox(allgemein);
+            ckAngebot = AddCheckBox(allgemein, SettingsUserControlResource.LagerverwaltungFürAngebotIstDiesOptionAktiviertDannWirdBeiAngebotenDerLagerbestandAngepasst);
+            ckRechnung = AddCheckBox(allgemein, SettingsUserControlResource.LagerverwaltungFürRechnungenIstDiesOptionAktiviertDannWirdBeiRechnungenDerLagerbestandAngepasst);
+            ckAuftrag = AddCheckBox(allgemein, SettingsUserControlResource.LagerverwaltungFürAuftragsbestätigungenIstDiesOptionAktiviertDannWirdBeiAufträgenDerLagerbestandAngepasst);
+            ckLieferschein = AddCheckBox(allgemein, SettingsUserControlResource.LagerverwaltungFürLieferscheineIstDiesOptionAktiviertDannWirdBeiLieferscheinenDerLagerbestandAngepasst);
+            ckGutschrift = AddCheckBox(allgemein, SettingsUserControlResource.LagerverwaltungFürGutschriftenIstDiesOptionAktiviertDannWirdBeiGutschriftenDerLagerbestandAngepasst);
+            ckBestellungen = AddCheckBox(allgemein, SettingsUserControlResource.LagerverwaltungFürBestellungenIstDiesOptionAktiviertDannWirdBeiBestellungenDerLagerbestandAngepasst);
+            ckWareneingang = AddCheckBox(allgemein, SettingsUserControlResource.LagerverwaltungFürWareneingangIstDiesOptionAktiviertDannWirdBeiWareneingangDerLagerbestandAngepasst);
 
             AddCheckEdit(allgemein);
             AddCheckEdit(allgemein);
-            cbFontName = AddComboBoxEdit(allgemein);
-            tbFontSize = AddTextEdit(allgemein);
-            tbAnredeFrau = AddTextEdit(allgemein);
-            tbAnredeMann = AddTextEdit(allgemein);
-            tbAnredeDefault = AddTextEdit(allgemein);
-            cbMailPersoenlicheAnrede2 = AddCheckEdit(allgemein);
+            cbFontName = AddComboBoxEdit(allgemein, SettingsUserControlResource.Schrift);
+            tbFontSize = AddTextEdit(allgemein, SettingsUserControlResource.Größe);
+            tbAnredeFrau = AddTextEdit(allgemein, SettingsUserControlResource.AnredeFrau);
+            tbAnredeMann = AddTextEdit(allgemein, SettingsUserControlResource.AnredeMann);
+            tbAnredeDefault = AddTextEdit(allgemein, SettingsUserControlResource.SonstigeAnrede);
+            cbMailPersoenlicheAnrede2 = AddCheckEdit(allgemein, SettingsUserControlResource.PersönlicheAnredeImEMailVerwenden);
         }
 
         /// <summary>
@@ -1097,22 +1111,26 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildMahnungenPanel()
         {
-            dpMahnungen = new DocumentPanel();
+            dpMahnungen = new DocumentPanel { Caption = SettingsUserControlResource._12Mahnungen };
             var mahnungen = AddDocumentPanel(dpMahnungen);
 
             rbZahlungserinnerung = AddRadioButton(mahnungen, RbZahlungserinnerung_OnClick);
             rbErsteMahnung = AddRadioButton(mahnungen, RbErsteMahnung_OnClick);
             rbLetzteMahnung = AddRadioButton(mahnungen, RbLetzteMahnung_OnClick);
 
-            tbMahnungVorlagenPfad = AddTextEdit(mahnungen);
-            AddButton(mahnungen, MahnungVorlageClick);
-            AddButton(mahnungen, MahnungEditClick);
-            AddButton(mahnungen, MahnungImportClick);
+            tbMahnungVorlagenPfad = AddTextEdit(mahnungen, SettingsUserControlResource.VorlageFürDieMahnungen);
+            AddButton(mahnungen, MahnungVorlageClick, SettingsUserControlResource.Auswählen);
+            AddButton(mahnungen, MahnungEditClick, SettingsUserControlResource.DieGewählteVorlageBearbeiten);
+            AddButton(mahnungen, MahnungImportClick, SettingsUserControlResource.DieVorlageImportieren);
 
-            tbMahnungBezeichnung = AddTextEdit(mahnungen);
-            tbMahnungFrist = AddTextEdit(mahnungen);
-            tbMahnungZinsen = AddTextEdit(mahnungen);
-            tbMahnungGebühr = AddTextEdit(mahnungen);
+            tbMahnungBezeichnung = AddTextEdit(mahnungen, SettingsUserControlResource.Bezeichnung);
+            tbMahnungFrist = AddTextEdit(mahnungen, SettingsUserControlResource.FristTage);
+            tbMahnungZinsen = AddTextEdit(mahnungen, SettingsUserControlResource.Verzugszinsen);
+            tbMahnungGebühr = AddTextEdit(mahnungen, SettingsUserControlResource.Mahngebühr);
+            // Numeric, so that Save reads the days as int and interest and fee as decimal.
+            tbMahnungFrist.MaskType = tbMahnungZinsen.MaskType = tbMahnungGebühr.MaskType = MaskType.Numeric;
+            tbMahnungFrist.Mask = "d";
+            tbMahnungZinsen.Mask = tbMahnungGebühr.Mask = "n2";
 
             // The five dunning editors go straight into the StackPanel without a
             // LayoutControlItem, unlike the Texte panel editors.
@@ -1128,32 +1146,32 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildEinnahmenAusgabenPanel()
         {
-            dpEinnahmenAusgaben = new DocumentPanel();
+            dpEinnahmenAusgaben = new DocumentPanel { Caption = SettingsUserControlResource._13EinnahmenAusgaben };
             var konten = AddDocumentPanel(dpEinnahmenAusgaben);
 
-            tbKontenplanErtrag = AddTextEdit(konten);
-            tbKontenplanErtragskontoEu0Prozent = AddTextEdit(konten);
-            tbKontenplanErtragskontoAusland0Prozent = AddTextEdit(konten);
-            tbKontenplanSonstigerErtrag = AddTextEdit(konten);
-            tbKontenplaZahlungsmittel = AddTextEdit(konten);
-            tbKontenplanPrivat = AddTextEdit(konten);
-            tbGeleisteteAnzahlungen = AddTextEdit(konten);
-            tbKontenplanGutschriften = AddTextEdit(konten);
-            tbKontenplanVerbindlichkeitenGutschrift = AddTextEdit(konten);
-            tbKontenplanGebühren = AddTextEdit(konten);
-            tbKontenplanBuchungen = AddTextEdit(konten);
-            tbKontenplanOffeneForderung = AddTextEdit(konten);
-            tbKontenplanVorsteuer = AddTextEdit(konten);
+            tbKontenplanErtrag = AddTextEdit(konten, SettingsUserControlResource.ErlöseBeiZahlungseingang);
+            tbKontenplanErtragskontoEu0Prozent = AddTextEdit(konten, SettingsUserControlResource.Erlös0UStEUInnergemeinschaftlich);
+            tbKontenplanErtragskontoAusland0Prozent = AddTextEdit(konten, SettingsUserControlResource.Erlös0UStAusland);
+            tbKontenplanSonstigerErtrag = AddTextEdit(konten, SettingsUserControlResource.SonstigeErlöse);
+            tbKontenplaZahlungsmittel = AddTextEdit(konten, SettingsUserControlResource.Zahlungsmittel);
+            tbKontenplanPrivat = AddTextEdit(konten, SettingsUserControlResource.PrivatKonten);
+            tbGeleisteteAnzahlungen = AddTextEdit(konten, SettingsUserControlResource.GeleisteteAnzahlungen);
+            tbKontenplanGutschriften = AddTextEdit(konten, SettingsUserControlResource.ProvisionenGutschriften);
+            tbKontenplanVerbindlichkeitenGutschrift = AddTextEdit(konten, SettingsUserControlResource.VerbindlichkeitenGutschriften);
+            tbKontenplanGebühren = AddTextEdit(konten, SettingsUserControlResource.Gebühren);
+            tbKontenplanBuchungen = AddTextEdit(konten, SettingsUserControlResource.Anfangsbestand);
+            tbKontenplanOffeneForderung = AddTextEdit(konten, SettingsUserControlResource.OffenenForderungen);
+            tbKontenplanVorsteuer = AddTextEdit(konten, SettingsUserControlResource.Vorsteuer);
             tbKontenplanUmsatzsteuer = AddTextEdit(konten);
             tbKontenplanAusgaben = AddTextEdit(konten);
 
-            tbBelegeVerzeichnis = AddTextEdit(konten);
-            BelegeClearBtn = AddButton(konten, BtnClearBelegeVerzeichnisPfadClick);
-            AddButton(konten, BtnelectBelegeVerzeichnisPfadPfadClick);
+            tbBelegeVerzeichnis = AddTextEdit(konten, SettingsUserControlResource.BelegePfadZumVerzeichnis);
+            BelegeClearBtn = AddButton(konten, BtnClearBelegeVerzeichnisPfadClick, SettingsUserControlResource.Entfernen);
+            AddButton(konten, BtnelectBelegeVerzeichnisPfadPfadClick, SettingsUserControlResource.Auswählen);
 
             // The import type selector does not mark dirty; it only chooses the chart-of-accounts
             // format.
-            cbImportKontenplanTyp = AddComboBoxEdit(konten, false);
+            cbImportKontenplanTyp = AddComboBoxEdit(konten, null, false);
             AddButton(konten, BtnImportKontenplanClick);
             AddButton(konten, BtnExportKontenplanClick);
             ckAusgabenAlsoAuftrage = AddCheckEdit(konten);
@@ -1166,27 +1184,27 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildRegistrierkassePanel()
         {
-            dpRegistrierkasse = new DocumentPanel();
+            dpRegistrierkasse = new DocumentPanel { Caption = SettingsUserControlResource._14Registrierkasse };
             var kasse = AddDocumentPanel(dpRegistrierkasse);
 
-            btnRegInitKasse = AddButton(kasse, BtnRegInitClick);
-            tbRegSerial = AddTextEdit(kasse, false);
-            tbRegAES256 = AddTextEdit(kasse);
-            tbRegKassenidentifikationsnummer = AddTextEdit(kasse, false);
-            tbRegKassennummer = AddTextEdit(kasse, false);
+            btnRegInitKasse = AddButton(kasse, BtnRegInitClick, SettingsUserControlResource.RegistrierkasseInBetriebNehmen);
+            tbRegSerial = AddTextEdit(kasse, SettingsUserControlResource.SignaturSerial, false);
+            tbRegAES256 = AddTextEdit(kasse, SettingsUserControlResource.AES256);
+            tbRegKassenidentifikationsnummer = AddTextEdit(kasse, SettingsUserControlResource.KassenID, false);
+            tbRegKassennummer = AddTextEdit(kasse, null, false);
             tbRegistrierkasseVorlagePfad = AddTextEdit(kasse);
-            AddButton(kasse, BtnSelectRegistrierkassenVorlagenVerzeichnisPfadClick);
+            AddButton(kasse, BtnSelectRegistrierkassenVorlagenVerzeichnisPfadClick, SettingsUserControlResource.Auswählen);
             tbRegistrierkasseKopftext = AddElement(kasse, new RtfTextControl());
-            tbRegistrierkasseFusstext = AddElement(kasse, new RtfTextControl());
-            tbRegKassaBezahlarten = AddTextEdit(kasse);
-            tbRegKassenKontonummer = AddTextEdit(kasse);
-            tbRegKassaKontoEntnahmen = AddTextEdit(kasse);
-            chkRegKassenUseBarcode = AddCheckEdit(kasse);
-            tbRegistrierkasseVorlagePfadEntnahme = AddTextEdit(kasse);
-            AddButton(kasse, BtnSelectRegistrierkassenVorlagenVerzeichnisEntnahmePfadClick);
-            AddButton(kasse, BtnRegistrierkasseJahreswechselClick);
-            AddHyperlink(kasse, BtnGoToRegistrierkasseClick);
-            AddButton(kasse, BtnShowRegisterKasseReportPreview);
+            tbRegistrierkasseFusstext = AddElement(kasse, new RtfTextControl(), SettingsUserControlResource.Fusstext);
+            tbRegKassaBezahlarten = AddTextEdit(kasse, SettingsUserControlResource.Bezahlarten);
+            tbRegKassenKontonummer = AddTextEdit(kasse, SettingsUserControlResource.KontonummerRegistrierkasse);
+            tbRegKassaKontoEntnahmen = AddTextEdit(kasse, SettingsUserControlResource.KontonummerFürEntnahmen);
+            chkRegKassenUseBarcode = AddCheckEdit(kasse, SettingsUserControlResource.BeiEingabeDesBarcodeProduktDirektVerrechnen);
+            tbRegistrierkasseVorlagePfadEntnahme = AddTextEdit(kasse, SettingsUserControlResource.VorlagenFürEntnahmenUndEinlagenPfadZumVerzeichnis);
+            AddButton(kasse, BtnSelectRegistrierkassenVorlagenVerzeichnisEntnahmePfadClick, SettingsUserControlResource.Auswählen);
+            AddButton(kasse, BtnRegistrierkasseJahreswechselClick, SettingsUserControlResource.Jahreswechsel);
+            AddHyperlink(kasse, BtnGoToRegistrierkasseClick, SettingsUserControlResource.ZurRegistrierkasse);
+            AddButton(kasse, BtnShowRegisterKasseReportPreview, SettingsUserControlResource.Preview);
         }
 
         /// <summary>
@@ -1195,7 +1213,7 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildRechnungskreisPanel()
         {
-            dpRechnungskreis = new DocumentPanel();
+            dpRechnungskreis = new DocumentPanel { Caption = SettingsUserControlResource._15WeitereRechnungen };
             var kreis = AddDocumentPanel(dpRechnungskreis);
             var kreisGrid = CreateGrid(4);
             kreis.Children.Add(kreisGrid);
@@ -1218,23 +1236,23 @@ namespace SelroLor.UserControls
             tbWaehrung4 = AddGridTextEdit(kreisGrid, 2, 3);
 
             tbRechnung2VorlagenPfad = AddTextEdit(kreis);
-            AddButton(kreis, Rechnung2VorlageClick);
-            AddButton(kreis, Rechnung2EditClick);
-            AddButton(kreis, Rechnung2ImportClick);
+            AddButton(kreis, Rechnung2VorlageClick, SettingsUserControlResource.Auswählen);
+            AddButton(kreis, Rechnung2EditClick, SettingsUserControlResource.DieGewählteVorlageBearbeiten);
+            AddButton(kreis, Rechnung2ImportClick, SettingsUserControlResource.DieVorlageImportieren);
 
             tbRechnung3VorlagenPfad = AddTextEdit(kreis);
-            AddButton(kreis, Rechnung3VorlageClick);
-            AddButton(kreis, Rechnung3EditClick);
-            AddButton(kreis, Rechnung3ImportClick);
+            AddButton(kreis, Rechnung3VorlageClick, SettingsUserControlResource.Auswählen);
+            AddButton(kreis, Rechnung3EditClick, SettingsUserControlResource.DieGewählteVorlageBearbeiten);
+            AddButton(kreis, Rechnung3ImportClick, SettingsUserControlResource.DieVorlageImportieren);
 
             tbRechnung4VorlagenPfad = AddTextEdit(kreis);
-            AddButton(kreis, Rechnung4VorlageClick);
-            AddButton(kreis, Rechnung4EditClick);
-            AddButton(kreis, Rechnung4ImportClick);
+            AddButton(kreis, Rechnung4VorlageClick, SettingsUserControlResource.Auswählen);
+            AddButton(kreis, Rechnung4EditClick, SettingsUserControlResource.DieGewählteVorlageBearbeiten);
+            AddButton(kreis, Rechnung4ImportClick, SettingsUserControlResource.DieVorlageImportieren);
 
-            AddButton(kreis, BtnRechnung2PreviewClick);
-            AddButton(kreis, BtnRechnung3PreviewClick);
-            AddButton(kreis, BtnRechnung4PreviewClick);
+            AddButton(kreis, BtnRechnung2PreviewClick, SettingsUserControlResource.Rechnung2Test);
+            AddButton(kreis, BtnRechnung3PreviewClick, SettingsUserControlResource.Rechnung3Test);
+            AddButton(kreis, BtnRechnung4PreviewClick, SettingsUserControlResource.Rechnung4Test);
         }
 
         /// <summary>
@@ -1259,7 +1277,7 @@ namespace SelroLor.UserControls
             CbAmazonHaupttext = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" });
             CbAmazonExtratext2 = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" });
             CbAmazonSchlusstext = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" });
-            AddButton(amazon, BtnSaveClick);
+            AddButton(amazon, BtnSaveClick, SettingsUserControlResource.EinstellungSpeichern);
             Vorschau = AddElement(amazon, new DokumentVorschauToolBar());
             Vorschau.EditVorlage += VorschauEditVorlage;
         }
@@ -1277,10 +1295,15 @@ namespace SelroLor.UserControls
         }
 
         /// <summary>
-        /// Returns the element with its own type so the caller can assign it to a typed field.
+        /// Returns the element with its own type so the caller can assign it to a typed field. A
+        /// caption is shown in a label above the element.
         /// </summary>
-        private static T AddElement<T>(Panel parent, T element) where T : UIElement
+        private static T AddElement<T>(Panel parent, T element, string caption = null) where T : UIElement
         {
+            if (caption != null)
+            {
+                parent.Children.Add(new Label { Content = caption, Target = element });
+            }
             parent.Children.Add(element);
             return element;
         }
@@ -1289,7 +1312,7 @@ namespace SelroLor.UserControls
         /// Marking dirty is on by default. Pass false for fields that are display-only or filled
         /// from code, so that loading them does not flag unsaved changes.
         /// </summary>
-        private TextEdit AddTextEdit(Panel parent, bool markDirty = true)
+        private TextEdit AddTextEdit(Panel parent, string caption = null, bool markDirty = true)
         {
             var edit = new TextEdit();
             if (markDirty)
@@ -1298,13 +1321,12 @@ namespace SelroLor.UserControls
                 // into these editors will mark dirty unless the handler checks for that.
                 edit.EditValueChanged += TextEditMarkDirty;
             }
-            parent.Children.Add(edit);
-            return edit;
+            return AddElement(parent, edit, caption);
         }
 
-        private CheckEdit AddCheckEdit(Panel parent, bool markDirty = true)
+        private CheckEdit AddCheckEdit(Panel parent, string caption = null, bool markDirty = true)
         {
-            var check = new CheckEdit();
+            var check = new CheckEdit { Content = caption };
             if (markDirty)
             {
                 check.EditValueChanged += TextEditMarkDirty;
@@ -1313,39 +1335,38 @@ namespace SelroLor.UserControls
             return check;
         }
 
-        private ComboBoxEdit AddComboBoxEdit(Panel parent, bool markDirty = true)
+        private ComboBoxEdit AddComboBoxEdit(Panel parent, string caption = null, bool markDirty = true)
         {
             var combo = new ComboBoxEdit();
             if (markDirty)
             {
                 combo.EditValueChanged += TextEditMarkDirty;
             }
-            parent.Children.Add(combo);
-            return combo;
+            return AddElement(parent, combo, caption);
         }
 
         /// <summary>
         /// Hooked to Click, not Checked, so only user clicks mark dirty.
         /// </summary>
-        private System.Windows.Controls.CheckBox AddCheckBox(Panel parent)
+        private System.Windows.Controls.CheckBox AddCheckBox(Panel parent, string caption)
         {
-            var check = new System.Windows.Controls.CheckBox();
+            var check = new System.Windows.Controls.CheckBox { Content = caption };
             check.Click += RadioButtonMarkDirty;
             parent.Children.Add(check);
             return check;
         }
 
-        private static Button AddButton(Panel parent, RoutedEventHandler click)
+        private static Button AddButton(Panel parent, RoutedEventHandler click, string caption = null)
         {
-            var button = new Button();
+            var button = new Button { Content = caption };
             button.Click += click;
             parent.Children.Add(button);
             return button;
         }
 
-        private static RadioButton AddRadioButton(Panel parent, RoutedEventHandler click)
+        private static RadioButton AddRadioButton(Panel parent, RoutedEventHandler click, string caption = null)
         {
-            var radio = new RadioButton();
+            var radio = new RadioButton { Content = caption };
             radio.Click += click;
             parent.Children.Add(radio);
             return radio;
@@ -1355,9 +1376,9 @@ namespace SelroLor.UserControls
         /// A Hyperlink is a text element, not a UIElement, so it has to be wrapped in a TextBlock
         /// before a Panel can hold it.
         /// </summary>
-        private static void AddHyperlink(Panel parent, RoutedEventHandler click)
+        private static void AddHyperlink(Panel parent, RoutedEventHandler click, string caption = null)
         {
-            var link = new System.Windows.Documents.Hyperlink();
+            var link = new System.Windows.Documents.Hyperlink(new System.Windows.Documents.Run(caption));
             link.Click += click;
             parent.Children.Add(new TextBlock(link));
         }
@@ -1440,7 +1461,7 @@ namespace SelroLor.UserControls
                 : pElement is ToggleButton ? ToggleButton.IsCheckedProperty
                 : pElement is RtfTextControl ? RtfTextControl.RtfTextProperty
                 : System.Windows.Controls.Image.SourceProperty;
-            BindingOperations.SetBinding(pElement, vProperty, new Binding { Path = new PropertyPath("(0)", vSetting), Mode = pMode, Converter = pConverter });
+            BindingOperations.SetBinding(pElement, vProperty, new Binding { Path = new PropertyPath("(0)", vSetting), Mode = pMode, Converter = pConverter, ConverterCulture = CultureInfo.CurrentCulture });
             return pElement;
         }
     }
