@@ -1,7 +1,7 @@
 // Stand-in for DevExpress: DevExpress.Xpf.Grid.DataViewBase and TableView, the settings of how a
 // GridControl shows its rows (editing, column widths, grid lines, row indicator, check-box
 // selector column, total summary, row colours through CustomRowAppearance), and the grid's print
-// preview: the pages of its PDF export in a window that can print them.
+// preview: the pages of its PDF export in a window that can print them and save them as PDF or Excel.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,10 +48,10 @@ namespace DevExpress.Xpf.Grid
         public IList<GridColumn> ColumnChooserColumns =>
             Grid?.Columns.Where(c => !c.Visible).ToList() ?? new List<GridColumn>();
 
-        /// <summary>Shows the grid's visible rows as a table in a window that can print them.</summary>
+        /// <summary>Shows the grid's visible rows as a table in a window that can print them and export them.</summary>
         public void ShowPrintPreview(Window owner)
         {
-            if (Grid != null) ReportPages.ShowPreview(owner, ReportPages.ToFixedDocument(CreatePages()));
+            if (Grid != null) ReportPages.ShowPreview(owner, ReportPages.ToFixedDocument(CreatePages()), this);
         }
 
         /// <summary>Applies the view's settings to the grid's DataGrid.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for DevExpress's report renderer (WPF printing part): the document preview control that
 // shows a report's pages (in a WPF DocumentViewer, refreshed whenever the report lays out its
-// document) and prints them, PrintHelper, and the print preview of a screen control.
+// document) and prints them, PrintHelper, and the print preview of a screen control (of a grid, its
+// rows as a table).
 using System;
 using System.Drawing.Printing;
 using System.Linq;
@@ -11,6 +12,7 @@ using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using DevExpress.Xpf.Grid;
 using DevExpress.XtraReports.UI;
 
 [assembly: XmlnsDefinition("http://schemas.devexpress.com/winfx/2008/xaml/printing", "DevExpress.Xpf.Printing")]
@@ -133,7 +135,7 @@ namespace DevExpress.Xpf.Printing
         }
     }
 
-    /// <summary>Print preview of a control on the screen: a picture of it, spread over pages of the paper size.</summary>
+    /// <summary>Print preview of a control on the screen: a grid's rows as its view's print preview lays them out, any other control as a picture of it, spread over pages of the paper size.</summary>
     public class PrintableControlLink
     {
         private const double Dip = 96.0;
@@ -144,13 +146,18 @@ namespace DevExpress.Xpf.Printing
             _control = control;
         }
 
+        /// <summary>Turns the picture's pages; a grid's table turns its own (beyond six columns).</summary>
         public bool Landscape { get; set; }
         /// <summary>Kept as set: the program prints on A4, the only paper this preview lays out.</summary>
         public PaperKind PaperKind { get; set; } = PaperKind.A4;
 
         public void ShowPrintPreviewDialog(Window owner)
         {
-            ReportPages.ShowPreview(owner, CreateDocument());
+            var vGridView = _control as DataViewBase ?? (_control as GridControl)?.View;
+            if (vGridView != null)
+                vGridView.ShowPrintPreview(owner);
+            else
+                ReportPages.ShowPreview(owner, CreateDocument());
         }
 
         /// <summary>A4 in inches, turned for landscape.</summary>

@@ -1,5 +1,6 @@
 // Stand-in for DevExpress's report renderer (WPF printing part): turns a report's laid-out pages
-// into a WPF FixedDocument, which the preview control shows and the print commands print.
+// into a WPF FixedDocument, which the preview control shows and the print commands print, and the
+// preview window (for a grid, with saving as PDF and Excel through the grid's exports).
 using System.Collections.Generic;
 using System.IO;
 using System.Windows;
@@ -9,6 +10,7 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
+using DevExpress.Xpf.Grid;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 
@@ -103,18 +105,48 @@ namespace DevExpress.Xpf.Printing
             return new Canvas();
         }
 
-        /// <summary>Shows pages in a preview window; its viewer prints them.</summary>
-        public static void ShowPreview(Window pOwner, FixedDocument pDocument)
+        /// <summary>Shows pages in a preview window; its viewer prints them, a grid's view saves its rows as PDF or Excel.</summary>
+        public static void ShowPreview(Window pOwner, FixedDocument pDocument, DataViewBase pGridView = null)
         {
-            new Window
+            var vWindow = new Window
             {
                 Owner = pOwner,
                 Title = "Druckvorschau",
                 Width = 900,
                 Height = 700,
-                WindowStartupLocation = WindowStartupLocation.CenterOwner,
-                Content = new DocumentViewer { Document = pDocument }
-            }.ShowDialog();
+                WindowStartupLocation = WindowStartupLocation.CenterOwner
+            };
+            var vPanel = new DockPanel();
+            if (pGridView != null)
+            {
+                var vToolBar = new ToolBar();
+                void AddExport(string pCaption, string pFilter, System.Action<string> pExport)
+                {
+                    var vButton = new Button { Content = pCaption };
+                    vButton.Click += (pS, pE) =>
+                    {
+                        var vDialog = new Microsoft.Win32.SaveFileDialog { Filter = pFilter };
+                        if (vDialog.ShowDialog(vWindow) != true)
+                            return;
+                        try
+                        {
+                            pExport(vDialog.FileName);
+                        }
+                        catch (System.Exception vEx)
+                        {
+                            MessageBox.Show(vWindow, vEx.Message, vWindow.Title);
+                        }
+                    };
+                    vToolBar.Items.Add(vButton);
+                }
+                AddExport("Als PDF speichern...", "PDF (*.pdf)|*.pdf", pX => pGridView.ExportToPdf(pX, null));
+                AddExport("Als Excel speichern...", "Excel (*.xlsx)|*.xlsx", pX => pGridView.ExportToXlsx(pX, null));
+                DockPanel.SetDock(vToolBar, Dock.Top);
+                vPanel.Children.Add(vToolBar);
+            }
+            vPanel.Children.Add(new DocumentViewer { Document = pDocument });
+            vWindow.Content = vPanel;
+            vWindow.ShowDialog();
         }
 
         /// <summary>Prints the report's pages (laid out first if there are none), with or without the print dialog.</summary>
