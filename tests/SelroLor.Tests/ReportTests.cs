@@ -1,10 +1,19 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using DevExpress.Utils;
+using DevExpress.XtraReports.Parameters;
+using DevExpress.XtraReports.UI;
+using PdfSharp.Pdf.IO;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
 using SelroLor.DAL.ViewItems;
 using SelroLor.Konfig;
+using SelroLor.Reports;
 using SelroLor.Reports.DataSources;
 using Xunit;
 
@@ -13,7 +22,7 @@ namespace SelroLor.Tests
     /// <summary>
     /// Reports and statistics (#12): the report data sources built from the cached documents,
     /// positions and customers as the reports screen builds them, and the figures the monthly
-    /// statistics show.
+    /// statistics show; the report templates, saved and shipped, rendered to PDF.
     /// </summary>
     [Collection("AppData")]
     public class ReportTests
@@ -126,6 +135,126 @@ namespace SelroLor.Tests
             Assert.Equal(Enumerable.Range(1, 12), vMonate.Keys.OrderBy(pX => pX));
             Assert.Equal((1, 50m, 60m), vMonate[5]);
             Assert.Equal(780m, vMonate.Values.Sum(pX => pX.Netto));
+        }
+
+        /// <summary>
+        /// A report class built as the program's RechnungReport is (which needs GDI+ for its fonts
+        /// and logo and can't be made on Linux): its constructor lays it out, its SetData fills a
+        /// control it holds in a field and the settings' parameters.
+        /// </summary>
+        public class BriefReport : XtraReport, IReportSetData
+        {
+            private XRLabel Absender = new XRLabel { Name = "Absender", SizeF = new SizeF(300, 20) };
+
+            public BriefReport()
+            {
+                var vDetail = new DetailBand { Name = "Detail", HeightF = 40 };
+                vDetail.Controls.Add(Absender);
+                vDetail.Controls.Add(new XRLabel { Name = "Fuss", LocationFloat = new PointFloat(0, 20), SizeF = new SizeF(300, 20), Text = "[Parameters.Fusszeile]" });
+                Bands.Add(vDetail);
+                Parameters.Add(new Parameter { Name = "Fusszeile", Visible = false });
+            }
+
+            public void SetData(Dokument pDokument) => SetData();
+
+            public void SetData()
+            {
+                Absender.Text = AppSettings.MandantName;
+                ReportHelper.SetParameters(Parameters);
+            }
+        }
+
+        /// <summary>The texts that the PDF's pages draw, a line each.</summary>
+        private static string PdfText(string pPath)
+        {
+            var vText = new StringBuilder();
+            using (var vPdf = PdfReader.Open(pPath, PdfDocumentOpenMode.Import))
+            {
+                foreach (var vPage in vPdf.Pages)
+                {
+                    for (var vI = 0; vI < vPage.Contents.Elements.Count; vI++)
+                    {
+                        var vContent = Encoding.Latin1.GetString(vPage.Contents.Elements.GetDictionary(vI).Stream.UnfilteredValue);
+                        foreach (Match vMatch in Regex.Matches(vContent, @"\(((?:\\.|[^\\)])*)\) Tj"))
+                            vText.AppendLine(Regex.Replace(vMatch.Groups[1].Value, @"\\(.)", "$1"));
+                    }
+                }
+            }
+            File.Delete(pPath);
+            return vText.ToString();
+        }
+
+        /// <summary>The template laid out over the data, as the tabs' previews do, and exported.</summary>
+        private static string Render(XtraReport pReport, object pDataSource)
+        {
+            var vPdf = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+            pReport.DataSource = pDataSource;
+            ReportHelper.SetParameters(pReport, new DateTime(2024, 1, 1), new DateTime(2024, 12, 31));
+            pReport.ExportToPdf(vPdf);
+            return PdfText(vPdf);
+        }
+
+        [Fact]
+        public void TemplateSavedInTheDesignerKeepsItsReportClassAndRendersThroughItsSetData()
+        {
+            AppSettings.MandantName = "Muster Handel";
+            AppSettings.Fusszeile = "Bank Muster";
+            var vReport = new BriefReport();
+            // what the designer adds before it saves
+            vReport.Bands[0].Controls.Add(new XRLabel { Name = "Neu", LocationFloat = new PointFloat(300, 0), SizeF = new SizeF(200, 20), Text = "Im Designer" });
+            var vFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".repx");
+            vReport.SaveLayout(vFile);
+
+            var vRead = XtraReport.FromFile(vFile, true);
+            File.Delete(vFile);
+            // as ReportHelper.ReadReport does for a report class that sets its own data
+            Assert.IsType<BriefReport>(vRead);
+            ((IReportSetData)vRead).SetData();
+            var vText = Render(vRead, null);
+
+            Assert.Single(Regex.Matches(vText, "Muster Handel"));
+            Assert.Contains("Bank Muster", vText);
+            Assert.Contains("Im Designer", vText);
+        }
+
+        [Fact]
+        public void ShippedDocumentAndStatementTemplatesRenderTheirTabsData()
+        {
+            string Read(string pName) => Path.Combine(AppContext.BaseDirectory, "Vorlagen", pName);
+            // the document screen's Reports tab: the listed documents' print data
+            _rechnung.Name = "RE-3";
+            _rechnung.Firma = "Kunde AG";
+            var vDokumente = new ReportDokumentDataSource();
+            foreach (var vDok in AppData.DokumentList)
+            {
+                vDok.CalcAll();
+                vDokumente.Add(vDok.GenerateReportDokument());
+            }
+            var vText = Render(XtraReport.FromFile(Read("ReportsDokument-Dokumente.repx"), true), vDokumente);
+            Assert.Contains("RE-3", vText);
+            Assert.Contains("Kunde AG", vText);
+            // 24 + 12 gross
+            Assert.Contains(36m.ToString("n2"), vText);
+
+            // the expenses screen's statement and its debit/credit lines (ReportEaDataSource, nested in
+            // the WPF screen, can't be named here: its rows are the bookings, expenses negated)
+            var vBuchungen = new[]
+            {
+                new Buchung { ID = Guid.NewGuid(), Typ = (int)BuchungTyp.Einnahme, Datum = new DateTime(2024, 2, 1), Text = "Beratung", Konto = "4000", GKonto = "2800", Netto = 100m, UstBetrag = 20m },
+                new Buchung { ID = Guid.NewGuid(), Typ = (int)BuchungTyp.Ausgabe, Datum = new DateTime(2024, 2, 2), Text = "Papier", Konto = "7600", GKonto = "2800", Netto = 30m, UstBetrag = 6m }
+            };
+            var vAusgabe = vBuchungen[1].CopyValuesInNewBuchung();
+            vAusgabe.Netto = -30m;
+            vAusgabe.UstBetrag = -6m;
+            vText = Render(XtraReport.FromFile(Read("EA-Einnahmen-Ausgaben.repx"), true), new List<Buchung> { vBuchungen[0], vAusgabe });
+            Assert.Contains("Papier", vText);
+            Assert.Contains((-36m).ToString("n2"), vText);
+            // 120 - 36
+            Assert.Contains(84m.ToString("n2"), vText);
+            vText = Render(XtraReport.FromFile(Read("EA-Soll-Haben.repx"), true), SollHabenViewItem.FromBuchungen(vBuchungen, true).ToList());
+            Assert.Contains("Beratung", vText);
+            // each side sums to 120 + 36
+            Assert.Equal(2, Regex.Matches(vText, Regex.Escape(156m.ToString("n2"))).Count);
         }
     }
 }

@@ -3,9 +3,13 @@
 // object named by its type (XtraReport, DetailBand, XRLabel, ExpressionBinding, Parameter, ...);
 // its simple properties are attributes, its option objects (StylePriority, ExportOptions, ...) and
 // collections (Bands, Controls, ExpressionBindings, SortFields, GroupFields, Parameters) are child
-// elements of the same name. Fonts, colors, sizes and images are written as plain text.
+// elements of the same name. Fonts, colors, sizes and images are written as plain text. The root
+// is an XtraReport element; for a report of the program's own class, its Class attribute names that
+// class, which loading creates again (its layout replaced by the template's, its fields bound to the
+// template's objects of the same name), so the class's own code (SetData, ...) still runs.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Printing;
@@ -26,9 +30,10 @@ namespace DevExpress.XtraReports.UI
 
         public static void Save(XtraReport pReport, string pPath)
         {
-            // The root is an XtraReport whatever class the report was made from; FromFile builds a plain XtraReport.
             var vRoot = new XElement(nameof(XtraReport));
-            WriteMembers(vRoot, pReport, new XtraReport());
+            if (pReport.GetType() != typeof(XtraReport))
+                vRoot.SetAttributeValue("Class", pReport.GetType().FullName);
+            WriteMembers(vRoot, pReport, CreateObject(pReport.GetType()));
             new XDocument(vRoot).Save(pPath);
         }
 
@@ -37,9 +42,43 @@ namespace DevExpress.XtraReports.UI
             var vRoot = XDocument.Load(pPath).Root;
             if (vRoot == null || vRoot.Name.LocalName != nameof(XtraReport))
                 throw new InvalidDataException("Not a report template: " + pPath);
-            var vReport = new XtraReport();
+            // The report's class, found by its name in the loaded assemblies (the program's report classes are in its own).
+            var vClass = (string)vRoot.Attribute("Class");
+            var vType = vClass == null ? null : AppDomain.CurrentDomain.GetAssemblies()
+                .Select(pX => pX.GetType(vClass, false)).FirstOrDefault(pX => pX != null && typeof(XtraReport).IsAssignableFrom(pX));
+            var vReport = (XtraReport)CreateObject(vType ?? typeof(XtraReport));
+            // The template's bands and parameters replace those the class builds.
+            vReport.Bands.Clear();
+            vReport.Parameters.Clear();
             ReadObject(vRoot, vReport);
+            BindFields(vReport);
             return vReport;
+        }
+
+        /// <summary>Points the fields of the report's class at the template's bands, controls and parameters of the same name.</summary>
+        private static void BindFields(XtraReport pReport)
+        {
+            var vNamed = new Dictionary<string, object>();
+            foreach (var vParameter in pReport.Parameters.Where(pX => pX.Name != null))
+                vNamed[vParameter.Name] = vParameter;
+            void Collect(XRControl pControl)
+            {
+                if (pControl.Name != null)
+                    vNamed[pControl.Name] = pControl;
+                foreach (var vChild in (pControl as Band)?.Controls ?? Enumerable.Empty<XRControl>())
+                    Collect(vChild);
+                foreach (var vBand in (pControl as XtraReportBase)?.Bands ?? Enumerable.Empty<Band>())
+                    Collect(vBand);
+            }
+            Collect(pReport);
+            for (var vType = pReport.GetType(); vType != typeof(XtraReport); vType = vType.BaseType)
+            {
+                foreach (var vField in vType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (vNamed.TryGetValue(vField.Name, out var vObject) && vField.FieldType.IsInstanceOfType(vObject))
+                        vField.SetValue(pReport, vObject);
+                }
+            }
         }
 
         private static XElement WriteObject(object pObject)
