@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
 using SelroLor.Konfig;
@@ -9,7 +10,7 @@ namespace SelroLor.Tests
 {
     /// <summary>
     /// The logic under the customer screen: a new customer (KundeDal.Create), the search and the
-    /// recycle bin's filter (Helpers.SearchInKunde).
+    /// recycle bin's filter (Helpers.SearchInKunde), the delete for good (KundeDal.DeletePhysicalAsync).
     /// </summary>
     [Collection("AppData")]
     public class CustomerTests
@@ -67,6 +68,21 @@ namespace SelroLor.Tests
             vKunde.Status = 1;
             Assert.True("Wiener".SearchInKunde(vKunde));
             Assert.False("Wiener".SearchInKunde(vKunde, true));
+        }
+
+        [Fact]
+        public async Task DeleteForGoodLoadsTheDocumentsAndProductsItUnlinks()
+        {
+            using (var vServer = new TestHelpers.NoServer())
+            {
+                await KundeDal.DeletePhysicalAsync(new[] { new Kunde { ID = Guid.NewGuid() } });
+
+                // lazy loading is off: only what the query brings is unlinked before the DELETE
+                var vSql = Assert.Single(vServer.Sql);
+                Assert.Contains("[dbo].[Kunden]", vSql);
+                Assert.Contains("[dbo].[Dokumente]", vSql);
+                Assert.Contains("[dbo].[ProduktKunde]", vSql);
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using Microsoft.Data.Sqlite;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
@@ -10,7 +11,8 @@ namespace SelroLor.Tests
 {
     /// <summary>
     /// The logic under the product screen: a new product (ProduktDal.Create), the price it shows,
-    /// the stock-threshold filter (Helpers.SearchInProdukt) and the delete-all script.
+    /// the stock-threshold filter (Helpers.SearchInProdukt), the delete for good
+    /// (ProduktDal.DeletePhysicalAsync) and the delete-all script.
     /// </summary>
     [Collection("AppData")]
     public class ProductTests
@@ -68,6 +70,21 @@ namespace SelroLor.Tests
             Assert.False(Meldeschwelle(new Produkt { Lager = true, Bestand = 0 }));
             Assert.False(Meldeschwelle(new Produkt { Lager = false, Minimalbestand = 5, Bestand = 1 }));
             Assert.False(Meldeschwelle(new Produkt { Lager = true, Minimalbestand = 5, Bestand = 1, Status = 200 }));
+        }
+
+        [Fact]
+        public async Task DeleteForGoodLoadsThePositionsAndSuppliersItUnlinks()
+        {
+            using (var vServer = new TestHelpers.NoServer())
+            {
+                await ProduktDal.DeletePhysicalAsync(new[] { new Produkt { ID = Guid.NewGuid() } });
+
+                // lazy loading is off: only what the query brings is unlinked before the DELETE
+                var vSql = Assert.Single(vServer.Sql);
+                Assert.Contains("[dbo].[Produkte]", vSql);
+                Assert.Contains("[dbo].[Positionen]", vSql);
+                Assert.Contains("[dbo].[ProduktKunde]", vSql);
+            }
         }
 
         [Fact]

@@ -134,6 +134,7 @@ namespace SelroLor.Tests
         public void ConnectionStringSwitchIsWrittenAndReadBack()
         {
             var vConfig = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath;
+            var vKept = File.ReadAllText(vConfig);
             File.WriteAllText(vConfig, "<?xml version=\"1.0\"?><configuration><connectionStrings><add name=\"DbDal\" connectionString=\"" +
                                        "metadata=res://*/DAL.DbDal.csdl|res://*/DAL.DbDal.ssdl|res://*/DAL.DbDal.msl;provider=System.Data.SqlClient;" +
                                        "provider connection string=&quot;data source=(LocalDB)\\MSSQLLocalDB;initial catalog=SelroLor&quot;\" providerName=\"System.Data.EntityClient\" />" +
@@ -160,7 +161,7 @@ namespace SelroLor.Tests
             }
             finally
             {
-                File.Delete(vConfig);
+                File.WriteAllText(vConfig, vKept);
                 ConfigurationManager.RefreshSection("connectionStrings");
             }
         }

@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Data;
 using System.Data.Common;
+using System.Data.Entity.Infrastructure.Interception;
 using System.Data.SqlClient;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using SelroLor.AppDataSettings;
@@ -19,8 +22,9 @@ using Xunit;
 namespace SelroLor.Tests
 {
     /// <summary>
-    /// What several test files share: the shipped model without a server, an invoice in the
-    /// caches, a payment booking, and a listener on this machine that answers in turn.
+    /// What several test files share: the shipped model without a server, a stand-in for the server
+    /// under the DAL's own contexts, an invoice in the caches, a payment booking, and a listener on
+    /// this machine that answers in turn.
     /// </summary>
     internal static class TestHelpers
     {
@@ -40,6 +44,61 @@ namespace SelroLor.Tests
 
         /// <summary>The shipped model without a server: saving fails, Create still hands the record back.</summary>
         internal static DbDal ModelOnly() => new DbDal(ConnectionString, true);
+
+        /// <summary>
+        /// The server for a DAL method that opens its own context on "DbDal" (testhost.dll.config names
+        /// it on the shipped model), while in use: connections count as open without opening, each
+        /// command's SQL is kept in Sql, queries find no rows, writes change one.
+        /// </summary>
+        internal sealed class NoServer : DbCommandInterceptor, IDbConnectionInterceptor, IDisposable
+        {
+            internal readonly List<string> Sql = new List<string>();
+            private readonly HashSet<DbConnection> _open = new HashSet<DbConnection>();
+
+            internal NoServer()
+            {
+                DbProviderFactories.RegisterFactory("System.Data.SqlClient", SqlClientFactory.Instance);
+                DbInterception.Add(this);
+            }
+
+            public void Dispose() => DbInterception.Remove(this);
+
+            public override void ReaderExecuting(DbCommand c, DbCommandInterceptionContext<DbDataReader> x) { Sql.Add(c.CommandText); x.Result = new DataTable().CreateDataReader(); }
+            public override void NonQueryExecuting(DbCommand c, DbCommandInterceptionContext<int> x) { Sql.Add(c.CommandText); x.Result = 1; }
+            public override void ScalarExecuting(DbCommand c, DbCommandInterceptionContext<object> x) { Sql.Add(c.CommandText); x.Result = null; }
+
+            // EF follows the store connection's StateChange event and asks its State.
+            public void Opening(DbConnection c, DbConnectionInterceptionContext x) => x.SuppressExecution();
+            public void Opened(DbConnection c, DbConnectionInterceptionContext x)
+            {
+                _open.Add(c);
+                typeof(DbConnection).GetMethod("OnStateChange", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(c, new object[] { new StateChangeEventArgs(ConnectionState.Closed, ConnectionState.Open) });
+            }
+            public void Closing(DbConnection c, DbConnectionInterceptionContext x) { x.SuppressExecution(); _open.Remove(c); }
+            public void StateGetting(DbConnection c, DbConnectionInterceptionContext<ConnectionState> x) { if (_open.Contains(c)) x.Result = ConnectionState.Open; }
+
+            public void Closed(DbConnection c, DbConnectionInterceptionContext x) { }
+            public void StateGot(DbConnection c, DbConnectionInterceptionContext<ConnectionState> x) { }
+            public void BeginningTransaction(DbConnection c, BeginTransactionInterceptionContext x) { }
+            public void BeganTransaction(DbConnection c, BeginTransactionInterceptionContext x) { }
+            public void EnlistingTransaction(DbConnection c, EnlistTransactionInterceptionContext x) { }
+            public void EnlistedTransaction(DbConnection c, EnlistTransactionInterceptionContext x) { }
+            public void ConnectionStringGetting(DbConnection c, DbConnectionInterceptionContext<string> x) { }
+            public void ConnectionStringGot(DbConnection c, DbConnectionInterceptionContext<string> x) { }
+            public void ConnectionStringSetting(DbConnection c, DbConnectionPropertyInterceptionContext<string> x) { }
+            public void ConnectionStringSet(DbConnection c, DbConnectionPropertyInterceptionContext<string> x) { }
+            public void ConnectionTimeoutGetting(DbConnection c, DbConnectionInterceptionContext<int> x) { }
+            public void ConnectionTimeoutGot(DbConnection c, DbConnectionInterceptionContext<int> x) { }
+            public void DatabaseGetting(DbConnection c, DbConnectionInterceptionContext<string> x) { }
+            public void DatabaseGot(DbConnection c, DbConnectionInterceptionContext<string> x) { }
+            public void DataSourceGetting(DbConnection c, DbConnectionInterceptionContext<string> x) { }
+            public void DataSourceGot(DbConnection c, DbConnectionInterceptionContext<string> x) { }
+            public void ServerVersionGetting(DbConnection c, DbConnectionInterceptionContext<string> x) { }
+            public void ServerVersionGot(DbConnection c, DbConnectionInterceptionContext<string> x) { }
+            public void Disposing(DbConnection c, DbConnectionInterceptionContext x) { }
+            public void Disposed(DbConnection c, DbConnectionInterceptionContext x) { }
+        }
 
         /// <summary>An open invoice of the positions, numbered in order, in the document and in AppData; no payments.</summary>
         internal static Dokument Invoice(params Position[] pPositions)

@@ -161,7 +161,7 @@ namespace SelroLor.DAL
 			        var vList = pProdukts as IList<Produkt> ?? pProdukts.ToList();
 			        foreach (Produkt vProd in vList)
 			        {
-				        Produkt vP = vDal.Produkte.FirstOrDefault(pX => pX.ID == vProd.ID);
+				        Produkt vP = vDal.Produkte.Include(pX => pX.Position).Include(pX => pX.Lieferanten).FirstOrDefault(pX => pX.ID == vProd.ID);
 				        if (vP != null)
 				        {
 					        // Both relations are cleared before removal so the link rows go with

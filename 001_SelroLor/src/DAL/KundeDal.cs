@@ -167,7 +167,7 @@ namespace SelroLor.DAL
                     IList<Kunde> vKundenList = pKundeList as IList<Kunde> ?? pKundeList.ToList();
                     foreach (Kunde vKunde in vKundenList)
                     {
-                        Kunde vFromDb = vDal.Kunden.FirstOrDefault(x => x.ID == vKunde.ID);
+                        Kunde vFromDb = vDal.Kunden.Include(x => x.Dokument).Include(x => x.Produkte).FirstOrDefault(x => x.ID == vKunde.ID);
                         if (vFromDb != null)
                         {
                             // The relations are cleared before removal so that the links in the
