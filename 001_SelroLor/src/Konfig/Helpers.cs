@@ -1112,7 +1112,7 @@ namespace SelroLor.Konfig
         /// <summary>
         /// Frage nach ob gespeichert werden soll
         /// </summary>	
-        internal static MessageBoxResult GetQuestionSaveResult(bool pShowCancel = true)
+        internal static MessageBoxResult GetQuestionSaveResult(bool pShowCancel = false)
         {
             return MessageBox.ShowQuestion(Resources.Localization.Resources.WollenSieDieÄnderungenSpeichern, "", "", pShowCancel, MessageBoxOptions.None);
         }
