@@ -191,6 +191,14 @@ namespace SelroLor.SubControls
             RaiseHistorieEvent(OpenProduktClickedEvent);
         }
 
+        private void ProdukteListBoxOpenProdukt(object pSender, RoutedEventArgs pE)
+        {
+            if (produkteListBox.SelectedItem is Produkt vProdukt)
+            {
+                RaiseEvent(new ProduktPositionHistorieRoutedEventArgs { RoutedEvent = OpenProduktClickedEvent, ProduktPositionHistorieViewItem = new ProduktPositionHistorieViewItem(new Position(), 0, vProdukt) });
+            }
+        }
+
         private void RaiseHistorieEvent(RoutedEvent pEvent)
         {
             if (historieGrid.CurrentItem is ProduktPositionHistorieViewItem vItem)
