@@ -1477,7 +1477,7 @@ namespace SelroLor.Konfig
             }
 
             //Datei schreiben            
-            using (var vWriter = new StreamWriter(pFilePath, false, System.Text.Encoding.Default))
+            using (var vWriter = new StreamWriter(pFilePath, false, System.Text.CodePagesEncodingProvider.Instance.GetEncoding(CultureInfo.CurrentCulture.TextInfo.ANSICodePage)))
             {
                 // Header first, then one line per visible grid row, in the order the grid shows
                 // them.

@@ -2233,8 +2233,8 @@ namespace SelroLor.UserControls
                     }
 
                     var vFileFaktura = _saveFileDialog.FileName;
-                    // Encoding.Default is the system's ANSI code page, not UTF-8.
-                    File.WriteAllText(vFileFaktura, vExportString, Encoding.Default);
+                    // The system's ANSI code page, not UTF-8.
+                    File.WriteAllText(vFileFaktura, vExportString, CodePagesEncodingProvider.Instance.GetEncoding(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ANSICodePage));
                     Process.Start(new ProcessStartInfo(Path.GetDirectoryName(vFileFaktura).ToNullString()) { UseShellExecute = true });
 
                 }

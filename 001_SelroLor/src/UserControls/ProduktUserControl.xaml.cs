@@ -759,7 +759,7 @@ namespace SelroLor.UserControls
                     Mouse.OverrideCursor = Cursors.Wait;
                     // The feed file is written in the system ANSI code page and separated by "|".
                     // Pipe characters are stripped from text fields so no value can split a row.
-                    using ( var vSw = new StreamWriter(_sfd.FileName, false, System.Text.Encoding.Default) )
+                    using ( var vSw = new StreamWriter(_sfd.FileName, false, System.Text.CodePagesEncodingProvider.Instance.GetEncoding(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ANSICodePage)) )
                     {
                         vSw.WriteLine(@"Bezeichnung|Hersteller|Herst.Nr.|Preis|Verfügbarkeit|Versand AT|Versand DE|EAN|Deeplink|Beschreibung");
                         foreach ( var vProd in GetSelectedItems())

@@ -208,9 +208,9 @@ namespace SelroLor.UserControls
                                            UserSettings.DatenbankSqlServerDbName + Environment.NewLine +
                                            UserSettings.DatenbankSqlServerUserId + Environment.NewLine +
                                            UserSettings.DatenbankSqlServerPwd + Environment.NewLine;
-                    // The file is written in Encoding.Default, the system ANSI code page, so it
+                    // The file is written in the system ANSI code page, so it
                     // may read back differently on a machine with another code page.
-                    File.WriteAllText(vSaveFileDialog.FileName, vSourceString, Encoding.Default);
+                    File.WriteAllText(vSaveFileDialog.FileName, vSourceString, CodePagesEncodingProvider.Instance.GetEncoding(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ANSICodePage));
 
                 }
             }
@@ -504,7 +504,7 @@ namespace SelroLor.UserControls
                 var vKonten = Helpers.FillWithValuesFromText(KontenplanEdits[cbImportKontenplanTyp.SelectedIndex].Text.Replace(Environment.NewLine, ";"))
                     .Where(pX => !string.IsNullOrWhiteSpace(pX))
                     .Select(pX => Helpers.GetKontoNummer(pX) + ";" + Helpers.GetKontoWithoutNummer(pX).Trim());
-                File.WriteAllText(_sfdExportKonten.FileName, string.Join("\r\n", vKonten), Encoding.Default);
+                File.WriteAllText(_sfdExportKonten.FileName, string.Join("\r\n", vKonten), CodePagesEncodingProvider.Instance.GetEncoding(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ANSICodePage));
             }
             catch (Exception vEx)
             {
