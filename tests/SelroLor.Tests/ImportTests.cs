@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Configuration;
 using System.Data;
 using System.Data.Common;
 using System.Data.Entity;
@@ -8,7 +7,6 @@ using System.Data.Entity.Infrastructure.Interception;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Security;
 using System.Threading.Tasks;
 using System.Web;
 using GemBox.Spreadsheet;
@@ -76,9 +74,6 @@ namespace SelroLor.Tests
         public void RegisterPositionImportStoresANewReceiptWithItsPositions()
         {
             AppData.BuchungList.Load(new Buchung[0]);
-            var vConfig = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath;
-            File.WriteAllText(vConfig, "<?xml version=\"1.0\"?><configuration><connectionStrings><add name=\"DbDal\" connectionString=\"" +
-                                       SecurityElement.Escape(TestHelpers.ConnectionString) + "\" providerName=\"System.Data.EntityClient\" /></connectionStrings></configuration>");
             var vRecorder = new SaveRecorder();
             DbInterception.Add(vRecorder);
             try
@@ -89,7 +84,6 @@ namespace SelroLor.Tests
             finally
             {
                 DbInterception.Remove(vRecorder);
-                File.Delete(vConfig);
             }
 
             var vBon = Assert.Single(vRecorder.Entries, pX => pX.Entity is Dokument);
