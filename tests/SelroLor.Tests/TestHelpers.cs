@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
 using System.Data.Common;
+using System.Data.Entity.Infrastructure;
 using System.Data.Entity.Infrastructure.Interception;
 using System.Data.SqlClient;
 using System.IO;
@@ -50,12 +51,12 @@ namespace SelroLor.Tests
         /// it on the shipped model), while in use: connections count as open without opening, each
         /// command's SQL is kept in Sql, queries find no rows, writes change one.
         /// </summary>
-        internal sealed class NoServer : DbCommandInterceptor, IDbConnectionInterceptor, IDisposable
+        internal sealed class NoServer : DatabaseLogFormatter, IDisposable
         {
             internal readonly List<string> Sql = new List<string>();
             private readonly HashSet<DbConnection> _open = new HashSet<DbConnection>();
 
-            internal NoServer()
+            internal NoServer() : base(pX => { })
             {
                 DbProviderFactories.RegisterFactory("System.Data.SqlClient", SqlClientFactory.Instance);
                 DbInterception.Add(this);
@@ -68,36 +69,16 @@ namespace SelroLor.Tests
             public override void ScalarExecuting(DbCommand c, DbCommandInterceptionContext<object> x) { Sql.Add(c.CommandText); x.Result = null; }
 
             // EF follows the store connection's StateChange event and asks its State.
-            public void Opening(DbConnection c, DbConnectionInterceptionContext x) => x.SuppressExecution();
-            public void Opened(DbConnection c, DbConnectionInterceptionContext x)
+            public override void Opening(DbConnection c, DbConnectionInterceptionContext x) => x.SuppressExecution();
+            public override void Opened(DbConnection c, DbConnectionInterceptionContext x)
             {
                 _open.Add(c);
                 typeof(DbConnection).GetMethod("OnStateChange", BindingFlags.NonPublic | BindingFlags.Instance)
                     .Invoke(c, new object[] { new StateChangeEventArgs(ConnectionState.Closed, ConnectionState.Open) });
             }
-            public void Closing(DbConnection c, DbConnectionInterceptionContext x) { x.SuppressExecution(); _open.Remove(c); }
-            public void StateGetting(DbConnection c, DbConnectionInterceptionContext<ConnectionState> x) { if (_open.Contains(c)) x.Result = ConnectionState.Open; }
-
-            public void Closed(DbConnection c, DbConnectionInterceptionContext x) { }
-            public void StateGot(DbConnection c, DbConnectionInterceptionContext<ConnectionState> x) { }
-            public void BeginningTransaction(DbConnection c, BeginTransactionInterceptionContext x) { }
-            public void BeganTransaction(DbConnection c, BeginTransactionInterceptionContext x) { }
-            public void EnlistingTransaction(DbConnection c, EnlistTransactionInterceptionContext x) { }
-            public void EnlistedTransaction(DbConnection c, EnlistTransactionInterceptionContext x) { }
-            public void ConnectionStringGetting(DbConnection c, DbConnectionInterceptionContext<string> x) { }
-            public void ConnectionStringGot(DbConnection c, DbConnectionInterceptionContext<string> x) { }
-            public void ConnectionStringSetting(DbConnection c, DbConnectionPropertyInterceptionContext<string> x) { }
-            public void ConnectionStringSet(DbConnection c, DbConnectionPropertyInterceptionContext<string> x) { }
-            public void ConnectionTimeoutGetting(DbConnection c, DbConnectionInterceptionContext<int> x) { }
-            public void ConnectionTimeoutGot(DbConnection c, DbConnectionInterceptionContext<int> x) { }
-            public void DatabaseGetting(DbConnection c, DbConnectionInterceptionContext<string> x) { }
-            public void DatabaseGot(DbConnection c, DbConnectionInterceptionContext<string> x) { }
-            public void DataSourceGetting(DbConnection c, DbConnectionInterceptionContext<string> x) { }
-            public void DataSourceGot(DbConnection c, DbConnectionInterceptionContext<string> x) { }
-            public void ServerVersionGetting(DbConnection c, DbConnectionInterceptionContext<string> x) { }
-            public void ServerVersionGot(DbConnection c, DbConnectionInterceptionContext<string> x) { }
-            public void Disposing(DbConnection c, DbConnectionInterceptionContext x) { }
-            public void Disposed(DbConnection c, DbConnectionInterceptionContext x) { }
+            public override void Closing(DbConnection c, DbConnectionInterceptionContext x) { x.SuppressExecution(); _open.Remove(c); }
+            public override void Closed(DbConnection c, DbConnectionInterceptionContext x) { }
+            public override void StateGetting(DbConnection c, DbConnectionInterceptionContext<ConnectionState> x) { if (_open.Contains(c)) x.Result = ConnectionState.Open; }
         }
 
         /// <summary>An open invoice of the positions, numbered in order, in the document and in AppData; no payments.</summary>
