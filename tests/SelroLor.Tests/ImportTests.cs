@@ -97,15 +97,41 @@ namespace SelroLor.Tests
         }
 
         [Fact]
+        public void RegisterPositionImportSavesTheRaisedReceiptNumber()
+        {
+            AppData.BuchungList.Load(new Buchung[0]);
+            AppData.LastDateRefreshedEinstellung = DateTime.Now.AddMinutes(-1);
+            AppSettings.RegistrierkasseNummer = 7;
+            var vRecorder = new SaveRecorder();
+            DbInterception.Add(vRecorder);
+            try
+            {
+                using (new TestHelpers.NoServer())
+                {
+                    // the settings' lookup finds no row; the save then fails at its transaction
+                    Assert.ThrowsAny<Exception>(() => PositionDal.CreatePositionsFromArray(new[] { "Brot;2;3" }));
+                }
+            }
+            finally
+            {
+                DbInterception.Remove(vRecorder);
+            }
+
+            Assert.Contains(vRecorder.Entries, pX => pX.Entity is Einstellung vE && vE.Name == nameof(AppSettings.RegistrierkasseNummer) && vE.Value == "8");
+        }
+
+        [Fact]
         public void CsvRowsBecomeTheCustomersThatTheBulkCopyWrites()
         {
             AppSettings.Kundennummer = 100;
             AppSettings.Kundetext = "Kunde {0}";
             var vFile = Path.GetTempFileName();
+            // in the ANSI code page, as Helpers.CsvExporter writes an export
             File.WriteAllText(vFile, "Nummer;Firma;Nachname;Kommentar;Unbekannt\r\n" +
                                      "17;\"Huber; Söhne \"\"Bau\"\" GmbH\";Huber;erste##r####n##zweite Zeile;x\r\n" +
                                      "\r\n" +
-                                     ";Muster AG;\"Berg\r\nmann\"\r\n");
+                                     ";Muster AG;\"Berg\r\nmann\"\r\n",
+                              System.Text.CodePagesEncodingProvider.Instance.GetEncoding(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ANSICodePage));
 
             var vData = DelimitedTextReader.ReadFile(vFile, ";");
             File.Delete(vFile);

@@ -282,6 +282,9 @@ namespace SelroLor.DAL
                 vDoc.CalcZahlungen();
                 vDoc.CalcUStItemList(false);
 
+                // CreateDefault raised the receipt counter; it is saved with the receipt, so the next
+                // receipt does not reuse its number.
+                AppSettings.Save(vDal);
                 vDal.SaveChanges();
             }
         }

@@ -258,8 +258,9 @@ namespace SelroLor.Forms
                     {
                         // Orders whose items were not fetched are silently left out. The count
                         // reported afterwards is the number of fetched orders, not the number
-                        // imported.
-                        if (vAllOrderItemsByOrderId.TryGetValue(vOrderAndTransaktion.Order.AmazonOrderId, out List<OrderItem> vOrderItems))
+                        // imported. An order's items are taken out when it is imported, so an order
+                        // with several fee rows becomes one invoice.
+                        if (vAllOrderItemsByOrderId.Remove(vOrderAndTransaktion.Order.AmazonOrderId, out List<OrderItem> vOrderItems))
                             await DokumentDal.ImportRechnungFromAmazonMarketplaceAPI(vOrderAndTransaktion, vOrderItems, vNewKundes, vNewProdukts,vZahlung);
 
 

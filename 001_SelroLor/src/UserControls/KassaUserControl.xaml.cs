@@ -2474,12 +2474,12 @@ namespace SelroLor.UserControls
         {
             try
             {
-                // Opens the current receipt's customer in the customer screen.
+                // Opens the customer selected in the customer list in the customer screen.
                 RaiseEvent(new ShowEventsArgs
                 {
                     ControlType = ControlType.KundeControl,
                     Action = ControlAction.ActionOpen,
-                    OpenId = GetCurrentDokument()?.KundeID,
+                    OpenId = (kundenListBox.SelectedItem as Kunde)?.ID,
                     RoutedEvent = LoadControl
                 });
             }

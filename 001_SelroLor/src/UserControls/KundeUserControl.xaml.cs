@@ -849,7 +849,7 @@ namespace SelroLor.UserControls
             }
             if (_isDirty)
             {
-                var vResult = await Task.Run(() => Helpers.GetQuestionSaveResult());
+                var vResult = await Task.Run(() => Helpers.GetQuestionSaveResult(true));
                 if (vResult == MessageBoxResult.Yes)
                 {
                     await SaveAsync();

@@ -504,7 +504,7 @@ namespace SelroLor.UserControls
                 var vKonten = Helpers.FillWithValuesFromText(KontenplanEdits[cbImportKontenplanTyp.SelectedIndex].Text.Replace(Environment.NewLine, ";"))
                     .Where(pX => !string.IsNullOrWhiteSpace(pX))
                     .Select(pX => Helpers.GetKontoNummer(pX) + ";" + Helpers.GetKontoWithoutNummer(pX).Trim());
-                File.WriteAllText(_sfdExportKonten.FileName, string.Join("\r\n", vKonten), CodePagesEncodingProvider.Instance.GetEncoding(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ANSICodePage));
+                File.WriteAllText(_sfdExportKonten.FileName, string.Join("\r\n", vKonten));
             }
             catch (Exception vEx)
             {

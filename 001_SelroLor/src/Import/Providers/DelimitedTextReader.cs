@@ -6,7 +6,8 @@ using System.Text;
 namespace SelroLor.Import.Providers
 {
     /// <summary>
-    /// Reads a delimited text file (CSV) into a table: the first line holds the column names,
+    /// Reads a delimited text file (CSV) in the ANSI code page, as Helpers.CsvExporter writes it (a
+    /// UTF-8 byte-order mark still reads as UTF-8), into a table: the first line holds the column names,
     /// every further line a row. A field may be enclosed in double quotes, then it may hold the
     /// delimiter and line breaks, and "" stands for a quote. Line breaks that Helpers.CsvExporter
     /// wrote as ##r## and ##n## are line breaks again.
@@ -17,7 +18,7 @@ namespace SelroLor.Import.Providers
         {
             var vDelimiter = string.IsNullOrEmpty(pDelimiter) ? ";" : pDelimiter;
             var vTable = new DataTable();
-            var vRecords = Split(File.ReadAllText(pPath, Encoding.UTF8), vDelimiter);
+            var vRecords = Split(File.ReadAllText(pPath, CodePagesEncodingProvider.Instance.GetEncoding(System.Globalization.CultureInfo.CurrentCulture.TextInfo.ANSICodePage)), vDelimiter);
             if (vRecords.Count == 0)
             {
                 return vTable;
