@@ -953,6 +953,7 @@ namespace SelroLor.UserControls
             dpFreieFelder = new DocumentPanel { Caption = SettingsUserControlResource._9FreieFelder };
             var felder = AddDocumentPanel(dpFreieFelder);
 
+            AddElement(felder, new Label { Content = SettingsUserControlResource.DokumentFelder });
             tbDokFeld1 = AddTextEdit(felder, SettingsUserControlResource.Feld1);
             tbDokFeld2 = AddTextEdit(felder, SettingsUserControlResource.Feld2);
             tbDokFeld3 = AddTextEdit(felder, SettingsUserControlResource.Feld3);
@@ -970,6 +971,7 @@ namespace SelroLor.UserControls
             tbDokDatum2 = AddTextEdit(felder, SettingsUserControlResource.Datum2);
             tbDokDatum3 = AddTextEdit(felder, SettingsUserControlResource.Datum3);
 
+            AddElement(felder, new Label { Content = SettingsUserControlResource.ProduktFelder });
             tbProduktFeld1 = AddTextEdit(felder, SettingsUserControlResource.Feld1);
             tbProduktFeld2 = AddTextEdit(felder, SettingsUserControlResource.Feld2);
             tbProduktFeld3 = AddTextEdit(felder, SettingsUserControlResource.Feld3);
@@ -987,6 +989,7 @@ namespace SelroLor.UserControls
             tbProduktDatum2 = AddTextEdit(felder, SettingsUserControlResource.Datum2);
             tbProduktDatum3 = AddTextEdit(felder, SettingsUserControlResource.Datum3);
 
+            AddElement(felder, new Label { Content = SettingsUserControlResource.KundeFelder });
             tbKundeFeld1 = AddTextEdit(felder, SettingsUserControlResource.Feld1);
             tbKundeFeld2 = AddTextEdit(felder, SettingsUserControlResource.Feld2);
             tbKundeFeld3 = AddTextEdit(felder, SettingsUserControlResource.Feld3);
