@@ -1067,11 +1067,17 @@ namespace SelroLor.UserControls
             dpAll = new DocumentPanel { Caption = SettingsUserControlResource._11Optionen };
             var allgemein = AddDocumentPanel(dpAll);
 
-            for (int i = 0; i < 4; i++)
+            var vPreisStellen = Bind(AddTextEdit(allgemein, SettingsUserControlResource.PreisNachkommastellen), nameof(AppSettings.NachkommastellenPreis));
+            var vMengeStellen = Bind(AddTextEdit(allgemein, SettingsUserControlResource.MengeNachkommastellen), nameof(AppSettings.NachkommastellenMenge));
+            // Numeric whole numbers, as the dunning days, so that the settings get an int.
+            vPreisStellen.MaskType = vMengeStellen.MaskType = MaskType.Numeric;
+            vPreisStellen.Mask = vMengeStellen.Mask = "d";
+            for (int i = 2; i < 4; i++)
             {
                 AddTextEdit(allgemein);
             }
-            for (int i = 0; i < 7; i++)
+            Bind(AddCheckEdit(allgemein, SettingsUserControlResource.SpezialSortierung), nameof(AppSettings.UseSpecialSort));
+            for (int i = 1; i < 7; i++)
             {
                 AddCheckEdit(allgemein);
             }
@@ -1080,10 +1086,13 @@ namespace SelroLor.UserControls
             AddTextEdit(allgemein);
             tbAgbsPath = AddTextEdit(allgemein, SettingsUserControlResource.AGBsInEmailPfad);
             AddButton(allgemein, SelectAgbClick, SettingsUserControlResource.Auswählen);
-            AddCheckEdit(allgemein);
-            AddTextEdit(allgemein);
-            AddTextEdit(allgemein);
-            AddTextEdit(allgemein);
+            Bind(AddCheckEdit(allgemein, SettingsUserControlResource.LagerVerwenden), nameof(AppSettings.UsesLager));
+            var vBestand = Bind(AddTextEdit(allgemein, SettingsUserControlResource.Lager), nameof(AppSettings.BestandDefault));
+            var vMinimalbestand = Bind(AddTextEdit(allgemein, SettingsUserControlResource.Minimalbestand), nameof(AppSettings.MinimalbestandDefault));
+            var vMaximalbestand = Bind(AddTextEdit(allgemein, SettingsUserControlResource.Maximalbestand), nameof(AppSettings.MaximalbestandDefault));
+            // Numeric, in the quantity format that stock is shown in (LagerConverter: MengeMask).
+            vBestand.MaskType = vMinimalbestand.MaskType = vMaximalbestand.MaskType = MaskType.Numeric;
+            vBestand.Mask = vMinimalbestand.Mask = vMaximalbestand.Mask = AppSettings.MengeMask;
 
             // Plain WPF CheckBoxes: they mark dirty through Click, so only on user input, unlike
             // the DevExpress editors, which mark dirty on any EditValue change.
@@ -1095,8 +1104,8 @@ namespace SelroLor.UserControls
             ckBestellungen = AddCheckBox(allgemein, SettingsUserControlResource.LagerverwaltungFürBestellungenIstDiesOptionAktiviertDannWirdBeiBestellungenDerLagerbestandAngepasst);
             ckWareneingang = AddCheckBox(allgemein, SettingsUserControlResource.LagerverwaltungFürWareneingangIstDiesOptionAktiviertDannWirdBeiWareneingangDerLagerbestandAngepasst);
 
-            AddCheckEdit(allgemein);
-            AddCheckEdit(allgemein);
+            Bind(AddCheckEdit(allgemein, SettingsUserControlResource.BeimStartenWiederherstellen), nameof(UserSettings.RestoreLayout));
+            Bind(AddCheckEdit(allgemein, SettingsUserControlResource.BeimVerlassenSpeichern), nameof(UserSettings.SaveLayout));
             cbFontName = AddComboBoxEdit(allgemein, SettingsUserControlResource.Schrift);
             tbFontSize = AddTextEdit(allgemein, SettingsUserControlResource.Größe);
             tbAnredeFrau = AddTextEdit(allgemein, SettingsUserControlResource.AnredeFrau);
