@@ -14,6 +14,7 @@ using SelroLor.Konfig;
 using SelroLor.Konfig.Converters;
 using SelroLor.UserControls.Localization;
 using SelroLor.Dialogs;
+using SelroLor.Forms.Localization;
 using SelroLor.SubControls;
 using SelroLor.Windows;
 using GemBox.Spreadsheet;
@@ -368,7 +369,7 @@ namespace SelroLor.UserControls
             panelsLayoutGroup.Items.Add(panelsDocumentGroup);
             Content = mainManger;
 
-            dpHome = new DocumentPanel();
+            dpHome = new DocumentPanel { Caption = SelroLor.Resources.Localization.Resources.Hauptmenü };
             panelsDocumentGroup.Items.Add(dpHome);
 
             BuildBasisEinstellungenPanel();
@@ -668,8 +669,8 @@ namespace SelroLor.UserControls
             // The import and export buttons share one StackPanel, so a single LayoutControlItem
             // holds both.
             var texteButtons = new StackPanel { Orientation = System.Windows.Controls.Orientation.Horizontal };
-            btnImportTexte = AddButton(texteButtons, BtnImportTexte_OnClick);
-            btnExportTexte = AddButton(texteButtons, BtnExportTexte_OnClick);
+            btnImportTexte = AddButton(texteButtons, BtnImportTexte_OnClick, "Texte importieren");
+            btnExportTexte = AddButton(texteButtons, BtnExportTexte_OnClick, "Texte exportieren");
             texte.Items.Add(CreateLayoutItem(texteButtons));
         }
 
@@ -758,8 +759,8 @@ namespace SelroLor.UserControls
         {
             dpUSt = new DocumentPanel { Caption = SettingsUserControlResource._5UmsatzsteuerUStMwSt };
             var ust = AddDocumentPanel(dpUSt);
-            Bind(AddRadioButton(ust, RadioButtonMarkDirty), nameof(AppSettings.PreiseSindBrutto));
-            Bind(AddRadioButton(ust, RadioButtonMarkDirty), nameof(AppSettings.PreiseSindBrutto), BindingMode.OneWay, new InverseBooleanConverter());
+            Bind(AddRadioButton(ust, RadioButtonMarkDirty, ProduktResource.PriceBrutto), nameof(AppSettings.PreiseSindBrutto));
+            Bind(AddRadioButton(ust, RadioButtonMarkDirty, ProduktResource.PriceNetto), nameof(AppSettings.PreiseSindBrutto), BindingMode.OneWay, new InverseBooleanConverter());
             chkVerrechneUst = AddCheckEdit(ust, SettingsUserControlResource.VerrechneUSt);
             foreach (var (vSetting, vCaption) in new[]
                      {
@@ -837,8 +838,8 @@ namespace SelroLor.UserControls
             tbVorlagenVerzeichnisPfad = AddTextEdit(vorlagen, SettingsUserControlResource.VorlagenPfadZumVerzeichnis);
             AddButton(vorlagen, BtnClearVorlagenVerzeichnisPfadClick, SettingsUserControlResource.Entfernen);
             AddButton(vorlagen, BtnSelectVorlagenVerzeichnisPfadClick, SettingsUserControlResource.Auswählen);
-            btnRestorVorlagen = AddButton(vorlagen, BtnRestoreVorlagenClick);
-            btnSaveVorlagen = AddButton(vorlagen, BtnSaveVorlageClick);
+            btnRestorVorlagen = AddButton(vorlagen, BtnRestoreVorlagenClick, "Vorlagen wiederherstellen");
+            btnSaveVorlagen = AddButton(vorlagen, BtnSaveVorlageClick, "Vorlagen sichern");
             ckUseMandantNameInSaveFileName = AddCheckEdit(vorlagen, SettingsUserControlResource.MandantennamenInSicherungAufnehmen);
         }
 
@@ -857,7 +858,7 @@ namespace SelroLor.UserControls
             pfadGroup.Items.Add(CreateLayoutItem(pfad));
             // Unnamed path edit; it marks dirty but has no field.
             Bind(AddTextEdit(pfad, SettingsUserControlResource.PfadZurDatenbankNurSelroLor), nameof(AppSettings.SqlCePath));
-            Btn = AddButton(pfad, BtnRestoreDefaultDatenbankPfad);
+            Btn = AddButton(pfad, BtnRestoreDefaultDatenbankPfad, "Standard-Datenbankpfad wiederherstellen");
             AddButton(pfad, BtnSelectSqlCeConnectionClick, SettingsUserControlResource.Auswählen);
             AddButton(pfad, BtnUseCeConnString, SettingsUserControlResource.Verwenden);
             // markDirty is false, so changes to this field never flag unsaved settings.
@@ -882,22 +883,22 @@ namespace SelroLor.UserControls
             lgNetzwerk.Items.Add(CreateLayoutItem(netzwerk));
             AddButton(netzwerk, BtnSelectNetzwerkClick, SettingsUserControlResource.NetzwerkEinrichten);
             Bind(AddTextEdit(netzwerk, SettingsUserControlResource.LocalDBConnection), nameof(AppSettings.SqlLocalDbPath));
-            AddButton(netzwerk, BtnCopySqlCeToLocalSql);
-            AddButton(netzwerk, BtnCopyLocalSqlToSqlCe);
+            AddButton(netzwerk, BtnCopySqlCeToLocalSql, "SQL CE nach LocalDB kopieren");
+            AddButton(netzwerk, BtnCopyLocalSqlToSqlCe, "LocalDB nach SQL CE kopieren");
             AddButton(netzwerk, BtnUseLocalDbConnString, SettingsUserControlResource.LocalDBVerwenden);
             // Four unnamed text edits that mark dirty on change but have no fields.
             Bind(AddTextEdit(netzwerk, SettingsUserControlResource.ServerAddress), nameof(UserSettings.DatenbankSqlServerAddress));
             Bind(AddTextEdit(netzwerk, SettingsUserControlResource.DatabaseName), nameof(UserSettings.DatenbankSqlServerDbName));
             Bind(AddTextEdit(netzwerk, SettingsUserControlResource.UserID), nameof(UserSettings.DatenbankSqlServerUserId));
             Bind(AddTextEdit(netzwerk, SettingsUserControlResource.Password), nameof(UserSettings.DatenbankSqlServerPwd));
-            AddButton(netzwerk, ImportSqlServerCredentials);
-            AddButton(netzwerk, ExportSqlServerCredentials);
-            AddButton(netzwerk, BtnCopySqlCeToSqlServer);
-            AddButton(netzwerk, BtnCopyEf1ToSqlServer);
-            AddButton(netzwerk, BtnCopySqlServerToSqlCe);
+            AddButton(netzwerk, ImportSqlServerCredentials, "SQL Server-Zugangsdaten importieren");
+            AddButton(netzwerk, ExportSqlServerCredentials, "SQL Server-Zugangsdaten exportieren");
+            AddButton(netzwerk, BtnCopySqlCeToSqlServer, "SQL CE nach SQL Server kopieren");
+            AddButton(netzwerk, BtnCopyEf1ToSqlServer, "CyriVel 1 Datenbank nach SQL Server kopieren");
+            AddButton(netzwerk, BtnCopySqlServerToSqlCe, "SQL Server nach SQL CE kopieren");
             AddButton(netzwerk, BtnUseSqlServer, SettingsUserControlResource.SQLServerVerwenden);
             AddButton(netzwerk, BtnCreateSqlServerDb, SettingsUserControlResource.DatenbankErzeugen);
-            AddButton(netzwerk, BtnMergeSqlServer);
+            AddButton(netzwerk, BtnMergeSqlServer, "Datenbanken zusammenführen");
         }
 
         /// <summary>
@@ -1123,9 +1124,9 @@ namespace SelroLor.UserControls
             dpMahnungen = new DocumentPanel { Caption = SettingsUserControlResource._12Mahnungen };
             var mahnungen = AddDocumentPanel(dpMahnungen);
 
-            rbZahlungserinnerung = AddRadioButton(mahnungen, RbZahlungserinnerung_OnClick);
-            rbErsteMahnung = AddRadioButton(mahnungen, RbErsteMahnung_OnClick);
-            rbLetzteMahnung = AddRadioButton(mahnungen, RbLetzteMahnung_OnClick);
+            rbZahlungserinnerung = AddRadioButton(mahnungen, RbZahlungserinnerung_OnClick, MahnungWindowRes.Zahlungserinnerung);
+            rbErsteMahnung = AddRadioButton(mahnungen, RbErsteMahnung_OnClick, MahnungWindowRes.ErsteMahnung);
+            rbLetzteMahnung = AddRadioButton(mahnungen, RbLetzteMahnung_OnClick, MahnungWindowRes.LetzteMahnung);
 
             tbMahnungVorlagenPfad = AddTextEdit(mahnungen, SettingsUserControlResource.VorlageFürDieMahnungen);
             AddButton(mahnungen, MahnungVorlageClick, SettingsUserControlResource.Auswählen);
@@ -1171,8 +1172,8 @@ namespace SelroLor.UserControls
             tbKontenplanBuchungen = AddTextEdit(konten, SettingsUserControlResource.Anfangsbestand);
             tbKontenplanOffeneForderung = AddTextEdit(konten, SettingsUserControlResource.OffenenForderungen);
             tbKontenplanVorsteuer = AddTextEdit(konten, SettingsUserControlResource.Vorsteuer);
-            tbKontenplanUmsatzsteuer = AddTextEdit(konten);
-            tbKontenplanAusgaben = AddTextEdit(konten);
+            tbKontenplanUmsatzsteuer = AddTextEdit(konten, "Umsatzsteuer");
+            tbKontenplanAusgaben = AddTextEdit(konten, "Ausgaben");
 
             tbBelegeVerzeichnis = AddTextEdit(konten, SettingsUserControlResource.BelegePfadZumVerzeichnis);
             BelegeClearBtn = AddButton(konten, BtnClearBelegeVerzeichnisPfadClick, SettingsUserControlResource.Entfernen);
@@ -1180,11 +1181,11 @@ namespace SelroLor.UserControls
 
             // The import type selector does not mark dirty; it only chooses the chart-of-accounts
             // format.
-            cbImportKontenplanTyp = AddComboBoxEdit(konten, null, false);
-            AddButton(konten, BtnImportKontenplanClick);
-            AddButton(konten, BtnExportKontenplanClick);
+            cbImportKontenplanTyp = AddComboBoxEdit(konten, "Kontenplan für Import und Export", false);
+            AddButton(konten, BtnImportKontenplanClick, "Kontenplan importieren");
+            AddButton(konten, BtnExportKontenplanClick, "Kontenplan exportieren");
             ckAusgabenAlsoAuftrage = AddCheckEdit(konten);
-            AddHyperlink(konten, BtnGoToEaClick);
+            AddHyperlink(konten, BtnGoToEaClick, "zu Einnahmen+Ausgaben");
         }
 
         /// <summary>
@@ -1200,10 +1201,10 @@ namespace SelroLor.UserControls
             tbRegSerial = AddTextEdit(kasse, SettingsUserControlResource.SignaturSerial, false);
             tbRegAES256 = AddTextEdit(kasse, SettingsUserControlResource.AES256);
             tbRegKassenidentifikationsnummer = AddTextEdit(kasse, SettingsUserControlResource.KassenID, false);
-            tbRegKassennummer = AddTextEdit(kasse, null, false);
-            tbRegistrierkasseVorlagePfad = AddTextEdit(kasse);
+            tbRegKassennummer = AddTextEdit(kasse, "Kassennummer", false);
+            tbRegistrierkasseVorlagePfad = AddTextEdit(kasse, "Vorlage des Registrierkassenbons");
             AddButton(kasse, BtnSelectRegistrierkassenVorlagenVerzeichnisPfadClick, SettingsUserControlResource.Auswählen);
-            tbRegistrierkasseKopftext = AddElement(kasse, new RtfTextControl());
+            tbRegistrierkasseKopftext = AddElement(kasse, new RtfTextControl(), "Kopftext");
             tbRegistrierkasseFusstext = AddElement(kasse, new RtfTextControl(), SettingsUserControlResource.Fusstext);
             tbRegKassaBezahlarten = AddTextEdit(kasse, SettingsUserControlResource.Bezahlarten);
             tbRegKassenKontonummer = AddTextEdit(kasse, SettingsUserControlResource.KontonummerRegistrierkasse);
@@ -1270,22 +1271,23 @@ namespace SelroLor.UserControls
         /// </summary>
         private void BuildAmazonApiPanel()
         {
-            dpAmazonAPI = new DocumentPanel();
+            dpAmazonAPI = new DocumentPanel { Caption = "Amazon-Schnittstelle" };
             var amazon = AddDocumentPanel(dpAmazonAPI);
 
-            foreach (var vSetting in new[]
+            foreach (var (vSetting, vCaption) in new[]
                      {
-                         nameof(UserSettings.AmazonSellerID), nameof(UserSettings.AmazonMarketplaceID), nameof(UserSettings.AmazonAccessKey),
-                         nameof(UserSettings.AmazonSecretKey), nameof(UserSettings.AmazonToken)
+                         (nameof(UserSettings.AmazonSellerID), "Verkäufer-ID"), (nameof(UserSettings.AmazonMarketplaceID), "Marktplatz-ID"),
+                         (nameof(UserSettings.AmazonAccessKey), "Zugriffsschlüssel"), (nameof(UserSettings.AmazonSecretKey), "Geheimer Schlüssel"),
+                         (nameof(UserSettings.AmazonToken), "Token")
                      })
             {
-                Bind(AddTextEdit(amazon), vSetting);
+                Bind(AddTextEdit(amazon, vCaption), vSetting);
             }
 
-            CbAmazonKopftext = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" });
-            CbAmazonHaupttext = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" });
-            CbAmazonExtratext2 = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" });
-            CbAmazonSchlusstext = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" });
+            CbAmazonKopftext = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" }, "Kopftext");
+            CbAmazonHaupttext = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" }, "Haupttext");
+            CbAmazonExtratext2 = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" }, "Extratext");
+            CbAmazonSchlusstext = AddElement(amazon, new System.Windows.Controls.ComboBox { DisplayMemberPath = "Name", SelectedValuePath = "Name" }, "Schlusstext");
             AddButton(amazon, BtnSaveClick, SettingsUserControlResource.EinstellungSpeichern);
             Vorschau = AddElement(amazon, new DokumentVorschauToolBar());
             Vorschau.EditVorlage += VorschauEditVorlage;
