@@ -894,7 +894,7 @@ namespace SelroLor.UserControls
             AddButton(netzwerk, ImportSqlServerCredentials, "SQL Server-Zugangsdaten importieren");
             AddButton(netzwerk, ExportSqlServerCredentials, "SQL Server-Zugangsdaten exportieren");
             AddButton(netzwerk, BtnCopySqlCeToSqlServer, "SQL CE nach SQL Server kopieren");
-            AddButton(netzwerk, BtnCopyEf1ToSqlServer, "CyriVel 1 Datenbank nach SQL Server kopieren");
+            AddButton(netzwerk, BtnCopyEf1ToSqlServer, "EF1-Datenbank nach SQL Server kopieren");
             AddButton(netzwerk, BtnCopySqlServerToSqlCe, "SQL Server nach SQL CE kopieren");
             AddButton(netzwerk, BtnUseSqlServer, SettingsUserControlResource.SQLServerVerwenden);
             AddButton(netzwerk, BtnCreateSqlServerDb, SettingsUserControlResource.DatenbankErzeugen);
