@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
 using SelroLor.Konfig;
@@ -79,6 +80,27 @@ namespace SelroLor.Tests
             Assert.Equal(new DateTime(2024, 3, 6), vDokument.Zahldatum);
             // paid: no more dunning
             Assert.Null(vDokument.Mahnstatus);
+        }
+
+        [Fact]
+        public async Task AllRefreshAfterOnePositionChangedKeepsTheTotalOfAll()
+        {
+            AppSettings.PreiseSindBrutto = false;
+            AppSettings.RappenRundung = false;
+            var vDokument = TestHelpers.Invoice(new Position { Netto = 10m, Menge = 1 }, new Position { Netto = 20m, Menge = 1 }, new Position { Netto = 30m, Menge = 1 });
+            AppData.DokumentList.Load(new[] { vDokument });
+            AppData.LastDateRefreshedDokument = DateTime.Now;
+            var vChanged = vDokument.Position.Single(pX => pX.Netto == 20m);
+
+            using (var vServer = new TestHelpers.NoServer())
+            {
+                // saved: the changed position and its document, read in the refresh's one context
+                vServer.Rows["[dbo].[Positionen]"] = new object[] { new Position { ID = vChanged.ID, DokumentID = vDokument.ID, Index = 2, Netto = 25m, Menge = 1 } };
+                vServer.Rows["[dbo].[Dokumente]"] = new object[] { new Dokument { ID = vDokument.ID, Typ = vDokument.Typ, Status = vDokument.Status } };
+                await AppData.RefreshAsync(AppData.CacheToRefresh.All);
+            }
+
+            Assert.Equal(65m, AppData.DokumentList.Single(pX => pX.ID == vDokument.ID).Netto);
         }
     }
 }

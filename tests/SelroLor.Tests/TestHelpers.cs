@@ -7,10 +7,12 @@ using System.Data.Entity.Infrastructure;
 using System.Data.Entity.Infrastructure.Interception;
 using System.Data.SqlClient;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
@@ -49,11 +51,14 @@ namespace SelroLor.Tests
         /// <summary>
         /// The server for a DAL method that opens its own context on "DbDal" (testhost.dll.config names
         /// it on the shipped model), while in use: connections count as open without opening, each
-        /// command's SQL is kept in Sql, queries find no rows, writes change one.
+        /// command's SQL is kept in Sql, queries find the Rows of their table (none unless given),
+        /// writes change one.
         /// </summary>
         internal sealed class NoServer : DatabaseLogFormatter, IDisposable
         {
             internal readonly List<string> Sql = new List<string>();
+            /// <summary>By table, e.g. "[dbo].[Dokumente]": the entities a query finds, under the query's column names.</summary>
+            internal readonly Dictionary<string, object[]> Rows = new Dictionary<string, object[]>();
             private readonly HashSet<DbConnection> _open = new HashSet<DbConnection>();
 
             internal NoServer() : base(pX => { })
@@ -64,7 +69,22 @@ namespace SelroLor.Tests
 
             public void Dispose() => DbInterception.Remove(this);
 
-            public override void ReaderExecuting(DbCommand c, DbCommandInterceptionContext<DbDataReader> x) { Sql.Add(c.CommandText); x.Result = new DataTable().CreateDataReader(); }
+            public override void ReaderExecuting(DbCommand c, DbCommandInterceptionContext<DbDataReader> x)
+            {
+                Sql.Add(c.CommandText);
+                var vTable = new DataTable();
+                var vRows = Rows.FirstOrDefault(pX => c.CommandText.Contains("FROM " + pX.Key + " ")).Value ?? new object[0];
+                // the columns by the select list's names, only for a query that finds rows
+                var vNames = vRows.Any() ? Regex.Matches(c.CommandText.Split("FROM")[0], @" AS \[(\w+)\]").Select(pX => pX.Groups[1].Value) : new string[0];
+                foreach (var vName in vNames)
+                {
+                    var vType = vRows[0].GetType().GetProperty(vName)?.PropertyType ?? typeof(object);
+                    vTable.Columns.Add(vName, Nullable.GetUnderlyingType(vType) ?? vType);
+                }
+                foreach (var vRow in vRows)
+                    vTable.Rows.Add(vTable.Columns.Cast<DataColumn>().Select(pC => vRow.GetType().GetProperty(pC.ColumnName)?.GetValue(vRow) ?? DBNull.Value).ToArray());
+                x.Result = vTable.CreateDataReader();
+            }
             public override void NonQueryExecuting(DbCommand c, DbCommandInterceptionContext<int> x) { Sql.Add(c.CommandText); x.Result = 1; }
             public override void ScalarExecuting(DbCommand c, DbCommandInterceptionContext<object> x) { Sql.Add(c.CommandText); x.Result = null; }
 

@@ -339,7 +339,7 @@ namespace SelroLor.AppDataSettings
                 // not on the cache.
                 foreach (Dokument vDokument in vDokuments)
                 {
-                    vDokument.Calc();
+                    vDokument.Calc(false);
                     vDokument.CalcZahlungen();
                     vDokument.CalcUStItemList();
                 }

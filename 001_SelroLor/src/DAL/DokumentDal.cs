@@ -778,7 +778,7 @@ namespace SelroLor.DAL
                     PositionDal.UpdateBulk(pDokument.PositionList, vCtx);
                     // Totals are recalculated after the positions change, so the document sums
                     // match the new prices.
-                    pDokument.Calc();
+                    pDokument.Calc(false);
                     Update(new List<Dokument>() { pDokument }, vCtx);
                 }
             });

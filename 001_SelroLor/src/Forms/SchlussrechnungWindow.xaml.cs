@@ -188,9 +188,9 @@ namespace SelroLor.Forms
 
                 AppSettings.Save();
 
-                // Only the document cache is refreshed after saving, so the new invoice appears
-                // elsewhere.
-                await AppData.RefreshAsync(AppData.CacheToRefresh.Dokument);
+                // The positions are refreshed before the documents, whose totals come from the
+                // position cache, so the new invoice appears elsewhere with its totals.
+                await AppData.RefreshAsync(AppData.CacheToRefresh.Position, AppData.CacheToRefresh.Dokument);
                 DialogResult = true;
             }
             catch (Exception exception)

@@ -1303,7 +1303,7 @@ namespace SelroLor.UserControls
                     return;
                 }
 
-                vDokument.Calc();
+                vDokument.Calc(false);
                 vMessage.Subject = vDokument.Betreff;
 
                 string vAdresse = " ";
@@ -1380,7 +1380,7 @@ namespace SelroLor.UserControls
             }
 
             var vReport = ReportHelper.ReadReport(pDokument.DokumentTyp);
-            pDokument.Calc();
+            pDokument.Calc(false);
             // Calc runs first so the report data holds the current totals.
             vReport.DataSource = new ReportDokumentDataSource {pDokument.GenerateReportDokument(true)};
 

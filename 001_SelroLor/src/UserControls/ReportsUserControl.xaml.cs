@@ -361,7 +361,7 @@ namespace SelroLor.UserControls
                 {
                     // Calc runs before the report copy is generated, so the totals in the report
                     // reflect the current positions.
-                    vDok.Calc();
+                    vDok.Calc(false);
                     var vRepDok = vDok.GenerateReportDokument(true);
                     var vKunde = AppData.KundeList.Get(vDok.KundeID);
                     var vX = new DokumentReportDataSourceItem(vRepDok, vKunde);
