@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.Data.Entity;
 using System.Linq;
 using System.Linq.Expressions;
@@ -197,6 +198,24 @@ namespace SelroLor.Tests
             // an edited position books the difference to the stored one: 5 became 3, 2 come back
             DokumentDal.MakeLager(vPosition, vDal, LagerMode.Renew, DokumentTyp.Rechnung, DokumentTyp.Rechnung);
             Assert.Equal(12m, vProdukt.Bestand);
+        }
+
+        [Fact]
+        public void TableImportStoresEachInvoicesNumberAndItsPositionsValues()
+        {
+            var vData = new DataTable();
+            for (var i = 0; i < 14; i++) vData.Columns.Add();
+            vData.Rows.Add("4711", "2024-03-05", "", "Herr", "Huber", "Gasse 1", "Wien", "1010", "", "Beratung", "20", "", "", "100");
+
+            using (var vServer = new TestHelpers.NoServer())
+            {
+                DokumentDal.ImportDataFormDataTable(vData);
+
+                // PositionDal.Create inserts the position; the import's save updates it and the invoice
+                Assert.Single(vServer.Writes, pX => pX.Sql.StartsWith("INSERT [dbo].[Positionen]"));
+                Assert.Contains(vServer.Writes, pX => pX.Sql.StartsWith("UPDATE [dbo].[Dokumente]") && pX.Values.Contains(4711) && pX.Values.Contains("Huber"));
+                Assert.Contains(vServer.Writes, pX => pX.Sql.StartsWith("UPDATE [dbo].[Positionen]") && pX.Values.Contains("Beratung") && pX.Values.Contains(120m));
+            }
         }
 
         /// <summary>

@@ -14,6 +14,7 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using System.Transactions;
 using SelroLor.AppDataSettings;
 using SelroLor.DAL;
 using SelroLor.Konfig;
@@ -51,15 +52,18 @@ namespace SelroLor.Tests
         /// <summary>
         /// The server for a DAL method that opens its own context on "DbDal" (testhost.dll.config names
         /// it on the shipped model), while in use: connections count as open without opening, each
-        /// command's SQL is kept in Sql, queries find the Rows of their table (none unless given),
-        /// writes change one.
+        /// command's SQL is kept in Sql and each write with its parameter values in Writes, queries find
+        /// the Rows of their table (none unless given), writes change one. EF saves in the ambient
+        /// transaction this opens instead of beginning one on the connection, which is not open.
         /// </summary>
         internal sealed class NoServer : DatabaseLogFormatter, IDisposable
         {
             internal readonly List<string> Sql = new List<string>();
+            internal readonly List<(string Sql, object[] Values)> Writes = new List<(string Sql, object[] Values)>();
             /// <summary>By table, e.g. "[dbo].[Dokumente]": the entities a query finds, under the query's column names.</summary>
             internal readonly Dictionary<string, object[]> Rows = new Dictionary<string, object[]>();
             private readonly HashSet<DbConnection> _open = new HashSet<DbConnection>();
+            private readonly TransactionScope _transaction = new TransactionScope(TransactionScopeAsyncFlowOption.Enabled);
 
             internal NoServer() : base(pX => { })
             {
@@ -67,7 +71,11 @@ namespace SelroLor.Tests
                 DbInterception.Add(this);
             }
 
-            public void Dispose() => DbInterception.Remove(this);
+            public void Dispose()
+            {
+                _transaction.Dispose();
+                DbInterception.Remove(this);
+            }
 
             public override void ReaderExecuting(DbCommand c, DbCommandInterceptionContext<DbDataReader> x)
             {
@@ -85,7 +93,12 @@ namespace SelroLor.Tests
                     vTable.Rows.Add(vTable.Columns.Cast<DataColumn>().Select(pC => vRow.GetType().GetProperty(pC.ColumnName)?.GetValue(vRow) ?? DBNull.Value).ToArray());
                 x.Result = vTable.CreateDataReader();
             }
-            public override void NonQueryExecuting(DbCommand c, DbCommandInterceptionContext<int> x) { Sql.Add(c.CommandText); x.Result = 1; }
+            public override void NonQueryExecuting(DbCommand c, DbCommandInterceptionContext<int> x)
+            {
+                Sql.Add(c.CommandText);
+                Writes.Add((c.CommandText, c.Parameters.Cast<DbParameter>().Select(pX => pX.Value).ToArray()));
+                x.Result = 1;
+            }
             public override void ScalarExecuting(DbCommand c, DbCommandInterceptionContext<object> x) { Sql.Add(c.CommandText); x.Result = null; }
 
             // EF follows the store connection's StateChange event and asks its State.

@@ -1506,6 +1506,9 @@ namespace SelroLor.DAL
                     vRechnung.Feld2 = vDatarow[8].ToNullString();
 
                     var vPos = PositionDal.Create(vRechnung, 1);
+                    // Create has inserted the position: tracked as that row, its values are saved
+                    // as an update.
+                    vCtx.Positionen.Attach(vPos);
                     vPos.Name = vDatarow[9].ToNullString();
                     vPos.Ustprozent = vDatarow[10].ToDecimal() / vUst;
                     vPos.Netto = vDatarow[13].ToDecimal();
