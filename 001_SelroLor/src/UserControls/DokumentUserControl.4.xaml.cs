@@ -2213,10 +2213,18 @@ namespace SelroLor.UserControls
 
                 var vName = Path.GetFileName(vDialog.FileName);
                 var vTarget = Path.Combine(string.Empty.GetAttachmentsPath(), vName);
-                // A file chosen from the attachments folder itself stays where it is.
+                // A file chosen from the attachments folder itself stays where it is. Another file
+                // of a taken name is copied under a free one ("Scan (2).pdf"), which the document
+                // stores, so another document's attachment is not replaced.
                 if (!string.Equals(Path.GetFullPath(vDialog.FileName), Path.GetFullPath(vTarget), StringComparison.OrdinalIgnoreCase))
                 {
-                    File.Copy(vDialog.FileName, vTarget, true);
+                    for (var vNr = 2; File.Exists(vTarget); vNr++)
+                    {
+                        vName = string.Format(Constants.DefCul, "{0} ({1}){2}", Path.GetFileNameWithoutExtension(vDialog.FileName), vNr, Path.GetExtension(vDialog.FileName));
+                        vTarget = Path.Combine(string.Empty.GetAttachmentsPath(), vName);
+                    }
+
+                    File.Copy(vDialog.FileName, vTarget);
                 }
 
                 var vAnhang = vDok.Anhang;
