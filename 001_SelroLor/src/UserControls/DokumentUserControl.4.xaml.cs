@@ -110,6 +110,9 @@ namespace SelroLor.UserControls
             InitReportCb();
             DataBindTexte();
             CheckFreieFelder();
+            // The GoB lock follows its setting, also over a restored grid layout.
+            btnGobLock.Visibility = AppSettings.ShowGobLock ? Visibility.Visible : Visibility.Collapsed;
+            colGobGeperrt.Visible = AppSettings.ShowGobLock;
             DataBindKunde();
             DataBindProdukt(null);
             _isInit = true;
