@@ -778,7 +778,7 @@ namespace SelroLor.DAL
                     PositionDal.UpdateBulk(pDokument.PositionList, vCtx);
                     // Totals are recalculated after the positions change, so the document sums
                     // match the new prices.
-                    pDokument.Calc();
+                    pDokument.Calc(false);
                     Update(new List<Dokument>() { pDokument }, vCtx);
                 }
             });
@@ -1506,6 +1506,9 @@ namespace SelroLor.DAL
                     vRechnung.Feld2 = vDatarow[8].ToNullString();
 
                     var vPos = PositionDal.Create(vRechnung, 1);
+                    // Create has inserted the position: tracked as that row, its values are saved
+                    // as an update.
+                    vCtx.Positionen.Attach(vPos);
                     vPos.Name = vDatarow[9].ToNullString();
                     vPos.Ustprozent = vDatarow[10].ToDecimal() / vUst;
                     vPos.Netto = vDatarow[13].ToDecimal();
