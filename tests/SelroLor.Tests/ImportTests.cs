@@ -102,22 +102,14 @@ namespace SelroLor.Tests
             AppData.BuchungList.Load(new Buchung[0]);
             AppData.LastDateRefreshedEinstellung = DateTime.Now.AddMinutes(-1);
             AppSettings.RegistrierkasseNummer = 7;
-            var vRecorder = new SaveRecorder();
-            DbInterception.Add(vRecorder);
-            try
+            using (var vServer = new TestHelpers.NoServer())
             {
-                using (new TestHelpers.NoServer())
-                {
-                    // the settings' lookup finds no row; the save then fails at its transaction
-                    Assert.ThrowsAny<Exception>(() => PositionDal.CreatePositionsFromArray(new[] { "Brot;2;3" }));
-                }
-            }
-            finally
-            {
-                DbInterception.Remove(vRecorder);
-            }
+                PositionDal.CreatePositionsFromArray(new[] { "Brot;2;3" });
 
-            Assert.Contains(vRecorder.Entries, pX => pX.Entity is Einstellung vE && vE.Name == nameof(AppSettings.RegistrierkasseNummer) && vE.Value == "8");
+                Assert.Contains(vServer.Writes, pX => pX.Sql.StartsWith("INSERT [dbo].[Dokumente]") && pX.Values.Contains(7));
+                // the settings' lookup finds no row: the raised number is inserted with the receipt
+                Assert.Contains(vServer.Writes, pX => pX.Sql.StartsWith("INSERT [dbo].[Einstellungen]") && pX.Values.Contains("8"));
+            }
         }
 
         [Fact]
