@@ -239,7 +239,7 @@ namespace SelroLor.DAL
                     vPosition.Produkt = null;
                     vPosition.ProduktID = null;
                     DokumentDal.MakeLager(vPosition, vDal, LagerMode.Renew, pCurrentItem.DokumentTyp, pCurrentItem.DokumentTyp);
-                    vPosition.Dokument?.Calc();
+                    pCurrentItem.Calc(false);
                     pCurrentItem.LastDateChanged = DateTime.Now;
                     DokumentDal.Update(new List<Dokument>{ pCurrentItem }, vDal);
                     vDal.SaveChanges();
