@@ -836,10 +836,10 @@ namespace SelroLor.UserControls
         internal async Task<bool> CanLeaveOrClose()
         {
             SaveLayout();
-            return await AskSaveIfDirty();
+            return await AskSaveIfDirty(true);
         }
 
-        private async Task<bool> AskSaveIfDirty()
+        private async Task<bool> AskSaveIfDirty(bool pShowCancel = false)
         {
             var vKunde = GetCurrentItem();
             // With no current customer there is nothing to save, so pending dirtiness is dropped.
@@ -849,7 +849,7 @@ namespace SelroLor.UserControls
             }
             if (_isDirty)
             {
-                var vResult = await Task.Run(() => Helpers.GetQuestionSaveResult(true));
+                var vResult = await Task.Run(() => Helpers.GetQuestionSaveResult(pShowCancel));
                 if (vResult == MessageBoxResult.Yes)
                 {
                     await SaveAsync();
