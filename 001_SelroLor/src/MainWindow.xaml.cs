@@ -675,6 +675,16 @@ namespace SelroLor
 
         private void TeamViewerClick(object pSender, RoutedEventArgs pE)
         {
+            try
+            {
+                // The remote-support program lies beside the program; it is not shipped.
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(System.IO.Path.Combine(Common.GetExecutingAssemblyPath(), Constants.QuickSupportK)) { UseShellExecute = true });
+            }
+            catch (Exception e)
+            {
+                Common.HandleException(e);
+                Common.ShowExceptionMessageBox(e);
+            }
         }
 
         private void TornevioHyperlinkClick(object pSender, RoutedEventArgs pE)

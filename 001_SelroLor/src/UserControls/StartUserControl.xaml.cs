@@ -37,7 +37,7 @@ namespace SelroLor.UserControls
             {
                 monatsStatistikUc.DataContext = AppData.DokumentList;
                 monatsStatistikUc.DataBind(AppData.DokumentList);
-                umsatzStatusUc.CalculateAndDisplaySummen(AppData.DokumentList.Where(pX => pX.Typ == (int)DokumentTyp.Rechnung).ToList());
+                umsatzStatusUc.CalculateAndDisplaySummen(AppData.DokumentList.Where(pX => pX.Typ == (int)DokumentTyp.Rechnung && pX.Status != (int)DokumentStatus.Deleted).ToList());
             }
             catch (Exception ex)
             {
