@@ -85,6 +85,28 @@ namespace SelroLor.Tests
         [Fact]
         public async Task AllRefreshAfterOnePositionChangedKeepsTheTotalOfAll()
         {
+            var (vCached, _) = await InvoiceRefreshedAfterTheTwentyChangedTo25(null);
+
+            Assert.Equal(65m, vCached.Netto);
+        }
+
+        [Fact]
+        public async Task ProductRemovedAfterARefreshSavesTheTotalOfAll()
+        {
+            AppSettings.LagerRechnung = false;
+            var (vCached, vChanged) = await InvoiceRefreshedAfterTheTwentyChangedTo25(Guid.NewGuid());
+
+            using (var vServer = new TestHelpers.NoServer())
+            {
+                await PositionDal.RemoveProduktFromPosition(vChanged, vCached);
+                Assert.Contains(vServer.Writes, pX => pX.Sql.Contains("[Dokumente]") && pX.Values.Contains(65m));
+            }
+            Assert.Equal(65m, vCached.Netto);
+        }
+
+        /// <summary>Net positions 10, 20, 30; the 20 saved as 25 and read back by the All refresh. Gives the cached document and position.</summary>
+        private static async Task<(Dokument, Position)> InvoiceRefreshedAfterTheTwentyChangedTo25(Guid? pProduktID)
+        {
             AppSettings.PreiseSindBrutto = false;
             AppSettings.RappenRundung = false;
             var vDokument = TestHelpers.Invoice(new Position { Netto = 10m, Menge = 1 }, new Position { Netto = 20m, Menge = 1 }, new Position { Netto = 30m, Menge = 1 });
@@ -95,39 +117,11 @@ namespace SelroLor.Tests
             using (var vServer = new TestHelpers.NoServer())
             {
                 // saved: the changed position and its document, read in the refresh's one context
-                vServer.Rows["[dbo].[Positionen]"] = new object[] { new Position { ID = vChanged.ID, DokumentID = vDokument.ID, Index = 2, Netto = 25m, Menge = 1 } };
+                vServer.Rows["[dbo].[Positionen]"] = new object[] { new Position { ID = vChanged.ID, DokumentID = vDokument.ID, Index = 2, Netto = 25m, Menge = 1, ProduktID = pProduktID } };
                 vServer.Rows["[dbo].[Dokumente]"] = new object[] { new Dokument { ID = vDokument.ID, Typ = vDokument.Typ, Status = vDokument.Status } };
                 await AppData.RefreshAsync(AppData.CacheToRefresh.All);
             }
-
-            Assert.Equal(65m, AppData.DokumentList.Single(pX => pX.ID == vDokument.ID).Netto);
-        }
-
-        [Fact]
-        public async Task ProductRemovedAfterARefreshSavesTheTotalOfAll()
-        {
-            AppSettings.PreiseSindBrutto = false;
-            AppSettings.RappenRundung = false;
-            AppSettings.LagerRechnung = false;
-            var vDokument = TestHelpers.Invoice(new Position { Netto = 10m, Menge = 1 }, new Position { Netto = 20m, Menge = 1 }, new Position { Netto = 30m, Menge = 1 });
-            AppData.DokumentList.Load(new[] { vDokument });
-            AppData.LastDateRefreshedDokument = DateTime.Now;
-            var vChanged = vDokument.Position.Single(pX => pX.Netto == 20m);
-
-            using (var vServer = new TestHelpers.NoServer())
-            {
-                vServer.Rows["[dbo].[Positionen]"] = new object[] { new Position { ID = vChanged.ID, DokumentID = vDokument.ID, Index = 2, Netto = 25m, Menge = 1, ProduktID = Guid.NewGuid() } };
-                vServer.Rows["[dbo].[Dokumente]"] = new object[] { new Dokument { ID = vDokument.ID, Typ = vDokument.Typ, Status = vDokument.Status } };
-                await AppData.RefreshAsync(AppData.CacheToRefresh.All);
-            }
-            var vCached = AppData.DokumentList.Single(pX => pX.ID == vDokument.ID);
-
-            using (var vServer = new TestHelpers.NoServer())
-            {
-                await PositionDal.RemoveProduktFromPosition(AppData.PositionList[vDokument.ID].Single(pX => pX.ID == vChanged.ID), vCached);
-                Assert.Contains(vServer.Writes, pX => pX.Sql.Contains("[Dokumente]") && pX.Values.Contains(65m));
-            }
-            Assert.Equal(65m, vCached.Netto);
+            return (AppData.DokumentList.Single(pX => pX.ID == vDokument.ID), AppData.PositionList[vDokument.ID].Single(pX => pX.ID == vChanged.ID));
         }
     }
 }
