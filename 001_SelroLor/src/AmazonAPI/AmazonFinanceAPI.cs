@@ -144,24 +144,26 @@ namespace SelroLor.AmazonAPI
 
                   var result = response.ListFinancialEventsByNextTokenResult;
                   nextToken = result.NextToken;
-                  // Each loop pass overwrites this, so the caller receives only the last page's
-                  // events; earlier pages reach the caller only through the counter and the
-                  // progress text.
-                  financialEvents = result.FinancialEvents;
+                  // Each page is added to this one object, so the caller receives the events of
+                  // every page after the first.
+                  if (financialEvents == null)
+                     financialEvents = result.FinancialEvents;
+                  else
+                     AppendEvents(financialEvents, result.FinancialEvents);
 
                   // Adds this page's shipment-event count to the caller's running total, so the
                   // number reported spans the first page and every page after it. Example: 100
                   // from the first page plus 100 and 37 from two later pages gives 237.
-                  pCounter += financialEvents.ShipmentEventList.Count;
+                  pCounter += result.FinancialEvents.ShipmentEventList.Count;
                   if (pProgress != null)
                      pProgress.Report(GetTransactionsString(pCounter));
                }
 
             }
          }
-         catch (MarketplaceWebServiceOrders.MarketplaceWebServiceOrdersException ex)
+         catch (Exception ex) when (ex is MarketplaceWebServiceOrders.MarketplaceWebServiceOrdersException || ex is MWSFinancesService.MWSFinancesServiceException)
          {
-            // Paging stops at the first throttled page; the events from the page before it are
+            // Paging stops at the first throttled page; the events from the pages before it are
             // still returned alongside the raised flag.
             if (ex.Message.ToLower().Contains("throttle"))
             {
@@ -335,6 +337,22 @@ namespace SelroLor.AmazonAPI
       {
          // The resource string takes the count as its {0} placeholder.
          return string.Format(Resources.Localization.Resources._0TransactionsHasBeenFetchedSuccessfully, pOrdersAndNextToken);
+      }
+
+      /// <summary>
+      /// Adds the entries of every list of one page to the matching lists of the target
+      /// </summary>
+      private static void AppendEvents(FinancialEvents pTarget, FinancialEvents pPage)
+      {
+         foreach (var property in typeof(FinancialEvents).GetProperties())
+         {
+            var target = property.GetValue(pTarget) as System.Collections.IList;
+            var page = property.GetValue(pPage) as System.Collections.IList;
+            if (target == null || page == null)
+               continue;
+            foreach (var item in page)
+               target.Add(item);
+         }
       }
 
       /// <summary>
