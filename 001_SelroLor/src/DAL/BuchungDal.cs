@@ -319,11 +319,10 @@ namespace SelroLor.DAL
 
         private static void SetAndSaveAusgabenNummber(DbDal pDal)
         {
-            // The next number is derived from the count of live expense-type bookings, not from
-            // their highest number; the ordering has no effect on the count.
+            // The next number is derived from the highest number of all expense-type bookings,
+            // including soft-deleted ones; the ordering has no effect on the maximum.
             var vAusgabentNummern = pDal.Buchungen
-                .Where(vX => vX.Status != 200
-                             && (vX.Typ == (int) BuchungTyp.Ausgabe ||
+                .Where(vX => (vX.Typ == (int) BuchungTyp.Ausgabe ||
                                  vX.Typ == (int) BuchungTyp.AusgabeNeu ||
                                  vX.Typ == (int) BuchungTyp.Auslagen))
                 .Select(pX => new
@@ -333,11 +332,11 @@ namespace SelroLor.DAL
                 })
                 .ToList()
                 .OrderByDescending(pX => pX.Datum)
-                .Count()
+                .Max(pX => pX.Nummer) ?? 0
                 ;
             
-                // With 5 live expenses, the next number becomes 6, even if existing numbers have
-                // gaps or go higher.
+                // With a highest existing number of 5, the next number becomes 6, even if
+                // existing numbers have gaps.
                 AppSettings.Ausgabennummer = vAusgabentNummern + 1;
                 AppSettings.Save();
         } 
@@ -489,6 +488,7 @@ namespace SelroLor.DAL
                     // All lines are saved together at the end; one bad row makes the whole import
                     // fail.
                     vBuchung.BelegDatum = vZeilenAry[8].ToDateTime();
+                    vBuchung.LastDateChanged = DateTime.Now;
                 }
 
                 //  Aktuallisieren
