@@ -28,9 +28,9 @@ namespace SelroLor.Tests
             AppSettings.MinimalbestandDefault = 2m;
 
             Produkt vProdukt;
-            using (var vDal = TestHelpers.ModelOnly())
+            using (new TestHelpers.NoServer())
             {
-                vProdukt = ProduktDal.Create(vDal);
+                vProdukt = ProduktDal.Create();
             }
 
             Assert.Equal(7, vProdukt.Nummer);

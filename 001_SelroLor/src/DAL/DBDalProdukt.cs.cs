@@ -92,6 +92,7 @@ namespace SelroLor.DAL
 			catch (Exception e)
 			{
 				Common.LogException(e);
+				throw;
 			}
 			finally
 			{
@@ -224,6 +225,12 @@ namespace SelroLor.DAL
 			catch (Exception e)
 			{
 				Common.LogException(e);
+				if (vDal != null && vProdukt != null)
+				{
+					vDal.Entry(vProdukt).State = System.Data.Entity.EntityState.Detached;
+					AppSettings.Produktnummer--;
+				}
+				throw;
 			}
 			finally
 			{
@@ -357,6 +364,10 @@ namespace SelroLor.DAL
 
 			using (var vDal = new DbDal())
 			{
+				foreach (var vLieferant in vProdukt.Lieferanten)
+				{
+					vDal.Set<Kunde>().Attach(vLieferant);
+				}
 				vDal.Produkte.AddOrUpdate(vProdukt);
 				AppSettings.Save(vDal);
 				vDal.SaveChanges();
@@ -511,16 +522,16 @@ namespace SelroLor.DAL
 						// When updating, the row's mapped Nummer picks the product to update; rows
 						// without a matching number become new products.
 						ImportFieldsMappingItem vMapping = pMappingList.FirstOrDefault(pX => pX.Name == "Nummer");
-						if (vMapping != null && vRow[vMapping.DisplayName] != DBNull.Value && vRow[vMapping.DisplayName].ToNullString() != string.Empty)
+						if (vMapping != null && !string.IsNullOrEmpty(vMapping.Field) && vRow[vMapping.Field] != DBNull.Value && vRow[vMapping.Field].ToNullString() != string.Empty)
 						{
 							
 							int vNummer;
-							var vValue = vRow[vMapping.DisplayName].ToNullString();
+							var vValue = vRow[vMapping.Field].ToNullString();
 							if (int.TryParse(vValue, out vNummer))
 							{
 								// The value is converted again after TryParse succeeded, giving
 								// the same number.
-								vNummer = Convert.ToInt32(vRow[vMapping.DisplayName]);
+								vNummer = Convert.ToInt32(vRow[vMapping.Field]);
 								vProdukt = vDal.Produkte.FirstOrDefault(pX => pX.Nummer == vNummer);
 							}
 							else if (!pIgnoreErrors)
@@ -542,6 +553,7 @@ namespace SelroLor.DAL
 
 					vProdukt.LastDateChanged = DateTime.Now;
 			        
+			        bool vPreisImportiert = false;
 			        foreach (var vMapping in pMappingList)
 			        {
 				        // Only columns with a mapped source field and a non-null value overwrite
@@ -549,6 +561,7 @@ namespace SelroLor.DAL
 				        if (!string.IsNullOrEmpty(vMapping.Field) && vRow[vMapping.Field] != DBNull.Value  )
 				        {
 					        var vObject = vRow[vMapping.Field];
+					        vPreisImportiert |= vMapping.Name == nameof(Produkt.Nettopreis);
 							var vString = vObject.ToString();
 					        // RTF content is stored as plain text.
 					        if (RtfHelpers.IsRtfText(vString))
@@ -564,7 +577,7 @@ namespace SelroLor.DAL
 
 			        // Gross prices are made net, e.g. 119 with Ust 0.19 gives 100. Ust is the rate
 			        // as a fraction; a missing rate leaves the price as is.
-			        if(AppSettings.PreiseSindBrutto)
+			        if(AppSettings.PreiseSindBrutto && vPreisImportiert)
 					vProdukt.Nettopreis = vProdukt.Nettopreis / (1 + (vProdukt.Ust ?? 0));
 			        vCount++;
 
