@@ -828,9 +828,9 @@ namespace SelroLor.DAL
                 pDok.KundeZahl3 = pKunde.Zahl3;
                 pDok.KundeZahl4 = pKunde.Zahl4;
                 pDok.KundeZahl5 = pKunde.Zahl5;
-                pDok.Datum1 = pKunde.Datum1;
-                pDok.Datum2 = pKunde.Datum2;
-                pDok.Datum3 = pKunde.Datum3;
+                pDok.KundeDatum1 = pKunde.Datum1;
+                pDok.KundeDatum2 = pKunde.Datum2;
+                pDok.KundeDatum3 = pKunde.Datum3;
                 // A customer discount is stored as a negative surcharge. For example, 5 % becomes
                 // −5 in the first surcharge field and overwrites what was there.
                 if (pKunde?.RabattProzent != null && pKunde?.RabattProzent != 0)
@@ -1304,7 +1304,7 @@ namespace SelroLor.DAL
                 else
                 {
                     vorName = vName.Substring(0, vIndex);
-                    vNachname = vName.Replace(vorName, "");
+                    vNachname = vName.Substring(vIndex + 1);
                 }
             }
 
@@ -1385,7 +1385,7 @@ namespace SelroLor.DAL
                     var itemLoopValue = i;
                     var vOrderItem = pOrderItems[itemLoopValue - 1];
 
-                    var vPosition = PositionDal.CreateDefault(vRechnung, 1);
+                    var vPosition = PositionDal.CreateDefault(vRechnung, itemLoopValue);
                     vPosition.Name = vOrderItem.Title.ToNullString();
                     // Marketplace prices are gross. Net and VAT are derived from them with a fixed
                     // 19 % rate.
