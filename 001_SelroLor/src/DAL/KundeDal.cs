@@ -326,6 +326,10 @@ namespace SelroLor.DAL
 
             using (var vDal = new DbDal("DbDal"))
             {
+                foreach (var vProdukt in vTo.Produkte)
+                {
+                    vDal.Produkte.Attach(vProdukt);
+                }
                 vDal.Kunden.Add(vTo);
                 AppSettings.Save(vDal);
                 vDal.SaveChanges();
@@ -525,9 +529,9 @@ namespace SelroLor.DAL
                 vDal                                         = pCtx ?? new DbDal("DbDal");
                 vDal.Configuration.AutoDetectChangesEnabled  = false;
 
-                // All customers are loaded and filtered in memory. Max over int? ignores nulls and
+                // The maximum is taken in the database query. Max over int? ignores nulls and
                 // returns null when there are no customers, which gives a next number of 1.
-                var vMaxNummer = Read(null,vDal).Where(pX => pX.Status != 200).ToList().Max(pX => pX.Nummer);
+                var vMaxNummer = vDal.Kunden.Where(pX => pX.Status != 200).Max(pX => pX.Nummer);
                 AppSettings.Kundennummer = (vMaxNummer ?? 0) + 1;
 
                 if (pSaveToDb)
@@ -616,18 +620,16 @@ namespace SelroLor.DAL
                                 if (vNumbers.Contains( vNummer))
                                 {
                                     // The set holds only numbers of customers that are not
-                                    // soft-deleted (Status 200), but this query has no status
-                                    // filter. It returns the first customer with that number,
-                                    // whatever its status.
-                                    vKunde = vDal.Kunden.FirstOrDefault(pX => pX.Nummer == vNummer);
+                                    // soft-deleted (Status 200), and this query uses the same
+                                    // status filter.
+                                    vKunde = vDal.Kunden.FirstOrDefault(pX => pX.Nummer == vNummer && pX.Status != 200)
+                                             ?? vToBulkList.FirstOrDefault(pX => pX.Nummer == vNummer);
                                 }
                                 else
                                 {
                                     // The number is reserved here so that a later row with the
                                     // same number in the same import finds it in the set. That row
-                                    // then queries the database, where the first row's customer is
-                                    // not yet saved, so vKunde stays null and a second new
-                                    // customer is created.
+                                    // then finds the first row's customer in the pending bulk list.
                                     vNumbers.Add(vNummer);
                                 }
                             }
@@ -799,10 +801,8 @@ namespace SelroLor.DAL
                     PropertyInfo vFound = vPropertienInfos.FirstOrDefault(x => x.Name == vItem.Name);
                     if (vFound != null)
                     {
-                        // The row index i follows the mapping list, not the table columns. It only
-                        // lines up when every mapping item before a given index also produced a
-                        // column, because items with no matching Kunde property add no column.
-                        vNewRow[i] = vFound.GetValue(vKunde);
+                        // The value is written at the index of the table column with the same name.
+                        vNewRow[vTable.Columns.IndexOf(vItem.Name)] = vFound.GetValue(vKunde);
                     }
                 }
 
