@@ -116,9 +116,9 @@ namespace SelroLor.DAL.TestData
                 if (pDokumentTyp == DokumentTyp.ErsteMahnung ||
                     pDokumentTyp == DokumentTyp.LetzteMahnung)
                 {
-                    // The fee is read from the reminder fee setting, while its name comes from the
+                    // The fee is read from the first-dunning fee setting, and its name comes from the
                     // first-dunning name setting.
-                    decimal? gebühr = AppSettings.MahnungZahlungserinnerungGebühr;
+                    decimal? gebühr = AppSettings.MahnungErsteMahnungGebühr;
 
                     if (gebühr.HasValue)
                     {
