@@ -27,7 +27,7 @@ namespace SelroLor.Datanorm
             // Article files named DATANORM.* and product-group files *.WRG are read from the same
             // folder.
             var lFiles = Directory.GetFiles(pFolderPath, "DATANORM.*").ToList();
-            lFiles.AddRange(Directory.GetFiles(pFolderPath, "*.WRG"));
+            lFiles.AddRange(Directory.GetFiles(pFolderPath, "*.WRG").Except(lFiles));
 
             // daten sind sogar für 4-5000 artikel sehr schnell verfügbar (<200 ms)
             // erst ab ca. 440,000 artikel (100 MB datei, 6 sec) .AsParallel() bringt eine verbesserung.
