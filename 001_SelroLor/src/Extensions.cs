@@ -150,7 +150,12 @@ namespace SelroLor
             {
                 vInfo.Create();
             }
-            return vPath;
+            if (string.IsNullOrWhiteSpace(pFileName))
+            {
+                return vPath;
+            }
+            // ReSharper disable once AssignNullToNotNullAttribute
+            return Path.Combine(vPath, pFileName);
         }
 
         /// <summary>
