@@ -20,7 +20,7 @@ namespace SelroLor.Forms
         /// <summary>
         /// Returns null when Typ is null or has no matching DokumentTyp name.
         /// </summary>
-        public string TypText => Enum.GetName(typeof(DokumentTyp), Typ);
+        public string TypText => Typ == null ? null : Enum.GetName(typeof(DokumentTyp), Typ.Value);
 
         public string Betreff { get; set; }
 
