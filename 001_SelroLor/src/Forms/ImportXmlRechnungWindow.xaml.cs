@@ -257,7 +257,7 @@ namespace SelroLor.Forms
                         // Line numbers continue after any lines already on the document, starting
                         // at 1.
                         var vPosition = PositionDal.Create(vDokument, vDokument.Position.Count + 1);
-                        vPosition.Name = vNode["ProductName"]?.InnerText;
+                        vPosition.Name = WebUtility.HtmlDecode(vNode["ProductName"]?.InnerText);
                         vPosition.IstPreisBrutto = false;
                         // Prices are taken as net; RenewPreise derives the other amounts from
                         // Netto, Ustprozent and Menge, so it must run after all three are set.
