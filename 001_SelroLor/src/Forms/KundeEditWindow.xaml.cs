@@ -19,6 +19,7 @@ namespace SelroLor.Forms
         /// user is asked at most once per run of edits.
         /// </summary>
         private bool _isDirty;
+        private bool _saveFailed;
 
         /// <summary>
         /// Static, so subscribers attach once for every instance. It asks them to open another
@@ -60,7 +61,8 @@ namespace SelroLor.Forms
             {
                 Mouse.OverrideCursor = Cursors.Wait;
                 await SaveAsync();
-                DialogResult = true;
+                if (!_saveFailed)
+                    DialogResult = true;
             }
             catch (Exception ex)
             {
@@ -80,6 +82,7 @@ namespace SelroLor.Forms
                 // Asked before ShowControl is raised, so the customer is saved or discarded before
                 // the other view opens and this window closes.
                 await AskSaveIfDirty();
+                if (_saveFailed) return;
 
                 var arg = new ShowEventsArgs
                 {
@@ -103,6 +106,7 @@ namespace SelroLor.Forms
             try
             {
                 await AskSaveIfDirty();
+                if (_saveFailed) return;
                 var produktPosition = pE?.ProduktPositionHistorieViewItem;
                 // Only a document with a Typ can be opened, because Typ selects the target
                 // control. The window closes either way.
@@ -131,6 +135,7 @@ namespace SelroLor.Forms
             try
             {
                 await AskSaveIfDirty();
+                if (_saveFailed) return;
                 // The product view opens only when the history item has a product. The window
                 // still closes without one.
                 var produkt = pE?.ProduktPositionHistorieViewItem.Produkt;
@@ -170,12 +175,14 @@ namespace SelroLor.Forms
         /// </summary>
         internal async Task AskSaveIfDirty()
         {
+            _saveFailed = false;
             if (_isDirty)
             {
                 var res = await Task.Run(() => Helpers.GetQuestionSaveResult());
                 if (res == MessageBoxResult.Yes)
                     await SaveAsync();
-                _isDirty = false;
+                if (!_saveFailed)
+                    _isDirty = false;
             }
         }
 
@@ -183,6 +190,7 @@ namespace SelroLor.Forms
         {
             try
             {
+                _saveFailed = false;
                 // The customer is written first. Settings are saved, list boxes refreshed and
                 // IsSaved set only after the update completes without throwing.
                 await KundeDal.UpdateAsync(KundeEditControl.MapKunde());
@@ -193,8 +201,9 @@ namespace SelroLor.Forms
             }
             catch (Exception ex)
             {
-                // Errors are reported here and not rethrown, so callers continue as if the save
-                // had returned.
+                // Errors are reported here and not rethrown; callers check _saveFailed before
+                // closing or navigating.
+                _saveFailed = true;
                 ex.HandleException();
                 ex.ShowExceptionMessageBox();
             }
