@@ -354,6 +354,7 @@ namespace SelroLor.Forms
 				}
 				else
 				{
+					dok.Referenz = _dokument.Referenz;
 					var invoice = AppData.DokumentList.FirstOrDefault(pX => pX.Name == _dokument.Referenz);
 					if(invoice != null)
 					DokumentDal.SetMahnstatus(invoice, mahnstatus);
