@@ -105,9 +105,8 @@ namespace SelroLor.Forms
                 // changed buchungens
                 var changedBuchungens = vSelectedDokuments.SelectMany(x => x.Buchungen).ToList();
 
-                // Deferred until the Except below, which then enumerates the grid selection on the
-                // worker thread.
-                var vSelectedBuchungens = this.GridControlBuch.SelectedItems.Cast<Buchung>();
+                // Copied here on the UI thread so the worker only reads a plain list.
+                var vSelectedBuchungens = this.GridControlBuch.SelectedItems.Cast<Buchung>().ToList();
 
                 // Runs on a worker thread so the window stays responsive; log output has to go
                 // back through the Dispatcher.
