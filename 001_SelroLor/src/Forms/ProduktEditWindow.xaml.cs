@@ -62,25 +62,17 @@ namespace SelroLor.Forms
         }
 
         /// <summary>
-        /// Exceptions are caught here and never reach the caller. A failed save therefore still
-        /// lets BtnExitClick set DialogResult and close the dialog, and IsSaved then stays false.
+        /// Exceptions are passed on to the caller, which reports them. A failed save therefore
+        /// keeps the dialog open, and IsSaved then stays false.
         /// The product is written first, then the app settings are saved and the settings lists
         /// refreshed, so the lists reflect the stored state.
         /// </summary>
         async System.Threading.Tasks.Task SaveAsync()
         {
-            try
-            {
-                await ProduktDal.UpdateAsync(ProduktditControl.MapProdukt());
-                await AppSettings.SaveAsync();
-                AppSettingsListBoxes.Refresh();
-                IsSaved = true;
-            }
-            catch (Exception xE)
-            {
-                Common.HandleException(xE);
-                Common.ShowExceptionMessageBox(xE);
-            }
+            await ProduktDal.UpdateAsync(ProduktditControl.MapProdukt());
+            await AppSettings.SaveAsync();
+            AppSettingsListBoxes.Refresh();
+            IsSaved = true;
         }
 
         /// <summary>
@@ -204,8 +196,7 @@ namespace SelroLor.Forms
         /// <summary>
         /// Asks only when an editor value changed since the last prompt. The flag is cleared
         /// whether the user answers yes or no, so a second navigation in the same window does not
-        /// ask again. It is also cleared if the save fails, because SaveAsync catches its own
-        /// errors.
+        /// ask again. It stays set if the save fails, because SaveAsync passes its errors on.
         /// </summary>
         internal async System.Threading.Tasks.Task AskSaveIfDirty()
         {
