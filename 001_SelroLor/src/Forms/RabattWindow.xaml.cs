@@ -156,7 +156,7 @@ namespace SelroLor.Forms
             tbZwischensumme.Text = string.Format("{0:c2}", Zwischensumme);
             tbZwischensumme2.Text = string.Format("{0:c2}", Zwischensumme2);
             tbZwischensumme3.Text = string.Format("{0:c2}", Zwischensumme3);
-            tbSummeNetto.Text = string.Format("{0:c2}", Zwischensumme3 + Fixbetrag2Netto.GetValueOrDefault());
+            tbSummeNetto.Text = string.Format("{0:c2}", SummeNetto);
             tbEndsumme.Text = string.Format("{0:c2}", Endsumme);
         }
 
@@ -383,10 +383,9 @@ namespace SelroLor.Forms
                 if (sender is UIElement element && !element.IsKeyboardFocusWithin)
                     return;
 
-                // Clearing the label removes the gross amount only. The net amount is left as it
-                // was.
+                // Clearing the label removes both the gross and the net amount.
                 if (string.IsNullOrWhiteSpace(tbFixbetragText.Text))
-                    FixbetragBrutto = null;
+                    FixbetragBrutto = FixbetragNetto = null;
 
                 Calc();
                 MapToControls();
@@ -596,7 +595,7 @@ namespace SelroLor.Forms
                     return;
 
                 if (string.IsNullOrWhiteSpace(tbFixbetrag2Text.Text))
-                    Fixbetrag2Brutto = null;
+                    Fixbetrag2Brutto = Fixbetrag2Netto = null;
 
                 Calc();
                 MapToControls();
