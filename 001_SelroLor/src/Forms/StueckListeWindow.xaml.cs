@@ -169,11 +169,11 @@ namespace SelroLor.Forms
                     SetProperties(vVm, vSelectedProdukt);
                     var vResult = ProduktList.FirstOrDefault(x => x.Nr == vVm.Nr);
                     // An existing row for the same product is replaced by one with the summed
-                    // amount, keeping one row per Nr. If either amount is null the sum is null and
-                    // the totals become zero.
+                    // amount, keeping one row per Nr. A null amount counts as zero in the
+                    // sum.
                     if (vResult != null)
                     {
-                        vVm.Amount = vVm.Amount + vResult.Amount;
+                        vVm.Amount = (vVm.Amount ?? 0) + (vResult.Amount ?? 0);
                         SetProperties(vVm, vSelectedProdukt);
                         ProduktList.DeleteRange(new List<ProduktViewModel>() { vResult });
                     }
