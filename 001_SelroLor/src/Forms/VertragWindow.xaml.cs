@@ -72,6 +72,7 @@ namespace SelroLor.Forms
                     }
                 }
 
+                _vertrag = MapControlToVertrag();
                 MapVertragToControl(_vertrag);
             }
             catch (Exception ex)
