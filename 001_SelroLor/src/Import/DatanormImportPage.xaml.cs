@@ -63,8 +63,8 @@ namespace SelroLor.Import
 
         /// <summary>
         /// Runs on the worker thread. New records are inserted before changed records are updated.
-        /// Exceptions are handled here, so the completed handler never receives an error from this
-        /// method.
+        /// Exceptions are logged here and passed on, so the completed handler receives them as its
+        /// error.
         /// </summary>
         private void WorkerOnDoWork(object pSender, DoWorkEventArgs pE)
         {
@@ -84,6 +84,7 @@ namespace SelroLor.Import
             catch (Exception e)
             {
                 Common.HandleException(e);
+                throw;
             }
         }
 
@@ -120,7 +121,7 @@ namespace SelroLor.Import
                                     Warengruppe = warenGruppe.Warengruppe
                                 }
                                 into merge3
-                            from merge4 in merge3.DefaultIfEmpty()
+                            from merge4 in merge3.Take(1).DefaultIfEmpty()
                             join dim in _dimensionsSätze on neuanlage.ArtikelNummer equals dim.ArtikelNummer into merge5
                             select new
                             {
@@ -246,6 +247,7 @@ namespace SelroLor.Import
             catch (Exception e)
             {
                 Common.HandleException(e);
+                throw;
             }
         }
 
@@ -272,12 +274,14 @@ namespace SelroLor.Import
                 });
 
                 // The inner join skips change records that have no product with the same article
-                // number in the loaded data. The group join is a left join, so a missing group
-                // falls back to the main group value.
+                // number in the loaded data. The group joins are left joins on the same group key as
+                // for new records, so a missing group falls back to the main group value.
                 var list = (from änderungen in _änderungsSätze
                             join prod in AppData.ProduktList on änderungen.ArtikelNummer equals prod.Artikelnummer
-                            join warenGruppe in _warenGruppe on änderungen.Hauptwarengruppe equals warenGruppe.Warengruppe into wrgGruppe
-                            from rWarengruppe in wrgGruppe.DefaultIfEmpty()
+                            join hauptsatz2 in _hauptsätze2 on änderungen.ArtikelNummer equals hauptsatz2.ArtikelNummer into merge1
+                            from merge2 in merge1.DefaultIfEmpty()
+                            join warenGruppe in _warenGruppe on new { änderungen.Hauptwarengruppe, Warengruppe = merge2?.Warengruppe } equals new { warenGruppe.Hauptwarengruppe, warenGruppe.Warengruppe } into wrgGruppe
+                            from rWarengruppe in wrgGruppe.Take(1).DefaultIfEmpty()
                             select new
                             {
                                 Satz = änderungen,
@@ -303,7 +307,24 @@ namespace SelroLor.Import
                     {
                         prod.Name = satz.Kurztextzeile1 + " " + satz.Kurztextzeile2;
                         prod.Einheit = satz.Mengeneinheit;
-                        prod.Nettopreis = satz.Preis;
+                        var preis = satz.Preis;
+                        if (satz.Preiseinheit == Datanorm.Enum.DataNormMengenEinheit.Per10)
+                        {
+                            preis = preis / 10;
+                        }
+                        if (satz.Preiseinheit == Datanorm.Enum.DataNormMengenEinheit.Per100)
+                        {
+                            preis = preis / 100;
+                        }
+                        if (satz.Preiseinheit == Datanorm.Enum.DataNormMengenEinheit.Per1000)
+                        {
+                            preis = preis / 1000;
+                        }
+                        if (satz.Preiskennzeichen == Datanorm.Enum.PreisKennzeichen.Brutto)
+                        {
+                            preis = preis / (1 + AppSettings.StandardUst.GetValueOrDefault(0));
+                        }
+                        prod.Nettopreis = preis;
                         prod.Kategorie = wg != null ? wg.Bezeichnung : satz.Hauptwarengruppe;
 
                         ProduktDal.Update(prod);
@@ -339,7 +360,8 @@ namespace SelroLor.Import
 
         /// <summary>
         /// Runs on the UI thread. The application data is reloaded off the UI thread and then
-        /// announced to bindings, and the window is closed afterwards. If the reload fails after a
+        /// announced to bindings, and the window is closed afterwards unless the worker ended with
+        /// an error. If the reload fails after a
         /// cancel, the window stays open and shows the cancel message.
         /// </summary>
         private async void WorkerOnRunWorkerCompleted(object pSender, RunWorkerCompletedEventArgs pRunWorkerCompletedEventArgs)
@@ -356,6 +378,12 @@ namespace SelroLor.Import
                     });
 
                     AppData.NotifyStaticPropertyChanged();
+                    if (pRunWorkerCompletedEventArgs.Error != null)
+                    {
+                        tbBtnStartImportText.Text = ImportPagesResource.ImportStarten2;
+                        Common.ShowExceptionMessageBox(pRunWorkerCompletedEventArgs.Error);
+                        return;
+                    }
                     CloseWindow();
                 }
                 catch (Exception)
