@@ -11,7 +11,14 @@ namespace SelroLor.Konfig.Converters
         {
             // A null or non-RTF string yields the control's text for that input; only the plain
             // text is returned, never the markup.
-            return new RichTextBox{Rtf = pValue as string}.Text;
+            try
+            {
+                return new RichTextBox{Rtf = pValue as string}.Text;
+            }
+            catch (ArgumentException)
+            {
+                return new RichTextBox{Text = (string)pValue}.Text;
+            }
         }
 
         public object ConvertBack(object pValue, Type pTargetType, object pArameter, System.Globalization.CultureInfo pCulture)
