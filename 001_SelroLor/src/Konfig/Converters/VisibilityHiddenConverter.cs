@@ -16,7 +16,7 @@ namespace SelroLor.Konfig.Converters
         {
             try
             {
-                if (!(pValue is bool?))
+                if (pValue != null && !(pValue is bool?))
                 {
                     return DependencyProperty.UnsetValue;
                 }
