@@ -95,9 +95,10 @@ namespace SelroLor.Konfig.DatabaseConverters
                     }
                     catch (Exception e)
                     {
-                        // A bulk write error is reported but the table still counts as finished
-                        // and copying continues.
+                        // A bulk write error is reported and rethrown, so the table does not
+                        // count as finished.
                         ReportProgress("\n" + e);
+                        throw;
                     }
                     finally
                     {
