@@ -106,11 +106,16 @@ namespace SelroLor.Konfig.DatabaseMergers
 
                     try
                     {
-                        // Exceptions from the bulk write are discarded without a report.
-                        bulkCopy.WriteToServer((IDataReader)tReader);
+                        // Exceptions from the bulk write are reported to the progress window.
+                        DataTable tTable = new DataTable();
+                        tTable.Load(tReader);
+                        InvertBitColumn(tTable, "Verfügbar");
+                        InvertBitColumn(tTable, "VerrechneMwst");
+                        bulkCopy.WriteToServer(tTable);
                     }
-                    catch (Exception)
+                    catch (Exception e)
                     {
+                        DatabaseConverterCommon.ReportProgressSelroLor("\n" + e);
                     }
                     finally
                     {
@@ -126,6 +131,19 @@ namespace SelroLor.Konfig.DatabaseMergers
             catch (Exception e)
             {
                 DatabaseConverterCommon.ReportProgressSelroLor(e.ToString());
+            }
+        }
+
+        private static void InvertBitColumn(DataTable pTable, string pColumnName)
+        {
+            if (!pTable.Columns.Contains(pColumnName))
+                return;
+
+            pTable.Columns[pColumnName].ReadOnly = false;
+            foreach (DataRow tRow in pTable.Rows)
+            {
+                if (tRow[pColumnName] != DBNull.Value)
+                    tRow[pColumnName] = !Convert.ToBoolean(tRow[pColumnName]);
             }
         }
 
@@ -151,8 +169,8 @@ namespace SelroLor.Konfig.DatabaseMergers
                 string tColumnNameOld = tReader.GetString(0);                
                 string tMappingEfNew = tColumnNameOld;
 
-                // Verfügbar is written into Gesperrt and VerrechneMwst into KeineUSt, keeping the
-                // values unchanged.
+                // Verfügbar is written into Gesperrt and VerrechneMwst into KeineUSt; the values
+                // are inverted before the copy.
                 if (tColumnNameOld == "Verfügbar")
                     tMappingEfNew = "Gesperrt";
 
