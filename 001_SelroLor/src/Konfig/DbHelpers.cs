@@ -413,6 +413,14 @@ namespace SelroLor.Konfig
             //!!! read the connection string from the programe.exe.config file !!!
             var entityConnString = ConfigurationManager.ConnectionStrings["DbDal"];
 
+            // Same read-only workaround as in SetConnectionStringSql.
+            FieldInfo readOnly = typeof(ConfigurationElement).GetField(
+                "_readOnly",
+                BindingFlags.Instance | BindingFlags.NonPublic);
+            if (readOnly != null) readOnly.SetValue(
+              entityConnString,
+              false);
+
             entityConnString.ConnectionString = pConnString;
 
             Configuration objConfiguration;
