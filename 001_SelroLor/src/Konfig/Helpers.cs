@@ -289,9 +289,9 @@ namespace SelroLor.Konfig
             Task vTask2 = Task.Run(() =>
             {
                 // The position search runs only when there is a search text and a list of
-                // positions. It does not look at the deleted status, so position hits are not
-                // limited to the deleted or undeleted set the way header hits are.
-                if (!string.IsNullOrEmpty(pSearch) && pPositions != null) { vDoksPositionsSearched = DoksPositionsSearched(pSearch, vListFilteredByDate, pPositions); }
+                // positions. Position hits are limited to the deleted or undeleted set the same
+                // way header hits are.
+                if (!string.IsNullOrEmpty(pSearch) && pPositions != null) { vDoksPositionsSearched = DoksPositionsSearched(pSearch, vListFilteredByDate.Where(vX => (!pJustShowDeletedItems && vX.Status != 200) || (pJustShowDeletedItems && vX.Status == 200)), pPositions); }
             });
             Task.WaitAll(vTask1, vTask2);
 
@@ -395,8 +395,8 @@ namespace SelroLor.Konfig
         #region Show visibility
 
         /// <summary>
-        /// A blank caption hides the layout item. A non-blank caption shows it, but only when the
-        /// caption actually changed.
+        /// A blank caption hides the layout item. A non-blank caption shows it, and the caption is
+        /// written only when it actually changed.
         /// </summary>
         public static void CheckVisibility(LayoutControlItem pLayoutControlItem, string pName)
         {
@@ -408,9 +408,9 @@ namespace SelroLor.Konfig
             {
                 // The caption is compared before it is written, so an unchanged caption does not
                 // force a new assignment.
+                pLayoutControlItem.Visibility = Visibility.Visible;
                 if (pLayoutControlItem.Caption.ToString() != pName)
                 {
-                    pLayoutControlItem.Visibility = Visibility.Visible;
                     pLayoutControlItem.Caption = pName;
                 }
             }
@@ -675,18 +675,18 @@ namespace SelroLor.Konfig
                 }
                 else if (pCbDatumFilter.SelectedIndex == 3) // diese Woche
                 {
-                    // DayOfWeek counts Sunday as 0, so Today minus that number is the Sunday
-                    // before. Adding 1 and 7 gives Monday to Sunday. Example: on a Wednesday (3),
+                    // DayOfWeek counts Sunday as 0, so (DayOfWeek + 6) % 7 is the number of days
+                    // since Monday. The range runs Monday to Sunday. Example: on a Wednesday (3),
                     // the range runs from two days ago to four days ahead. On a Sunday the range
-                    // starts the next day.
-                    pTbDatumVon.EditValue = (DateTime.Today.AddDays(-1 * ((int)DateTime.Today.DayOfWeek))).AddDays(1);
-                    pTbDatumBis.EditValue = (DateTime.Today.AddDays(-1 * ((int)DateTime.Today.DayOfWeek))).AddDays(7);
+                    // ends today.
+                    pTbDatumVon.EditValue = DateTime.Today.AddDays(-1 * (((int)DateTime.Today.DayOfWeek + 6) % 7));
+                    pTbDatumBis.EditValue = DateTime.Today.AddDays(-1 * (((int)DateTime.Today.DayOfWeek + 6) % 7)).AddDays(6);
                 }
                 else if (pCbDatumFilter.SelectedIndex == 4) // letzte Woche
                 {
                     // The same Monday-to-Sunday week, shifted back seven days.
-                    pTbDatumVon.EditValue = ((DateTime.Today.AddDays(-1 * ((int)DateTime.Today.DayOfWeek))).AddDays(1)).AddDays(-7);
-                    pTbDatumBis.EditValue = ((DateTime.Today.AddDays(-1 * ((int)DateTime.Today.DayOfWeek))).AddDays(7)).AddDays(-7);
+                    pTbDatumVon.EditValue = DateTime.Today.AddDays(-1 * (((int)DateTime.Today.DayOfWeek + 6) % 7)).AddDays(-7);
+                    pTbDatumBis.EditValue = DateTime.Today.AddDays(-1 * (((int)DateTime.Today.DayOfWeek + 6) % 7)).AddDays(6).AddDays(-7);
                 }
                 else if (pCbDatumFilter.SelectedIndex == 5) // Dieser Monat
                 {
