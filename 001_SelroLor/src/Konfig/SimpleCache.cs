@@ -100,9 +100,9 @@ namespace SelroLor.Konfig
         public static int? Get(int? pDefaultValue = null, [CallerMemberName] string pKey = null)
         {
             CacheItem vCacheItem = null;
-            // A stored null Value makes ToString throw here instead of falling back to the
-            // default. A stored "abc" or "3.5" fails to parse and returns the default.
-            if (Cache.TryGetValue(pKey, out vCacheItem) && int.TryParse(vCacheItem.Value.ToString(), out int vValue))
+            // A stored null Value falls back to the default. A stored "abc" or "3.5" fails to
+            // parse and returns the default.
+            if (Cache.TryGetValue(pKey, out vCacheItem) && int.TryParse(vCacheItem.Value?.ToString(), out int vValue))
             {
                 return vValue;
             }
@@ -115,7 +115,7 @@ namespace SelroLor.Konfig
         {
             // Parses with the current culture, so "1,5" reads as 1.5 under a German culture and
             // differently under an English one.
-            if (Cache.TryGetValue(pKey, out var vCacheItem) && double.TryParse(vCacheItem.Value.ToString(), out double vValue))
+            if (Cache.TryGetValue(pKey, out var vCacheItem) && double.TryParse(vCacheItem.Value?.ToString(), out double vValue))
             {
                 return vValue;
             }
@@ -133,7 +133,7 @@ namespace SelroLor.Konfig
         {
             // Parses with the current culture, so a date text written under one culture may fall
             // back to the default under another.
-            if (Cache.TryGetValue(pKey, out var vCacheItem) && DateTime.TryParse(vCacheItem.Value.ToString(), out DateTime vValue))
+            if (Cache.TryGetValue(pKey, out var vCacheItem) && DateTime.TryParse(vCacheItem.Value?.ToString(), out DateTime vValue))
             {
                 return vValue;
             }
@@ -147,7 +147,7 @@ namespace SelroLor.Konfig
         /// </summary>
         public static bool Get(bool pDefaultValue = false, [CallerMemberName] string pKey = null)
         {
-            if (Cache.TryGetValue(pKey, out var vCacheItem) && bool.TryParse(vCacheItem.Value.ToString(), out bool vValue))
+            if (Cache.TryGetValue(pKey, out var vCacheItem) && bool.TryParse(vCacheItem.Value?.ToString(), out bool vValue))
             {
                 return vValue;
             }
