@@ -25,7 +25,11 @@ namespace SelroLor.Konfig
             }
             Kunde value;
             // Dictionary is null until the first item is added when no creation threshold is set,
-            // so this throws on an empty collection.
+            // so an empty collection has nothing to look up.
+            if (Dictionary == null)
+            {
+                return null;
+            }
             Dictionary.TryGetValue(pId.Value, out value);
             return value;
         }
