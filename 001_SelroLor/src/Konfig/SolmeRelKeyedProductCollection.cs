@@ -25,8 +25,9 @@ namespace SelroLor.Konfig
             }
             Produkt value;
             // Dictionary is null until the first item is added when no creation threshold is set,
-            // so this throws on an empty collection.
-            Dictionary.TryGetValue(pId.Value, out value);
+            // so it is checked before the lookup.
+            if (Dictionary == null || !Dictionary.TryGetValue(pId.Value, out value))
+                return null;
             return value;
         }
 
