@@ -175,8 +175,8 @@ namespace SelroLor.Konfig
         {
             string vReturnFilename = "";
 
-            // OpenOrCreate means a missing zip file is created empty instead of failing.
-            using (Package vZipPackage = Package.Open(pZipFilename, FileMode.OpenOrCreate))
+            // The zip file is opened read-only; a missing zip file fails instead of being created.
+            using (Package vZipPackage = Package.Open(pZipFilename, FileMode.Open, FileAccess.Read))
             {
                 foreach (var vPart in vZipPackage.GetParts())
                 {
