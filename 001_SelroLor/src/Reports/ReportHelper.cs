@@ -102,9 +102,11 @@ namespace SelroLor.Reports
                     _report.Name = pDisplayName;
                     _report.DisplayName = pDisplayName;
                     _designMdiController.OpenReport(_report);
-                    // Tag.ToString() throws when Tag is null; that falls to the general catch,
-                    // which handles the exception and leaves the designer unshown.
-                    _designForm.ActiveDesignPanel.FileName = _report.Tag.ToString();
+                    // Only a report that carries its path in Tag gets a file name in the designer.
+                    if (_report.Tag != null)
+                    {
+                        _designForm.ActiveDesignPanel.FileName = _report.Tag.ToString();
+                    }
                     _designForm.DesignDockManager[DesignDockPanelType.FieldList].Show();
                     _designForm.ShowDialog();
                 }
