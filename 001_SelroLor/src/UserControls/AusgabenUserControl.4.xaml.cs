@@ -232,14 +232,13 @@ namespace SelroLor.UserControls
         }
 
         /// <summary>
-        /// Tag is not padded, unlike Monat, so keys from day 10 on sort before days 2 to 9 of the
-        /// same month.
+        /// Tag is padded like Monat, so keys sort in date order.
         /// </summary>
         private string GetDayString(Buchung pBuchung)
         {
             return pBuchung.Jahr.ToNullString("0000") + "-" +
                    pBuchung.Monat.ToNullString("00") + "-" +
-                   pBuchung.Tag;
+                   pBuchung.Tag.ToNullString("00");
         }
 
         private void chartControl_CustomDrawSeriesPoint(object pSender, CustomDrawSeriesPointEventArgs pE)
