@@ -184,7 +184,7 @@ namespace SelroLor.UserControls {
             var vDatumVon = cbDatumVon.EditValue as DateTime?;
             DateTime? vDatumBis = cbDatumBis.EditValue as DateTime?;
             // The end date is moved one day on so that entries on the chosen last day are still
-            // included; an entry dated exactly midnight of the following day also passes the
+            // included; an entry dated exactly midnight of the following day does not pass the
             // filter.
             vDatumBis = vDatumBis?.AddDays(1);
 
@@ -204,7 +204,7 @@ namespace SelroLor.UserControls {
                                                         || pX.Typ == (int)BuchungTyp.SonstigeEinnahme)
                                                     && (!vDatumVon.HasValue
                                                         || pX.Datum >= vDatumVon)
-                                                    && (!vDatumBis.HasValue || pX.Datum <= vDatumBis));
+                                                    && (!vDatumBis.HasValue || pX.Datum < vDatumBis));
 
             // The query is evaluated lazily, and each entry's UstBetrag is set only as it is
             // enumerated. Every enumeration of the result writes the value again on the shared
