@@ -134,12 +134,19 @@ namespace SelroLor.UserControls
 
                 if (vForm.IsSaved)
                 {
-                    Mouse.OverrideCursor = Cursors.Wait;
+                    try
+                    {
+                        Mouse.OverrideCursor = Cursors.Wait;
 
-                    await AppData.ReadChangedKundeAsync();
-                    DataBindKunde();
-                    SetSelectedKunde(vKunde.ID);
-                    OverwriteKunde(vKunde);
+                        await AppData.ReadChangedKundeAsync();
+                        DataBindKunde();
+                        SetSelectedKunde(vKunde.ID);
+                        await OverwriteKunde(vKunde);
+                    }
+                    finally
+                    {
+                        SetMouseNull();
+                    }
                 }
                 else
                 {
@@ -854,7 +861,18 @@ namespace SelroLor.UserControls
 
         private async void BtnPositionDazuClick(object pSender, RoutedEventArgs pE)
         {
-            await PositionDazu();
+            try
+            {
+                await PositionDazu();
+            }
+            catch (Exception ex)
+            {
+                Common.HandleException(ex);
+            }
+            finally
+            {
+                SetMouseNull();
+            }
         }
 
         private async Task PositionDazu(Produkt pProdukt = null)
@@ -874,6 +892,11 @@ namespace SelroLor.UserControls
 
             // Kunde muss geholt werden
             var vDok = GetCurrentItem();
+
+            if (vDok == null)
+            {
+                return;
+            }
 
             Position vPos;
 
