@@ -1284,7 +1284,7 @@ namespace SelroLor.UserControls
                     {
                         //erste Stornierung
 
-                        StornoAusgabe(vCurrent);
+                        await StornoAusgabe(vCurrent);
                     }
                     //sonst eine STORnierung einer Stornierung, das kann nicht sein
                 }
@@ -1314,7 +1314,7 @@ namespace SelroLor.UserControls
         /// Writes a reversal booking for an Ausgabe row and marks the original booking through
         /// Feld4 and Feld3.
         /// </summary>
-        private async void StornoAusgabe(Dokument pDok)
+        private async Task StornoAusgabe(Dokument pDok)
         {
 
             // The original booking is matched by Nummer, type and the exact Datum that MakeDok
@@ -1687,7 +1687,7 @@ namespace SelroLor.UserControls
                 Mouse.OverrideCursor = Cursors.Wait;
 
 
-                GenerateRechnung(vCurrentDok);
+                await GenerateRechnung(vCurrentDok);
 
 
                 await AppData.RefreshAsync(AppData.CacheToRefresh.Einstellung);
@@ -1711,7 +1711,7 @@ namespace SelroLor.UserControls
         }
 
 
-        private static async void GenerateRechnung(Dokument pDok)
+        private static async Task GenerateRechnung(Dokument pDok)
         {
             // Copies the receipt into a new invoice, books one payment for its full gross amount,
             // and gives the invoice the receipt's status.
@@ -1900,6 +1900,7 @@ namespace SelroLor.UserControls
                 var vNewPosition = await PositionDal.CreateAsync(vCurrentItem, vCurrentIndex + 1, AppSettings.StandardUst, null);
                 await AppData.RefreshAsync(AppData.CacheToRefresh.Position, AppData.CacheToRefresh.Dokument, AppData.CacheToRefresh.Produkt);
                 DataBindAll();
+                _view.MoveCurrentTo(_solmeRelList.FirstOrDefault(pX => pX.ID == vCurrentItem.ID));
 
 
                 positonenListBox.SelectedItem = null;                
@@ -2444,6 +2445,7 @@ namespace SelroLor.UserControls
             MapControlToDokument(pCurrentItem);
             await DokumentDal.UpdateAsync(pCurrentItem);
             DataBindAll();
+            _view.MoveCurrentTo(_solmeRelList.FirstOrDefault(pX => pX.ID == pCurrentItem.ID));
             RefreshReport(pCurrentItem);
         }
 
