@@ -317,6 +317,7 @@ namespace SelroLor.UserControls
             catch ( Exception vEx )
             {
                 vEx.HandleException();
+                vEx.ShowExceptionMessageBox();
             }
             finally
             {
@@ -337,10 +338,10 @@ namespace SelroLor.UserControls
                 {
                     Konfig.Common.Dbg("Start Delete");
                     Mouse.OverrideCursor = Cursors.Wait;
-                    // This path neither awaits, refreshes the product cache, nor repositions the
-                    // current item, unlike the per-item path below, so the grid can still show the
-                    // deleted rows until another refresh.
+                    // This path does not reposition the current item, unlike the per-item path
+                    // below.
                     ProduktDal.DeleteAllProdukts(pSelectedItems);
+                    await AppData.RefreshAsync(AppData.CacheToRefresh.Produkt);
                     Konfig.Common.Dbg("End Delete");
                 }
             }
@@ -976,7 +977,7 @@ namespace SelroLor.UserControls
                 if ( vResult == MessageBoxResult.Yes )
                 {
                     await SaveAsync(false, false);
-                    return true;
+                    return _isDirty == false;
                 }
                 if ( vResult == MessageBoxResult.No )
                 {
