@@ -42,6 +42,8 @@ namespace SelroLor.UserControls
 
         private bool _isInit;
 
+        private static readonly object KundeSourceLock = new object();
+
         #region #### Init ####
 
         //--------------------------------------------------------------------------------
@@ -411,38 +413,41 @@ namespace SelroLor.UserControls
 
             if (vReportName.StartsWith("Kunde"))
             {
-                //---------------------------------------------------------------------
-                var vReportSource = new KundeReportDataSource();
-
-                foreach (var vKunde in AppData.KundeList)
+                lock (KundeSourceLock)
                 {
-                    // Positionen and Dokumente are replaced on the shared customer objects in
-                    // AppData, so every run overwrites the results of the previous one.
-                    vKunde.Positionen = new List<ProduktPositionHistorieViewItem>();
-                    vKunde.Dokumente = new List<Dokument>();
+                    //---------------------------------------------------------------------
+                    var vReportSource = new KundeReportDataSource();
 
-                    bool vFilter1(Dokument x) => x.KundeID.HasValue && x.KundeID == vKunde.ID;
-
-                    foreach (var vDok in vFilteredDokumente.Where(vFilter1))
+                    foreach (var vKunde in AppData.KundeList)
                     {
-                        // A document without an entry in PositionList is skipped completely, and a
-                        // customer whose matching documents have no positions is left out of the
-                        // report.
-                        if (AppData.PositionList.ContainsKey(vDok.ID))
+                        // Positionen and Dokumente are replaced on the shared customer objects in
+                        // AppData, so every run overwrites the results of the previous one.
+                        vKunde.Positionen = new List<ProduktPositionHistorieViewItem>();
+                        vKunde.Dokumente = new List<Dokument>();
+
+                        bool vFilter1(Dokument x) => x.KundeID.HasValue && x.KundeID == vKunde.ID;
+
+                        foreach (var vDok in vFilteredDokumente.Where(vFilter1))
                         {
-                            vKunde.Dokumente.Add(vDok);
-                            foreach (var vPos1 in AppData.PositionList[vDok.ID])
+                            // A document without an entry in PositionList is skipped completely, and a
+                            // customer whose matching documents have no positions is left out of the
+                            // report.
+                            if (AppData.PositionList.ContainsKey(vDok.ID))
                             {
-                                vKunde.Positionen.Add(new ProduktPositionHistorieViewItem(vPos1, vKunde.Positionen.Count + 1));
+                                vKunde.Dokumente.Add(vDok);
+                                foreach (var vPos1 in AppData.PositionList[vDok.ID])
+                                {
+                                    vKunde.Positionen.Add(new ProduktPositionHistorieViewItem(vPos1, vKunde.Positionen.Count + 1));
+                                }
                             }
                         }
+                        if (vKunde.Positionen.Count > 0)
+                        {
+                            vReportSource.Add(vKunde);
+                        }
                     }
-                    if (vKunde.Positionen.Count > 0)
-                    {
-                        vReportSource.Add(vKunde);
-                    }
+                    return vReportSource;
                 }
-                return vReportSource;
             }
             return null;
         }
