@@ -225,9 +225,9 @@ namespace SelroLor.Zugferd
                     vDok.Steuernummer = vTrade.BuyerTradeParty.SpecifiedTaxRegistration?.FirstOrDefault(pX => pX.ID.schemeID == "FC")?.ID.Value;
                 }
             }
-            // ApplicableSupplyChainTradeDelivery and its event array are dereferenced without null
-            // checks, so a transaction that has no delivery block throws here.
-            vDok.Leistungsdatum = MakeDateTimeFromZugferd(pZugferd.SpecifiedSupplyChainTradeTransaction?.ApplicableSupplyChainTradeDelivery.ActualDeliverySupplyChainEvent.FirstOrDefault());
+            // ApplicableSupplyChainTradeDelivery and its event array may be absent; the delivery
+            // date then stays null.
+            vDok.Leistungsdatum = MakeDateTimeFromZugferd(pZugferd.SpecifiedSupplyChainTradeTransaction?.ApplicableSupplyChainTradeDelivery?.ActualDeliverySupplyChainEvent?.FirstOrDefault());
             if (pZugferd.SpecifiedSupplyChainTradeTransaction?.ApplicableSupplyChainTradeSettlement?.ApplicableTradeTax != null)
             {
                 vDok.UStItemList = new List<UStItem>();
@@ -244,9 +244,8 @@ namespace SelroLor.Zugferd
             }
             if (pZugferd.SpecifiedSupplyChainTradeTransaction?.ApplicableSupplyChainTradeSettlement != null)
             {
-                // Called on the PaymentReference array without a null check, so a settlement that
-                // has no payment reference throws.
-                vDok.Referenz = pZugferd.SpecifiedSupplyChainTradeTransaction?.ApplicableSupplyChainTradeSettlement.PaymentReference.FirstOrDefault()?.Value;
+                // The PaymentReference array may be absent; the reference then stays null.
+                vDok.Referenz = pZugferd.SpecifiedSupplyChainTradeTransaction?.ApplicableSupplyChainTradeSettlement.PaymentReference?.FirstOrDefault()?.Value;
                 var vSummation = pZugferd.SpecifiedSupplyChainTradeTransaction?.ApplicableSupplyChainTradeSettlement
                     .SpecifiedTradeSettlementPaymentMeans?.FirstOrDefault();
                 // The totals are only taken when at least one payment-means entry exists, even
@@ -261,7 +260,7 @@ namespace SelroLor.Zugferd
                         // file written by this class maps Netto, Brutto and Ust to the same
                         // properties again.
                         vDok.Netto = vSettlementMonetarySummation.LineTotalAmount?.FirstOrDefault()?.Value;
-                        vDok.Brutto = vSettlementMonetarySummation.AllowanceTotalAmount?.FirstOrDefault()?.Value;
+                        vDok.Brutto = vSettlementMonetarySummation.GrandTotalAmount?.FirstOrDefault()?.Value;
                         vDok.Ust = vSettlementMonetarySummation.TaxTotalAmount?.FirstOrDefault()?.Value;
                     }
                 }
@@ -486,8 +485,8 @@ namespace SelroLor.Zugferd
                 SpecifiedTradeSettlementMonetarySummation = new TradeSettlementMonetarySummationType
                 {
                     LineTotalAmount = GetAmount(pDok.Netto),
-                    ChargeTotalAmount = GetAmount(pDok.OffenerBetrag),
-                    AllowanceTotalAmount = GetAmount(pDok.Brutto),
+                    ChargeTotalAmount = GetAmount(0.0M),
+                    AllowanceTotalAmount = GetAmount(0.0M),
                     TaxBasisTotalAmount = GetAmount(pDok.Netto),
                     TaxTotalAmount = GetAmount(pDok.Ust),
                     GrandTotalAmount = GetAmount(pDok.Brutto)
@@ -593,11 +592,11 @@ namespace SelroLor.Zugferd
             // Any code other than AT or CH maps to "deutschland", the same default GetCountry uses
             // when writing.
             var vValueStr = "deutschland";
-            if (pCountryIdType.Value?.ToLower() == "at")
+            if (pCountryIdType?.Value?.ToLower() == "at")
                 vValueStr = "österreich";
-            else if (pCountryIdType.Value?.ToLower() == "de")
+            else if (pCountryIdType?.Value?.ToLower() == "de")
                 vValueStr = "deutschland";
-            else if(pCountryIdType.Value?.ToLower() == "ch")
+            else if(pCountryIdType?.Value?.ToLower() == "ch")
                 vValueStr = "schweiz";
 
             return vValueStr;
@@ -637,9 +636,8 @@ namespace SelroLor.Zugferd
         /// <returns></returns>
         public static async Task CheckCustomerAndAdd(Dokument pDok)
         {
-            // Matches customers only by Uid. If the imported document has a null Uid, it matches
-            // the first customer whose Uid is also null.
-            var vKunde = AppDataSettings.AppData.KundeList.FirstOrDefault(pX => pX.Uid == pDok.Uid);
+            // Matches customers only by Uid. A document without Uid matches no existing customer.
+            var vKunde = AppDataSettings.AppData.KundeList.FirstOrDefault(pX => !string.IsNullOrEmpty(pDok.Uid) && pX.Uid == pDok.Uid);
             if (vKunde != null)
             {
                 pDok.KundeID = vKunde.ID;
