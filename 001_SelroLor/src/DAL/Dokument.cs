@@ -1217,7 +1217,7 @@ namespace SelroLor.DAL {
                           break;
                         case (int)DokumentTyp.ErsteMahnung:
                             ret.Mahnung.ZahlungszielTage = AppSettings.MahnungErsteMahnungFrist;
-                            ret.Mahnung.Mahnkosten = AppSettings.MahnungZahlungserinnerungGebühr;
+                            ret.Mahnung.Mahnkosten = AppSettings.MahnungErsteMahnungGebühr;
                             ret.Mahnung.MahnzinsenProzent = AppSettings.MahnungZahlungserinnerungZinsen;
                             break;
                         case (int)DokumentTyp.LetzteMahnung:
