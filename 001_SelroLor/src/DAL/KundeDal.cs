@@ -98,6 +98,7 @@ namespace SelroLor.DAL
             catch (Exception vEx)
             {
                 Common.LogException(vEx);
+                throw;
             }
             finally
             {
@@ -606,17 +607,17 @@ namespace SelroLor.DAL
                     {
                         //suche passender Kunde
                         var vMapItem = pMappingList.FirstOrDefault(pX => pX.Name == "Nummer");
-                        if (vMapItem != null && vRow[vMapItem.DisplayName] != DBNull.Value &&
-                            vRow[vMapItem.DisplayName].ToNullString() != string.Empty)
+                        if (vMapItem != null && !string.IsNullOrEmpty(vMapItem.Field) && vRow[vMapItem.Field] != DBNull.Value &&
+                            vRow[vMapItem.Field].ToNullString() != string.Empty)
                         {
                             int vNummer;
-                            string vNummerString = vRow[vMapItem.DisplayName].ToNullString();
+                            string vNummerString = vRow[vMapItem.Field].ToNullString();
                             if (int.TryParse(vNummerString, out vNummer))
                             {
                                 // The value is parsed again from the raw cell after TryParse
                                 // succeeded, so a cell that TryParse accepts but Convert rejects
                                 // would still throw here.
-                                vNummer = Convert.ToInt32(vRow[vMapItem.DisplayName]);
+                                vNummer = Convert.ToInt32(vRow[vMapItem.Field]);
                                 if (vNumbers.Contains( vNummer))
                                 {
                                     // The set holds only numbers of customers that are not
