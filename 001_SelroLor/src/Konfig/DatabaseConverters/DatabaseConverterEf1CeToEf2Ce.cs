@@ -38,6 +38,8 @@ namespace SelroLor.Konfig.DatabaseConverters
                     {
                         vData.Load(vReader);
                     }
+                    DatabaseMergers.DatabaseMergerEF1CEToEF2SQL.InvertBitColumn(vData, "Verfügbar");
+                    DatabaseMergers.DatabaseMergerEF1CEToEF2SQL.InvertBitColumn(vData, "VerrechneMwst");
 
                     DatabaseConverterEF2SQLToEF2Ce.WriteToCe(pCeConnectionString, vData, vTable, MapColumn);
                 }
@@ -66,7 +68,8 @@ namespace SelroLor.Konfig.DatabaseConverters
         }
 
         /// <summary>
-        /// Verfügbar goes to Gesperrt and VerrechneMwst to KeineUSt; SortOrder, ZuAbSchlagUSt1/2
+        /// Verfügbar goes to Gesperrt and VerrechneMwst to KeineUSt, their values inverted in
+        /// DoConvert; SortOrder, ZuAbSchlagUSt1/2
         /// and Fee have no place in the current schema.
         /// </summary>
         private static string MapColumn(string pColumn)

@@ -134,7 +134,7 @@ namespace SelroLor.Konfig.DatabaseMergers
             }
         }
 
-        private static void InvertBitColumn(DataTable pTable, string pColumnName)
+        internal static void InvertBitColumn(DataTable pTable, string pColumnName)
         {
             if (!pTable.Columns.Contains(pColumnName))
                 return;
