@@ -107,6 +107,9 @@ namespace SelroLor.Tests
             Assert.Equal(4, vZeilen.Count);
 
             var vRechnung = new Dokument { ID = Guid.NewGuid(), Typ = (int)DokumentTyp.Rechnung };
+            // the contract's customer, as the billing fills it in: their dates go to the customer date fields
+            DokumentDal.InsertKundeValuesToDokument(new Kunde { ID = Guid.NewGuid(), Datum1 = new DateTime(2020, 4, 1) }, vRechnung);
+            Assert.Equal((new DateTime(2020, 4, 1), (DateTime?)null), (vRechnung.KundeDatum1, vRechnung.Datum1));
             foreach (var vZeile in vZeilen)
             {
                 vRechnung.Position.Add(VertragsDal.FillPosition(PositionDal.CreateDefault(vRechnung, vRechnung.Position.Count + 1), vZeile));

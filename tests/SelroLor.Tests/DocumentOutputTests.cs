@@ -81,6 +81,8 @@ namespace SelroLor.Tests
             Assert.Equal(250m, vSummen.TaxBasisTotalAmount[0].Value);
             Assert.Equal(45m, vSummen.TaxTotalAmount[0].Value);
             Assert.Equal(295m, vSummen.GrandTotalAmount[0].Value);
+            // nothing is allowed off or charged on the line total
+            Assert.Equal((0m, 0m), (vSummen.AllowanceTotalAmount[0].Value, vSummen.ChargeTotalAmount[0].Value));
         }
 
         [Fact]

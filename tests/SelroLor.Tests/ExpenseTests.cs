@@ -135,6 +135,23 @@ namespace SelroLor.Tests
         }
 
         [Fact]
+        public void DeletingForGoodNumbersTheNextExpenseAfterTheHighestIncludingTheRecycleBin()
+        {
+            var vGeloescht = new Buchung { ID = Guid.NewGuid(), Typ = (int)BuchungTyp.Ausgabe, Nummer = 3 };
+            AppData.BuchungList.Load(new[] { vGeloescht });
+            using (var vServer = new TestHelpers.NoServer())
+            {
+                // what stays: 1, 2 and 5, and 7 in the recycle bin (C1: the row marker of EF's projections)
+                vServer.Rows["[dbo].[Buchungen]"] = new[] { 1, 2, 5, 7 }.Select(pX => (object)new
+                    { ID = Guid.NewGuid(), Typ = (int?)BuchungTyp.Ausgabe, Nummer = (int?)pX, Status = pX == 7 ? 200 : 1, Datum = (DateTime?)DateTime.Today, C1 = 1 }).ToArray();
+
+                BuchungDal.DeletePhysically(new[] { vGeloescht });
+            }
+
+            Assert.Equal(8, AppSettings.Ausgabennummer);
+        }
+
+        [Fact]
         public async Task SubmissionPostsTheInvoiceToTheEndpointOfTheSettingsAndReturnsTheAnswer()
         {
             var vPort = TestHelpers.FreePort();

@@ -275,6 +275,16 @@ namespace SelroLor.Tests
             Assert.Equal("Montage", Assert.Single(vRead.Position).Name);
             Assert.Equal(200m, vRead.Netto);
             Assert.Equal(240m, vRead.Brutto);
+
+            // without a VAT ID it is not given to a customer that has none either, but to a new one
+            var vOhneUid = new Kunde { ID = Guid.NewGuid(), Firma = "Ohne" };
+            AppData.KundeList.Load(new[] { vOhneUid });
+            vRead.Uid = null;
+            using (new TestHelpers.NoServer())
+            {
+                await ZugferdHelper.CheckCustomerAndAdd(vRead);
+            }
+            Assert.NotEqual(vOhneUid.ID, vRead.KundeID);
         }
     }
 

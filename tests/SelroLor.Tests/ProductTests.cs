@@ -10,7 +10,7 @@ using Xunit;
 namespace SelroLor.Tests
 {
     /// <summary>
-    /// The logic under the product screen: a new product (ProduktDal.Create), the price it shows,
+    /// The logic under the product screen: a new product (ProduktDal.Create) and a copy (Copy), the price it shows,
     /// the stock-threshold filter (Helpers.SearchInProdukt), the delete for good
     /// (ProduktDal.DeletePhysicalAsync) and the delete-all script.
     /// </summary>
@@ -84,6 +84,24 @@ namespace SelroLor.Tests
                 Assert.Contains("[dbo].[Produkte]", vSql);
                 Assert.Contains("[dbo].[Positionen]", vSql);
                 Assert.Contains("[dbo].[ProduktKunde]", vSql);
+            }
+        }
+
+        [Fact]
+        public void CopyLinksTheOriginalsSuppliersWithoutWritingThemAgain()
+        {
+            var vLieferant = new Kunde { ID = Guid.NewGuid(), Firma = "Lieferant AG" };
+            var vOriginal = new Produkt { ID = Guid.NewGuid(), Name = "Schraube" };
+            vOriginal.Lieferanten.Add(vLieferant);
+
+            using (var vServer = new TestHelpers.NoServer())
+            {
+                var vKopie = ProduktDal.Copy(vOriginal);
+
+                Assert.Equal("Kopie von Schraube", vKopie.Name);
+                Assert.Same(vLieferant, Assert.Single(vKopie.Lieferanten));
+                Assert.Contains(vServer.Writes, pX => pX.Sql.StartsWith("INSERT [dbo].[ProduktKunde]"));
+                Assert.DoesNotContain(vServer.Writes, pX => pX.Sql.StartsWith("INSERT [dbo].[Kunden]"));
             }
         }
 
