@@ -13,7 +13,7 @@ using Xunit;
 namespace SelroLor.Tests
 {
     /// <summary>
-    /// Document output (#8): the ZUGFeRD PDF, payments, dunning, final invoices, the discount
+    /// Document output: the ZUGFeRD PDF, payments, dunning, final invoices, the discount
     /// chain and the DATEV file, through the logic under the windows (the windows are WPF).
     /// </summary>
     [Collection("AppData")]
@@ -59,7 +59,7 @@ namespace SelroLor.Tests
             Assert.Equal(230m, vRead.Netto);
             Assert.Equal(41m, vRead.Ust);
             Assert.Equal(271m, vRead.Brutto);
-            // what the receipt import (#11) shows of such a PDF
+            // what the receipt import shows of such a PDF
             Assert.Equal(271m, vRead.Betrag);
             Assert.Equal(41m, vRead.GesamtUst);
         }

@@ -14,7 +14,7 @@ using Xunit;
 namespace SelroLor.Tests
 {
     /// <summary>
-    /// The document screen (#7) through the logic under it: a new document of a kind, copying
+    /// The document screen through the logic under it: a new document of a kind, copying
     /// into another kind, status, position prices and order, undo/redo of a position edit and the
     /// stock each kind books. The screen itself is WPF; the database is not reached.
     /// </summary>

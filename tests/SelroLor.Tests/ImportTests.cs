@@ -29,7 +29,7 @@ using Xunit;
 namespace SelroLor.Tests
 {
     /// <summary>
-    /// Imports (#14) through the logic under the wizard and the import windows (they are WPF):
+    /// Imports through the logic under the wizard and the import windows (they are WPF):
     /// the CSV and Excel reading, the field mapping, Datanorm files, a ZUGFeRD invoice.
     /// </summary>
     [Collection("AppData")]

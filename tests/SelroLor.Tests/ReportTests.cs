@@ -20,7 +20,7 @@ using Xunit;
 namespace SelroLor.Tests
 {
     /// <summary>
-    /// Reports and statistics (#12): the report data sources built from the cached documents,
+    /// Reports and statistics: the report data sources built from the cached documents,
     /// positions and customers as the reports screen builds them, and the figures the monthly
     /// statistics show; the report templates, saved and shipped, rendered to PDF.
     /// </summary>
