@@ -289,7 +289,7 @@ namespace SelroLor.Tests
     }
 
     /// <summary>
-    /// The marketplace's orders client against a listener on this machine, which the service URL
+    /// The marketplace's orders and finances clients against a listener on this machine, which the service URL
     /// of the user settings points at; shares the user settings with their ini tests.
     /// </summary>
     [Collection("UserSettings ini")]
@@ -347,6 +347,31 @@ namespace SelroLor.Tests
                 Assert.True(vThrottled);
                 // the invoice keeps the order as XML
                 Assert.Contains("302-1", Common.Serialize(new OrderAndTransaction { Order = vOrders[0] }));
+            }
+        }
+
+        [Fact]
+        public async Task FeesAreReadFromEveryPageOfTheFinancialEvents()
+        {
+            UserSettings.AmazonServiceUrl = $"http://127.0.0.1:{TestHelpers.FreePort()}";
+            string Page(string pOperation, string pToken, string pOrderId) =>
+                $"<{pOperation}Response><{pOperation}Result>{(pToken == null ? "" : $"<NextToken>{pToken}</NextToken>")}<FinancialEvents><ShipmentEventList>" +
+                $"<ShipmentEvent><AmazonOrderId>{pOrderId}</AmazonOrderId></ShipmentEvent></ShipmentEventList></FinancialEvents></{pOperation}Result></{pOperation}Response>";
+
+            using (var vListener = new HttpListener())
+            {
+                vListener.Prefixes.Add(UserSettings.AmazonServiceUrl + "/");
+                vListener.Start();
+                var vServer = TestHelpers.Serve(vListener, (200, Page("ListFinancialEvents", "T1", "302-1")),
+                    (200, Page("ListFinancialEventsByNextToken", "T2", "302-2")), (200, Page("ListFinancialEventsByNextToken", null, "302-3")));
+
+                var vThrottled = false;
+                var vCounter = 0;
+                var vEvents = await Task.Run(() => AmazonFinanceAPI.GetFinancialEvents(null, null, null, ref vThrottled, null, ref vCounter).ToList());
+                await vServer;
+
+                Assert.Equal(new[] { "302-1", "302-2", "302-3" }, vEvents.SelectMany(pX => pX.ShipmentEventList).Select(pX => pX.AmazonOrderId));
+                Assert.Equal(3, vCounter);
             }
         }
     }
