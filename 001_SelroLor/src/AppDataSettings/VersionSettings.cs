@@ -271,8 +271,8 @@ namespace SelroLor.AppDataSettings
             {
                 // Any network or HTTP failure is handled here and turned into an empty string
                 // rather than thrown.
-                var xx = WebRequest.Create(pUrl).GetResponse();
-                objStream = xx.GetResponseStream();
+                var vResponse = WebRequest.Create(pUrl).GetResponse();
+                objStream = vResponse.GetResponseStream();
                 if (objStream != null)
                 {
                     r = new StreamReader(objStream);

@@ -189,10 +189,10 @@ namespace SelroLor.DAL
         {
 	        // Each line of the script runs as its own command, so every statement must fit on one
 	        // line.
-	        var vCmdLines8 = File.ReadAllLines(Extensions.GetDatabasePath(@"deleteProduktScript.sql"));
+	        var vCmdLines = File.ReadAllLines(Extensions.GetDatabasePath(@"deleteProduktScript.sql"));
 	        using (var vDal = new DbDal())
 	        {
-		        foreach (var vCommand in vCmdLines8)
+		        foreach (var vCommand in vCmdLines)
 		        {
 			        vDal.Database.ExecuteSqlCommand(vCommand);
 		        }

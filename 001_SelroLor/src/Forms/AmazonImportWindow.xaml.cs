@@ -145,11 +145,11 @@ namespace SelroLor.Forms
         {
             var vList = new List<ShipmentOrderFee>();
 
-            var vListdd = (from e in vEvents
+            var vShipmentEvents = (from e in vEvents
                            from s in e.ShipmentEventList
                            select s).ToList();
 
-            foreach (var shipmentEvent in vListdd)
+            foreach (var shipmentEvent in vShipmentEvents)
             {
                 var vFee = new ShipmentOrderFee
                 {

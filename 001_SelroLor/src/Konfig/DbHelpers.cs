@@ -666,7 +666,6 @@ namespace SelroLor.Konfig
         {
 
             var entityConnString = ConfigurationManager.ConnectionStrings["DbDal"];
-            string test = entityConnString.ConnectionString;
 
             // File opening rights!
             FieldInfo readOnly = typeof(ConfigurationElement).GetField(
