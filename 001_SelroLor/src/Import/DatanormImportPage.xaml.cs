@@ -156,34 +156,7 @@ namespace SelroLor.Import
                     row["Name"] = item.satz1.Kurztextzeile1 + " " + item.satz1.Kurztextzeile2;
                     row["Einheit"] = item.satz1.Mengeneinheit;
 
-                    // Prices given per 10, 100 or 1000 units are reduced to a price per single
-                    // unit. For example, 250 per 100 becomes 2.5.
-                    if (item.satz1.Preiseinheit == Datanorm.Enum.DataNormMengenEinheit.Per10)
-                    {
-                        item.satz1.Preis = item.satz1.Preis / 10;
-                    }
-
-                    if (item.satz1.Preiseinheit == Datanorm.Enum.DataNormMengenEinheit.Per100)
-                    {
-                        item.satz1.Preis = item.satz1.Preis / 100;
-                    }
-
-                    if (item.satz1.Preiseinheit == Datanorm.Enum.DataNormMengenEinheit.Per1000)
-                    {
-                        item.satz1.Preis = item.satz1.Preis / 1000;
-                    }
-
-                    if (item.satz1.Preiskennzeichen == Datanorm.Enum.PreisKennzeichen.Brutto)
-                    {
-                        // A gross price is turned into a net price using the default tax rate as a
-                        // fraction. For example, 119 at 0.19 gives 100. With no rate set, the
-                        // price is used unchanged.
-                        row["Nettopreis"] = item.satz1.Preis / (1 + AppSettings.StandardUst.GetValueOrDefault(0));
-                    }
-                    else
-                    {
-                        row["Nettopreis"] = item.satz1.Preis;
-                    }
+                    row["Nettopreis"] = NettoEinzelpreis(item.satz1);
 
                     // When no matching group record exists, the raw main group value becomes the
                     // category.
@@ -251,6 +224,40 @@ namespace SelroLor.Import
             }
         }
 
+        /// <summary>
+        /// The net price of a single unit, as new and changed records store it.
+        /// </summary>
+        private static decimal NettoEinzelpreis(Datanorm.Satz.DataNormHauptSatz1 pSatz)
+        {
+            var vPreis = pSatz.Preis;
+            // Prices given per 10, 100 or 1000 units are reduced to a price per single
+            // unit. For example, 250 per 100 becomes 2.5.
+            if (pSatz.Preiseinheit == Datanorm.Enum.DataNormMengenEinheit.Per10)
+            {
+                vPreis = vPreis / 10;
+            }
+
+            if (pSatz.Preiseinheit == Datanorm.Enum.DataNormMengenEinheit.Per100)
+            {
+                vPreis = vPreis / 100;
+            }
+
+            if (pSatz.Preiseinheit == Datanorm.Enum.DataNormMengenEinheit.Per1000)
+            {
+                vPreis = vPreis / 1000;
+            }
+
+            if (pSatz.Preiskennzeichen == Datanorm.Enum.PreisKennzeichen.Brutto)
+            {
+                // A gross price is turned into a net price using the default tax rate as a
+                // fraction. For example, 119 at 0.19 gives 100. With no rate set, the
+                // price is used unchanged.
+                vPreis = vPreis / (1 + AppSettings.StandardUst.GetValueOrDefault(0));
+            }
+
+            return vPreis;
+        }
+
         private void OnSqlToCeRowsCopied(object sender, SqlCeRowsCopiedEventArgs e)
         {
             _worker.ReportProgress(50, new DatanormUserState
@@ -307,24 +314,7 @@ namespace SelroLor.Import
                     {
                         prod.Name = satz.Kurztextzeile1 + " " + satz.Kurztextzeile2;
                         prod.Einheit = satz.Mengeneinheit;
-                        var preis = satz.Preis;
-                        if (satz.Preiseinheit == Datanorm.Enum.DataNormMengenEinheit.Per10)
-                        {
-                            preis = preis / 10;
-                        }
-                        if (satz.Preiseinheit == Datanorm.Enum.DataNormMengenEinheit.Per100)
-                        {
-                            preis = preis / 100;
-                        }
-                        if (satz.Preiseinheit == Datanorm.Enum.DataNormMengenEinheit.Per1000)
-                        {
-                            preis = preis / 1000;
-                        }
-                        if (satz.Preiskennzeichen == Datanorm.Enum.PreisKennzeichen.Brutto)
-                        {
-                            preis = preis / (1 + AppSettings.StandardUst.GetValueOrDefault(0));
-                        }
-                        prod.Nettopreis = preis;
+                        prod.Nettopreis = NettoEinzelpreis(satz);
                         prod.Kategorie = wg != null ? wg.Bezeichnung : satz.Hauptwarengruppe;
 
                         ProduktDal.Update(prod);
