@@ -144,12 +144,12 @@ namespace SelroLor.AmazonAPI
 
                   var result = response.ListFinancialEventsByNextTokenResult;
                   nextToken = result.NextToken;
-                  // Each page is added to this one object, so the caller receives the events of
-                  // every page after the first.
+                  // Each page's shipment events are added to the first of these pages, so the
+                  // caller receives the events of every page after the first.
                   if (financialEvents == null)
                      financialEvents = result.FinancialEvents;
                   else
-                     AppendEvents(financialEvents, result.FinancialEvents);
+                     financialEvents.ShipmentEventList.AddRange(result.FinancialEvents.ShipmentEventList);
 
                   // Adds this page's shipment-event count to the caller's running total, so the
                   // number reported spans the first page and every page after it. Example: 100
@@ -337,22 +337,6 @@ namespace SelroLor.AmazonAPI
       {
          // The resource string takes the count as its {0} placeholder.
          return string.Format(Resources.Localization.Resources._0TransactionsHasBeenFetchedSuccessfully, pOrdersAndNextToken);
-      }
-
-      /// <summary>
-      /// Adds the entries of every list of one page to the matching lists of the target
-      /// </summary>
-      private static void AppendEvents(FinancialEvents pTarget, FinancialEvents pPage)
-      {
-         foreach (var property in typeof(FinancialEvents).GetProperties())
-         {
-            var target = property.GetValue(pTarget) as System.Collections.IList;
-            var page = property.GetValue(pPage) as System.Collections.IList;
-            if (target == null || page == null)
-               continue;
-            foreach (var item in page)
-               target.Add(item);
-         }
       }
 
       /// <summary>
