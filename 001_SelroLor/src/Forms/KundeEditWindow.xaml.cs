@@ -19,7 +19,6 @@ namespace SelroLor.Forms
         /// user is asked at most once per run of edits.
         /// </summary>
         private bool _isDirty;
-        private bool _saveFailed;
 
         /// <summary>
         /// Static, so subscribers attach once for every instance. It asks them to open another
@@ -61,8 +60,7 @@ namespace SelroLor.Forms
             {
                 Mouse.OverrideCursor = Cursors.Wait;
                 await SaveAsync();
-                if (!_saveFailed)
-                    DialogResult = true;
+                DialogResult = true;
             }
             catch (Exception ex)
             {
@@ -82,7 +80,6 @@ namespace SelroLor.Forms
                 // Asked before ShowControl is raised, so the customer is saved or discarded before
                 // the other view opens and this window closes.
                 await AskSaveIfDirty();
-                if (_saveFailed) return;
 
                 var arg = new ShowEventsArgs
                 {
@@ -106,7 +103,6 @@ namespace SelroLor.Forms
             try
             {
                 await AskSaveIfDirty();
-                if (_saveFailed) return;
                 var produktPosition = pE?.ProduktPositionHistorieViewItem;
                 // Only a document with a Typ can be opened, because Typ selects the target
                 // control. The window closes either way.
@@ -135,7 +131,6 @@ namespace SelroLor.Forms
             try
             {
                 await AskSaveIfDirty();
-                if (_saveFailed) return;
                 // The product view opens only when the history item has a product. The window
                 // still closes without one.
                 var produkt = pE?.ProduktPositionHistorieViewItem.Produkt;
@@ -175,38 +170,28 @@ namespace SelroLor.Forms
         /// </summary>
         internal async Task AskSaveIfDirty()
         {
-            _saveFailed = false;
             if (_isDirty)
             {
                 var res = await Task.Run(() => Helpers.GetQuestionSaveResult());
                 if (res == MessageBoxResult.Yes)
                     await SaveAsync();
-                if (!_saveFailed)
-                    _isDirty = false;
+                _isDirty = false;
             }
         }
 
+        /// <summary>
+        /// Errors are passed on to the caller, which reports them and neither closes the window
+        /// nor navigates; AskSaveIfDirty then keeps the dirty flag.
+        /// </summary>
         private async Task SaveAsync()
         {
-            try
-            {
-                _saveFailed = false;
-                // The customer is written first. Settings are saved, list boxes refreshed and
-                // IsSaved set only after the update completes without throwing.
-                await KundeDal.UpdateAsync(KundeEditControl.MapKunde());
+            // The customer is written first. Settings are saved, list boxes refreshed and
+            // IsSaved set only after the update completes without throwing.
+            await KundeDal.UpdateAsync(KundeEditControl.MapKunde());
 
-                AppSettings.Save();
-                AppSettingsListBoxes.Refresh();
-                IsSaved = true;
-            }
-            catch (Exception ex)
-            {
-                // Errors are reported here and not rethrown; callers check _saveFailed before
-                // closing or navigating.
-                _saveFailed = true;
-                ex.HandleException();
-                ex.ShowExceptionMessageBox();
-            }
+            AppSettings.Save();
+            AppSettingsListBoxes.Refresh();
+            IsSaved = true;
         }
     }
 }
