@@ -91,14 +91,9 @@ namespace SelroLor.Konfig.DatabaseConverters
 
                     try
                     {
+                        // A bulk write error goes to the catch below, which reports it, so the
+                        // table does not count as finished.
                         bulkCopy.WriteToServer(tReader);
-                    }
-                    catch (Exception e)
-                    {
-                        // A bulk write error is reported and rethrown, so the table does not
-                        // count as finished.
-                        ReportProgress("\n" + e);
-                        throw;
                     }
                     finally
                     {
