@@ -977,7 +977,7 @@ namespace SelroLor.UserControls
                 if ( vResult == MessageBoxResult.Yes )
                 {
                     await SaveAsync(false, false);
-                    return _isDirty == false;
+                    return !_isDirty;
                 }
                 if ( vResult == MessageBoxResult.No )
                 {
