@@ -169,6 +169,31 @@ namespace SelroLor.Tests
             Assert.Equal(33.30m, vDokument.Ust);
             Assert.Equal(166.50m, vDokument.Netto);
             Assert.Equal(-40.20m, vDokument.DokumentRabattBrutto);
+
+            // the fixed slots removed again: 240 - 24 = 216, - 10.80 = 205.20, VAT 40 - 4 - 1.80
+            vDokument.ZuAbSchlagBetrag2 = null;
+            vDokument.ZuAbSchlagBetrag4 = null;
+            vDokument.Calc();
+            Assert.Equal(205.20m, vDokument.Brutto);
+            Assert.Equal(34.20m, vDokument.Ust);
+        }
+
+        [Fact]
+        public void PrintDataOfGrossPositionsNumbersThemAndLeavesAlternativesOutOfTheRateSums()
+        {
+            AppSettings.PreiseSindBrutto = true;
+            AppSettings.RappenRundung = false;
+            AppSettings.Ust1 = 0.2m;
+            var vDokument = TestHelpers.Invoice(
+                new Position { Subkategorie = "Küche", Brutto = 12m, Menge = 1, Ustprozent = 0.2m, IstPreisBrutto = true },
+                new Position { Subkategorie = "Küche", Brutto = 60m, Menge = 1, Ustprozent = 0.2m, IstPreisBrutto = true, IstAlternativ = true });
+            vDokument.Datum = new DateTime(2024, 6, 3);
+            vDokument.CalcAll();
+
+            var vDruck = vDokument.GenerateReportDokument(true);
+
+            Assert.Equal(new[] { "1.1.1", "1.1.2" }, vDruck.ArtikelPositionen.Select(pX => pX.PositonIndex));
+            Assert.Equal((10m, 2m), (vDruck.Summen.USt1Summe, vDruck.Summen.USt1Betrag));
         }
 
         [Fact]
@@ -204,7 +229,7 @@ namespace SelroLor.Tests
 
             Assert.Equal(2, vLines.Length);
             Assert.Equal(27, vLines[0].Split(';').Length);
-            Assert.StartsWith("EUR;119,00;-12;03.06.2024;RE-12;Müller;", vLines[1]);
+            Assert.StartsWith("EUR;119,00;12;03.06.2024;RE-12;Müller;", vLines[1]);
             Assert.EndsWith(";Wartung;;;;;4711", vLines[1]);
             // ü in one byte (ANSI), not two (UTF-8)
             Assert.Contains((byte)0xFC, vBytes);

@@ -109,6 +109,11 @@ namespace SelroLor.Tests
             vDokument.SetStatus(DokumentStatus.Storniert);
             Assert.Equal((int)DokumentStatus.GesperrtStorniert, vDokument.Status);
             Assert.Equal(vDokument.StatusText, new Dokument { Status = (int)DokumentStatus.Storniert }.StatusText);
+
+            // a document stored without a status takes one
+            var vOhneStatus = new Dokument { ID = Guid.NewGuid(), Typ = (int)DokumentTyp.Rechnung };
+            vOhneStatus.SetStatus(DokumentStatus.Offen);
+            Assert.Equal((int)DokumentStatus.Offen, vOhneStatus.Status);
         }
 
         [Fact]

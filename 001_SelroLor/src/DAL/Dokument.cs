@@ -142,7 +142,7 @@ namespace SelroLor.DAL {
         /// given. Every call appends a history line, even when the status stays the same.
         /// </summary>
         public void SetStatus(DokumentStatus pStatus) {
-            var alt = Enum.GetName(typeof(DokumentStatus), Status);
+            var alt = Status == null ? null : Enum.GetName(typeof(DokumentStatus), Status);
             var neu = Enum.GetName(typeof(DokumentStatus), pStatus);
             if (IstGesperrt && pStatus == DokumentStatus.Offen) {
                 Status = (int)DokumentStatus.GesperrtOffen;
@@ -207,7 +207,7 @@ namespace SelroLor.DAL {
             var mPList = pIsAttached ? Position.Where(x => x.Status != (int)PositionStatus.Removed).OrderBy(x => x.Index).ToList() : PositionList.Where(x => x.DokumentID == ID && x.Status != (int)PositionStatus.Removed).OrderBy(x => x.Index).ToList();
 
             if (mPList.Count > 0) {
-                var currKat = mPList[0].Kategorie;
+                var currKat = mPList[0].Kategorie.ToNullString();
                 var currSubKat = mPList[0].Subkategorie;
 
                 // Each number comes from comparing a position with the one before it. Positions of
@@ -358,6 +358,7 @@ namespace SelroLor.DAL {
                     RabattProzentBetragUst = ArtikelUst * ZuAbSchlagBetrag1;
                     RabattProzentBetragNetto = RabattProzentBetragBrutto - RabattProzentBetragUst;
 
+                    RabattProzent = null;
                     if (ZuAbSchlagBetrag2 != null) {
                         RabattProzent = Helpers.Divide(ZuAbSchlagBetrag2, ArtikelBrutto + RabattProzentBetragBrutto.GetValueOrDefault(decimal.Zero), flt);
                     }
@@ -373,6 +374,7 @@ namespace SelroLor.DAL {
                     RabattProzentBetrag2Ust = rabattProzentBetrag2Ust;
                     RabattProzentBetrag2Netto = RabattProzentBetrag2Brutto - RabattProzentBetrag2Ust;
 
+                    RabattProzent2 = null;
                     if (ZuAbSchlagBetrag4 != null) {
                         RabattProzent2 =
                             Helpers.Divide(ZuAbSchlagBetrag4, ArtikelBrutto + RabattProzentBetragBrutto.GetValueOrDefault(decimal.Zero) + RabattProzentBetrag2Brutto.GetValueOrDefault(decimal.Zero) + RabattFixBetragBrutto.GetValueOrDefault(decimal.Zero), flt);
@@ -406,6 +408,7 @@ namespace SelroLor.DAL {
                     RabattProzentBetragUst = ArtikelUst * ZuAbSchlagBetrag1;
                     RabattProzentBetragBrutto = RabattProzentBetragNetto + RabattProzentBetragUst;
 
+                    RabattProzent = null;
                     if (ZuAbSchlagBetrag2 != null) {
                         RabattProzent = Helpers.Divide(ZuAbSchlagBetrag2, ArtikelBrutto + RabattProzentBetragBrutto.GetValueOrDefault(decimal.Zero), flt);
                     }
@@ -428,6 +431,7 @@ namespace SelroLor.DAL {
                     RabattProzentBetrag2Ust = rabattProzentBetrag2Ust;
                     RabattProzentBetrag2Brutto = RabattProzentBetrag2Netto + RabattProzentBetrag2Ust;
 
+                    RabattProzent2 = null;
                     if (ZuAbSchlagBetrag4 != null) {
                         RabattProzent2 =
                             Helpers.Divide(ZuAbSchlagBetrag4, ArtikelBrutto + RabattProzentBetragBrutto.GetValueOrDefault(decimal.Zero) + RabattProzentBetrag2Brutto.GetValueOrDefault(decimal.Zero) + RabattFixBetragBrutto.GetValueOrDefault(decimal.Zero), flt);
@@ -929,7 +933,9 @@ namespace SelroLor.DAL {
                     }
                     ret.ArtikelPositionen.Add(artikelPosition);
 
-                    AddPos(mMwstDictionary, artikelPosition.MwStProzent, artikelPosition.GesamtMwStBetrag, artikelPosition.GesamtNettoBetrag);
+                    if (artikelPosition.IstAlternativ != true) {
+                        AddPos(mMwstDictionary, artikelPosition.MwStProzent, artikelPosition.GesamtMwStBetrag, artikelPosition.GesamtNettoBetrag);
+                    }
                 }
                 #endregion
                 #region Summenblöcke

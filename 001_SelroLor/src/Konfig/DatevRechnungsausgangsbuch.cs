@@ -63,11 +63,10 @@ namespace SelroLor.Konfig
                     // customer number column stays empty.
                     var vKunde = AppData.KundeList.Get(vDokument?.KundeID);
 
-                    // The literal minus before {2} puts "-" in front of the invoice number. f2 and
-                    // d follow the current culture, so a German system writes 119,50 and
+                    // f2 and d follow the current culture, so a German system writes 119,50 and
                     // dd.MM.yyyy. Null arguments write empty columns for KundeKonto through
                     // Kontobezeichnung and UStSatz.
-                    string vOutputLine = string.Format("{0};{1:f2};-{2};{3:d};{4};{5};{6};{7};{8};{9};{10};{11};{12:d};{13:d};{14};{15};{16}",
+                    string vOutputLine = string.Format("{0};{1:f2};{2};{3:d};{4};{5};{6};{7};{8};{9};{10};{11};{12:d};{13:d};{14};{15};{16}",
                         "EUR",
                         vDokument.GesamtPreisBrutto,
                         vDokument.Nummer,
