@@ -140,6 +140,23 @@ namespace SelroLor.Tests
         }
 
         [Fact]
+        public void SavingAContractFromTheRecycleBinKeepsItThere()
+        {
+            // the recycle bin shows the deleted contract as Aktiv
+            var vVertrag = Vertrag(VertragAbbrechnungStatus.Monatsbeginn);
+            using (var vServer = new TestHelpers.NoServer())
+            {
+                vServer.Rows["[dbo].[Dokumente]"] = new object[] { new Dokument { ID = vVertrag.ID, Typ = (int)DokumentTyp.Vertrag, Status = (int)DokumentStatus.Deleted } };
+                vServer.Rows["[dbo].[Wiederholungen]"] = new object[] { new Wiederholung { ID = Guid.NewGuid(), Dokument_ID = vVertrag.ID } };
+
+                VertragsDal.Update(vVertrag);
+
+                var vDokument = vServer.Writes.Single(pX => pX.Sql.StartsWith("UPDATE [dbo].[Dokumente]"));
+                Assert.Contains((int)DokumentStatus.Deleted, vDokument.Values);
+            }
+        }
+
+        [Fact]
         public void PriceUpdateListsThePositionsWhoseProductPriceChanged()
         {
             AppSettings.PreiseSindBrutto = false;

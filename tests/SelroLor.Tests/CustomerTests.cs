@@ -84,5 +84,26 @@ namespace SelroLor.Tests
                 Assert.Contains("[dbo].[ProduktKunde]", vSql);
             }
         }
+
+        [Fact]
+        public void ACustomerSavedWhileTheCacheLoadsIsReadAgainByTheNextRefresh()
+        {
+            using (var vServer = new TestHelpers.NoServer())
+            {
+                vServer.Rows["[dbo].[Kunden]"] = new object[] { new KundeSavedWhileRead() };
+
+                AppData.Fill();
+
+                Assert.True(AppData.KundeList.Single().LastDateChanged > AppData.LastDateRefreshedKunde);
+            }
+        }
+
+        /// <summary>A customer row whose change date is the moment the load reads it.</summary>
+        private class KundeSavedWhileRead
+        {
+            public Guid ID { get; } = Guid.NewGuid();
+            public DateTime Registerdatum { get; } = DateTime.Today;
+            public DateTime? LastDateChanged => DateTime.Now;
+        }
     }
 }

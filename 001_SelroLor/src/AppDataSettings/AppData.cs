@@ -437,6 +437,9 @@ namespace SelroLor.AppDataSettings
         internal static void Fill()
         {
             Common.Dbg("Start Fill");
+            // All eight marks share one timestamp taken before the full load, so records saved
+            // while it runs are read again by the next delta read of every table.
+            var vDate = DateTime.Now;
             using (DbDal vDal = new DbDal("DbDal"))
             {
                 vDal.Configuration.ProxyCreationEnabled = false;
@@ -451,10 +454,6 @@ namespace SelroLor.AppDataSettings
                 EinstellungList.Fill(vDal.Einstellungen);
             }
 
-
-            // All eight marks share one timestamp taken after the full load. Later delta reads
-            // then start from the same point for every table.
-            var vDate = DateTime.Now;
             LastDateRefreshedEinstellung = vDate;
             LastDateRefreshedKunde = vDate;
             LastDateRefreshedDokText = vDate;

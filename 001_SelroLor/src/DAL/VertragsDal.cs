@@ -338,8 +338,11 @@ namespace SelroLor.DAL
             pDokument.ID = pVertragViewItem.ID;
             pDokument.Nummer = pVertragViewItem.Nummer;
             // The view status is cast straight to DokumentStatus, so the numeric values of both
-            // enums are assumed to match.
-            pDokument.SetStatus((DokumentStatus) pVertragViewItem.Status);
+            // enums are assumed to match. Merge shows several document statuses as Aktiv, so the
+            // stored status is set only when the view status was changed.
+            var vAlt = pDokument.Status == (int) DokumentStatus.Bezahlt ? VertragStatus.Beendet : pDokument.Status == (int) DokumentStatus.Storniert ? VertragStatus.Storniert : VertragStatus.Aktiv;
+            if (pVertragViewItem.Status != vAlt)
+                pDokument.SetStatus((DokumentStatus) pVertragViewItem.Status);
             pDokument.Datum = pVertragViewItem.Datum;
             pDokument.Name = pVertragViewItem.Name;
             pDokument.KundeID = pVertragViewItem.KundeId;
