@@ -137,9 +137,8 @@ namespace SelroLor.Forms
         }
 
         /// <summary>
-        /// Produces one ShipmentOrderFee per shipment event, whether or not it has fees. Only the
-        /// first shipment item's fee list is read, so fees of later items in the same event are not
-        /// shown.
+        /// Produces one ShipmentOrderFee per shipment event, whether or not it has fees. The fees of
+        /// all shipment items in the event are added up per fee type.
         /// </summary>
         private static List<ShipmentOrderFee> MappingShipmentOrderFees(IEnumerable<MWSFinancesService.Model.FinancialEvents> vEvents)
         {
@@ -156,33 +155,33 @@ namespace SelroLor.Forms
                     AmazonOrderId = shipmentEvent.AmazonOrderId
                 };
 
-                var vItemFeeList = shipmentEvent.ShipmentItemList.FirstOrDefault()?.ItemFeeList;
+                var vItemFeeList = shipmentEvent.ShipmentItemList.Where(pX => pX.ItemFeeList != null).SelectMany(pX => pX.ItemFeeList).ToList();
 
                 if (vItemFeeList != null)
                 {
                     foreach (var fee in vItemFeeList)
                     {
-                        // Fee types not listed here are ignored. A repeated fee type overwrites
-                        // the earlier amount instead of adding to it.
+                        // Fee types not listed here are ignored. A repeated fee type adds to the
+                        // earlier amount.
                         switch (fee.FeeType)
                         {
                             case "FBAPerUnitFulfillmentFee":
-                                vFee.FBAPerUnitFulfillmentFeeAmount = fee.FeeAmount.CurrencyAmount;
+                                vFee.FBAPerUnitFulfillmentFeeAmount = vFee.FBAPerUnitFulfillmentFeeAmount.GetValueOrDefault() + fee.FeeAmount.CurrencyAmount;
                                 break;
                             case "Commission":
-                                vFee.CommissionAmount = fee.FeeAmount.CurrencyAmount;
+                                vFee.CommissionAmount = vFee.CommissionAmount.GetValueOrDefault() + fee.FeeAmount.CurrencyAmount;
                                 break;
                             case "FixedClosingFee":
-                                vFee.FixedClosingFeeAmount = fee.FeeAmount.CurrencyAmount;
+                                vFee.FixedClosingFeeAmount = vFee.FixedClosingFeeAmount.GetValueOrDefault() + fee.FeeAmount.CurrencyAmount;
                                 break;
                             case "GiftwrapChargeback":
-                                vFee.GiftwrapChargebackAmount = fee.FeeAmount.CurrencyAmount;
+                                vFee.GiftwrapChargebackAmount = vFee.GiftwrapChargebackAmount.GetValueOrDefault() + fee.FeeAmount.CurrencyAmount;
                                 break;
                             case "ShippingChargeback":
-                                vFee.ShippingChargebackAmount = fee.FeeAmount.CurrencyAmount;
+                                vFee.ShippingChargebackAmount = vFee.ShippingChargebackAmount.GetValueOrDefault() + fee.FeeAmount.CurrencyAmount;
                                 break;
                             case "VariableClosingFee":
-                                vFee.VariableClosingFeeAmount = fee.FeeAmount.CurrencyAmount;
+                                vFee.VariableClosingFeeAmount = vFee.VariableClosingFeeAmount.GetValueOrDefault() + fee.FeeAmount.CurrencyAmount;
                                 break;
                         }
                     }

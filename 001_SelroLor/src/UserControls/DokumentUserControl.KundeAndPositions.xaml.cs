@@ -574,31 +574,11 @@ namespace SelroLor.UserControls
             cbFeldPos7.EditValue = pPosition.Feld7;
             cbFeldPos8.EditValue = pPosition.Feld8;
 
-            // Hidden number controls are not written and keep their previous value.
-            if (tbZahlPos1.IsVisible)
-            {
-                tbZahlPos1.EditValue = pPosition.Zahl1;
-            }
-
-            if (tbZahlPos2.IsVisible)
-            {
-                tbZahlPos2.EditValue = pPosition.Zahl2;
-            }
-
-            if (tbZahlPos3.IsVisible)
-            {
-                tbZahlPos3.EditValue = pPosition.Zahl3;
-            }
-
-            if (tbZahlPos4.IsVisible)
-            {
-                tbZahlPos4.EditValue = pPosition.Zahl4;
-            }
-
-            if (tbZahlPos5.IsVisible)
-            {
-                tbZahlPos5.EditValue = pPosition.Zahl5;
-            }
+            tbZahlPos1.EditValue = pPosition.Zahl1;
+            tbZahlPos2.EditValue = pPosition.Zahl2;
+            tbZahlPos3.EditValue = pPosition.Zahl3;
+            tbZahlPos4.EditValue = pPosition.Zahl4;
+            tbZahlPos5.EditValue = pPosition.Zahl5;
 
             tbPosDatum1.EditValue = pPosition.Datum1;
             tbPosDatum2.EditValue = pPosition.Datum2;

@@ -178,8 +178,7 @@ namespace SelroLor.UserControls
             return true;
         }
         /// <summary>
-        /// Copies the customer part of the form back into pKunde. The customer's Kundenreferenz is
-        /// taken from tbReferenz, not tbKundenreferenz.
+        /// Copies the customer part of the form back into pKunde.
         /// </summary>
         private void MapKunde(Kunde pKunde)
         {
@@ -192,7 +191,7 @@ namespace SelroLor.UserControls
             pKunde.LiefIstAdr = tbLiefIstAdr.IsChecked ?? false;
             pKunde.KeineUSt = tbKeineUSt.IsChecked ?? false;
             pKunde.Uid = tbUid.Text;
-            pKunde.Kundenreferenz = tbReferenz.Text;
+            pKunde.Kundenreferenz = tbKundenreferenz.Text;
             pKunde.AdrStrasse = tbAdrStrasse.Text;
             pKunde.AdrPlz = tbAdrPlz.Text;
             pKunde.AdrOrt = tbAdrOrt.Text;
@@ -450,7 +449,7 @@ namespace SelroLor.UserControls
                 tbLiefPlz.EditValue = vKunde.AdrPlz;
                 tbLiefOrt.EditValue = vKunde.AdrOrt;
                 tbLiefLand.EditValue = vKunde.AdrLand;
-                tbLiefPostfach.EditValue = vKunde.Bezeichnung;
+                tbLiefPostfach.EditValue = vKunde.AdrPostfach;
                 return;
             }
             tbAnrede.EditValue = vKunde.Anrede;

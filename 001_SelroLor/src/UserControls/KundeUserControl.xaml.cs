@@ -281,6 +281,7 @@ namespace SelroLor.UserControls
             catch (Exception vEx)
             {
                 Common.HandleException(vEx);
+                Common.ShowExceptionMessageBox(vEx);
             }
             finally
             {
@@ -853,7 +854,7 @@ namespace SelroLor.UserControls
                 if (vResult == MessageBoxResult.Yes)
                 {
                     await SaveAsync();
-                    return true;
+                    return !_isDirty;
                 }
                 else if (vResult == MessageBoxResult.No)
                 {
@@ -1322,11 +1323,10 @@ namespace SelroLor.UserControls
 
                 if (AppSettings.MailPersoenlicheAnrede)
                 {
-                    // The body gets the salutation and the text only when the setting is on;
-                    // otherwise the mail starts empty.
+                    // The salutation heads the body only when the setting is on.
                     vMessage.Body = vDokument.GenerateReportDokument(true).Kunde.PersönlicheAnrede + "\n\n";
-                    vMessage.Body += e.Text;
                 }
+                vMessage.Body += e.Text;
 
                 vMessage.Recipients.Add(vAdresse);
                 vMessage.Files.Add(vFileName);

@@ -45,6 +45,12 @@ namespace SelroLor.UserControls
             vDokument.Calc(false);
             vDokument.CalcUStItemList(false);
 
+            if (pDokumentTyp == DokumentTyp.Registrierkasse)
+            {
+                vDokument.Feld4 = RKWrapper.DecodeDEPLineForQR(RKHelper.DEPLastLine, RKHelper.RegKassenAes);
+                vDokument.Feld2 = RKWrapper.DecodeDEPLineForOCR(RKHelper.DEPLastLine, RKHelper.RegKassenAes);
+            }
+
             pXtraReport.DataSource = new SelroLor.Reports.DataSources.ReportDokumentDataSource { vDokument.GenerateReportDokument(true) };
 
             pXtraReport.DisplayName = Helpers.GetDokumentName(pDokumentTyp);
@@ -56,12 +62,6 @@ namespace SelroLor.UserControls
             {
                 Vorschau.CreateReport(pXtraReport);
                 Vorschau.RefreshEmail(vDokument.DokumentTyp);
-            }
-
-            if (pDokumentTyp == DokumentTyp.Registrierkasse)
-            {
-                vDokument.Feld4 = RKWrapper.DecodeDEPLineForQR(RKHelper.DEPLastLine, RKHelper.RegKassenAes);
-                vDokument.Feld2 = RKWrapper.DecodeDEPLineForOCR(RKHelper.DEPLastLine, RKHelper.RegKassenAes);
             }
 
             Common.Dbg("RefreshReport End");

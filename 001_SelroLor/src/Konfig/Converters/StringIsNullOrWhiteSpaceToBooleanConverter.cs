@@ -7,13 +7,13 @@ namespace SelroLor.Konfig.Converters
     {
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // Non-string values are treated like null and give false.
+            // Non-string values are treated like null and give true.
             if (string.IsNullOrWhiteSpace(value as string))
             {
-                return false;
+                return true;
             }
 
-            return true;
+            return false;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
